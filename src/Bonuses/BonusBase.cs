@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace Bonuses
+{
+    public abstract class BonusBase
+    {
+        public abstract bool Can();
+        public abstract void Call();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class CharacterDropOnDeath : DropOnEvents
+{
+    private void Start()
+    {
+        CharacterInfo info = GetComponent<CharacterInfo>();
+        Init(info.LifeControl, info.TF);
+    }
+}

@@ -1,0 +1,8 @@
+/*
+ * Empty component with no members.
+ */
+using UnityEngine;
+
+public class CharacterWeaponAnimationsOverride : MonoBehaviour
+{
+}

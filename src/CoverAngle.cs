@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CoverAngle : MonoBehaviour
+{
+    public Transform Me;
+    public CoverBase[] Covers;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DataCommonController : MonoBehaviour {
+
+	void Awake () {
+		
+	}
+	
+}

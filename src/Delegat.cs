@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void MonoBehaviourEventHandler<T>(MonoBehaviour sender, T args);

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyInBuild : MonoBehaviour
+{
+    void Awake()
+    {
+        UnityEngine.Object.Destroy(this.gameObject);
+    }
+}

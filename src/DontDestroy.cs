@@ -1,0 +1,12 @@
+/*
+ * Keeps its GameObject alive across scene loads from Awake onward.
+ */
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class EnterToHousePanel : MonoBehaviour
+{
+    public DataControllersManager DCManager;
+
+    public EnterToBuildingPanelUI EnterPanelUI;
+    public Button EnterButton, ExitButton;
+    public Text EnterPanelText;
+
+
+    private ObjectType Type;
+    private int ID;
+    
+    private Dictionary<ObjectType, string[]> Translations;
+
+
+    public static EnterToHousePanel Instance
+    {
+        get;
+        private set;
+    }
+    
+    public event UnityAction ApplyHousePanelEvent;
+    public event UnityAction CancelHousePanelEvent;
+
+    private void Awake()
+    {
+        if(!Instance)
+        {
+            Instance = this;
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+
+        if (EnterPanelUI)
+        {
+            EnterPanelUI.Active(false);
+        }
+    }
+
+    private void Start()
+    {
+
+    }
+
+    public void OpenPanel(ObjectType type, int id)
+    {
+        if (EnterPanelUI)
+        {
+            EnterPanelUI.Active(true);
+            
+            if(EnterPanelText)
+            {
+                EnterPanelText.text = StaticData.RUL ? Translations[type][0] : Translations[type][1];
+            }
+
+            Type = type;
+            ID = id;
+        }
+    }
+
+    private void EnterToHouse()
+    {
+        EnterPanelUI.Active(false);
+
+        if (DCManager && ApplyHousePanelEvent != null)
+        {
+            ApplyHousePanelEvent();
+        }
+    }
+
+    private void ClosePanel()
+    {
+        ID = -1;
+        EnterPanelUI.Active(false);
+
+        if (CancelHousePanelEvent != null)
+        {
+            CancelHousePanelEvent();
+        }
+    }
+
+    private void InitTranslations()
+    {
+    }
+    
+}

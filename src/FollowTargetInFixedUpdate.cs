@@ -1,0 +1,7 @@
+public class FollowTargetInFixedUpdate : AbstractFollowTarget
+{
+    void FixedUpdate()
+    {
+        ManualFollow();
+    }
+}

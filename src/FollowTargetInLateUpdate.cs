@@ -1,0 +1,7 @@
+public class FollowTargetInLateUpdate : AbstractFollowTarget
+{
+    void LateUpdate()
+    {
+        ManualFollow();
+    }
+}

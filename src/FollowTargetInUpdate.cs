@@ -1,0 +1,7 @@
+public class FollowTargetInUpdate : AbstractFollowTarget
+{
+    void Update()
+    {
+        ManualFollow();
+    }
+}

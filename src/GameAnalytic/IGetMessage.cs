@@ -1,0 +1,7 @@
+namespace GameAnalytic
+{
+    public interface IGetMessage
+    {
+        string ToString(bool clear = true);
+    }
+}

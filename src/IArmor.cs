@@ -1,0 +1,10 @@
+public interface IArmor
+{
+    FloatValue ArmorPoints { get; }
+
+    void SetMaxArmor();
+
+    void SetMinArmor();
+
+    void SetValueArmor(float value);
+}

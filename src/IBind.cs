@@ -1,0 +1,4 @@
+public interface IBind
+{
+    void Bind(int state);
+}

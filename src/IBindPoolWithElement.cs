@@ -1,0 +1,4 @@
+public interface IBindPoolWithElement<T>
+{
+    void SetPool(IPool<T> pool);
+}

@@ -1,0 +1,4 @@
+public interface IBindPoolWithElementByKey<U, T>
+{
+    void SetPool(IPool<U,T> pool);
+}

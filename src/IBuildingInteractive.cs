@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface IBuildingInteractive
+{
+    Sprite Icon { get; }
+
+    string WelcomeMessage { get; }
+
+    void ActiveByID(int ID);
+}

@@ -1,0 +1,4 @@
+public interface IClientLog 
+{
+    void SetLog(bool state);
+}

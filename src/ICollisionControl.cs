@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface ICollisionControl
+{
+    bool CanCollisionDamage { get; }
+
+    float MultiplierCollisionDamage { get; }
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICollisionReceiver
+{
+    bool SetCollisionHit(Collision hit);
+}

@@ -1,0 +1,4 @@
+public interface ICommand<T>
+{
+    bool Execute(T elem);
+}

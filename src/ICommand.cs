@@ -1,0 +1,6 @@
+public interface ICommand
+{
+    void Execute();
+
+    void Cancel();
+}

@@ -1,0 +1,8 @@
+public interface ICommandConditional
+{
+    bool Can();
+
+    void Execute();
+
+    bool ImprovedExecute();
+}

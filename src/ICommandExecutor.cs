@@ -1,0 +1,4 @@
+public interface ICommandExecutor<TCommand> where TCommand : ICommand
+{
+	void Execute(TCommand command);
+}

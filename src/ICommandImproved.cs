@@ -1,0 +1,4 @@
+public interface ICommandImproved<T>
+{
+    T Execute();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+public interface IContactEnter
+{
+    event Action Enter;
+
+    void Active(bool state);
+}

@@ -1,0 +1,4 @@
+public interface IContainerInit<T>
+{
+   void InitContainer(T container);
+}

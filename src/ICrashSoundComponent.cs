@@ -1,0 +1,4 @@
+public interface ICrashSoundComponent
+{
+    CrashObjectType GetCrashObjectType();
+}

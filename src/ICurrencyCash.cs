@@ -1,0 +1,6 @@
+public interface ICurrencyCash 
+{
+    int Money { get; set; }
+
+    int Gems { get; set; }
+}

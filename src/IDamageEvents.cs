@@ -1,0 +1,6 @@
+public interface IDamageEvents
+{
+    event MonoBehaviourEventHandler<DamageArgs> PreTakenDamage;
+
+    event MonoBehaviourEventHandler<DamageArgs> AfterTakenDamage;
+}

@@ -1,0 +1,6 @@
+public interface IDamageMisc
+{
+    bool Immortal { get; set; }
+
+    bool Invulnerable { get; set; }
+}

@@ -1,0 +1,4 @@
+public interface IDamageTypeMisc
+{
+    bool DamageExplosionImmune { get; set; }
+}

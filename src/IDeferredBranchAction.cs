@@ -1,0 +1,8 @@
+using System;
+
+public interface IDeferredBranchAction
+{
+    bool Can { get; }
+
+    void CallAction(Action<AdStateResult> act);
+}

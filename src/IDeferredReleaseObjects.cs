@@ -1,0 +1,8 @@
+using System;
+
+public interface IDeferredReleaseObjects
+{
+    void Clear();
+
+    Type GetObject(ref object obj);
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public interface IDisable
+{
+    event Action<GameObject> OnDisableEvent;
+}

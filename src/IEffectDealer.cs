@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IEffectDealer 
+{
+    IOwner Owner { get; }
+
+    MyEffect[] Effects { get;}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IEffectTest<T>
+{
+    void Set(T effect, GameObject target);
+}

@@ -1,0 +1,4 @@
+public interface IEffectType 
+{
+    int EffectType { get; }
+}

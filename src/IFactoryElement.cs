@@ -1,0 +1,4 @@
+public interface IFactoryElement<T>
+{
+    bool CreateElement(out T elem);
+}

@@ -1,0 +1,5 @@
+public interface IFixedState
+{
+    void StartState();
+    void ExitState();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IForceControl
+{
+    bool CanAddForce { get; }
+
+    void AddForce(ForceInfo force);
+}

@@ -1,0 +1,4 @@
+public interface IGetKey<T>
+{
+    T Key { get; }
+}

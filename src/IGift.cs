@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface IGift
+{
+    Keys Type { get; }
+
+    BoundsAndStation PhysicsInfo { get; }
+    
+    void Activation();
+}

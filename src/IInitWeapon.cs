@@ -1,0 +1,4 @@
+public interface IInitWeapon<T>
+{
+    void Initialize(IOwner owner,T wInfo);
+}

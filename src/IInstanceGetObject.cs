@@ -1,0 +1,4 @@
+public interface IInstanceGetObject<T>
+{
+    T Get();
+}

@@ -1,0 +1,4 @@
+public interface IInstanceGetObjectByKey<Key, Return>
+{
+    Return Get(Key key);
+}

@@ -1,0 +1,4 @@
+public interface IInversionControl<T>
+{
+    void Set(T obj);
+}

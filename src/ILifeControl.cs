@@ -1,0 +1,4 @@
+public interface ILifeControl : IDamageReceiver, ILifeEvents, ILife, IDamageMisc, IDamageEvents,IDamageTypeMisc, IHealth,IArmor
+{
+    void SetDefault();
+}

@@ -1,0 +1,4 @@
+public interface ILocalSave<T>
+{
+    void Set(T key, T value);
+}

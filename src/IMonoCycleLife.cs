@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IMonoCycleLife
+{
+    void SetDisable();
+
+    void SetDestroy();
+}

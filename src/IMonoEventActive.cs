@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+public interface IMonoEventActive
+{
+    event Action<MonoBehaviour, int> EventActive;
+}

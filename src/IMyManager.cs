@@ -1,0 +1,8 @@
+public interface IMyManager
+{
+    int Priority { get; }
+
+    bool IsUsed { get; }
+
+    void ManualUpdate();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IProjectileHitVisualEffect
+{
+    ProjectileHitEffect Type { get; }
+
+    bool CanVisualEffects { get; }
+}

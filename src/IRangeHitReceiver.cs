@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IRangeHitReceiver
+{
+    bool SetRangeHitAbsorbLogicImpulse(RaycastHit hit, Vector3 dir,ref float impulse);
+}

@@ -1,0 +1,5 @@
+public interface IRangeWeaponInfo : IWeaponInfo
+{
+   float ReloadTime { get; }
+   float FireTime { get; }
+}

@@ -1,0 +1,10 @@
+public interface IReceiver
+{
+    IMeleeHitReceiver MeleeHitReceiver { get; }
+
+    IRangeHitReceiver RangeHitReceiver { get; }
+
+    ICollisionReceiver CollisionReceiver { get; }
+
+    IEffectReceiver EffectReceiver { get; }
+}

@@ -1,0 +1,4 @@
+public interface IReturnElementByID<T1, T2>
+{
+    void Return(T2 elem);
+}

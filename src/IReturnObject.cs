@@ -1,0 +1,4 @@
+public interface IReturnObject<T>
+{
+    bool Return(T elem);
+}

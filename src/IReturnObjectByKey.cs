@@ -1,0 +1,4 @@
+public interface IReturnObjectByKey<U, T>
+{
+    bool Return(U key,T obj);
+}

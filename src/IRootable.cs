@@ -1,0 +1,4 @@
+public interface IRootable<T>
+{
+    void SetRoot(T root);
+}

@@ -1,0 +1,6 @@
+public interface ISelectionHouseAndShop
+{
+    DataCategory[] GetDataCategories();
+
+    Model SelectModel(int category,int id);
+}

@@ -1,0 +1,4 @@
+public interface ISetTarget<T>
+{
+    void SetTarget(T target);
+}

@@ -1,0 +1,6 @@
+public interface ISpecialEffectControl
+{
+    bool Register(ISpecialEffect effect);
+
+    void UnRegister(ISpecialEffect effect);
+}

@@ -1,0 +1,4 @@
+public interface IState:IFixedState
+{
+    void UpdateState();
+}

@@ -1,0 +1,4 @@
+public interface ISubType
+{
+    int SUBTYPE { get; }
+}

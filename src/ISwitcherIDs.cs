@@ -1,0 +1,4 @@
+public interface ISwitcherIDs
+{
+    bool OneIdToOtherId(int id, out int otherID);
+}

@@ -1,0 +1,4 @@
+public interface ITargetDependency<T>
+{
+    void SetTarget(T target);
+}

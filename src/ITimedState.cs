@@ -1,0 +1,4 @@
+public interface ITimedState:IFixedState
+{
+    void Update(float deltaTime);
+}

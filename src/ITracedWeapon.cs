@@ -1,0 +1,4 @@
+public interface ITracedWeapon
+{
+    TraceArgs GetTraceArgs();
+}

@@ -1,0 +1,4 @@
+public interface ITryGetObjectByKey<Key, Return>
+{
+    bool TryGet(Key key, out Return elem);
+}

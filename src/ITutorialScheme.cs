@@ -1,0 +1,7 @@
+public interface ITutorialScheme
+{
+    void InitTutorial();
+    void NextStep();
+    void StartTutorial();
+    void EndTutorial();
+}

@@ -1,0 +1,4 @@
+public interface IType 
+{
+    int TYPE { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IVehicleCollisionControl :ICollisionControl
+{
+    bool IsHeavy { get; }
+}

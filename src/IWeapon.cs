@@ -1,0 +1,5 @@
+public interface IWeapon:IInitWeapon<GlobalWeapon>
+{
+    int IsReady { get; }
+    int IsAttack { get; }
+}

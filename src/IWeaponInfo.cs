@@ -1,0 +1,4 @@
+public interface IWeaponInfo:IIdentifier,IType,ISubType
+{
+    float AttackTime { get; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public struct InfoAboutDeathUnit
+{
+    public GameObject Killer;
+    public GameObject Victim;
+}

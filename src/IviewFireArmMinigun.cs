@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IviewFireArmMinigun: IViewFireArm
+{
+    RotatingParams MinigunRotatingParams { get; set; }
+}

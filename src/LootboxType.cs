@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum LootboxType
+{
+    Beggar,
+    MidClass,
+    Rich,
+    None
+}

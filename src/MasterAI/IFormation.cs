@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MasterAI
+{
+    public interface IFormation
+    {
+        Vector3 Position(Transform target, int number);
+    }
+}

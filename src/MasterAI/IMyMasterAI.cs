@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace MasterAI
+{
+    public interface IMyMasterAI
+    {
+        void SetDesireSpeed(TypeLinearMove type, bool priority);
+        void SetFightTarget(Transform target);
+        GroupBehavior GetBehavior();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum MotoKinds
+{
+    AngryAndy,
+    VeryAngryAndy,
+    FlashXBoosted,
+    DustInvader,
+    Jumper,
+    FlashA
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MotoVisualRemove
+{ 
+    Force,
+    Standart,
+    Fall,
+    StayStill
+}

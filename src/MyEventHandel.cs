@@ -1,0 +1,1 @@
+public delegate void MyEventHandler<T>(object sender, T args);

@@ -1,0 +1,4 @@
+ public enum MyObjectType
+ {
+     SHOP,HOUSE,LAST
+ }

@@ -1,0 +1,4 @@
+public enum NPC_HumanSoundList
+{
+    death,fear,hurt,target,push,sayhello,sayagro,sayquestion
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct OutputCar
+{
+    public float speed;
+}

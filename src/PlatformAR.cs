@@ -1,0 +1,6 @@
+ public enum PlatformAR
+{
+    AR16_9,
+    AR4_3,
+    AR0
+}

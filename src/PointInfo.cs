@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct PointInfo
+{
+    public int Lane;
+    public int Point;
+}

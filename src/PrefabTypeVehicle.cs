@@ -1,0 +1,6 @@
+public enum PrefabTypeVehicle
+{
+    Model,
+    Wrecked,
+    Game
+}

@@ -1,0 +1,9 @@
+namespace PrilaVan
+{
+	using UnityEngine;
+
+	public class SomeUsefulShit : MonoBehaviour 
+	{
+
+	}
+}

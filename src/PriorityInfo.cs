@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct PriorityInfo
+{
+    public int Priority;
+    public bool Use;
+}

@@ -1,0 +1,10 @@
+public enum ProjectileHitEffect
+{
+    Concrete,
+    Meat,
+    Metal,
+    Wood,
+    Dirt,
+    Sand,
+    Blood
+}

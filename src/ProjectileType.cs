@@ -1,0 +1,9 @@
+public enum ProjectileType
+{
+    Bullet,
+    Shotgun,
+    Rocket,
+    Grenade_lemon,
+    Grenade_holy,
+    RocketTank
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SOLTAZO_QG_Controller : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

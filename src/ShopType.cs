@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ShopType
+{
+    WEAPONS,
+    CLOTHES,
+    CARS,
+    GEMS,
+    LAST
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct Stats
+{
+    public string Name;
+    public float Value;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum StatusModel
+{
+    Unavailable,
+    Lock,
+    Exist,
+    Available
+}

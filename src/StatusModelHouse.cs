@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum StatusModelHouse
+{
+    Unavailable,
+    Lock,
+    Used,
+    CanUse
+}

@@ -1,0 +1,7 @@
+using IoCPlusPlus;
+using UnityEngine;
+
+public class TabPanel : MonoBehaviour
+{
+    public CategoryType PanelType;
+}

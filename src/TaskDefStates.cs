@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TaskDefStates
+{
+	NONE,
+	START,
+	COMPLETE,
+	CANCEL,
+	FAIL,
+	ABANDONED
+}

@@ -1,0 +1,4 @@
+namespace TrafficLightSpace
+{
+    public enum TrafficLightType {Red, Yellow, Green, NoLights}
+}

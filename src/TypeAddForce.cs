@@ -1,0 +1,8 @@
+public enum TypeAddForce
+{
+    None,
+    Default,
+    Relative,
+    AtPosition,
+    Explosion
+}

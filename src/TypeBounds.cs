@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypeBounds
+{
+    Physics,
+    Visual,
+    Combine
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TypeButton
+{
+    Accept,
+    Cancel,
+    Exit,
+    Error,
+    Abandoned
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TypeCache
+{
+    None,
+    Editor,
+    OnAwake,
+    OnStart,
+    EndFirstFrame,
+    SkipFirstFrame
+}

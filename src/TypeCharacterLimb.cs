@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum TypeCharacterLimb
+{
+    Head,
+    Hand,
+    Leg,
+    Foot,
+    Arm,
+    Body,
+    Neck
+}

@@ -1,0 +1,6 @@
+public enum TypeDamage
+{
+    Default,
+    Bullet,
+    Explosion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct TypeData
+{
+    public int ID;
+    public int ADD_ID;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TypeEnterTriggerZone
+{
+    None,
+    Player,
+    PlayerVehicle,
+    PlayerOrPlayerVehicle,
+    Unique
+}

@@ -1,0 +1,6 @@
+public enum TypeIgnoreHit
+{
+    None,
+    AfterFirstStop,
+    Through
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypeKit
+{
+   FirstAid,
+   Armor,
+   Repair
+}

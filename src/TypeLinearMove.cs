@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypeLinearMove
+{
+    Idle,
+    Walk,
+    Run
+}

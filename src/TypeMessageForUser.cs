@@ -1,0 +1,6 @@
+public enum TypeMessageForUser
+{
+	StopGameMessage,
+	MessageWithIcon,
+	Message2
+}

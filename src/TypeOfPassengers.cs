@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypeOfPassengers
+{
+    NoMatter,
+    Driver,
+    Passenger
+}

@@ -1,0 +1,8 @@
+public enum TypePickup
+{
+    None,
+    Kit,
+    Money,
+    Weapon,
+    WeaponAmmo
+}

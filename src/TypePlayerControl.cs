@@ -1,0 +1,5 @@
+public enum TypePlayerControl
+{
+    UserControl,
+    AIControl
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypePrefab
+{
+    Game,
+    Model,
+    Info
+}

@@ -1,0 +1,5 @@
+public enum TypeSpecialEffect
+{
+    Audio,
+    Particle
+}

@@ -1,0 +1,4 @@
+ public enum TypeSpriteButton
+ {
+     Red,Green,Neutral,Unique
+ }

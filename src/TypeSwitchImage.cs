@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum TypeSwitchImage
+{
+    None,Sprite,Color,SpriteAndColor
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TypeTabButton
+{
+    Map,
+    Tasks,
+    Settings,
+    Inventory
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TypeTargetComponents
+{
+    None,
+    Self,
+    Childs,
+    Parent,
+    Manual
+
+}

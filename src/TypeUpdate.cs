@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TypeUpdate
+{
+    Common,
+    Fixed,
+    OnAnimatorIK,
+    LateUpdate,Update
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum TypeVehicleDetails
+{
+    Door,Wheel,Headlight
+}

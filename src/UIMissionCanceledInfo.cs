@@ -1,0 +1,7 @@
+public sealed class UIMissionCanceledInfo : IPanelElementUI
+{
+    public void Set()
+    {
+        Active(true);
+    }
+}

@@ -1,0 +1,6 @@
+public enum WeaponHitEffect
+{
+    None = -1,
+    Bullet,
+    Rocket
+}
