@@ -5,6 +5,7 @@ public class AI_Ctrl_TasksFear
 {
     AI_Ctrl_TasksFearHandler handler;
     WalkerController walker;
+    Coroutine fearInverse, fearPanicRun;
     
     public void InitTaskModule(AI_Ctrl_TasksFearHandler set)
     {
@@ -81,13 +82,13 @@ public class AI_Ctrl_TasksFear
         walker.AI.TypeMove = TypeLinearMove.Run;
         walker.AI.Move();
         
-        handler.ctrl.StartCoroutine(UPDFearInverse());
+        fearInverse = handler.ctrl.StartCoroutine(UPDFearInverse());
         RegisterTask(type);
     }
 
     public void LineMoveRunaway_EXIT()
     {
-        handler.ctrl.StopCoroutine(UPDFearInverse());
+        if (fearInverse != null) handler.ctrl.StopCoroutine(fearInverse);
         walker.AI.Stop();
     }
 
@@ -99,8 +100,8 @@ public class AI_Ctrl_TasksFear
         walker.AI.TypeMove = TypeLinearMove.Run;
         walker.AI.Move();
 
-        handler.ctrl.StopCoroutine(UPDFearPanicRun());
-        handler.ctrl.StartCoroutine(UPDFearPanicRun());
+        if (fearPanicRun != null) handler.ctrl.StopCoroutine(fearPanicRun);
+        fearPanicRun = handler.ctrl.StartCoroutine(UPDFearPanicRun());
         RegisterTask(type);
     }
 

@@ -32,7 +32,7 @@ public class AI_Ctrl_TasksFearHandler
     }
     public void DefaultModule()
     {
-        if (updCor != null) ctrl.StopCoroutine(UpdTask());
+        if (updCor != null) ctrl.StopCoroutine(updCor);
         updCor = ctrl.StartCoroutine(UpdTask());
         ctrl.currFearTask = AI_NPC_FearScenario.Null;
         ctrl.nextFearTask = AI_NPC_FearScenario.Null;
@@ -54,7 +54,7 @@ public class AI_Ctrl_TasksFearHandler
             return;
         }
         ctrl.setFearTask = (AI_NPC_FearScenario)taskName;
-        if (updCor != null) ctrl.StopCoroutine(UpdTask());
+        if (updCor != null) ctrl.StopCoroutine(updCor);
         updCor = ctrl.StartCoroutine(UpdTask());
         switch (ctrl.setFearTask)
         {

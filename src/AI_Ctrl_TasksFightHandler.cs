@@ -30,7 +30,7 @@ public class AI_Ctrl_TasksFightHandler
     #region Init
     public void DefaultModule()
     {
-        if (updCor != null) ctrl.StopCoroutine(UpdTask());
+        if (updCor != null) ctrl.StopCoroutine(updCor);
         updCor = ctrl.StartCoroutine(UpdTask());
 
         ctrl.currFightTask = AI_NPC_FightScenario.Null;
@@ -51,7 +51,7 @@ public class AI_Ctrl_TasksFightHandler
            
         ctrl.setFightTask = (AI_NPC_FightScenario)taskName;
         if (updCor != null)
-            ctrl.StopCoroutine(UpdTask());
+            ctrl.StopCoroutine(updCor);
         updCor = ctrl.StartCoroutine(UpdTask());
         switch (ctrl.setFightTask)
         {

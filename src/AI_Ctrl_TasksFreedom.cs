@@ -147,7 +147,7 @@ public class AI_Ctrl_TasksFreedom
     public void SaySomething()
     {
         //случайный звук
-        if (handler.ctrl.npc_main.npc_AI_Behavior == AI_NPC_Agro.AgroActive)
+        if (handler.ctrl.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Aggresive)
         {
             handler.ctrl.npc_SoundController.SoundPlaySayAgro();
         }
@@ -194,7 +194,7 @@ public class AI_Ctrl_TasksFreedom
     #region Случайное действие
     public void RandomAttack()
     {
-        if(handler.ctrl.npc_main.npc_AI_Behavior == AI_NPC_Agro.AgroActive && randFight == null)
+        if(handler.ctrl.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Aggresive && randFight == null)
         { randFight = handler.ctrl.StartCoroutine(RandomAttackAgressive()); }
     }
 

@@ -97,7 +97,7 @@ public class AI_Debug : MonoBehaviour
 
     public void OrderFindLine()
     {
-        ctrl.NPC_Order(AI_NPC_States.CurrentState, (int)AI_NPC_CurrentScenario.ScenarioFindLine, forceTask);
+        ctrl.NPC_Order(AI_NPC_States.CurrentState, (int)AI_NPC_SimpleTasks.TaskLostLine, forceTask);
     }
 
     public void OrderGoWalk()
@@ -108,7 +108,7 @@ public class AI_Debug : MonoBehaviour
 
     public void OrderInverseLine()
     {
-        ctrl.NPC_Order(AI_NPC_States.CurrentState, (int)AI_NPC_CurrentScenario.ScenarioInverseLine, forceTask);
+        ctrl.NPC_Order(AI_NPC_States.CurrentState, (int)AI_NPC_SimpleTasks.TaskInverseLine, forceTask);
     }
 
     public void OrderFear()
@@ -149,7 +149,7 @@ public class AI_Debug : MonoBehaviour
 
     public void OrderAttackIt()
     {
-        ctrl.NPC_Order(AI_NPC_States.FightingState, (int)AI_NPC_FightTasks.FightTask_MainTask, forceTask);
+        ctrl.NPC_Order(AI_NPC_States.FightingState, (int)AI_NPC_FightScenario.ScenarioFight, forceTask);
     }
 
     public void OrderEnterProcess()

@@ -26,6 +26,20 @@ public abstract class AbstractCamera : MonoBehaviour, ICameraManageable {
         }
     }
 
+    /// <summary>Значения Args.Registry</summary>
+    public static class RegistryStatus {
+        public const int None = 0;
+        public const int Registry = 1;
+        public const int Unregistry = 2;
+    }
+
+    /// <summary>Значения Args.State</summary>
+    public static class CameraState {
+        public const int None = 0;
+        public const int ActiveState = 1;
+        public const int DeactivateState = 2;
+    }
+
     /// <summary>Для получения входных данных по состояниям камер</summary>
     protected Args m_Args = new Args ();
     IStation m_Pivot;

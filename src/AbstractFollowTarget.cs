@@ -80,14 +80,14 @@ public abstract class AbstractFollowTarget : MonoBehaviour
     {
         if (Rot.InnerFollow(ref newRot, ref rot, ref rot))
         {
-            Target.rotation = Quaternion.Euler(rot);
+            thisTrans.rotation = Quaternion.Euler(rot);
         }
     }
     protected void FollowPosition(Vector3 newPos)
     {
         if (Pos.InnerFollow(ref newPos, ref pos, ref pos))
         {
-            Target.position = pos;
+            thisTrans.position = pos;
         }
     }
 

@@ -229,7 +229,7 @@ public sealed class AdGenerator : MonoBehaviour {
         if (stateInfo.StateAdvert == StateAdvert.Closed) StopDeferredCloseAD();
     }
     void OnChangeFocus(FocusState state, int options) {
-        if (state == FocusState.focus && options == 1) {
+        if (state == FocusState.Focus && options == 1) {
             var type = m_AdType;
             m_AdType = AdType.NONE;
             DeferredCloseAD(type, AdCernel.ManualCallAdvertClosed);
@@ -265,7 +265,7 @@ public sealed class AdGenerator : MonoBehaviour {
         bool loadCan = LoadInterstitial;
         bool showed = can && loadCan;
 
-        if (can) {
+        if (showed) {
 
             Action<AdStateResult> temp = m_CallBack;
 

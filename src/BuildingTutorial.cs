@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.AI;
-using IoCPlusPlus;
 
 public class BuildingTutorial : MonoBehaviour,ITutorialScheme
 {
@@ -124,7 +123,7 @@ public class BuildingTutorial : MonoBehaviour,ITutorialScheme
 
         if (HomeDoor)
         {
-            HomeDoor.Enter -= StartTutorial;
+            HomeDoor.Enter -= AddEvents;
         }
 
         LockButtons(null, true);

@@ -9,8 +9,6 @@ using System;
 using UnityEngine;
 
 using UnityStandardAssets.Cameras;
-using GameTable;
-using Finegamedesign.Utils;
 
 public class CameraStateManager : MonoSingleton<CameraStateManager>
 {

@@ -9,8 +9,6 @@ using System;
 using UnityEngine;
 using UnityStandardAssets.Cameras;
 
-using Finegamedesign.Utils;
-
 [Serializable]
 public class CameraStateManagerMainBind : MonoBehaviour
 {
@@ -387,6 +385,7 @@ public class CameraStateManagerMainBind : MonoBehaviour
             m_WeaponControl.AimModeEvent -= OnChangeAimMode;
             m_WeaponControl.ChangeCurrentWeapon -= OnSwitchWeapon;
             m_Crosshair.SetTargetEvent -= OnSetTargetCrosshair;
+            GlobalEventInGame.PlayerAfterRespawn -= OnRespawn;
 
             if (MonoSingleton<UIGamePanel>.Can)
             {
@@ -405,10 +404,6 @@ public class CameraStateManagerMainBind : MonoBehaviour
             m_CharacterSniperState.GetZoom.SetMultiplicity(value);
         }
 
-        /// <summary>
-        /// InnerSet has to run before the PlayerAfterRespawn subscription, because InnerSet removes
-        /// that handler; in the other order the handler would end up unsubscribed.
-        /// </summary>
         protected override void InnerBind()
         {
             m_Crosshair.SetTargetEvent += OnSetTargetCrosshair;
@@ -438,8 +433,6 @@ public class CameraStateManagerMainBind : MonoBehaviour
                 m_ProtectWallClip.closestDistance = m_MinProtectDistance;
                 m_ProtectWallClip.enabled = true;
             }
-
-            GlobalEventInGame.PlayerAfterRespawn -= OnRespawn;
         }
 
         /// <summary>

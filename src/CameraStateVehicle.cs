@@ -5,8 +5,6 @@
  */
 using UnityEngine;
 
-using Finegamedesign.Utils;
-
 public class CameraStateVehicle : CommonStateMono, ITimedState, IFixedState
 {
     [SerializeField]

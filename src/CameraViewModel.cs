@@ -60,7 +60,7 @@ public class CameraViewModel : MonoSingleton<CameraViewModel>
         Active(true);
     }
 
-    public void SetRenderTexture(int w, int h, int d, RenderTextureFormat format, RenderTextureReadWrite render, bool releasePrev = true)
+    public void SetRenderTexture(int w, int h, int d = 24, RenderTextureFormat format = RenderTextureFormat.ARGB32, RenderTextureReadWrite render = RenderTextureReadWrite.Default, bool releasePrev = true)
 	{
 		if(releasePrev) ReleaseTexture();
 

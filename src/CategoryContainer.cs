@@ -1,5 +1,4 @@
 using IoCPlusPlus;
-using StuntGame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -67,16 +67,18 @@ public class CharacterEffectReceiver : EffectReceiver<MyEffect>, IEffectReceiver
             // Effects that are not damage are ignored.
             if (dmgEff == null) return;
 
+            float damage = dmgEff.Damage;
             if (target != null)
             {
                 var limb = target.GetComponent<CharacterLimb>();
                 // A target without CharacterLimb takes full damage; for example, PercentDamage 0.5
-                // turns 40 into 20. The scaled value is written into the effect object itself, and
-                // a null target skips scaling.
+                // turns 40 into 20. The effect gets its own value back after the damage is dealt,
+                // and a null target skips scaling.
                 var damagePercent = limb == null ? 1f : limb.PercentDamage;
                 dmgEff.Damage *= damagePercent;
             }
             dmgEff.SetDamage(dmgReceiver);
+            dmgEff.Damage = damage;
         }
     }
 

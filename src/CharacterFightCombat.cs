@@ -217,13 +217,12 @@ public class CharacterFightCombat : AbstractFightCombat, IState, IFixedState
 
     private void CheckInput(InputCharacterCombat input)
     {
-        // Only slots 6 and 7 are written from input here. Slot 0 becomes 1 minus the OR of all
-        // slots as they stand, including slot 0 from the previous call. The selection arithmetic
-        // assumes every slot holds 0 or 1.
+        // Only slots 6 and 7 are written from input here. Slot 0 becomes 1 minus the OR of the
+        // other slots. The selection arithmetic assumes every slot holds 0 or 1.
         inputParams[7] = input.ReturnInBackWeapon;
         inputParams[6] = input.PickUpWeapon;
         int sum = 0;
-        for (int i = 0; i < inputParams.Length; ++i)
+        for (int i = 1; i < inputParams.Length; ++i)
         {
             sum |= inputParams[i];
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common;
 
 /// <summary>
 ///  ласс в котором описано состо€ние при атаке

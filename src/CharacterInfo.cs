@@ -234,7 +234,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
 
 	IRangeWeapon GetWeapon(WeaponsKinds kind)
 	{
-		GameObject obj = StaticDataObjects.Weapons.GetPrefab((int)kind);
+		GameObject obj = StaticDataObjects.Weapons.GetPrefab((int)kind, (int)TypePrefab.Game);
 		if (obj != null)
 			obj = Instantiate(obj);
 		return obj == null ? null : obj.GetComponentInChildren<IRangeWeapon>(true);
@@ -373,7 +373,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
 			WeaponsKinds kind = (WeaponsKinds)type;
 			if (character.CombatControl.CurrentTypeWeapon != type || kind == WeaponsKinds.Fists)
 			{
-				GameObject obj = StaticDataObjects.Weapons.GetPrefab(type);
+				GameObject obj = StaticDataObjects.Weapons.GetPrefab(type, (int)TypePrefab.Game);
 				if (obj != null)
 				{
 					obj = Instantiate(obj);

@@ -66,7 +66,7 @@ public class CharacterLimbPercentDamage
 
 public class CharacterLimb : MonoBehaviour
 {
-	CharacterLimbPercentDamage m_DamagePercents = static_DefaultPercents;
+	CharacterLimbPercentDamage m_DamagePercents = static_DefaultPercents.Clone();
 	static readonly CharacterLimbPercentDamage static_DefaultPercents = new CharacterLimbPercentDamage();
 
     public TypeCharacterLimb Limb;

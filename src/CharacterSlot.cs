@@ -5,7 +5,6 @@
  */
 using System;
 using UnityEngine;
-using Core;
 
 public class CharacterSlot : Slot<GameObject>
 {

@@ -4,7 +4,6 @@
  * Return has nothing to release.
  */
 using UnityEngine;
-using Core;
 
 public class CharacterSlots : ObjectSlots<GameObject, CharacterSlot>,
                                   IPoolByIntIDSimpleReturn<CharacterSlot>

@@ -133,7 +133,7 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
 
 	public void Remove(Transform target)
 	{
-		for (int i = 0; i < targets.Count; i++)
+		for (int i = targets.Count - 1; i >= 0; i--)
 		{
 			node = targets[i];
 			if (node.Target == target)

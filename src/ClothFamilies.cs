@@ -4,7 +4,6 @@
  * family's subtype through the cloth static data. Returning a family needs no cleanup.
  */
 using UnityEngine;
-using Core;
 
 public sealed class ClothFamilies : Families<ClothFamily, ClothInfo>, 
                                      IPoolByIntIDSimpleReturn<ClothFamily>, ISwitcherIDs

@@ -3,7 +3,6 @@
  * remembers which costume in it is currently chosen.
  */
 using UnityEngine;
-using Core;
 
 public sealed class ClothFamily : ImprovedObjectsFamily<ClothInfo>, 
                                   IPoolByIntIDSimpleReturn<ClothInfo>

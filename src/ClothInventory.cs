@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Specialized.Inventory;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ClothInventory
 {
@@ -140,7 +138,7 @@ public class ClothInventory
       clothObj.transform.SetParent(anchor, true);
 	  
 	  if(modificationInventory != null)
-			modificationInventory.SetModification(new ModificationInventoryItem.ModificationKey(), clothObj.transform);
+			modificationInventory.SetModification(new ModificationInventoryItem.ModificationKey(kind), clothObj.transform);
       slots.AddObjectToSlot((int)slotType, clothObj);
    }
 

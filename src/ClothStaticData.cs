@@ -51,7 +51,7 @@ public class ClothStaticData : TemplateStaticData
         // At this point itemsList holds only the masks, so the head folders are loaded for the
         // masks alone.
         InitPrefabs((int)TypePrefab.Game, itemsList, "Clothes/Game/Head/", false, true);
-        InitPrefabs((int)TypePrefab.Menu, itemsList, "Clothes/Models/Head/", false, true);
+        InitPrefabs((int)TypePrefab.Model, itemsList, "Clothes/Models/Head/", false, true);
 
         type = ClothesSlotType.BODY;
         maxStats = new ClothInfo(type);
@@ -75,7 +75,7 @@ public class ClothStaticData : TemplateStaticData
         // the body folders are not asked for masks.
         var itemsList2 = new List<IdentifierClass>(category.Items);
 
-        InitPrefabs((int)TypePrefab.Menu, itemsList2, "Clothes/Models/Body/", false, true);
+        InitPrefabs((int)TypePrefab.Model, itemsList2, "Clothes/Models/Body/", false, true);
         InitPrefabs((int)TypePrefab.Game, itemsList2, "Clothes/Game/Body/", false, true);
     }
 

@@ -3,9 +3,6 @@
  * then runs the subclass Init, so that Init can use it.
  */
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
-using GameTable;
-using Finegamedesign.Utils;
 
 /// <summary>
 /// インスタンスが１つだけの状態の実装された挙動を持つ。

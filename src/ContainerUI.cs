@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using IoCPlusPlus;
-using StuntGame;
 
 public class ContainerUI : IPanelElementUI
 {

@@ -47,6 +47,35 @@ public class ControllerMiscPolice : MonoSingleton<ControllerMiscPolice>
 
     private MasterTimer TransactTimer = new MasterTimer(0.3f, 0.3f, 1f);
 
+    // Слушатели, которым контроллер отдаёт себя как Misc
+    [SerializeField]
+    private EventsHandlerPolice m_EventsHandler;
+    [SerializeField]
+    private SoundPolice m_Sound;
+    [SerializeField]
+    private ControllerUIPolice m_UI;
+
+    /// <summary>
+    /// ControllerUIPolice reads Misc in its Awake, so it gets it here; this must wake first.
+    /// </summary>
+    protected override void OnAwake()
+    {
+        if (m_UI != null)
+            m_UI.Misc = this;
+        if (m_Sound != null)
+            m_Sound.Misc = this;
+    }
+
+    /// <summary>
+    /// The events handler subscribes to the player's vehicle control, which is ready only after the
+    /// player's Awake.
+    /// </summary>
+    private void Start()
+    {
+        if (m_EventsHandler != null)
+            m_EventsHandler.Misc = this;
+    }
+
     private MyFuncBool m_GlobalMissTarget = new MyFuncBool(10);
     public event System.Func<bool> GlobalMissTarget
     {

@@ -1,6 +1,5 @@
 using Bonuses;
 using PrilaVan;
-using LootBox;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -848,7 +847,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     void AdForReward(Action<AdStateResult> res)
     {
-        AdGenerator.Static_ShowAnyAD(defaultWatchAd: true, periodAfterAd: 2, act: res);
+        AdGenerator.Static_ShowAnyAD(force: true, what: 2, callback: res);
     }
 
     bool CheckAd()
@@ -1582,7 +1581,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     #region Order Gift
 
-    int m_IDGiftTimer;
+    int m_IDGiftTimer = TimerController.NULL_ID;
 
     public void SetOrderOffer(float time = -1)
     {
@@ -1592,8 +1591,9 @@ public class ControllerOfferEvents : MonoBehaviour
         }
         TimerController.StaticUpdateTimer(ref m_IDGiftTimer, time, () =>
         {
+            m_IDGiftTimer = TimerController.NULL_ID;
             ShowOrderOffer();
-        }, isUpdate: false, isStart: true);
+        }, resetCurTime: true, createIfNone: true);
     }
 
 
@@ -1608,7 +1608,7 @@ public class ControllerOfferEvents : MonoBehaviour
             {
                 if (arg == AdStateResult.Finish)
                 {
-                    LootBoxControl.Static_CreateLootBox();
+                    LootBoxControl.Static_CreateLootBox(0);
                 }
                 SetToEndOrderOffer(TypeOffer.GetLootbox);
                 SetOrderOffer();

@@ -1,7 +1,7 @@
 /*
  * Turns game events into changes of the player's star level, which is read and written through the
  * ControllerMiscPolice held in misc. Assigning Misc calls Active, which first detaches every
- * handler and then attaches the damage, respawn and vehicle-entry handlers that the AddRating
+ * handler and then attaches the damage, respawn, spray and vehicle-entry handlers that the AddRating
  * flags allow. Damage reports caused by the player are split into hurt or killed cops, police
  * vehicles and civilians, and each case adds a crime rating or raises the stars to 2. Player
  * death, respawn and a vehicle spray reset the stars to zero.
@@ -74,6 +74,7 @@ public class EventsHandlerPolice : MonoSingleton<EventsHandlerPolice>
 			UnitStaticEvents.GlobalTakenDamage += OnTakeUnitDamage;
 		}
 		GlobalEventInGame.PlayerRespawn += OnRespawnPlayer;
+		PayAndSpray.SprayVehicle += OnSprayVehicle;
 		if (addRating.StealPoliceVehicle)
 		{
 			Player.Info.VehicleControl.BeforeInVehicle += OnSeatVehicle;

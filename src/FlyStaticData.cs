@@ -43,10 +43,10 @@ public class FlyStaticData : TemplateStaticData
                 temp = new FlyStatsData(0, infoMax,
                     new FlyStatsInfo[]
                     {
-                        new FlyStatsInfo(80, 130, 70, (int)FlyKinds.APACHE){ Name = "Apache", DisplayName = "Apoche" },
-                        new FlyStatsInfo(100, 160, 90, (int)FlyKinds.CIVIL_HELLY){ Name = "CivilHelicopter", DisplayName = "Civil" },
-                        new FlyStatsInfo(70, 110, 80, (int)FlyKinds.QUADRO_BATH){ Name = "QuadroBath", DisplayName = "Quadro Bath" },
-                        new FlyStatsInfo(100, 130, 100, (int)FlyKinds.JET_PACK){ Name = "JetPack", DisplayName = "JetPack" }
+                        new FlyStatsInfo(80, 130, 70, (int)FlyKinds.Apache){ Name = "Apache", DisplayName = "Apoche" },
+                        new FlyStatsInfo(100, 160, 90, (int)FlyKinds.CivilHelicopter){ Name = "CivilHelicopter", DisplayName = "Civil" },
+                        new FlyStatsInfo(70, 110, 80, (int)FlyKinds.Bath){ Name = "QuadroBath", DisplayName = "Quadro Bath" },
+                        new FlyStatsInfo(100, 130, 100, (int)FlyKinds.Jetpack){ Name = "JetPack", DisplayName = "JetPack" }
                     }
                 )
                 {
@@ -56,9 +56,9 @@ public class FlyStaticData : TemplateStaticData
                 categoryList.Add(temp);
                 itemsList.AddRange(temp.Items);
 
-                InitPrefabs((int)PrefabTypeVehicle.MODEL, itemsList, "Vehicles/Fly/Models/M_", false, true);
-                InitPrefabs((int)PrefabTypeVehicle.GAME, itemsList, "Vehicles/Fly/Game/", false, true);
-                InitPrefabs((int)PrefabTypeVehicle.WRECKED, itemsList, "Vehicles/Fly/Wrecked/W_", false, true);
+                InitPrefabs((int)PrefabTypeVehicle.Model, itemsList, "Vehicles/Fly/Models/M_", false, true);
+                InitPrefabs((int)PrefabTypeVehicle.Game, itemsList, "Vehicles/Fly/Game/", false, true);
+                InitPrefabs((int)PrefabTypeVehicle.Wrecked, itemsList, "Vehicles/Fly/Wrecked/W_", false, true);
     }
 
 	/// <summary>
@@ -67,8 +67,8 @@ public class FlyStaticData : TemplateStaticData
 	/// <param name="ID">Идентификатор транспорта</param>
     public override Stats[] ViewStats(int ID)
     {
-        MotoStatsInfo info = GetInfo<MotoStatsInfo>(ID);
-        return GetData<MotoStatsData>(info.Type).ViewStats(info);
+        FlyStatsInfo info = GetInfo<FlyStatsInfo>(ID);
+        return GetData<FlyStatsData>(info.Type).ViewStats(info);
     }
 #endregion
 
@@ -78,7 +78,7 @@ public class FlyStaticData : TemplateStaticData
     /// <param name="ID">Идентификатор транспорта</param>
     public MotoInfo CreateGameVehicleByIDAtPosition(int ID, Vector3 pos, Quaternion qua)
     {
-        GameObject spawned = GetPrefab(ID, (int)PrefabTypeVehicle.GAME);
+        GameObject spawned = GetPrefab(ID, (int)PrefabTypeVehicle.Game);
         GameObject vehicle = Object.Instantiate(spawned, pos, qua) as GameObject;
         if (vehicle == null)
         {

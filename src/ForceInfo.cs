@@ -24,10 +24,9 @@ public struct ForceInfo
     /// </summary>
     public float PercentDistanceByRadius(Vector3 pos)
     {
-        var sqrDistance = (pos - Position).sqrMagnitude;
-        // The ratio uses squared distance, so with radius 10 a point 5 away gives 25, not 50. A
-        // radius of 0.01 or less always gives 0.
-        return (ExplosionRadius > 0.01f) ? Mathf.Clamp01(sqrDistance / (ExplosionRadius * ExplosionRadius)) * 100 : 0;
+        var distance = (pos - Position).magnitude;
+        // A radius of 0.01 or less always gives 0.
+        return (ExplosionRadius > 0.01f) ? Mathf.Clamp01(distance / ExplosionRadius) * 100 : 0;
     }
 
     /// <summary>

@@ -2,7 +2,7 @@
  * Makes a camera rig follow a target and point its view. Each ManualUpdate moves the rig to the
  * target and turns its yaw, either from player input (HANDLE) or behind a driven car (AUTO_CAR).
  * It can also tilt the pivot child up and down within limits and jitter the camera child for a
- * shake. OnAwake must run first, because it resolves the pivot and camera and stores the default
+ * shake. Awake must run first, because it resolves the pivot and camera and stores the default
  * tilt limits and positions. The yaw target m_TargetRot is shared by the per-frame update and the
  * LookAt methods. SetMode changes which tilt limits and camera placement are in force.
  */
@@ -26,7 +26,7 @@ public class FreeLookCam : MonoBehaviour
     private Quaternion pivotQua;
 
     /// <summary>
-    /// Set by OnAwake and cleared by Destroy, so it refers to the last instance that ran OnAwake.
+    /// Set by Awake and cleared by OnDestroy, so it refers to the last instance that ran Awake.
     /// </summary>
     public static FreeLookCam I;
 
@@ -135,7 +135,7 @@ public class FreeLookCam : MonoBehaviour
 
     public Camera Get => m_Camera;
 
-    protected void Destroy()
+    protected void OnDestroy()
     {
         I = null;
     }
@@ -144,7 +144,7 @@ public class FreeLookCam : MonoBehaviour
     /// m_Camera must resolve here, because camTrans is read from it unconditionally. The pivot
     /// falls back to the rig's first child.
     /// </summary>
-    protected void OnAwake()
+    protected void Awake()
     {
         I = this;
         defTiltMin = m_TiltMin;

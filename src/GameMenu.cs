@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 public class GameMenu : MonoSingleton<GameMenu>
 {

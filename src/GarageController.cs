@@ -349,7 +349,7 @@ public class GarageController : MonoBehaviour
 
     VehicleInfo CreateVehicle(CategoryVehicle category, int type, Color color)
     {
-        return null;
+        return VehiclesMiscStaticData.CreateVehicleWithColor((int)category, type, GaragePosition.position, GaragePosition.rotation, color);
     }
 
     #region UIGarage Control

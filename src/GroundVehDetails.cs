@@ -334,7 +334,7 @@ public abstract class GroundVehDetails : VehicleDetails
                     if (currDist < bestDist)
                     {
                         targetIdx = i;
-                        break;
+                        bestDist = currDist;
                     }
                 }
                 return Doors[targetIdx];
@@ -401,7 +401,7 @@ public abstract class GroundVehDetails : VehicleDetails
         bool pass = TryGetPassenger(passenger, out passInfo);
         // A seated passenger leaves by the door matching their seat; anyone not found gets a
         // randomly chosen door index.
-        int door = pass ? passInfo.Seat : UnityEngine.Random.Range(0, Doors.Length - 1);
+        int door = pass ? passInfo.Seat : UnityEngine.Random.Range(0, Doors.Length);
         return ExitPassenger(passenger, mvr, door, force);
     }
 	
@@ -429,7 +429,6 @@ public abstract class GroundVehDetails : VehicleDetails
             }
             else
             {
-                RemovePassenger(passenger, pos, mvr);
                 if (RemovePassenger(passenger, pos, mvr))
                 {
                     removePass(passenger);

@@ -708,8 +708,8 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
                 deformableMeshFilters[m].mesh.vertices = meshVerts;
                 deformableMeshFilters[m].mesh.RecalculateNormals();
                 deformableMeshFilters[m].mesh.RecalculateBounds();
-                RepairNow = false;
             }
+            RepairNow = false;
         }
     }
 

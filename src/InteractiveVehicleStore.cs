@@ -49,7 +49,7 @@ public class InteractiveVehicleStore : MonoBehaviour
     }
     public GameObject CreateVehicleInZone(int zoneID, IdentifierClass id)
     {
-        return CreateVehicleInZone(zoneID, id.ID, id.Type);
+        return CreateVehicleInZone(zoneID, id.ID, id is VehicleModel ? ((VehicleModel)id).Category : id.Type);
     }
 
     private GameObject CreateVeh(InteractiveCreateZone icz, int type, int category)

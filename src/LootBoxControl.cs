@@ -200,6 +200,8 @@ public class LootBoxControl : MonoSingleton<LootBoxControl>
         // or with an ID missing from the table, it falls back to ID 40 and a count of 2.
         System.Func<Variant, int> weaponRandomRule = delegate (Variant variant)
         {
+            // A fresh list for each roll: crates rolled earlier keep the list they were given.
+            variant.Key.AddIDs = null;
             int maxRand = GetAvailableWeaponIndexs();
             if (maxRand == 0)
             {

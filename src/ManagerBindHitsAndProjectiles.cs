@@ -31,6 +31,13 @@ public class ManagerBindHitsAndProjectiles : MonoBehaviour, IMyManager
         }
     }
 
+    private void Update()
+    {
+        // Nothing else calls IMyManager, so the component advances its managers itself.
+        if (IsUsed)
+            ManualUpdate();
+    }
+
     public void  /*IMyManager Members*/ ManualUpdate()
     {
         // Projectiles are prepared first, then hits are resolved, then projectiles advance, in

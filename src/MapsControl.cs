@@ -81,7 +81,7 @@ public class MapsControl : MonoBehaviour
     public void ShowMap()
     {
         BigMap.Show(true);
-        if (!MapObjects.enabled)
+        if (!MapObjects.isActiveAndEnabled)
             MapObjects.Active(true);
     }
     /// <summary>
@@ -94,7 +94,7 @@ public class MapsControl : MonoBehaviour
             MiniMap.Show(true);
         }
         if (MapObjects != null)
-            if (!MapObjects.enabled)
+            if (!MapObjects.isActiveAndEnabled)
                 MapObjects.Active(true);
     }
 

@@ -1126,7 +1126,6 @@ public class MissionsDialogs : MonoBehaviour
     private void Awake()
     {
         InitNames();
-        Destroy(this);
     }
 
     private void OnDisable()
@@ -1211,7 +1210,7 @@ public class MissionsDialogs : MonoBehaviour
     {
         DialogViewer.RecordDialog[] ds = GetDialog(m, d);
         if (ds == null) return;
-        InnerPlayDialogAudio(null, callback, isMacro);
+        InnerPlayDialogAudio(GetDialogAudio(m, d), callback, isMacro);
 
         int n = ds.Length;
         string[] ss = new string[n];

@@ -206,10 +206,10 @@ public class MobilePhoneControl : MonoBehaviour
 		if (currentCaller == null)
 			return;
 		
+		currentCaller.Cancel();
 		Next();
 		curYI = yiRestart;
 		RestartQueue();
-		currentCaller.Cancel();
 	}
 
 	void Next()

@@ -4,7 +4,6 @@
  * sets have their entry names overwritten slot by slot, so lookups by MotoAnimation index always
  * find the same fixed names whatever was typed in the inspector.
  */
-using MovementEffects;
 using UnityEngine;
 
 public class MotoAnimationClips : MonoBehaviour {

@@ -5,5 +5,7 @@ public enum MotoVisualRemove
     Force,
     Standart,
     Fall,
-    StayStill
+    StayStill,
+    ToPool,
+    Remove
 }

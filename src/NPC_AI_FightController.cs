@@ -87,7 +87,7 @@ public class NPC_AI_FightController
         mode.ExitFight();
         mode = null;
         handler.ctrl.taskManager.TM_ExitProcess(AI_NPC_States.FightingState, 
-                        (int)AI_NPC_FightTasks.FightTask_IdleTask, AI_NPC_ExitOrderTypo.ExitToRelevant);
+                        (int)AI_NPC_FightScenario.Null, AI_NPC_ExitOrderTypo.ExitToRelevant);
     }
 
 

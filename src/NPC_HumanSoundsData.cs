@@ -17,14 +17,14 @@ public class CharacterConstSounds // Do not edit, without to edit programmer
             //Count name sound
             countOptionsNames = new int[countNames];
 
-            countOptionsNames[(int)NPC_HumanSoundList.Yeah] = 1;
-            countOptionsNames[(int)NPC_HumanSoundList.Hello] = 2;
-            countOptionsNames[(int)NPC_HumanSoundList.Goodby] = 2;
-            countOptionsNames[(int)NPC_HumanSoundList.Legs] = 1;
-            countOptionsNames[(int)NPC_HumanSoundList.Fear] = 2;
-            countOptionsNames[(int)NPC_HumanSoundList.Scream] = 1;
-            countOptionsNames[(int)NPC_HumanSoundList.Death] = 2;
-            countOptionsNames[(int)NPC_HumanSoundList.Damage] = 1;
+            countOptionsNames[(int)NPC_HumanSoundList.sayagro] = 1;
+            countOptionsNames[(int)NPC_HumanSoundList.sayhello] = 2;
+            countOptionsNames[(int)NPC_HumanSoundList.sayquestion] = 2;
+            countOptionsNames[(int)NPC_HumanSoundList.push] = 1;
+            countOptionsNames[(int)NPC_HumanSoundList.fear] = 2;
+            countOptionsNames[(int)NPC_HumanSoundList.target] = 1;
+            countOptionsNames[(int)NPC_HumanSoundList.death] = 2;
+            countOptionsNames[(int)NPC_HumanSoundList.hurt] = 1;
     }
 
     public static int GetCountForName(int name)

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Core;
 
 public abstract class ObjectSlots<T, T2> : ObjectsFamily<T2> where T2 : Slot<T>
 {

@@ -424,18 +424,19 @@ public class PlayerController : MonoSingleton<PlayerController>
 
 		private void CheckSlots()
 		{
-			for(int i = 0; i < StaticData.PD.Clothes.Count; i++)
+			// Словари по ключу (вид одежды, слот); копии - обработчики пишут в них же
+			foreach(var pair in new System.Collections.Generic.Dictionary<int, int>(StaticData.PD.Clothes))
 			{
-				int value = StaticData.PD.Clothes[i];
+				int value = pair.Value;
 				if(value == 1)
 				{
-					this.character.Inventory.Clothes.AddClothes((ClothKinds)i);
+					this.character.Inventory.Clothes.AddClothes((ClothKinds)pair.Key);
 				}
 			}
 
-			for(int i = 0; i < StaticData.PD.ClothesOnHero.Count; i++)
+			foreach(var pair in new System.Collections.Generic.Dictionary<int, int>(StaticData.PD.ClothesOnHero))
 			{
-				int value = StaticData.PD.ClothesOnHero[i];
+				int value = pair.Value;
 				if(value > -1)
 				{
 					this.character.Inventory.Clothes.Dress((ClothKinds)value, true);

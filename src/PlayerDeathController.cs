@@ -30,7 +30,7 @@ public class PlayerDeathController : MonoBehaviour
 
 	public void Unregistry(DeathAndRessurection obj)
 	{
-		m_Stack.Push(obj);
+		m_Stack.Remove(obj);
 	}
 
 	private void OnDeath(DeathArgs args)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tanks.BattleRoyal;
 
 public class PlayerSoundControl : CharacterSoundControl {
 	private ILifeEvents lifeEvents;

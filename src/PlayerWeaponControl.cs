@@ -463,7 +463,7 @@ public class PlayerWeaponControl : IChooseWeapon, IBind
 		get { return m_IsAimMode != OFF_AIM_MODE; }
 		set
 		{
-			AimMode = OFF_AIM_MODE;
+			AimMode = value ? MANUAL_AIM_MODE : OFF_AIM_MODE;
 		}
 	}
 	public bool IsAimAttack { get { return m_IsAimMode == ON_CLICK_ATTACK_AIM_MODE; } }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using IoCPlusPlus;
-using StuntGame;
 
 public class RightPanel : MonoBehaviour
 {

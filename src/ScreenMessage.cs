@@ -127,6 +127,7 @@ public class ScreenMessage : MonoSingleton<ScreenMessage>
             yield break;
         }
         yield return new WaitForSeconds(delay);
+        HideTooltip();
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using C;
 
 public class SoundPolice : MonoBehaviour {
     private ControllerMiscPolice misc;

@@ -12,29 +12,3 @@ class StateManager : StateManager<int , IState> {
             m_CurrentState.UpdateState();
     }
 }
-
-/// <summary>
-/// Интерфейс активного состояния, работает по принципу IDisposable,
-/// Вызов start перед активным состоянием
-/// Вызов exit перед его окончанием
-/// </summary>
-public interface IState {
-    /// <summary>
-    /// Конец состояния
-    /// </summary>
-    void ExitState();
-    /// <summary>
-    /// Начало состояния
-    /// </summary>
-    void StartState();
-    /// <summary>
-    /// Обновление состояния
-    /// </summary>
-    void UpdateState();
-}
-
-/// <summary>
-/// Interface with additional state for fixed Update
-/// </summary>
-public interface IFixedState {
-}

@@ -216,7 +216,7 @@ public class StaticData {
             }
 
             // nullable if
-            if(m_LocalLoad == null) {
+            if(m_LocalLoad != null) {
                 // загрузка отдельного поля в объект
                 record.ForLoad(m_LocalLoad.Get(record.Name, string.Empty));
 

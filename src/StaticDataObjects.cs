@@ -9,9 +9,9 @@ public class StaticDataObjects {
     public static FlyStaticData Fly = new FlyStaticData();
 
     private static Dictionary<int, BasicTemplateData> m_VehicleData = new Dictionary<int, BasicTemplateData>() {
-        { (int)CategoryVehicle.Car, Cars },
-        { (int)CategoryVehicle.Moto, Cars },
-        { (int)CategoryVehicle.Fly, Fly }
+        { (int)CategoryVehicle.CAR, Cars },
+        { (int)CategoryVehicle.MOTORCYCLE, Moto },
+        { (int)CategoryVehicle.FLY, Fly }
     };
 
     public static BasicTemplateData VehicleData(CategoryVehicle cat) {

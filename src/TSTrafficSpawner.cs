@@ -130,6 +130,7 @@ public class TSTrafficSpawner : MonoSingleton<TSTrafficSpawner>
         _rb.RB.angularVelocity = TransUtil.V3Zero;
         _rb.TF.position = pos;
         _rb.TF.rotation = rot;
+        _rb.GO.SetActive(true);
 
         AI.enabled = true;
         nav.enabled = true;
@@ -190,6 +191,8 @@ public class TSTrafficSpawner : MonoSingleton<TSTrafficSpawner>
             }
             else if (!CanSpawnPeop)
             {
+                nav.UnreserveAll(true);
+                AI.Enable(false);
                 return false;
             }
 

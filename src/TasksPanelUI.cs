@@ -52,7 +52,7 @@ public class TasksPanelUI : MonoBehaviour
 
     private void DeactiveAvailableMission(bool state)
     {
-        if (NotAvailableMission.activeSelf)
+        if (NotAvailableMission.activeSelf != state)
         {
             NotAvailableMission.SetActive(state);
         }

@@ -2,7 +2,6 @@
  * Runs integer-keyed timed states, adding a ManualUpdate that passes each frame's delta time to
  * the current state, if one is set.
  */
-using Finegamedesign.Utils;
 
 public class TimedStateManager : StateManager<int, ITimedState>
 {

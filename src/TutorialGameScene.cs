@@ -57,7 +57,7 @@ public class TutorialGameScene : IMission
             TSTrafficSpawner.I.IsSpawningOnDistance = state;
             if (!state)
             {
-                TSTrafficSpawner.I.ActiveAllCars(false);
+                TSTrafficSpawner.I.ActiveAllCars(false, false);
             }
             else
             {
@@ -532,6 +532,8 @@ public class TutorialGameScene : IMission
         ControllerOfferEvents.Static_SetBlock(false, true);
         SetActiveUIElements(ACTIVE_UI_ALL);
         GlobalLogics(true);
+        PlayerPrefs.SetInt("Tutorial", 1);
+        SaveDataController.SaveData();
         CallEvent(EventType.End);
         
     }

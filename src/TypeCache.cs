@@ -2,7 +2,7 @@ using UnityEngine;
 
 public enum TypeCache
 {
-    None,
+    NotCache,
     Editor,
     OnAwake,
     OnStart,

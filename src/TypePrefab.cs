@@ -4,5 +4,6 @@ public enum TypePrefab
 {
     Game,
     Model,
-    Info
+    Info,
+    View
 }

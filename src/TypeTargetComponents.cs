@@ -2,7 +2,7 @@ using UnityEngine;
 
 public enum TypeTargetComponents
 {
-    None,
+    Do_Not_Receive_Components,
     Self,
     Childs,
     Parent,

@@ -190,8 +190,8 @@ public class UIGamePanel : MonoSingleton<UIGamePanel>
         {
             m_BindWithJoystick = new BindWithMobileJoystick(CharacterPanel.ButtonAttack, CharacterPanel.MobileJoy, 1);
         }
-        m_BindWithTouchPad.Bind(m_BindWithTouchPad.BIND);
-        m_BindWithJoystick.Bind(m_BindWithJoystick.BIND);
+        m_BindWithTouchPad.Bind(state ? m_BindWithTouchPad.BIND : m_BindWithTouchPad.UNBIND);
+        m_BindWithJoystick.Bind(state ? m_BindWithJoystick.BIND : m_BindWithJoystick.UNBIND);
     }
 
     void HandlerChangeWeapon(ChooseWeaponController.Args args)
@@ -233,7 +233,7 @@ public class UIGamePanel : MonoSingleton<UIGamePanel>
         {
             VehiclePanel.SetGroundVehicle(state);
         }
-        MonoSingleton<QuickAccessPanelControl>.I.Mode = (state) ? QuickAccessPanelControl.ModeType.CarControl : QuickAccessPanelControl.ModeType.CharacterControl;
+        MonoSingleton<QuickAccessPanelControl>.I.Mode = (state) ? QuickAccessPanelControl.ModeType.Vehicle : QuickAccessPanelControl.ModeType.Character;
 
         CEB.SetSprite(state);
 

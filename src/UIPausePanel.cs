@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Obfuscator.Attribute;
-using Services.Interfaces;
 
 
 public class UIPausePanel : MonoSingleton<UIPausePanel>

@@ -7,7 +7,6 @@
  * wrap-around, and button 2 buys with money. The exit button reports id 0, which closes the panel.
  */
 using System;
-using Logic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

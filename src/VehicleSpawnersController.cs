@@ -107,7 +107,7 @@ public class VehicleSpawnersController : MonoBehaviour, IEqualityComparer<Vehicl
         if (curCategory <= 0) return k;
         if (carPrefabs.Length == 0) k.Category = CategoryVehicle.MOTORCYCLE;
         else if (motoPrefabs.Length == 0) k.Category = CategoryVehicle.CAR;
-        else k.Category = (CategoryVehicle)MasterScript.rand.Next(0, curCategory);
+        else k.Category = (CategoryVehicle)MasterScript.rand.Next(0, (int)CategoryVehicle.FLY);
         
         if (k.Category == CategoryVehicle.CAR) k.Type = (int)carPrefabs[MasterScript.rand.Next(0, carPrefabs.Length)].Kind;
         else k.Type = (int)motoPrefabs[MasterScript.rand.Next(0, motoPrefabs.Length)].Kind;
@@ -172,6 +172,7 @@ public class VehicleSpawnersController : MonoBehaviour, IEqualityComparer<Vehicl
 
     void OnDestroy()
     {
+        countThisClassExemplars--;
         if (countThisClassExemplars == 0) pool.Clear();
     }
     

@@ -42,9 +42,9 @@ public class CarStaticData : TemplateStaticData
 
         categoryList.Add(categories[0]);
         itemsList.AddRange(categories[0].Items);
-        InitPrefabs(0, itemsList, "Vehicles/Cars/Models/M_");
-        InitPrefabs(2, itemsList, "Vehicles/Cars/Game/");
-        InitPrefabs(1, itemsList, "Vehicles/Cars/Wrecked/W_");
+        InitPrefabs(0, itemsList, "Vehicles/Cars/Models/M_", false);
+        InitPrefabs(2, itemsList, "Vehicles/Cars/Game/", false);
+        InitPrefabs(1, itemsList, "Vehicles/Cars/Wrecked/W_", false);
     }
 
     public override Stats[] ViewStats(int ID)
@@ -87,9 +87,9 @@ public class MotoStaticData : TemplateStaticData
         categoryList.Add(categories[0]);
         itemsList.AddRange(categories[0].Items);
 
-        InitPrefabs(0, itemsList, "Vehicles/Bikes/Models/M_");
-        InitPrefabs(2, itemsList, "Vehicles/Bikes/Game/");
-        InitPrefabs(1, itemsList, "Vehicles/Bikes/Wrecked/W_");
+        InitPrefabs(0, itemsList, "Vehicles/Bikes/Models/M_", false);
+        InitPrefabs(2, itemsList, "Vehicles/Bikes/Game/", false);
+        InitPrefabs(1, itemsList, "Vehicles/Bikes/Wrecked/W_", false);
     }
 
     public override Stats[] ViewStats(int ID)

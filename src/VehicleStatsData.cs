@@ -11,7 +11,7 @@ public class VehicleStatsData : TemplateData
     public override Stats[] ViewStats(IdentifierClass typeWI)
     {
         VehicleStatsInfo info = typeWI as VehicleStatsInfo;
-        VehicleStatsInfo maxStats = typeWI as VehicleStatsInfo;
+        VehicleStatsInfo maxStats = MaxStats as VehicleStatsInfo;
 
         string[] names = StatsName;
         return new Stats[]
@@ -25,14 +25,14 @@ public class VehicleStatsData : TemplateData
 
 public class CarStatsData : VehicleStatsData
 {
-    public CarStatsData(int id, CarStatsInfo maxStats, CarStatsInfo[] items)
+    public CarStatsData(int id, CarStatsInfo maxStats, params CarStatsInfo[] items)
         : base(id, maxStats, items)
     { }
 }
 
 public class MotoStatsData : VehicleStatsData
 {
-    public MotoStatsData(int id, MotoStatsInfo maxStats, MotoStatsInfo[] items)
+    public MotoStatsData(int id, MotoStatsInfo maxStats, params MotoStatsInfo[] items)
         : base(id, maxStats, items)
     { }
 }

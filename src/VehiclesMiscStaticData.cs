@@ -44,13 +44,18 @@ public class VehiclesMiscStaticData : MonoBehaviour
     public static VehicleInfo CreateVehicle(int category, int type, Vector3 pos = default(Vector3), Quaternion rot = default(Quaternion))
     {
         var categ = (CategoryVehicle)category;
-        return null;
+        GameObject go = CreateGameVehicleByID(categ, type, pos, rot);
+        return go == null ? null : go.GetComponent<VehicleInfo>();
     }
 
     public static VehicleInfo CreateVehicleWithColor(int category, int type, Vector3 pos = default(Vector3), Quaternion rot = default(Quaternion), Color color = default(Color))
     {
-        var categ = (CategoryVehicle)category;
-        return null;
+        var info = CreateVehicle(category, type, pos, rot);
+        if (info != null)
+        {
+            info.Details.SetColor(color);
+        }
+        return info;
     }
 
     public static GameObject[] GetPrefabsUsedInTraffic()
@@ -94,7 +99,50 @@ public class VehiclesMiscStaticData : MonoBehaviour
         isInit = true;
         MiscVehiclePath[0] = PrefabCarRoot;
         MiscVehiclePath[1] = PrefabMotoRoot;
+
+        // Таблица цветов: каждому транспорту каталога - палитра по умолчанию
+        var list = new List<MiscInformationVehicle>();
+        for (int category = 0; category < CountCategoryVehicle; category++)
+        {
+            list.Clear();
+            var d = StaticDataObjects.VehicleData(category);
+            if (d != null)
+            {
+                var keys = d.DataKeys;
+                for (int k = 0; k < keys.Length; ++k)
+                {
+                    var items = d.GetData<VehicleStatsData>(keys[k]).Items;
+                    for (int i = 0; i < items.Length; ++i)
+                    {
+                        list.Add(new MiscInformationVehicle
+                        {
+                            ID = items[i].ID,
+                            Type = category,
+                            Name = items[i].Name,
+                            Colors = DefaultColors,
+                            CountColors = DefaultColors.Length
+                        });
+                    }
+                }
+            }
+            vehiclesMisc[category] = list.ToArray();
+        }
     }
+
+    /// <summary>
+    /// Палитра транспорта по умолчанию
+    /// </summary>
+    private static readonly Color32[] DefaultColors = new Color32[]
+    {
+        new Color32(255, 255, 255, 255),
+        new Color32(20, 20, 20, 255),
+        new Color32(150, 150, 155, 255),
+        new Color32(180, 20, 20, 255),
+        new Color32(20, 60, 170, 255),
+        new Color32(30, 120, 40, 255),
+        new Color32(230, 190, 30, 255),
+        new Color32(230, 110, 20, 255)
+    };
 
     #region PrefabData
     /// <summary>

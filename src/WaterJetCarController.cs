@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 public class WaterJetCarController : MonoBehaviour
 {
     private WaterJetCar m_CurrentCar;

@@ -3,7 +3,6 @@
  * source.
  */
 using UnityEngine;
-using Core;
 
 public class WaterKill : MonoSingleton<WaterKill> {
 

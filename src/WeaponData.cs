@@ -12,7 +12,7 @@ public class WeaponData : TemplateData
     /// </summary>
     public static string[] StatsName;
     
-    public WeaponData (int ID, FullWeaponInfo maxStats, FullWeaponInfo[] items) : base (ID, maxStats, items) {}
+    public WeaponData (int ID, FullWeaponInfo maxStats, params FullWeaponInfo[] items) : base (ID, maxStats, items) {}
 
     public override Stats[] ViewStats(IdentifierClass _info)
     {

@@ -34,10 +34,10 @@ public class WeaponDataInit
     private static WeaponData GetMelee(FullWeaponInfo max)
     {
         return new WeaponData(
-            (int)KindWeapon.FISTS,
+            (int)WeaponsSubTypes.FISTS,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.MELEE, 0, "Fists")
+                new WeaponInfo((int)WeaponsKinds.Fists, 0, "Fists")
                     .SetDamage(5)
                     .SetMisc(5, true, true))
             { CombatControlCreator = () => new CharacterFightCombat() })
@@ -47,10 +47,10 @@ public class WeaponDataInit
     private static WeaponData GetPistols(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.PISTOLS,
+            (int)WeaponsSubTypes.PISTOL,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.PISTOL_1, 0, "G-17")
+                new WeaponInfo((int)WeaponsKinds.G_17, 0, "G-17")
                     .SetBaseData(12, 120, 1.7f, 0.5f)
                     .SetDispersion(0f, 0f, 0f, 0f)
                     .SetDamage(9)
@@ -58,7 +58,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.PISTOL_2, 0, "G-17 Laser")
+                new WeaponInfo((int)WeaponsKinds.G_17_Laser, 0, "G-17 Laser")
                     .SetBaseData(12, 360, 1.7f, 0.5f)
                     .SetDispersion(0f, 0.05f, 0.01f, 0.04f)
                     .SetDamage(10)
@@ -66,7 +66,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.PISTOL_3, 0, "G-17 Silence")
+                new WeaponInfo((int)WeaponsKinds.G_17_Muff, 0, "G-17 Silence")
                     .SetBaseData(12, 360, 1.7f, 0.5f)
                     .SetDispersion(0f, 0.025f, 0.01f, 0.015f)
                     .SetDamage(8)
@@ -74,7 +74,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.PISTOL_4, 0, "G-17 Full")
+                new WeaponInfo((int)WeaponsKinds.G_17_Laser_Muff, 0, "G-17 Full")
                     .SetBaseData(12, 360, 1.7f, 0.5f)
                     .SetDispersion(0f, 0f, 0.01f, 0.05f)
                     .SetDamage(8)
@@ -87,10 +87,10 @@ public class WeaponDataInit
     private static WeaponData GetAssaultRifles(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.ASSAULT_RIFLE,
+            (int)WeaponsSubTypes.SUBMACHINE,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.A_RIFlE_1, 0, "ShotShower")
+                new WeaponInfo((int)WeaponsKinds.ShotShower, 0, "ShotShower")
                     .SetBaseData(30, 900, 2, 0.1f)
                     .SetDispersion(0f, 0.05f, 0.01f, 0.025f)
                     .SetDamage(12.5f)
@@ -98,7 +98,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.A_RIFlE_2, 0, "ShotShower Silence")
+                new WeaponInfo((int)WeaponsKinds.ShotShower_Muff, 0, "ShotShower Silence")
                     .SetBaseData(30, 900, 1.3f, 0.1f)
                     .SetDispersion(0f, 5e-2f, 1e-2f, 0.015f)
                     .SetDamage(10)
@@ -111,10 +111,10 @@ public class WeaponDataInit
     private static WeaponData GetShotguns(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.SHOTGUN,
+            (int)WeaponsSubTypes.SHOTGUN,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.SHOTGUN_1, 0, "Stack-1798")
+                new WeaponInfo((int)WeaponsKinds.Stack_1798, 0, "Stack-1798")
                     .SetBaseData(8, 80, 2, 1.2f)
                     .SetDispersion(1e-2f, 0.1f, 1e-2f, 0.1f)
                     .SetDamage(120)
@@ -127,10 +127,10 @@ public class WeaponDataInit
     private static WeaponData GetRifles(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.RIFLE,
+            (int)WeaponsSubTypes.RIFLE,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.RIFLE_1, 0, "M-2004")
+                new WeaponInfo((int)WeaponsKinds.M_2004, 0, "M-2004")
                     .SetBaseData(30, 300, 3, 0.1f)
                     .SetDispersion(0f, 1e-2f, 0.002f, 1e-2f)
                     .SetDamage(10)
@@ -138,7 +138,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.RIFLE_2, 0, "M-2004 Collimator")
+                new WeaponInfo((int)WeaponsKinds.M_2004_Collim, 0, "M-2004 Collimator")
                     .SetBaseData(30, 900, 3, 0.1f)
                     .SetDispersion(0f, 0.1f, 1e-2f, 5e-3f)
                     .SetDamage(20)
@@ -146,7 +146,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.RIFLE_3, 0, "M-2004 Silence")
+                new WeaponInfo((int)WeaponsKinds.M_2004_Muff, 0, "M-2004 Silence")
                     .SetBaseData(30, 900, 3, 1e-1f)
                     .SetDispersion(0f, 0.05f, 1e-2f, 5e-3f)
                     .SetDamage(15)
@@ -154,7 +154,7 @@ public class WeaponDataInit
                     .SetMisc(5, false, true))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.RIFLE_4, 0, "M-2004 Full")
+                new WeaponInfo((int)WeaponsKinds.M_2004_Collim_Muff, 0, "M-2004 Full")
                     .SetBaseData(30, 900, 3, 0.1f)
                     .SetDispersion(0, 0, 0, 0)
                     .SetDamage(20)
@@ -167,10 +167,10 @@ public class WeaponDataInit
     private static WeaponData GetSnipers(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.SNIPER,
+            (int)WeaponsSubTypes.SNIPER,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.SNIPER_1, 0, "SV-106")
+                new WeaponInfo((int)WeaponsKinds.SV_106, 0, "SV-106")
                     .SetBaseData(5, 50, 3, 1.5f)
                     .SetDispersion(0f, 0f, 0f, 0f)
                     .SetDamage(150)
@@ -183,10 +183,10 @@ public class WeaponDataInit
     private static WeaponData GetMiniguns(FullWeaponInfo max)
     {
         return new WeaponData(
-            (int)KindWeapon.MG,
+            (int)WeaponsSubTypes.MINIGUN,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.MINIGUN_1, 0, "M134")
+                new WeaponInfo((int)WeaponsKinds.M134, 0, "M134")
                     .SetBaseData(200, 2000, 5, 0.04f)
                     .SetDispersion(0f, 0f, 0.02f, 0.1f)
                     .SetDamage(12)
@@ -200,14 +200,14 @@ public class WeaponDataInit
     private static WeaponData GetRocketLaunchers(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.RPG,
+            (int)WeaponsSubTypes.LAUNCHER,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.RPG_1, 0, "Decider")
+                new WeaponInfo((int)WeaponsKinds.Decider, 0, "Decider")
                     .SetBaseData(1, 10, 3, 0.5f)
                     .SetDispersion(0f, 0f, 0f, 0f)
                     .SetDamage(500)
-                    .SetProjectile((int)KindProjectile.ROCKET, 1e2f, 1.5e2f, 1e3f, 1)
+                    .SetProjectile((int)ProjectileType.Rocket, 1e2f, 1.5e2f, 1e3f, 1)
                     .SetMisc(5, false, false))
             { CombatControlCreator = rangeCombat, })
         { Name = StaticData.RUL ? "Ракетницы" : "Launchers" };
@@ -216,20 +216,20 @@ public class WeaponDataInit
     private static WeaponData GetGrenades(FullWeaponInfo max, Func<IState> rangeCombat)
     {
         return new WeaponData(
-            (int)KindWeapon.GRENADE,
+            (int)WeaponsSubTypes.GRENADE,
             max,
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.GRENADE_1, 0, "Grenade_F-1")
+                new WeaponInfo((int)WeaponsKinds.F_1, 0, "Grenade_F-1")
                     .SetBaseData(1, 1000, 1, 1)
                     .SetDamage(300)
-                    .SetProjectile((int)KindProjectile.GRENADE_F1, 1f, 10f, 50f, 1)
+                    .SetProjectile((int)ProjectileType.Grenade_lemon, 1f, 10f, 50f, 1)
                     .SetMisc(5, false, false))
             { CombatControlCreator = rangeCombat, },
             new FullWeaponInfo(
-                new WeaponInfo((int)RangeID.GRENADE_2, 0, "Grenade_Holy")
+                new WeaponInfo((int)WeaponsKinds.Holy_grenade, 0, "Grenade_Holy")
                     .SetBaseData(1, 1000, 1, 1)
                     .SetDamage(300)
-                    .SetProjectile((int)KindProjectile.GRENADE_HOLY, 1f, 10f, 50f, 1)
+                    .SetProjectile((int)ProjectileType.Grenade_holy, 1f, 10f, 50f, 1)
                     .SetMisc(5, false, false))
             { CombatControlCreator = rangeCombat, })
         { Name = StaticData.RUL ? "Гранаты" : "Grenades" };

@@ -6,7 +6,6 @@
  * return how many entries they wrote.
  */
 using UnityEngine;
-using Core;
 
 public sealed class WeaponFamilies : Families<WeaponsFamily, GlobalWeapon>, 
                                       IPoolByIntIDSimpleReturn<WeaponsFamily>, ISwitcherIDs

@@ -5,7 +5,6 @@
  * Available is above zero, so every emptiness test here follows availability.
  */
 using UnityEngine;
-using Core;
 
 public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>, 
                                     IPoolByIntIDSimpleReturn<GlobalWeapon>

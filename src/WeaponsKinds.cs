@@ -90,5 +90,10 @@ public enum WeaponsKinds
 	R79,
 	R80,
 	R81,
-	None
+	None,
+	// Оружие армии (FMPoliceController), которого нет в каталоге
+	Stack_1363,
+	Stack_1669,
+	// Заглушка WeaponPickup: не совпадает ни с одним видом, чтобы смена вида пересобрала модель
+	WP_CONTROLLER
 }

@@ -17,5 +17,15 @@ public enum WeaponsSubTypes
     FISTS,
     SPECIAL,
     MINIGUN,
-    NONE
+    NONE,
+    // Те же категории под другими именами (ChooseWeaponController, PlayerCrosshair)
+    SUBMACHINEGUN = SUBMACHINE,
+    ASSAULTRIFLE = RIFLE,
+    SNIPERRIFLE = SNIPER,
+    KNIFE = MELEE,
+    // Категории, в каталоге которых пока нет оружия
+    SWORD = 12,
+    MOLOTOV,
+    EXPLOSIVE,
+    ADDITIONAL
 }

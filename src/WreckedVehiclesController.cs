@@ -66,7 +66,7 @@ public class WreckedVehiclesController : MonoSingleton<WreckedVehiclesController
             obj = null;
             return false;
         }
-        GameObject pref = info.GetPrefab(key.ID);
+        GameObject pref = info.GetPrefab(key.ID, (int)PrefabTypeVehicle.Wrecked);
         if (pref == null)
         {
             obj = null;
@@ -195,7 +195,7 @@ public class WreckedVehiclesController : MonoSingleton<WreckedVehiclesController
     }
     private GameObject GetPrefab(int category, int id)
     {
-        return StaticDataObjects.VehicleData(category).GetPrefab(id);
+        return StaticDataObjects.VehicleData(category).GetPrefab(id, (int)PrefabTypeVehicle.Wrecked);
     }
     private bool Get(int id, int category, out WreckedVeh wreck)
     {
@@ -204,13 +204,13 @@ public class WreckedVehiclesController : MonoSingleton<WreckedVehiclesController
         Dictionary<int, List<WreckedVeh>> types;
         if (!VehiclesPools.TryGetValue(category, out types))
         {
-            EditorDebugError.AnyError(GetType(), "Category wreck vehicle not exist");
+            EditorDebugError.AnyError(GetType(), "Category wreck vehicle not exist", false);
             return false;
         }
         List<WreckedVeh> temp;
         if (!types.TryGetValue(id, out temp))
         {
-            EditorDebugError.AnyError(GetType(), "Type wreck vehicle not exist");
+            EditorDebugError.AnyError(GetType(), "Type wreck vehicle not exist", false);
             return false;
         }
 
@@ -230,7 +230,7 @@ public class WreckedVehiclesController : MonoSingleton<WreckedVehiclesController
             wreck.hull = Instantiate(GetPrefab(category, id));
             if (wreck.hull == null)
             {
-                EditorDebugError.AnyError(GetType(), "Wreck vehicle is not Instantiate");
+                EditorDebugError.AnyError(GetType(), "Wreck vehicle is not Instantiate", false);
                 return false;
             }
             wreck.thisTrans = wreck.hull.transform;

@@ -8,6 +8,16 @@ namespace Air
     /// </summary>
     public class AircraftBase : MonoBehaviour, IReceiver<ChannelsInfo>, ITransmitter<TelemetryInfo>
     {
+        /// <summary>
+        /// Номер канала управления (индекс в sens и Channels)
+        /// </summary>
+        public enum ChannelNums
+        {
+            Roll,
+            Pitch,
+            Gas,
+            Yav
+        }
 
         #region SerializeFields
         

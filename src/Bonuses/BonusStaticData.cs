@@ -221,7 +221,7 @@ namespace Bonuses
                 PanelID = 0,
                 Cost = 2000,
                 CostAds = 2,
-                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarKinds.LightTank); },
+                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarsKinds.Tank); },
                 CanFunc = () => { return !CheckBlock(BonusTypes.Tank); },
             };
             InitTexts(data, kName,
@@ -235,7 +235,7 @@ namespace Bonuses
                 Type = BonusTypes.FireTruck,
                 PanelID = 0,
                 Cost = 1000,
-                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarKinds.FireTruck); },
+                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarsKinds.FireEngine); },
                 CanFunc = () => { return !CheckBlock(BonusTypes.FireTruck); },
             };
             InitTexts(data, kName,
@@ -249,7 +249,7 @@ namespace Bonuses
                 Type = BonusTypes.SportCar,
                 PanelID = 0,
                 Cost = 1000,
-                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarKinds.Sport); },
+                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarsKinds.SportCar); },
                 CanFunc = () => { return !CheckBlock(BonusTypes.SportCar); },
             };
             InitTexts(data, kName,
@@ -263,7 +263,7 @@ namespace Bonuses
                 Type = BonusTypes.MonsterTruck,
                 PanelID = 0,
                 Cost = 1000,
-                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarKinds.Monster); },
+                CallAction = () => { CreateVehicle(CategoryVehicle.CAR, (int)CarsKinds.MonsterTrack); },
                 CanFunc = () => { return !CheckBlock(BonusTypes.MonsterTruck); },
             };
             InitTexts(data, kName,

@@ -31,7 +31,7 @@ namespace House
 
             Clone(ic);
 
-            Type = Category; // Yeh. T.K. category and subtype is a same code.
+            Category = Type; // Yeh. T.K. category and subtype is a same code.
 
             Visible = Available = (Byte)1;
         }

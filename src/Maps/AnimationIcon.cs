@@ -39,7 +39,7 @@ namespace Maps
         {
             // True when an icon's sprite renderer or its object is gone. Callers use it to skip
             // work on destroyed icons.
-            return MapIcon.Icon == null || MapIcon.Icon.gameObject == null || MiniMapIcon.Icon == null || MapIcon.Icon.gameObject == null;
+            return MapIcon.Icon == null || MapIcon.Icon.gameObject == null || MiniMapIcon.Icon == null || MiniMapIcon.Icon.gameObject == null;
         }
 
         #region Set props

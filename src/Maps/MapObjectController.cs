@@ -9,7 +9,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Logic;
 
 namespace Maps
 {

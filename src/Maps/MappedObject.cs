@@ -3,7 +3,6 @@
  * it follow its transform and registers it; when destroyed it unregisters it.
  */
 using UnityEngine;
-using Logic;
 
 namespace Maps
 {

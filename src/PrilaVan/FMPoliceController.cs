@@ -364,7 +364,7 @@ namespace PrilaVan
             bool hasAgroPoints = character.NPC_AI != null && character.NPC_AI.fightHandler != null && character.NPC_AI.fightHandler.points != null;
             if (hasAgroPoints)
             {
-                if (mainTarget.GetComponent<ILifeControl>() is { Lived: false })
+                if (mainTarget.GetComponent<ILifeControl>() is ILifeControl targetLife && !targetLife.Lived)
                 {
                     character.NPC_AI.fightHandler.points.agroSomething = 300;
                     character.NPC_AI.fightHandler.points.PlusAgroPoint(AI_NPC_AgroPoints.Agro_Something);
@@ -378,7 +378,7 @@ namespace PrilaVan
                 }
                 else
                 {
-                    character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, isTurnOn: true);
+                    character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, force: true);
                 }
             }
             if (sqrdist < 625f)
@@ -445,7 +445,7 @@ namespace PrilaVan
                     if (walkerController.gameObject.activeInHierarchy && walkerController.Character.LifeControl.Lived)
                     {
                         DelayedAgro(walkerController, sqrDistance);
-                        walkerController.Character.Character.ActiveOnMiniMap(active: true);
+                        walkerController.Character.Character.ActiveOnMiniMap(state: true);
                     }
                 }
                 return;
@@ -468,9 +468,9 @@ namespace PrilaVan
                     {
                         continue;
                     }
-                    walker.Character.Character.ActiveOnMiniMap(active: false);
+                    walker.Character.Character.ActiveOnMiniMap(state: false);
                     walker.Character.CombatControl.Target = null;
-                    walker.Character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, isTurnOn: true);
+                    walker.Character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, force: true);
                 }
                 return;
             }
@@ -486,7 +486,7 @@ namespace PrilaVan
                 else if (walker.gameObject.activeSelf && walker.Character.CombatControl.Target != null)
                 {
                     walker.Character.CombatControl.Target = null;
-                    walker.Character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, isTurnOn: true);
+                    walker.Character.NPC_AI.NPC_Order(AI_NPC_States.FreedomState, 1, force: true);
                 }
             }
         }

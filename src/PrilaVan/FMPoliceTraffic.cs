@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrilaVan.FM;
 using UnityEngine;
 namespace PrilaVan {
     public class FMPoliceTraffic : MonoBehaviour {
@@ -166,7 +165,7 @@ namespace PrilaVan {
                 veh.AI.forcedRespawn = false;
                 veh.LinkToController.Reset1(veh.LinkToController.GetOutput().canControl, false);
                 veh.Details.KickAllPassengers(true, false);
-                veh.GO.SetActive(false);
+                m_Pool.Despawn(veh);
             }
         }
 
@@ -285,6 +284,7 @@ namespace PrilaVan {
             physic.RB.angularVelocity = TransUtil.V3Zero;
             physic.TF.position = v;
             physic.TF.rotation = n;
+            physic.GO.SetActive(true);
 
             AI.enabled = true;
             nav.enabled = true;

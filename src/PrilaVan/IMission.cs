@@ -155,7 +155,7 @@ namespace PrilaVan
             }
 
             string name;
-            if (go.GetIdName(out name))
+            if (IdentifiersUtility.GetIdName(go, out name))
             {
                 AddEventMessage(name);
             }

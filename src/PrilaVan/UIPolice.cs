@@ -1,5 +1,4 @@
 using UnityEngine;
-using C;
 using UnityEngine.UI;
 
 namespace PrilaVan

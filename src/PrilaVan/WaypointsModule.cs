@@ -1,5 +1,4 @@
 using PrilaVan;
-using Player;
 using System;
 using UnityEngine;
 

@@ -205,7 +205,7 @@ namespace SOLTAZO
 			if (info.State != SOLTAZOQuestGiverState.NoReady)
 				SOLTAZOQuestGiverControl.Enter(this);//если зашёл и квестгивер готов уже создавать миссию
 			else
-				EditorDebugError.AnyError(GetType(), " QuestGiver has NoReady state, but he is enter.", log: true);//если он в состоянии NoReady (дебаг).
+				EditorDebugError.AnyError(GetType(), " QuestGiver has NoReady state, but he is enter.", IsSendAnalytics: true);//если он в состоянии NoReady (дебаг).
 		}
 		//корутина для задержки вывода на нпц между миссиями в одном и том же QuestGiver`e
 		private System.Collections.IEnumerator WaitDelay(float second) {

@@ -93,6 +93,7 @@ namespace SOLTAZO
                             RewardText[cnt].gameObject.SetActive(false);
                     }
             } else if (info.State == SOLTAZOQuestGiverState.Wait) {
+                SOLTAZOQuestGiverControl.Change -= Show;
                 SOLTAZOQuestGiverControl.Change += Show;
                 // Remaining cooldown in ticks is the delay minus the time elapsed since
                 // BeginTimeDelay. A 600 s delay begun 400 s ago leaves 200 s, which is

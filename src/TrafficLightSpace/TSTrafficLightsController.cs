@@ -209,7 +209,7 @@ namespace TrafficLightSpace
                                 TSPointReference point = tli.pointsNormalLight[j];
                                 if (point.isConnector == -1)
                                 {
-                                    point.point2.reservationID = tli.trafficLightID;
+                                    point.point2.reservationID = 0;
                                 }
                                 else
                                 {

@@ -227,10 +227,10 @@ namespace Tutorial
 
             if (inv != null)
             {
-                WeaponArsenalBehaviour weapons = inv.Weapons;
+                WeaponInventory weapons = inv.Weapons;
                 weapons.AddWeapon(gun);
                 weapons.SetUnlimitedAmmo(gun, true);
-                weapons.AddWeaponAmmo(gun, empty: true);
+                weapons.AddWeaponAmmo(gun, 0, true);
                 if (damage > 0)
                 {
                     weapons.GetWeapon(gun).Info.Damage = damage;

@@ -1,0 +1,8 @@
+/// <summary>
+/// Зоны вокруг опасности в состоянии страха.
+/// </summary>
+public enum AI_NPC_FearZones
+{
+    DangerZone,
+    SafeZone
+}

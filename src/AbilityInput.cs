@@ -1,0 +1,8 @@
+/// <summary>
+/// Состояние кнопки способности (приводится к byte).
+/// </summary>
+public enum AbilityInput : byte
+{
+    IDLE,
+    ACTIVE
+}

@@ -1,0 +1,2 @@
+// Событие смены активности ActivityTemplate
+public delegate void ActiveEventHandler(object sender, ActiveEventArgs args);

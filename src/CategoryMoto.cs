@@ -1,0 +1,7 @@
+/// <summary>
+/// Категории мотоциклов (MotoStaticData заводит одну категорию с ID 0).
+/// </summary>
+public enum CategoryMoto
+{
+    CHOPPER
+}

@@ -1,0 +1,6 @@
+public enum CharacterAirState
+{
+    None,
+    Jump,
+    Climb
+}

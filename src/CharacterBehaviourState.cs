@@ -1,0 +1,8 @@
+/// <summary>
+/// Обычное управление или рэгдолл.
+/// </summary>
+public enum CharacterBehaviourState
+{
+    Default,
+    Ragdoll
+}

@@ -1,0 +1,5 @@
+public enum CharacterDropType
+{
+    Money,
+    Weapon
+}

@@ -1,0 +1,6 @@
+public enum CharacterFightState
+{
+    None,
+    Hit,
+    Block
+}

@@ -1,0 +1,7 @@
+public enum CharacterRagdollState
+{
+    None,
+    Fall,
+    Lie,
+    GetUp
+}

@@ -1,0 +1,7 @@
+public enum ConditionType
+{
+	MONEY,
+	GUN_AVAILABLE,
+	HAS_GUN_AND_AMMO,
+	CURRENT_NUMBER_MISSION_COMPLETE
+}

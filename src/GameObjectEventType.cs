@@ -1,0 +1,8 @@
+// События GameObjectEvents
+public enum GameObjectEventType
+{
+    FirstActive,
+    Active,
+    Deactive,
+    Destroy
+}

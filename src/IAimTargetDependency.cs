@@ -1,0 +1,6 @@
+/// <summary>
+/// Получатель цели прицеливания игрока.
+/// </summary>
+public interface IAimTargetDependency : ITargetDependency<TargetInfo>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Пассажир транспорта (для VehicleDetails.PassengerControl)
+/// </summary>
+public interface IPassenger
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Спецэффект, которым управляет ISpecialEffectControl.
+/// </summary>
+public interface ISpecialEffect
+{
+    TypeSpecialEffect Type { get; }
+}

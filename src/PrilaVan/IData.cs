@@ -1,0 +1,9 @@
+namespace PrilaVan
+{
+    /// <summary>
+    /// Данные для проверки задания (SimpleWaypoint.Check): позиция, машина, цель и т.п.
+    /// </summary>
+    public interface IData
+    {
+    }
+}

@@ -1,0 +1,5 @@
+// Индексы сцен в билде
+public enum Scenes
+{
+    Menu = 0
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Группы транспорта для проверок предложений: значение - ID машины в категории CAR.
+/// </summary>
+public enum VGroupKindVehicle
+{
+    Tank = (int)CarsKinds.Tank
+}

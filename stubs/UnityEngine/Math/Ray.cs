@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine (UnityEngine.Ray): own code written from the game's callers.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>Half-line from origin along a unit direction.</summary>
+    [Serializable]
+    public struct Ray
+    {
+        private Vector3 m_Origin;
+        private Vector3 m_Direction;
+
+        /// <summary>The direction is stored normalized.</summary>
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin
+        {
+            get { return m_Origin; }
+            set { m_Origin = value; }
+        }
+
+        public Vector3 direction
+        {
+            get { return m_Direction; }
+            set { m_Direction = value.normalized; }
+        }
+
+        public override string ToString()
+        {
+            return "Origin: " + m_Origin + ", Dir: " + m_Direction;
+        }
+    }
+}

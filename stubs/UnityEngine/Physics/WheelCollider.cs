@@ -1,0 +1,162 @@
+// Stand-in for the Unity engine (UnityEngine.WheelCollider): own code written from the game's callers.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A wheel: its settings and torques are kept as state (no dynamics). The ground under it is found with a
+	/// ray down the suspension; the pose hangs on the ground or at full suspension travel.
+	/// </summary>
+	public class WheelCollider : Collider
+	{
+		[SerializeField] private Vector3 m_Center;
+		[SerializeField] private float m_Radius = 0.5f;
+		[SerializeField] private float m_SuspensionDistance = 0.3f;
+		[SerializeField] private float m_Mass = 20f;
+		[SerializeField] private float m_WheelDampingRate = 0.25f;
+		[SerializeField] private float m_ForceAppPointDistance;
+		[SerializeField] private JointSpring m_SuspensionSpring = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
+		[NonSerialized] private float m_MotorTorque;
+		[NonSerialized] private float m_BrakeTorque;
+		[NonSerialized] private float m_SteerAngle;
+
+		public Vector3 center
+		{
+			get { return m_Center; }
+			set { m_Center = value; }
+		}
+
+		public float radius
+		{
+			get { return m_Radius; }
+			set { m_Radius = value; }
+		}
+
+		public float suspensionDistance
+		{
+			get { return m_SuspensionDistance; }
+			set { m_SuspensionDistance = value; }
+		}
+
+		public JointSpring suspensionSpring
+		{
+			get { return m_SuspensionSpring; }
+			set { m_SuspensionSpring = value; }
+		}
+
+		/// <summary>The share of the body's mass that this wheel carries: the mass split evenly over the body's wheels.</summary>
+		public float sprungMass
+		{
+			get
+			{
+				var body = attachedRigidbody;
+				if (body == null) return 0f;
+				int wheels = body.GetComponentsInChildren<WheelCollider>().Length;
+				return body.mass / System.Math.Max(1, wheels);
+			}
+		}
+
+		public float mass
+		{
+			get { return m_Mass; }
+			set { m_Mass = value; }
+		}
+
+		public float wheelDampingRate
+		{
+			get { return m_WheelDampingRate; }
+			set { m_WheelDampingRate = value; }
+		}
+
+		public float forceAppPointDistance
+		{
+			get { return m_ForceAppPointDistance; }
+			set { m_ForceAppPointDistance = value; }
+		}
+
+		public float motorTorque
+		{
+			get { return m_MotorTorque; }
+			set { m_MotorTorque = value; }
+		}
+
+		public float brakeTorque
+		{
+			get { return m_BrakeTorque; }
+			set { m_BrakeTorque = value; }
+		}
+
+		public float steerAngle
+		{
+			get { return m_SteerAngle; }
+			set { m_SteerAngle = value; }
+		}
+
+		public bool isGrounded
+		{
+			get { WheelHit hit; return GetGroundHit(out hit); }
+		}
+
+		/// <summary>Revolutions per minute that the rigidbody's speed along the wheel gives while grounded.</summary>
+		public float rpm
+		{
+			get
+			{
+				var body = attachedRigidbody;
+				if (body == null || m_Radius <= 0f || !isGrounded) return 0f;
+				float along = Vector3.Dot(body.velocity, WheelRotation() * Vector3.forward);
+				return along / (2f * Mathf.PI * m_Radius) * 60f;
+			}
+		}
+
+		internal override Bounds ComputeWorldBounds()
+		{
+			var t = transform;
+			var s = t.lossyScale;
+			float r = Math.Abs(m_Radius) * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			return new Bounds(t.TransformPoint(m_Center), Vector3.one * (2f * r));
+		}
+
+		private Quaternion WheelRotation()
+		{
+			return transform.rotation * Quaternion.Euler(0f, m_SteerAngle, 0f);
+		}
+
+		/// <summary>The contact with the ground within the suspension's reach, if any (the wheel's own body is not ground).</summary>
+		public bool GetGroundHit(out WheelHit hit)
+		{
+			hit = default(WheelHit);
+			if (!IsLive) return false;
+			var t = transform;
+			Vector3 origin = t.TransformPoint(m_Center);
+			Vector3 down = -t.up;
+			RaycastHit rh;
+			if (!PhysicsWorld.Cast(origin, down, Vector3.zero, m_SuspensionDistance + m_Radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, attachedRigidbody, out rh))
+				return false;
+			var rot = WheelRotation();
+			hit.point = rh.point;
+			hit.normal = rh.normal;
+			hit.collider = rh.collider;
+			hit.forwardDir = rot * Vector3.forward;
+			hit.sidewaysDir = rot * Vector3.right;
+			var body = attachedRigidbody;
+			hit.force = body == null ? 0f : body.mass * Physics.gravity.magnitude * 0.25f;
+			return true;
+		}
+
+		/// <summary>Where the wheel's visual sits: on the ground, or hanging at full suspension travel.</summary>
+		public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+		{
+			var t = transform;
+			Vector3 origin = t.TransformPoint(m_Center);
+			WheelHit hit;
+			if (GetGroundHit(out hit))
+			{
+				float travel = Math.Max(Vector3.Dot(origin - hit.point, t.up) - m_Radius, 0f);
+				pos = origin - t.up * Math.Min(travel, m_SuspensionDistance);
+			}
+			else pos = origin - t.up * m_SuspensionDistance;
+			quat = WheelRotation();
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BootTests : GameTest
+	{
+		[Fact]
+		public void FirstRunLoadsTheTutorialWithTheSavedPlayerData()
+		{
+			PlayerPrefs.SetString("Money", "1234");
+			Load((int)Scenes.Menu);
+			Frames(5);
+			Assert.Equal(GameScenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
+			Assert.Equal(1234, StaticData.PD.Money);
+		}
+
+		[Fact]
+		public void AfterTheTutorialTheGameIsLoaded()
+		{
+			PlayerPrefs.SetInt("Tutorial", 1);
+			Load((int)Scenes.Menu);
+			Frames(5);
+			Assert.Equal(GameScenes.Game, SceneManager.GetActiveScene().buildIndex);
+		}
+
+		[Fact]
+		public void SavedPlayerDataSurvivesASecondSaveAndLoad()
+		{
+			Load((int)Scenes.Menu);
+			Frames(5);
+			StaticData.PD.Money = 777;
+			StaticData.SavePlayerData();
+			StaticData.PD.Money = 0;
+			StandIn.Engine.Reset();
+			StaticData.LoadPlayerData();
+			Assert.Equal(777, StaticData.PD.Money);
+		}
+	}
+}
