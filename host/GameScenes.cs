@@ -38,8 +38,14 @@ namespace Host
 
 		public static void BuildGame()
 		{
-			Camera("Main Camera");
-			Canvas("Canvas");
+			var world = new GameWorld { Camera = Camera("Main Camera"), Canvas = Canvas("Canvas") };
+			CoreArea.Build(world);
+			PlayerArea.Build(world);
+			VehiclesArea.Build(world);
+			NpcArea.Build(world);
+			MissionsArea.Build(world);
+			EconomyArea.Build(world);
+			HudArea.Build(world);
 		}
 
 		public static void BuildTutorial()

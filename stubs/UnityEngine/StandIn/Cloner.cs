@@ -75,6 +75,37 @@ namespace StandIn
 			return dst;
 		}
 
+		/// <summary>A serializable object as the engine's loader makes it: its default constructor runs where it has one.</summary>
+		internal static object NewInstance(Type type)
+		{
+			return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		}
+
+		/// <summary>
+		/// Fills the serialized fields a script leaves null as the engine's serializer does: a [Serializable] class gets an
+		/// instance, an array is empty and a list is new (not references to Unity objects, strings or delegates).
+		/// </summary>
+		internal static void FillSerializedDefaults(object target, int depth)
+		{
+			if (depth > 7) return;
+			foreach (var f in Fields(target.GetType()))
+			{
+				if (f.IsStatic || !IsSerialized(f) || f.DeclaringType.Assembly == s_EngineAssembly || f.GetValue(target) != null) continue;
+				var t = f.FieldType;
+				object value = null;
+				if (t.IsArray && t.GetArrayRank() == 1) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.GetCustomAttribute<SerializableAttribute>() != null)
+				{
+					value = NewInstance(t);
+					FillSerializedDefaults(value, depth + 1);
+				}
+				if (value != null) f.SetValue(target, value);
+			}
+		}
+
 		private static IEnumerable<FieldInfo> Fields(Type type)
 		{
 			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
@@ -136,7 +167,7 @@ namespace StandIn
 			if (type.IsValueType || type.GetCustomAttribute<SerializableAttribute>() != null || type.Assembly == s_EngineAssembly)
 			{
 				if (type.IsClass && map.TryGetValue(value, out mapped)) return mapped;
-				var copy = type.IsValueType ? value : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				var copy = type.IsValueType ? value : NewInstance(type);
 				if (type.IsClass) map[value] = copy;
 				foreach (var f in Fields(type))
 					if (!f.IsStatic && !f.IsNotSerialized) f.SetValue(copy, Map(f.GetValue(value), map, depth + 1));

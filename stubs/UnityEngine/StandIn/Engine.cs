@@ -195,7 +195,9 @@ namespace StandIn
 
 		internal static Component CreateComponent(Type type)
 		{
-			return (Component)Activator.CreateInstance(type, true);
+			var c = (Component)Activator.CreateInstance(type, true);
+			if (type.Assembly != typeof(Component).Assembly) Cloner.FillSerializedDefaults(c, 0);
+			return c;
 		}
 
 		internal static void RefreshHierarchy(GameObject root)
