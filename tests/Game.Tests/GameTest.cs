@@ -33,9 +33,10 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			var thrown = Engine.Exceptions.ToArray();
 			Engine.Reset();
-			Assert.Empty(Engine.Exceptions);
 			if (Directory.Exists(m_Prefs)) Directory.Delete(m_Prefs, true);
+			Assert.Empty(thrown);
 		}
 	}
 }
