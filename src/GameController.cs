@@ -76,6 +76,7 @@ public class GameController : MonoBehaviour
         VehiclesMiscStaticData.Init();
         Debug.unityLogger.logEnabled = DebugLog;
 
+        TimeManager.Pause(false);
         TimeManager.SetScaleTime(1f);
         Instance = this;
         Paused = false;
