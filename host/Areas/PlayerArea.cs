@@ -125,6 +125,7 @@ namespace Host
 			var controller = Host.Build.Add<PlayerController>(Host.Build.Go("PlayerController", root.transform));
 			controller.PlayerTarget = Info;
 			Host.Build.Set(controller, "m_AddStartPackWeapons", new WeaponsKinds[0]);
+			Host.Build.Set(controller.LifeControl, "m_VisualDamagePanel", Host.Build.Ui("VisualDamagePanel", world.Canvas));
 			var weapons = controller.ControlWeapon;
 			Host.Build.Set(weapons, "m_TargetInfo", targetInfo);
 			Host.Build.Set(weapons, "m_AimTargetControl", getTarget);
