@@ -195,7 +195,12 @@ namespace StandIn
 
 		internal static Component CreateComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
+			var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			// A script whose only constructor takes optional arguments gets it run with their defaults.
+			var optional = type.GetConstructor(flags, null, Type.EmptyTypes, null) != null ? null
+				: type.GetConstructors(flags).FirstOrDefault(k => k.GetParameters().All(p => p.IsOptional));
+			var c = optional == null ? (Component)Activator.CreateInstance(type, true)
+				: (Component)optional.Invoke(optional.GetParameters().Select(p => p.DefaultValue).ToArray());
 			if (type.Assembly != typeof(Component).Assembly) Cloner.FillSerializedDefaults(c, 0);
 			return c;
 		}
