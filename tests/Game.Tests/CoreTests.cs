@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Advertising;
 using Host;
 using UnityEngine;
@@ -189,16 +190,32 @@ namespace Game.Tests
 			Assert.Equal(0f, Time.timeScale);
 		}
 
+		/// <summary>
+		/// Moves the scene's ad back-end to a stage as it moves itself when its SDK shows an ad; the
+		/// SDK stand-in never has one to show, so no show request gets that far here.
+		/// </summary>
+		private static void AdStage(StateAdvert stage)
+		{
+			var cernel = InitAdCernel.GetAdvertCernel;
+			var setState = cernel.GetType().GetMethod("SetState", BindingFlags.Instance | BindingFlags.NonPublic);
+			setState.Invoke(cernel, new object[] { AdType.INTERSTITIAL, stage, AdStateResult.Finish });
+		}
+
 		[Fact]
 		public void TheGameIsPausedWhileAnAdIsShown()
 		{
 			StartGame();
-			bool pausedDuringAd = false;
 
-			InitAdCernel.GetAdvertCernel.ShowAdvertWithCallback(AdType.INTERSTITIAL, result => pausedDuringAd = GameController.Paused && Time.timeScale == 0f);
-			Frames(2);
+			AdStage(StateAdvert.Begin);
+			Assert.True(GameController.Paused);
+			Assert.Equal(0f, Time.timeScale);
+			// The app's own focus coming back while the ad is still up does not end the pause.
+			StandIn.Engine.SendApplicationMessage("OnApplicationFocus", false);
+			StandIn.Engine.SendApplicationMessage("OnApplicationFocus", true);
+			Assert.True(GameController.Paused);
+			AdStage(StateAdvert.End);
+			AdStage(StateAdvert.Closed);
 
-			Assert.True(pausedDuringAd);
 			Assert.False(GameController.Paused);
 			Assert.Equal(1f, Time.timeScale);
 		}
