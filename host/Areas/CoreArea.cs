@@ -26,14 +26,25 @@ namespace Host
 			// AudioController comes with it ([RequireComponent]); its presets stay empty, so the built-in ones are used.
 			Audio = Host.Build.Add<AudioSettings>("AudioSettings", controllers.transform);
 
-			var sensitivity = Host.Build.Add<Sensitivity>("Sensitivity", controllers.transform);
+			BuildSensitivity(controllers.transform);
+
+			BlackScreen = BuildBlackScreen(world.Canvas);
+			Settings = BuildSettings(world.Canvas);
+		}
+
+		/// <summary>
+		/// Sensitivity with its four look values. It adds the "SLook"/"SLookAttack" save records once per
+		/// run, and they are read by the next load of the player data: the scene that the start loads the
+		/// data in (the menu) has to hold it too, else the values stay unloaded (zero) in the game.
+		/// </summary>
+		public static Sensitivity BuildSensitivity(Transform parent)
+		{
+			var sensitivity = Host.Build.Add<Sensitivity>("Sensitivity", parent);
 			Host.Build.Set(sensitivity, "lookSensitivityX", new FloatValue { Value = 0.1f, Min = 0.02f, Max = 0.3f });
 			Host.Build.Set(sensitivity, "lookSensitivityY", new FloatValue { Value = 0.1f, Min = 0.02f, Max = 0.3f });
 			Host.Build.Set(sensitivity, "lookAttackSensitivityX", new FloatValue { Value = 0.05f, Min = 0.01f, Max = 0.2f });
 			Host.Build.Set(sensitivity, "lookAttackSensitivityY", new FloatValue { Value = 0.05f, Min = 0.01f, Max = 0.2f });
-
-			BlackScreen = BuildBlackScreen(world.Canvas);
-			Settings = BuildSettings(world.Canvas);
+			return sensitivity;
 		}
 
 		/// <summary>A full-screen black image on top of the canvas, faded by BlackScreen.</summary>

@@ -132,6 +132,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlayerDataIsSavedOnGoingBackToTheMenu()
+		{
+			StartGame();
+			StaticData.PD.Money = 777;
+
+			Find<GameMenu>().OnMenu();
+
+			Assert.Equal("777", PlayerPrefs.GetString("Money"));
+			Frames(1);
+			Assert.Equal((int)Scenes.Menu, SceneManager.GetActiveScene().buildIndex);
+		}
+
+		[Fact]
 		public void LosingFocusPausesTheGameAndItsTimersUntilFocusReturns()
 		{
 			StartGame();
