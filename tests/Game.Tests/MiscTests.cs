@@ -1,0 +1,259 @@
+using Doors;
+using Host;
+using OptimizeOnDistance;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects (issue 10).</summary>
+	public class MiscTests : GameTest
+	{
+		/// <summary>The game scene with this area's part in it.</summary>
+		private static void Scene()
+		{
+			Load(GameScenes.Game);
+			if (Find<WorldDoorController>() == null)
+				MiscArea.Build(new GameWorld { Camera = Camera.main, Canvas = GameObject.Find("Canvas").transform });
+		}
+
+		private static Transform Leaf { get { return GameObject.Find("HangarGate").transform.Find("Leaf"); } }
+
+		[Fact]
+		public void TheHangarGateClosesAtOnceAndOpensOverTwoSecondsByItsName()
+		{
+			Scene();
+			Frames(1);
+			Assert.True(WorldDoorController.OpenDoor(MiscArea.HangarId, true));
+			Assert.True(WorldDoorController.CloseDoor(MiscArea.HangarId, true));
+			var block = Leaf.GetComponent<BoxCollider>();
+			Assert.Equal(Vector3.zero, Leaf.localPosition);
+			Assert.True(block.enabled);
+
+			Assert.True(WorldDoorController.OpenDoor(MiscArea.HangarId));
+			Frames(30);
+			Assert.InRange(Leaf.localPosition.y, 1.5f, 2.5f);
+			Assert.True(block.enabled);
+			Frames(32);
+			Assert.Equal(4f, Leaf.localPosition.y, 3);
+			Assert.False(block.enabled);
+		}
+
+		[Fact]
+		public void AnUnknownDoorIdOrADoorNotYetStartedIsNotFound()
+		{
+			Scene();
+			Assert.False(WorldDoorController.OpenDoor(MiscArea.HangarId));
+			Frames(1);
+			Assert.False(WorldDoorController.OpenDoor("Nowhere"));
+			Assert.True(WorldDoorController.OpenDoor(MiscArea.HangarId));
+		}
+
+		[Fact]
+		public void TheGarageDoorOpensOverItsTimeAndTurnsBackFromHalfway()
+		{
+			Scene();
+			var door = MiscArea.GarageDoor;
+			var leaf = door.transform.Find("Door");
+			var obstacle = door.GetComponent<UnityEngine.AI.NavMeshObstacle>();
+			door.OpenDoor();
+			Assert.False(obstacle.enabled);
+			Frames(5 * 30 + 2);
+			Assert.True(door.isOpen);
+			Assert.Equal(3f, leaf.localPosition.y, 3);
+			Assert.Equal(0.1f, leaf.localScale.y, 3);
+
+			door.CloseDoor();
+			Assert.True(obstacle.enabled);
+			Frames(75);
+			Assert.InRange(leaf.localPosition.y, 1.3f, 1.7f);
+			door.OpenDoor();
+			Frames(40);
+			Assert.False(door.isOpen);
+			Frames(38);
+			Assert.True(door.isOpen);
+			Assert.Equal(3f, leaf.localPosition.y, 3);
+		}
+
+		[Fact]
+		public void TeleportOnTheSurfaceLandsOnTheGroundOrOnARoof()
+		{
+			Scene();
+			var roof = new GameObject("Roof");
+			roof.transform.position = new Vector3(50f, 5f, 50f);
+			roof.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+			var target = new GameObject("Target").transform;
+			var man = new GameObject("Man");
+
+			target.position = new Vector3(-20f, 7f, 15f);
+			man.TeleportOnSurface(target);
+			Assert.Equal(new Vector3(-20f, 0f, 15f), man.transform.position);
+
+			target.position = new Vector3(50f, 0f, 50f);
+			target.rotation = Quaternion.Euler(0f, 90f, 0f);
+			man.transform.TeleportOnSurface(target, true);
+			Assert.Equal(new Vector3(50f, 10f, 50f), man.transform.position);
+			Assert.Equal(90f, man.transform.eulerAngles.y, 3);
+			Assert.True(man.activeSelf);
+			Assert.Equal(0f, ControllerTerrain.GetHeight(new Vector3(50f, 30f, 50f)));
+		}
+
+		[Fact]
+		public void OffTheGroundOrWithoutTheControllerTheHeightIsZero()
+		{
+			Scene();
+			Assert.Equal(0f, ControllerTerrain.GetHeightByRaycast(new Vector3(5000f, 20f, 0f)));
+			Object.Destroy(Find<ControllerTerrain>().gameObject);
+			Frames(1);
+			var man = new GameObject("Man");
+			man.TeleportOnSurface(new Vector3(3f, 40f, 3f), Quaternion.identity);
+			Assert.Equal(new Vector3(3f, 0f, 3f), man.transform.position);
+		}
+
+		[Fact]
+		public void RenderersFarFromThePlayerAreCulledOnceHeMoves()
+		{
+			Scene();
+			var player = new GameObject("Player").transform;
+			DisableRenderOnDistance.I.Target = player;
+			var blocks = MiscArea.CityBlocks;
+			Frames(1);
+			Assert.True(blocks[1].enabled);
+			player.position = new Vector3(5f, 0f, 0f);
+			Frames(1);
+			Assert.True(blocks[0].enabled);
+			Assert.False(blocks[1].enabled);
+			Assert.False(blocks[2].enabled);
+			player.position = new Vector3(250f, 0f, -100f);
+			Frames(1);
+			Assert.False(blocks[0].enabled);
+			Assert.True(blocks[1].enabled);
+		}
+
+		[Fact]
+		public void AMovingObjectRegisteredAtRunTimeIsCulledWhereItIsNow()
+		{
+			Scene();
+			var player = new GameObject("Player").transform;
+			DisableRenderOnDistance.I.Target = player;
+			var car = new GameObject("Car");
+			car.AddComponent<MeshFilter>();
+			var body = car.AddComponent<MeshRenderer>();
+			car.AddComponent<Rigidbody>();
+			var view = car.AddComponent<RenderOnDistance>();
+			view.DontRegister = true;
+			view.Dist = 50f;
+			var unregistered = new GameObject("Prop");
+			unregistered.AddComponent<MeshRenderer>();
+			unregistered.AddComponent<RenderOnDistance>();
+			Frames(1);
+			Assert.False(view.IsStatic);
+			Assert.Null(unregistered.GetComponent<RenderOnDistance>());
+
+			car.transform.position = new Vector3(0f, 0f, 100f);
+			player.position = new Vector3(0f, 0f, 4f);
+			Frames(1);
+			Assert.False(body.enabled);
+			car.transform.position = new Vector3(0f, 0f, 30f);
+			player.position = new Vector3(0f, 0f, 8f);
+			Frames(1);
+			Assert.True(body.enabled);
+		}
+
+		[Fact]
+		public void TheRaceCourseLeadsThroughItsCheckpointsToTheFinish()
+		{
+			Scene();
+			var course = CheckpointsCars.I;
+			int finished = 0;
+			course.Finish += () => finished++;
+			course.GetNewCourse();
+			Assert.True(course.IsFinish());
+			course.ActivateMainCheckPoint();
+			var first = course.MainCheckPoint;
+			Assert.True(first.gameObject.activeInHierarchy);
+			Assert.Same(first.transform, course.GetCurrentCheckpoint());
+
+			course.ReachedActiveMainCheckPoint();
+			Assert.False(course.IsFinish());
+			Assert.False(first.gameObject.activeSelf);
+			Assert.True(course.MainCheckPoint.gameObject.activeInHierarchy);
+			Assert.Equal(10f, course.GetTimeToNextCheckPoint(), 3);
+			course.ReachedActiveMainCheckPoint();
+			course.ReachedActiveMainCheckPoint();
+			Assert.Equal(1, finished);
+			Assert.True(course.IsFinish());
+			Assert.False(course.MainCheckPoint.gameObject.activeSelf);
+
+			course.GetNewCourse();
+			var active = 0;
+			foreach (Transform c in course.transform) if (c.gameObject.activeSelf) active++;
+			Assert.Equal(1, active);
+			Assert.Same(course.MainCheckPoint.transform, course.GetCurrentCheckpoint());
+		}
+
+		[Fact]
+		public void AOneShotEffectSwitchesItselfOffWhenItsParticlesEnd()
+		{
+			Scene();
+			var effect = new GameObject("Explosion");
+			effect.SetActive(false);
+			var ps = effect.AddComponent<ParticleSystem>();
+			var main = ps.main;
+			main.duration = 1f;
+			main.loop = false;
+			effect.AddComponent<AutoDeactiveOrDestroyParticleSystem>();
+			effect.SetActive(true);
+			Frames(15);
+			Assert.True(effect.activeSelf);
+			Frames(20);
+			Assert.False(effect.activeSelf);
+
+			var looped = new GameObject("Fire");
+			looped.AddComponent<ParticleSystem>().loop = true;
+			looped.AddComponent<AutoDeactiveOrDestroyParticleSystem>();
+			Frames(1);
+			Assert.Null(looped.GetComponent<AutoDeactiveOrDestroyParticleSystem>());
+		}
+
+		[Fact]
+		public void ALoopedEffectStopsOnlyWhenItsLoopIsTurnedOff()
+		{
+			Scene();
+			var smoke = new GameObject("Smoke");
+			var ps = smoke.AddComponent<ParticleSystem>();
+			ps.loop = true;
+			var main = ps.main;
+			main.duration = 1f;
+			ps.Play();
+			var control = smoke.AddComponent<AutoDeactiveLoopParticleSystem>();
+			Frames(60);
+			Assert.True(smoke.activeSelf);
+			control.Loop = false;
+			Assert.False(ps.loop);
+			Frames(40);
+			Assert.False(smoke.activeSelf);
+			Assert.True(ps.loop);
+		}
+
+		[Fact]
+		public void ControlPSSwitchesOffAfterItsLongestChildSystem()
+		{
+			Scene();
+			var hit = new GameObject("Hit");
+			hit.SetActive(false);
+			var main = hit.AddComponent<ParticleSystem>().main;
+			main.duration = 0.5f;
+			var spark = new GameObject("Spark");
+			spark.transform.SetParent(hit.transform);
+			var sparkMain = spark.AddComponent<ParticleSystem>().main;
+			sparkMain.duration = 1.5f;
+			var control = hit.AddComponent<ControlPS>();
+			control.Active();
+			Frames(30);
+			Assert.True(hit.activeSelf);
+			Frames(20);
+			Assert.False(hit.activeSelf);
+		}
+	}
+}
