@@ -160,6 +160,75 @@ namespace Game.Tests
 			Assert.True(body.enabled);
 		}
 
+		private static MobilePhoneControl Phone()
+		{
+			Scene();
+			if (MiniKostilMissionController.I == null) new GameObject("MiniKostilMissionController").AddComponent<MiniKostilMissionController>();
+			Frames(1);
+			return MobilePhoneControl.I;
+		}
+
+		private static GameObject PhonePanel { get { return GameObject.Find("MobilePhoneUI").transform.Find("Panel").gameObject; } }
+
+		[Fact]
+		public void ACallRingsAfterTenSecondsAndIsAnsweredByATouch()
+		{
+			var phone = Phone();
+			int started = 0, answered = 0;
+			MobilePhoneControl.AnswerToCallEvent += () => answered++;
+			phone.AddCallerToList(new Caller("Boss", 1) { OnStart = () => started++ });
+			Assert.False(PhonePanel.activeSelf);
+			Frames(9 * 30);
+			Assert.False(PhonePanel.activeSelf);
+			Frames(32);
+			Assert.True(PhonePanel.activeSelf);
+			Assert.Equal("Boss", PhonePanel.transform.Find("CallerName").GetComponent<UnityEngine.UI.Text>().text);
+
+			var buttons = (UnityEngine.EventSystems.IPointerDownHandler)PhonePanel.GetComponent<UIPointerDownUpElements>();
+			var touch = new UnityEngine.EventSystems.PointerEventData { pointerId = 3, position = PhonePanel.transform.Find("Answer").position };
+			buttons.OnPointerDown(touch);
+			((UnityEngine.EventSystems.IPointerUpHandler)buttons).OnPointerUp(touch);
+			Assert.False(PhonePanel.activeSelf);
+			Assert.Equal(1, started);
+			Assert.Equal(1, answered);
+			Assert.Equal(MobilePhoneControl.MobileState.InMission, phone.State);
+		}
+
+		[Fact]
+		public void AnUnansweredCallIsRejectedAfterFifteenSecondsAndRingsAgainLater()
+		{
+			var phone = Phone();
+			int cancelled = 0;
+			phone.AddCallerToList(new Caller("Boss", 1) { OnCancel = () => cancelled++ }, 1f);
+			phone.AddCallerToList(new Caller("Boss", 1));
+			phone.AddCallerToList(new Caller("Skype", 2));
+			Frames(32);
+			Assert.True(PhonePanel.activeSelf);
+			Frames(15 * 30 + 2);
+			Assert.False(PhonePanel.activeSelf);
+			Assert.Equal(1, cancelled);
+			Frames(29 * 30);
+			Assert.False(PhonePanel.activeSelf);
+			Frames(32);
+			Assert.True(PhonePanel.activeSelf);
+		}
+
+		[Fact]
+		public void NoCallRingsWhileAMissionIsOnOrThePhoneIsOff()
+		{
+			var phone = Phone();
+			MiniKostilMissionController.I.HaveMission = true;
+			phone.AddCallerToList(new Caller("Boss", 1));
+			Frames(11 * 30);
+			Assert.False(PhonePanel.activeSelf);
+			MiniKostilMissionController.I.HaveMission = false;
+			phone.gameObject.SetActive(false);
+			Assert.True(phone.Busy);
+			phone.AddCallerToList(new Caller("Sister", 1));
+			Frames(11 * 30);
+			Assert.False(PhonePanel.activeSelf);
+		}
+
 		[Fact]
 		public void TheRaceCourseLeadsThroughItsCheckpointsToTheFinish()
 		{
