@@ -1,13 +1,249 @@
 // The start: traffic, vehicles, garage and Pay'n'Spray (issue 5), built in the game scene.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
 	public static class VehiclesArea
 	{
+		/// <summary>The road: one straight lane along +X at z = 0, a point every 5 m from x = -100 to 100.</summary>
+		public static TSMainManager Roads;
+		public static TSTrafficSpawner Traffic;
+		public static VehicleSpawnersController ParkedSpawner;
+		public static WreckedVehiclesController Wrecks;
+		public static AircraftControlUIController AirUI;
+
+		/// <summary>The four joysticks of the aircraft UI (left/right of full control, left/right of simple control).</summary>
+		public static JoystickControl LeftJoyF, RightJoyF, LeftJoyS, RightJoyS;
+
+		/// <summary>Where the parked vehicles' spawn points are.</summary>
+		public static readonly Vector3 ParkingPosition = new Vector3(0, 0, 40);
+
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
 		public static void Build(GameWorld world)
 		{
+			Prefabs();
+
+			Host.Build.Add<VisualEffectController>("VisualEffects", null);
+			Host.Build.Add<PeopleForCarController>("PeopleForCar", null);
+
+			var roads = Host.Build.Go("Roads");
+			Roads = Host.Build.Add<TSMainManager>(roads);
+			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f) };
+			Traffic = Host.Build.Add<TSTrafficSpawner>(roads);
+			Traffic.manager = Roads;
+			Traffic.MaxObjects = 2;
+			Traffic.SpawnTime = 1f;
+
+			Wrecks = Host.Build.Add<WreckedVehiclesController>("WreckedVehicles", null);
+
+			var parking = Host.Build.Go("VehicleSpawners");
+			parking.transform.position = ParkingPosition;
+			Host.Build.Go("Point0", parking.transform).transform.localPosition = new Vector3(-5, 0, 0);
+			Host.Build.Go("Point1", parking.transform).transform.localPosition = new Vector3(5, 0, 0);
+			ParkedSpawner = Host.Build.Add<VehicleSpawnersController>(parking);
+			Host.Build.Set(ParkedSpawner, "carPrefabs", new[] { s_Cars["SUV"].GetComponent<CarInfo>() });
+			Host.Build.Set(ParkedSpawner, "motoPrefabs", new MotoInfo[0]);
+			Host.Build.Set(ParkedSpawner, "spawnChancePercent", 100);
+
+			AirUI = AircraftUI(world.Canvas);
+		}
+
+		private static readonly Dictionary<string, GameObject> s_Cars = new Dictionary<string, GameObject>();
+
+		public static TSLaneInfo Lane(Vector3 from, Vector3 to, float step)
+		{
+			var count = (int)(Vector3.Distance(from, to) / step) + 1;
+			var points = new TSPoints[count];
+			for (int i = 0; i < count; i++)
+				points[i] = new TSPoints { P = Vector3.Lerp(from, to, i / (float)(count - 1)), A8 = step };
+			return new TSLaneInfo
+			{
+				CA = from, CB = to, Ps = points, Cs = new TSLaneConnector[0],
+				VT = TSLaneInfo.VehicleType.Light, MS = 50f, TDy = 1f
+			};
+		}
+
+		/// <summary>The aircraft controls: two joysticks for four channels, a slider and two joysticks for three.</summary>
+		private static AircraftControlUIController AircraftUI(Transform canvas)
+		{
+			var root = Host.Build.Ui("AircraftControl", canvas);
+			var ui = Host.Build.Add<AircraftControlUI>(Host.Build.Ui("AircraftControlUI", root.transform));
+			LeftJoyF = Joystick("LeftJoyF", ui.transform, new Vector2(200, 200));
+			RightJoyF = Joystick("RightJoyF", ui.transform, new Vector2(1080, 200));
+			LeftJoyS = Joystick("LeftJoyS", ui.transform, new Vector2(200, 200));
+			RightJoyS = Joystick("RightJoyS", ui.transform, new Vector2(1080, 200));
+			Host.Build.Set(ui, "m_LeftJoyF", LeftJoyF);
+			Host.Build.Set(ui, "m_RightJoyF", RightJoyF);
+			Host.Build.Set(ui, "m_LeftJoyS", LeftJoyS);
+			Host.Build.Set(ui, "m_RightJoyS", RightJoyS);
+			Host.Build.Set(ui, "m_LeftSliderS", Host.Build.Add<Slider>(Host.Build.Ui("LeftSliderS", ui.transform)));
+			var controller = Host.Build.Add<AircraftControlUIController>(root);
+			Host.Build.Set(controller, "m_UI", ui);
+			return controller;
+		}
+
+		private static JoystickControl Joystick(string name, Transform parent, Vector2 center)
+		{
+			var go = Host.Build.Ui(name, parent);
+			var joy = Host.Build.Add<JoystickControl>(go);
+			var background = Host.Build.Ui("Background", go.transform).GetComponent<RectTransform>();
+			background.position = center;
+			var stick = Host.Build.Ui("Stick", background.transform).GetComponent<RectTransform>();
+			var touch = new MobileJoystick();
+			Host.Build.Set(touch, "m_Background", background);
+			Host.Build.Set(touch, "m_Stick", stick);
+			Host.Build.Set(joy, "m_TouchControl", touch);
+			return joy;
+		}
+
+		// ---- prefabs ----
+
+		private static void Prefabs()
+		{
+			s_Cars.Clear();
+			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/WheelSlipAsphalt", "Game/VisualEffects/Sparks", "Game/VisualEffects/Contact Sparkles" })
+				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
+			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/CarEngineFire", "Vehicles/Cars/VisualEffects/CarEngineSmoke", "Vehicles/Cars/VisualEffects/WreckVehicleEngineFire" })
+				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
+			foreach (var path in new[] { "Game/VisualEffects/Explosion", "Game/VisualEffects/RocketExplosion" })
+				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
+
+			s_Cars["Van Deliver"] = Host.Build.Prefab("Vehicles/Cars/Game/Van Deliver", go => Car(go, CarsKinds.VanDeliver, 700));
+			s_Cars["SUV"] = Host.Build.Prefab("Vehicles/Cars/Game/SUV", go => Car(go, CarsKinds.SUV, 900));
+			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_Van Deliver", go => Wreck(go));
+			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_SUV", go => Wreck(go));
+			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
+		}
+
+		private static Mesh Box()
+		{
+			var mesh = new Mesh();
+			mesh.vertices = new[] { new Vector3(-1, 0, -2), new Vector3(1, 0, -2), new Vector3(1, 1.5f, 2), new Vector3(-1, 1.5f, 2) };
+			return mesh;
+		}
+
+		/// <summary>A car as its prefab holds it: body, model, doors, four wheels, life, traffic AI and the controller.</summary>
+		private static void Car(GameObject go, CarsKinds kind, float health)
+		{
+			var t = go.transform;
+			var rb = Host.Build.Add<Rigidbody>(go);
+			rb.mass = 1200f;
+			var body = Host.Build.Go("Body", t);
+			var box = Host.Build.Add<BoxCollider>(body);
+			box.center = new Vector3(0, 0.75f, 0);
+			box.size = new Vector3(2f, 1.5f, 4f);
+			var colliders = Host.Build.Add<ColliderControl>(go);
+			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
+
+			var model = Host.Build.Go("Model", t);
+			Host.Build.Add<MeshFilter>(model).sharedMesh = Box();
+			var renderer = Host.Build.Add<MeshRenderer>(model);
+			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+
+			var info = Host.Build.Add<CarInfo>(go);
+			info.VehicleType = CategoryVehicle.CAR;
+			info.Kind = kind;
+
+			var details = Host.Build.Add<CarDetails>(go);
+			details.Seats = 2;
+			details.ModelRenderer = renderer;
+			details.RootDoors = Host.Build.Go("Doors", t).transform;
+			details.Doors = new[] { Door("DoorLeft", details.RootDoors, -1.2f), Door("DoorRight", details.RootDoors, 1.2f) };
+
+			var engine = Host.Build.Go("Engine", t);
+			engine.transform.localPosition = new Vector3(0, 0.8f, 1.5f);
+			var life = Host.Build.Add<VehicleLifeControl>(go);
+			Host.Build.Set(life, "m_Health", new FloatValue { Value = health, Min = 0f, Max = health });
+			Host.Build.Set(life, "VisualEngineEffect", engine.transform);
+			Host.Build.Add<VehicleEffectReceiver>(go);
+
+			Host.Build.Add<TSTrafficAI>(go);
+			Host.Build.Add<TSNavigation>(go);
+
+			var car = Host.Build.Add<GtaStyleCarController>(go);
+			var curves = new AnimationCurve[6];
+			for (int i = 0; i < curves.Length; i++) curves[i] = new AnimationCurve(new Keyframe(0, 1), new Keyframe(200, 0.5f));
+			Host.Build.Set(car, "engineTorqueCurve", curves);
+			Host.Build.Set(car, "gearSpeed", new float[] { 30, 60, 90, 120, 150, 180 });
+			Host.Build.Set(car, "crashClips", new[] { Clip("Crash") });
+			Host.Build.Set(car, "engineClipOn", Clip("EngineOn"));
+			Host.Build.Set(car, "engineClipOff", Clip("EngineOff"));
+			Host.Build.Set(car, "FrontLeft", Wheel("FrontLeft", t, new Vector3(-0.9f, 0.4f, 1.3f), false));
+			Host.Build.Set(car, "FrontRight", Wheel("FrontRight", t, new Vector3(0.9f, 0.4f, 1.3f), false));
+			Host.Build.Set(car, "RearLeft", Wheel("RearLeft", t, new Vector3(-0.9f, 0.4f, -1.3f), true));
+			Host.Build.Set(car, "RearRight", Wheel("RearRight", t, new Vector3(0.9f, 0.4f, -1.3f), true));
+			car.deformableMeshFilters = new MeshFilter[0];
+		}
+
+		private static Transform Door(string name, Transform parent, float x)
+		{
+			var door = Host.Build.Go(name, parent).transform;
+			door.localPosition = new Vector3(x, 0, 0.5f);
+			return door;
+		}
+
+		private static GtaStyleCarController.MyWheel Wheel(string name, Transform car, Vector3 pos, bool motor)
+		{
+			var wc = Host.Build.Go(name, car);
+			wc.transform.localPosition = pos;
+			var collider = Host.Build.Add<WheelCollider>(wc);
+			collider.radius = 0.4f;
+			var visual = Host.Build.Go(name + "Model", car);
+			visual.transform.localPosition = pos;
+			return new GtaStyleCarController.MyWheel { Radius = 0.4f, WC = collider, WCTransform = wc.transform, VisualModelTransform = visual.transform, motorWheel = motor };
+		}
+
+		private static AudioClip Clip(string name)
+		{
+			return new AudioClip { name = name };
+		}
+
+		/// <summary>A wreck: the burnt hull, a body and a collider.</summary>
+		private static void Wreck(GameObject go)
+		{
+			Host.Build.Add<Rigidbody>(go);
+			Host.Build.Add<BoxCollider>(go).size = new Vector3(2f, 1.5f, 4f);
+			Host.Build.Add<MeshFilter>(Host.Build.Go("Hull", go.transform)).sharedMesh = Box();
+		}
+
+		/// <summary>A helicopter: a body, the main rotor pointing up, its sound and the flying info.</summary>
+		private static void Helicopter(GameObject go, FlyKinds kind)
+		{
+			var t = go.transform;
+			var rb = Host.Build.Add<Rigidbody>(go);
+			rb.mass = 1000f;
+			var box = Host.Build.Add<BoxCollider>(Host.Build.Go("Body", t));
+			box.size = new Vector3(2f, 2f, 6f);
+			var colliders = Host.Build.Add<ColliderControl>(go);
+			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
+
+			var info = Host.Build.Add<FlyInfo>(go);
+			info.VehicleType = CategoryVehicle.FLY;
+			info.Kind = kind;
+			var details = Host.Build.Add<FlyDetails>(go);
+			details.Seats = 2;
+			details.RootDoors = Host.Build.Go("Doors", t).transform;
+			details.Doors = new[] { Door("DoorLeft", details.RootDoors, -1.2f), Door("DoorRight", details.RootDoors, 1.2f) };
+			var life = Host.Build.Add<VehicleLifeControl>(go);
+			Host.Build.Set(life, "m_Health", new FloatValue { Value = 500, Min = 0f, Max = 500 });
+			Host.Build.Set(life, "VisualEngineEffect", t);
+			Host.Build.Add<VehicleEffectReceiver>(go);
+
+			var rotor = Host.Build.Go("MainRotor", t);
+			rotor.transform.localPosition = new Vector3(0, 2, 0);
+			rotor.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+			var motor = new Air.Motor();
+			Host.Build.Set(motor, "m_Point", rotor.transform);
+			Host.Build.Set(motor, "m_ThrustKg", 2000f);
+			var sound = Host.Build.Add<AudioSource>(go);
+			var heli = Host.Build.Add<HelicopterController>(go);
+			Host.Build.Set(heli, "m_Rb", rb);
+			Host.Build.Set(heli, "sens", new float[] { 1, 1, 1, 1 });
+			Host.Build.Set(heli, "m_MainMotor", motor);
+			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
+			Host.Build.Set(heli, "m_HeliSound", sound);
 		}
 	}
 }
