@@ -1,13 +1,211 @@
 // The start: pedestrians and police (issue 6), built in the game scene.
+using System.Collections.Generic;
+using MasterAI;
+using PrilaVan;
 using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
 	public static class NpcArea
 	{
+		/// <summary>Where the lanes are laid out: a grid of pedestrian lanes around this point (the player's start).</summary>
+		public static Vector3 Center = Vector3.zero;
+
+		/// <summary>Half the size of the lane grid and the spacing of its lanes and points.</summary>
+		public const float HalfSize = 120f, LaneStep = 20f, PointStep = 5f;
+
+		public const string TownspersonPath = "Prefab/AIUnit";
+		public const string CopPath = "NPC/Prefabs/Cop";
+
+		/// <summary>The parts of the last built scene.</summary>
+		public static GameObject Townsperson, Cop;
+		public static WalkerMetaController Walkers;
+		public static MetaLanesController Lanes;
+		public static ControllerMiscPolice Police;
+		public static EventsHandlerPolice PoliceEvents;
+		public static SoundPolice Siren;
+		public static ControllerUIPolice PoliceUI;
+		public static FMPoliceController Cops;
+		public static GroupAI Squad;
+
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
 		public static void Build(GameWorld world)
 		{
+			Townsperson = Build_Prefab(TownspersonPath, go => Human(go, false), true);
+			Cop = Build_Prefab(CopPath, go => Human(go, true), false);
+
+			Lanes = Host.Build.Add<MetaLanesController>("MetaLanesController", null);
+			Lanes.lanes = LaneGrid(Center);
+
+			Walkers = Host.Build.Add<WalkerMetaController>("WalkerMetaController", null);
+			Host.Build.Set(Walkers, "m_Prefabs", new List<GameObject> { Townsperson });
+
+			// The police controller wakes before the handlers it hands itself to.
+			var police = Host.Build.Go("ControllerMiscPolice");
+			Police = Host.Build.Add<ControllerMiscPolice>(police);
+			Host.Build.Set(Police, "m_TimersFindTargetAfterMissTarget", new float[] { 0f, 5f, 10f, 15f, 20f, 25f });
+			PoliceEvents = Host.Build.Add<EventsHandlerPolice>("EventsHandlerPolice", police.transform);
+			var siren = Host.Build.Go("SoundPolice", police.transform);
+			var source = Host.Build.Add<AudioSource>(siren);
+			source.clip = new AudioClip();
+			source.loop = true;
+			source.playOnAwake = false;
+			Siren = Host.Build.Add<SoundPolice>(siren);
+			Host.Build.Set(Siren, "source", source);
+			PoliceUI = PoliceHud(world.Canvas);
+			Host.Build.Set(Police, "m_EventsHandler", PoliceEvents);
+			Host.Build.Set(Police, "m_Sound", Siren);
+			Host.Build.Set(Police, "m_UI", PoliceUI);
+
+			Cops = Host.Build.Add<FMPoliceController>("FMPoliceController", null);
+			Host.Build.Set(Cops, "Type", FMPoliceController.PoliceWalkerType.Police);
+			Host.Build.Set(Cops, "m_PolicePrefabs", new List<GameObject> { Cop });
+			Host.Build.Set(Cops, "m_PoliceController", Police);
+			Host.Build.Set(Cops, "m_CountPolicemanFromStars", new[] { 0, 2, 3, 4, 5, 6 });
+
+			Squad = BuildSquad(Center + new Vector3(-60f, 0f, -60f), 3);
+		}
+
+		private static GameObject Build_Prefab(string path, System.Action<GameObject> build, bool register)
+		{
+			if (register) return Host.Build.Prefab(path, build);
+			var go = StandIn.Engine.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+			StandIn.Engine.Load(() => build(go));
+			return go;
+		}
+
+		/// <summary>A grid of straight pedestrian lanes (along x and along z), linked end to end to the lane beside them.</summary>
+		public static LaneController[] LaneGrid(Vector3 center)
+		{
+			var lanes = new List<LaneController>();
+			int count = (int)(2f * HalfSize / PointStep) + 1;
+			for (float offset = -HalfSize; offset <= HalfSize; offset += LaneStep)
+			{
+				for (int axis = 0; axis < 2; axis++)
+				{
+					var points = new Vector3[count];
+					for (int i = 0; i < count; i++)
+					{
+						float along = -HalfSize + i * PointStep;
+						points[i] = center + (axis == 0 ? new Vector3(along, 0f, offset) : new Vector3(offset, 0f, along));
+					}
+					lanes.Add(new LaneController { points = points, CountPoints = (short)count, ID = lanes.Count });
+				}
+			}
+			for (int i = 0; i < lanes.Count; i++)
+			{
+				int other = (i + 2) % lanes.Count;
+				lanes[i].lanesFromEnd = new[] { new LaneController.LaneToLane { NumTargetLane = (short)other, NumTargetPoint = (short)(count - 1) } };
+				lanes[i].lanesFromStart = new[] { new LaneController.LaneToLane { NumTargetLane = (short)other, NumTargetPoint = 0 } };
+			}
+			return lanes.ToArray();
+		}
+
+		/// <summary>A human NPC as its prefab holds it: body, life, movement, AI, lane walker and the townsperson logic.</summary>
+		public static GameObject Human(GameObject go, bool cop)
+		{
+			go.tag = "Untagged";
+			var anim = Host.Build.Add<Animator>(go);
+			anim.avatar = Art<Avatar>("HumanAvatar");
+			var hips = Host.Build.Go("Hips", go.transform);
+			hips.transform.localPosition = new Vector3(0f, 1f, 0f);
+			var spine = Host.Build.Go("Spine", hips.transform);
+			var chest = Host.Build.Go("Chest", spine.transform);
+			chest.transform.localPosition = new Vector3(0f, 0.3f, 0f);
+			var head = Host.Build.Go("Head", chest.transform);
+			head.transform.localPosition = new Vector3(0f, 0.4f, 0f);
+			Host.Build.Go("RightHand", chest.transform);
+			Host.Build.Go("LeftHand", chest.transform);
+			var body = Host.Build.Add<SkinnedMeshRenderer>("Body", go.transform);
+			body.sharedMesh = Art<Mesh>("HumanMesh");
+			body.sharedMaterial = Art<Material>("HumanMaterial");
+			var rb = Host.Build.Add<Rigidbody>(go);
+			rb.isKinematic = false;
+			var cld = Host.Build.Add<CapsuleCollider>(go);
+			cld.height = 1.8f;
+			cld.radius = 0.3f;
+			cld.center = new Vector3(0f, 0.9f, 0f);
+			Host.Build.Add<NavMeshAgent>(go);
+			Host.Build.Add<CharacterInfo>(go);
+			Host.Build.Add<LifeControl>(go);
+			Host.Build.Add<ThirdPersonCharacter>(go);
+			var ik = Host.Build.Add<IKController>(go);
+			if (ik.AimIK == null) ik.AimIK = new AnimationIK.IKAim();
+			Host.Build.Set(ik.AimIK, "m_Spine", spine.transform);
+			Host.Build.Set(ik.AimIK, "m_Chest", chest.transform);
+			Host.Build.Add<CharacterAnimatorWrapper>(go);
+			var ai = Host.Build.Add<ImprovedAICharacterControl>(go);
+			ai.Agent = go.GetComponent<NavMeshAgent>();
+			ai.Character = go.GetComponent<CharacterInfo>();
+			Host.Build.Add<CharacterVehicleControl>(go);
+			Host.Build.Add<CharacterCombat>(go);
+			Host.Build.Add<CharacterInventory>(go);
+			Host.Build.Add<Character>(go);
+			var audio = Host.Build.Add<AudioSource>(go);
+			audio.playOnAwake = false;
+			Host.Build.Add<CharacterSoundControl>(go);
+			var main = Host.Build.Add<NPC_AI_Main>(go);
+			main.npc_AI_LifeForm = NPC_AI_MLifeForm.Human;
+			main.npc_AI_Occupation = cop ? NPC_AI_MOccupation.Cop : NPC_AI_MOccupation.Townspeople;
+			main.npc_AI_RandomBehaviorOnStart = !cop;
+			main.npc_AI_RandomVoiceOnStart = true;
+			main.npc_AudioSource = audio;
+			main.AI_Created = true;
+			Host.Build.Add<NPC_HumanAI_Controller>(go);
+			Host.Build.Add<WalkerController>(go);
+			Host.Build.Add<NPC_HumanAI_Townspeople>(go);
+			return go;
+		}
+
+		/// <summary>The wanted-level HUD: five star icons that flash while the police miss the player.</summary>
+		private static ControllerUIPolice PoliceHud(Transform canvas)
+		{
+			var go = Host.Build.Ui("PoliceUI", canvas);
+			var starsGo = Host.Build.Ui("Stars", go.transform);
+			for (int i = 0; i < 5; i++)
+			{
+				var icon = Host.Build.Ui(UISpritesDraw.NameSprite, starsGo.transform);
+				var image = Host.Build.Add<Image>(icon);
+				var anim = Host.Build.Add<AnimationsInCanvas>(icon);
+				anim.Target = image;
+				anim.TA = AnimationsInCanvas.TypeAnimation.FlashAlpha;
+				anim.SpeedPlayAnim = 1f;
+			}
+			var stars = Host.Build.Add<UIPoliceStars>(starsGo);
+			stars.OnSprite = Art<Sprite>("StarOn");
+			stars.OffSprite = Art<Sprite>("StarOff");
+			var ui = Host.Build.Add<ControllerUIPolice>(go);
+			ui.Stars = stars;
+			return ui;
+		}
+
+		/// <summary>A blank art asset, made as the engine's loader makes one.</summary>
+		private static T Art<T>(string name) where T : Object
+		{
+			var art = (T)System.Activator.CreateInstance(typeof(T), true);
+			art.name = name;
+			return art;
+		}
+
+		/// <summary>A squad of townspeople led by the first (rank 0), kept in formation by GroupAI.</summary>
+		private static GroupAI BuildSquad(Vector3 at, int count)
+		{
+			var group = Host.Build.Add<GroupAI>("Squad", null);
+			var members = new List<MemberAI>();
+			for (int i = 0; i < count; i++)
+			{
+				var man = Human(Host.Build.Go("SquadMember" + i, group.transform), false);
+				man.transform.position = at + new Vector3(3f * i, 0f, 0f);
+				var member = Host.Build.Add<MemberAI>(man);
+				Host.Build.Set(member, "m_Rank", i);
+				members.Add(member);
+			}
+			Host.Build.Set(group, "m_Members", members);
+			Host.Build.Set(group, "m_GroupType", "Squad");
+			return group;
 		}
 	}
 }
