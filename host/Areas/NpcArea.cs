@@ -109,33 +109,27 @@ namespace Host
 		{
 			go.tag = "Untagged";
 			var anim = Host.Build.Add<Animator>(go);
-			anim.avatar = Art<Avatar>("HumanAvatar");
-			var hips = Host.Build.Go("Hips", go.transform);
-			hips.transform.localPosition = new Vector3(0f, 1f, 0f);
-			var spine = Host.Build.Go("Spine", hips.transform);
-			var chest = Host.Build.Go("Chest", spine.transform);
-			chest.transform.localPosition = new Vector3(0f, 0.3f, 0f);
-			var head = Host.Build.Go("Head", chest.transform);
-			head.transform.localPosition = new Vector3(0f, 0.4f, 0f);
-			Host.Build.Go("RightHand", chest.transform);
-			Host.Build.Go("LeftHand", chest.transform);
-			var body = Host.Build.Add<SkinnedMeshRenderer>("Body", go.transform);
-			body.sharedMesh = Art<Mesh>("HumanMesh");
-			body.sharedMaterial = Art<Material>("HumanMaterial");
+			anim.avatar = new Avatar();
+			anim.runtimeAnimatorController = new AnimatorOverrideController();
 			var rb = Host.Build.Add<Rigidbody>(go);
 			rb.isKinematic = false;
 			var cld = Host.Build.Add<CapsuleCollider>(go);
 			cld.height = 1.8f;
 			cld.radius = 0.3f;
 			cld.center = new Vector3(0f, 0.9f, 0f);
+			Transform spine, chest;
+			Skeleton(go.transform, out spine, out chest);
+			var body = Host.Build.Add<SkinnedMeshRenderer>("Body", go.transform);
+			body.sharedMesh = new Mesh();
+			body.sharedMaterial = new Material((Shader)null);
 			Host.Build.Add<NavMeshAgent>(go);
 			Host.Build.Add<CharacterInfo>(go);
 			Host.Build.Add<LifeControl>(go);
 			Host.Build.Add<ThirdPersonCharacter>(go);
 			var ik = Host.Build.Add<IKController>(go);
 			if (ik.AimIK == null) ik.AimIK = new AnimationIK.IKAim();
-			Host.Build.Set(ik.AimIK, "m_Spine", spine.transform);
-			Host.Build.Set(ik.AimIK, "m_Chest", chest.transform);
+			Host.Build.Set(ik.AimIK, "m_Spine", spine);
+			Host.Build.Set(ik.AimIK, "m_Chest", chest);
 			Host.Build.Add<CharacterAnimatorWrapper>(go);
 			var ai = Host.Build.Add<ImprovedAICharacterControl>(go);
 			ai.Agent = go.GetComponent<NavMeshAgent>();
@@ -143,6 +137,7 @@ namespace Host
 			Host.Build.Add<CharacterVehicleControl>(go);
 			Host.Build.Add<CharacterCombat>(go);
 			Host.Build.Add<CharacterInventory>(go);
+			Host.Build.Add<CharacterEffectReceiver>(go);
 			Host.Build.Add<Character>(go);
 			var audio = Host.Build.Add<AudioSource>(go);
 			audio.playOnAwake = false;
@@ -158,6 +153,41 @@ namespace Host
 			Host.Build.Add<WalkerController>(go);
 			Host.Build.Add<NPC_HumanAI_Townspeople>(go);
 			return go;
+		}
+
+		/// <summary>The humanoid bones the game asks the animator for, with the hit limbs on the head and chest.</summary>
+		private static void Skeleton(Transform root, out Transform spine, out Transform chest)
+		{
+			var hips = Bone(root, HumanBodyBones.Hips, new Vector3(0f, 1f, 0f));
+			spine = Bone(hips, HumanBodyBones.Spine, new Vector3(0f, 0.1f, 0f));
+			chest = Bone(spine, HumanBodyBones.Chest, new Vector3(0f, 0.25f, 0f));
+			var neck = Bone(chest, HumanBodyBones.Neck, new Vector3(0f, 0.25f, 0f));
+			var head = Bone(neck, HumanBodyBones.Head, new Vector3(0f, 0.1f, 0f));
+			foreach (var side in new[] { -1f, 1f })
+			{
+				bool left = side < 0f;
+				var shoulder = Bone(chest, left ? HumanBodyBones.LeftShoulder : HumanBodyBones.RightShoulder, new Vector3(0.15f * side, 0.2f, 0f));
+				var upper = Bone(shoulder, left ? HumanBodyBones.LeftUpperArm : HumanBodyBones.RightUpperArm, new Vector3(0.1f * side, 0f, 0f));
+				var lower = Bone(upper, left ? HumanBodyBones.LeftLowerArm : HumanBodyBones.RightLowerArm, new Vector3(0.25f * side, 0f, 0f));
+				Bone(lower, left ? HumanBodyBones.LeftHand : HumanBodyBones.RightHand, new Vector3(0.25f * side, 0f, 0f));
+			}
+			Limb(head, TypeCharacterLimb.Head);
+			Limb(chest, TypeCharacterLimb.Body);
+		}
+
+		private static Transform Bone(Transform parent, HumanBodyBones bone, Vector3 local)
+		{
+			var go = Host.Build.Go(bone.ToString(), parent);
+			go.transform.localPosition = local;
+			return go.transform;
+		}
+
+		private static void Limb(Transform bone, TypeCharacterLimb type)
+		{
+			var box = Host.Build.Add<BoxCollider>(bone.gameObject);
+			box.size = new Vector3(0.4f, 0.4f, 0.4f);
+			var limb = Host.Build.Add<CharacterLimb>(bone.gameObject);
+			limb.Limb = type;
 		}
 
 		/// <summary>The wanted-level HUD: five star icons that flash while the police miss the player.</summary>
