@@ -1,0 +1,130 @@
+using System;
+using Host;
+using PrilaVan;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Story missions, dialogs, the checkpoint arrow and timers (issue 7), built by MissionsArea.</summary>
+	public class MissionsTests : GameTest
+	{
+		private const int MissionsScene = 70;
+
+		/// <summary>
+		/// The parts of this area that stand on their own, in a scene of their own (the whole game scene needs
+		/// the player and the HUD of other areas; the pause panel stands in for the HUD's here).
+		/// </summary>
+		private static void LoadParts()
+		{
+			Engine.RegisterScene(MissionsScene, "Missions", () =>
+			{
+				var world = new GameWorld { Camera = GameScenes.Camera("Main Camera"), Canvas = GameScenes.Canvas("Canvas") };
+				Build.Add<UIPausePanel>("PausePanel", world.Canvas);
+				MissionsArea.BuildTimers();
+				MissionsArea.BuildDialogs(world);
+				MissionsArea.BuildMissionPanels(world);
+				MissionsArea.BuildCheckPointArrow(world);
+			});
+			Load(MissionsScene);
+			Frames(1);
+		}
+
+		[Fact]
+		public void TimerCallsBackAfterTheDelayInScaledAndUnscaledTime()
+		{
+			LoadParts();
+			bool scaled = false, unscaled = false;
+			TimerController.StaticAddTimer(0.5f, () => scaled = true);
+			TimerController.StaticAddTimer(0.5f, () => unscaled = true, true);
+			Time.timeScale = 0f;
+			Frames(10);
+			Assert.False(unscaled);
+			Frames(10);
+			Assert.True(unscaled);
+			Assert.False(scaled);
+			Time.timeScale = 1f;
+			Frames(20);
+			Assert.True(scaled);
+		}
+
+		[Fact]
+		public void StoppedTimerNeverCallsBackAndAnUpdatedOneCallsTheNewAction()
+		{
+			LoadParts();
+			int calls = 0;
+			int stopped = TimerController.StaticAddTimer(0.2f, () => calls += 100);
+			TimerController.StaticStopTimer(ref stopped);
+			Assert.Equal(TimerController.NULL_ID, stopped);
+
+			int updated = TimerController.StaticAddTimer(0.2f, () => calls += 10);
+			TimerController.StaticUpdateTimer(ref updated, 0.4f, () => calls += 1);
+			Frames(9);
+			Assert.Equal(0, calls);
+			Frames(10);
+			Assert.Equal(1, calls);
+
+			int none = TimerController.NULL_ID;
+			TimerController.StaticUpdateTimer(ref none, 0.1f, () => calls += 1000, createIfNone: true);
+			Assert.NotEqual(TimerController.NULL_ID, none);
+			Frames(10);
+			Assert.Equal(1001, calls);
+		}
+
+		[Fact]
+		public void MissionDialogShowsItsLinesOneAfterAnother()
+		{
+			LoadParts();
+			StaticData.RUL = false;
+			MissionsDialogs.PlayDialog(0, 2);
+			var line = MissionsArea.MiniDialog.Text;
+			Assert.True(MissionsArea.MiniDialog.gameObject.activeSelf);
+			Assert.Equal("Sam: Let's get out of here! We have no time.", line.text);
+			Frames(80);
+			Assert.Equal("Sam: There is a car on the parking lot. We can drop out on it.", line.text);
+			Assert.True(DialogViewer.I.IsDialogShow);
+			Frames(90);
+			Assert.False(DialogViewer.I.IsDialogShow);
+			Assert.False(MissionsArea.MiniDialog.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void MacroDialogRunsInUnscaledTimeAndHoldsItsLineWhileDeepPaused()
+		{
+			LoadParts();
+			StaticData.RUL = false;
+			MissionsDialogs.PlayDialog(0, 2, null, true);
+			var line = MissionsArea.MacroDialog.Text;
+			Assert.True(MissionsArea.MacroDialog.IsActive);
+			Assert.False(MissionsArea.MiniDialog.gameObject.activeSelf);
+			Time.timeScale = 0f;
+			DialogViewer.I.DeepPaused = true;
+			Frames(90);
+			Assert.Equal("Sam: Let's get out of here! We have no time.", line.text);
+			DialogViewer.I.DeepPaused = false;
+			Frames(90);
+			Assert.Equal("Sam: There is a car on the parking lot. We can drop out on it.", line.text);
+		}
+
+		[Fact]
+		public void CheckPointArrowPointsAtTheTargetWithItsDistance()
+		{
+			LoadParts();
+			Player.CurrentObjectPlayerControl = new GameObject("Player").transform;
+			var target = new GameObject("Target").transform;
+			target.position = new Vector3(0f, 0f, 50f);
+			Assert.True(CheckPointArrow.Static_AddTarget(target));
+			Frames(1);
+			var arrows = GameObject.Find("CheckPointArrows").transform;
+			Assert.Equal(1, arrows.childCount);
+			var arrow = arrows.GetChild(0);
+			Assert.True(arrow.gameObject.activeSelf);
+			Assert.Equal("50m", arrow.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
+
+			CheckPointArrow.Static_Clear();
+			Frames(1);
+			Assert.True(arrow == null);
+		}
+	}
+}
