@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using PrilaVan;
+using SOLTAZO;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -23,6 +24,8 @@ namespace Host
 		public static UIMissionCompletedInfo CompletedPanel;
 		public static UIMissionFailedInfo FailedPanel;
 		public static TimerController Timers;
+		public static SOLTAZOQuestGiver QuestGiver;
+		public static SOLTAZOQuestGiverUI QuestGiverUI;
 
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
 		public static void Build(GameWorld world)
@@ -32,6 +35,7 @@ namespace Host
 			BuildMissionPanels(world);
 			BuildCheckPointArrow(world);
 			BuildStory();
+			BuildQuestGiver(world);
 		}
 
 		/// <summary>TimerController, unless the core part of the scene holds it already.</summary>
@@ -168,6 +172,57 @@ namespace Host
 			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
 			Host.Build.Set(spawner, "m_FailText", "Mission failed");
 			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
+		}
+
+		/// <summary>
+		/// A quest giver (SOLTAZO) with its zone, the giver panel and its countdown, the giver hub and the side-job
+		/// handlers (analytics and ads) that SOLTAZOMissionControl calls.
+		/// </summary>
+		public static SOLTAZOQuestGiver BuildQuestGiver(GameWorld world)
+		{
+			Host.Build.Add<SOLTAZOTimeController>("SOLTAZOTimeController", null);
+			Host.Build.Add<SOLTAZOQuestGiverControl>("SOLTAZOQuestGiverControl", null);
+			var handlers = Host.Build.Go("SOLTAZOHandlers");
+			Host.Build.Add<SOLTAZOAnalytics>(handlers);
+			Host.Build.Add<SOLTAZO_AD>(handlers);
+
+			var ui = Host.Build.Ui("QuestGiverPanel", world.Canvas);
+			var panel = Host.Build.Ui("Panel", ui.transform);
+			var available = Host.Build.Ui("Available", panel.transform);
+			var notAvailable = Host.Build.Ui("NotAvailable", panel.transform);
+			QuestGiverUI = Host.Build.Add<SOLTAZOQuestGiverUI>(ui);
+			Host.Build.Set(QuestGiverUI, "PanelSOLTAZOQuestGiverUI", panel);
+			Host.Build.Set(QuestGiverUI, "PanelAvailable", available);
+			Host.Build.Set(QuestGiverUI, "PanelNotAvailable", notAvailable);
+			QuestGiverUI.Name = GameScenes.Ui<Text>("Name", available.transform);
+			QuestGiverUI.Description = GameScenes.Ui<Text>("Description", available.transform);
+			QuestGiverUI.Timer = GameScenes.Ui<Text>("Timer", available.transform);
+			QuestGiverUI.Count = GameScenes.Ui<Text>("Count", available.transform);
+			QuestGiverUI.CurrentFaceQuestGiver = GameScenes.Ui<Image>("Face", available.transform);
+			QuestGiverUI.MissionIcon = GameScenes.Ui<Image>("Icon", available.transform);
+			QuestGiverUI.MissionIcon1 = GameScenes.Ui<Image>("Icon1", available.transform);
+			QuestGiverUI.RewardText = new[] { GameScenes.Ui<Text>("Reward0", available.transform), GameScenes.Ui<Text>("Reward1", available.transform) };
+			QuestGiverUI.MissionIcon2 = GameScenes.Ui<Image>("Icon2", notAvailable.transform);
+			QuestGiverUI.TimerWait = GameScenes.Ui<Text>("TimerWait", notAvailable.transform);
+			available.SetActive(false);
+			notAvailable.SetActive(false);
+			panel.SetActive(false);
+
+			var go = Host.Build.Go("QuestGiver_0");
+			go.transform.position = new Vector3(-30f, 0f, 10f);
+			var zone = Host.Build.Add<TriggerZone>("Zone", go.transform);
+			var box = Host.Build.Add<BoxCollider>(zone.gameObject);
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 2f, 3f);
+			QuestGiver = Host.Build.Add<SOLTAZOQuestGiver>(go);
+			Host.Build.Set(QuestGiver, "info", new SOLTAZOQuestGiverInfo
+			{
+				ID = 0,
+				SecondsDelay = 600f,
+				State = SOLTAZOQuestGiverState.Init,
+				SOLTAZOMiniMissionList = new[] { SOLTAZOTypeMission.Survival }
+			});
+			return QuestGiver;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using Host;
 using PrilaVan;
+using SOLTAZO;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -26,7 +27,9 @@ namespace Game.Tests
 				MissionsArea.BuildDialogs(world);
 				MissionsArea.BuildMissionPanels(world);
 				MissionsArea.BuildCheckPointArrow(world);
+				MissionsArea.BuildQuestGiver(world);
 			});
+			StaticData.LoadPlayerData();
 			Load(MissionsScene);
 			Frames(1);
 		}
@@ -125,6 +128,41 @@ namespace Game.Tests
 			CheckPointArrow.Static_Clear();
 			Frames(1);
 			Assert.True(arrow == null);
+		}
+
+		[Fact]
+		public void QuestGiverOffersASideJobRunsItAndKeepsItsCooldownAcrossASave()
+		{
+			LoadParts();
+			var giver = MissionsArea.QuestGiver;
+			Assert.Equal(SOLTAZOQuestGiverState.Ready, giver.Info.State);
+
+			SOLTAZOQuestGiverControl.Enter(giver);
+			var ui = MissionsArea.QuestGiverUI;
+			Assert.True(ui.IsActive);
+			Assert.Equal("Survival", ui.Name.text);
+			Assert.Equal(giver.Info.MissionInfo.TargetTimer.ToString(), ui.Timer.text);
+
+			ui.AcceptMission();
+			Assert.True(SOLTAZOMissionControl.CheckIsTask);
+			Assert.Equal(SOLTAZOQuestGiverState.MissionStart, giver.Info.State);
+			Assert.Contains("SOLTAZO:{ Survival " + TaskParams.GetStateString(TaskDefStates.START) + " }", UserAnalytics.SentMessages);
+
+			Frames(30 * 125);
+			Assert.False(SOLTAZOMissionControl.CheckIsTask);
+			Assert.Equal(SOLTAZOQuestGiverState.Wait, giver.Info.State);
+			Assert.Contains("SOLTAZO:{ Survival " + TaskParams.GetStateString(TaskDefStates.COMPLETE) + " }", UserAnalytics.SentMessages);
+			long done = StaticData.PD.QuestGiverTimers[0];
+			Assert.True(done > 0);
+
+			StaticData.PD.QuestGiverTimers[0] = 0;
+			StaticData.LoadPlayerData();
+			Assert.Equal(done, StaticData.PD.QuestGiverTimers[0]);
+			LoadParts();
+			Assert.Equal(SOLTAZOQuestGiverState.Wait, MissionsArea.QuestGiver.Info.State);
+			SOLTAZOQuestGiverControl.Enter(MissionsArea.QuestGiver);
+			Assert.True(GameObject.Find("NotAvailable").activeSelf);
+			Assert.StartsWith("09:", MissionsArea.QuestGiverUI.TimerWait.text);
 		}
 	}
 }
