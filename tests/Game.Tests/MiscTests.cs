@@ -9,8 +9,14 @@ namespace Game.Tests
 	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects (issue 10).</summary>
 	public class MiscTests : GameTest
 	{
-		/// <summary>The game scene with this area's part in it.</summary>
+		/// <summary>This area's part of the game scene on its own (a camera, the canvas and what MiscArea builds).</summary>
 		private static void Scene()
+		{
+			MiscArea.Build(new GameWorld { Camera = GameScenes.Camera("Main Camera"), Canvas = GameScenes.Canvas("Canvas") });
+		}
+
+		/// <summary>The whole game scene with this area's part in it.</summary>
+		internal static void GameScene()
 		{
 			Load(GameScenes.Game);
 			if (Find<WorldDoorController>() == null)
