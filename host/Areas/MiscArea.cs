@@ -19,6 +19,8 @@ namespace Host
 		public static DoorLerped GarageDoor;
 		/// <summary>The static city blocks whose renderers DisableRenderOnDistance switches by distance.</summary>
 		public static Renderer[] CityBlocks;
+		/// <summary>The foot of the hill tile of the mesh terrain.</summary>
+		public static readonly Vector3 HillCenter = new Vector3(300f, 0f, 300f);
 
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -74,14 +76,15 @@ namespace Host
 			Host.Build.Set(GarageDoor, "doorOpened", opened.transform);
 		}
 
-		/// <summary>ControllerTerrain over the mesh ground: a wide flat collider with its top at y = 0.</summary>
+		/// <summary>ControllerTerrain over the mesh terrain: the city is flat at y = 0, with one hill tile (its top at y = 3) out of town.</summary>
 		public static void Ground()
 		{
 			var terrain = Host.Build.Go("Terrain");
-			var ground = Host.Build.Go("Ground", terrain.transform);
-			var box = Host.Build.Add<BoxCollider>(ground);
-			box.size = new Vector3(4000f, 1f, 4000f);
-			box.center = new Vector3(0f, -0.5f, 0f);
+			var hill = Host.Build.Go("Hill", terrain.transform);
+			hill.transform.position = HillCenter;
+			var box = Host.Build.Add<BoxCollider>(hill);
+			box.size = new Vector3(200f, 3f, 200f);
+			box.center = new Vector3(0f, 1.5f, 0f);
 			var go = Host.Build.Go("ControllerTerrain");
 			go.SetActive(false);
 			var controller = Host.Build.Add<ControllerTerrain>(go);
@@ -94,12 +97,7 @@ namespace Host
 		/// <summary>FindFreeArea, with no roof targets.</summary>
 		public static FindFreeArea FreeArea()
 		{
-			var go = Host.Build.Go("FindFreeArea");
-			go.SetActive(false);
-			var area = Host.Build.Add<FindFreeArea>(go);
-			Empty(area, "m_RoofBuildingTargets");
-			go.SetActive(true);
-			return area;
+			return Host.Build.Add<FindFreeArea>("FindFreeArea", null);
 		}
 
 		/// <summary>DisableRenderOnDistance with the city blocks baked into its list (what the level's bake leaves in objs).</summary>
@@ -192,12 +190,6 @@ namespace Host
 			Host.Build.Set(sound, "citySoundsClip", new AudioClip());
 			go.SetActive(true);
 			return sound;
-		}
-
-		private static void Empty(object target, string field)
-		{
-			var f = target.GetType().GetField(field, Fields);
-			if (f.GetValue(target) == null) f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 		}
 
 		private static object OpenClose(Type type, Vector3 open, Vector3 close)

@@ -82,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TeleportOnTheSurfaceLandsOnTheGroundOrOnARoof()
+		public void TeleportOnTheSurfaceLandsOnTheGroundTheHillOrARoof()
 		{
 			Scene();
 			var roof = new GameObject("Roof");
@@ -95,6 +95,11 @@ namespace Game.Tests
 			man.TeleportOnSurface(target);
 			Assert.Equal(new Vector3(-20f, 0f, 15f), man.transform.position);
 
+			target.position = MiscArea.HillCenter + new Vector3(30f, 0f, -20f);
+			man.TeleportOnSurface(target);
+			Assert.Equal(MiscArea.HillCenter + new Vector3(30f, 3f, -20f), man.transform.position);
+			Assert.Equal(3f, ControllerTerrain.GetHeight(MiscArea.HillCenter + new Vector3(0f, 50f, 0f)));
+
 			target.position = new Vector3(50f, 0f, 50f);
 			target.rotation = Quaternion.Euler(0f, 90f, 0f);
 			man.transform.TeleportOnSurface(target, true);
@@ -105,15 +110,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OffTheGroundOrWithoutTheControllerTheHeightIsZero()
+		public void WithoutTheTerrainControllerTheSurfaceIsAtZero()
 		{
 			Scene();
-			Assert.Equal(0f, ControllerTerrain.GetHeightByRaycast(new Vector3(5000f, 20f, 0f)));
 			Object.Destroy(Find<ControllerTerrain>().gameObject);
 			Frames(1);
 			var man = new GameObject("Man");
-			man.TeleportOnSurface(new Vector3(3f, 40f, 3f), Quaternion.identity);
-			Assert.Equal(new Vector3(3f, 0f, 3f), man.transform.position);
+			man.TeleportOnSurface(MiscArea.HillCenter + new Vector3(0f, 40f, 0f), Quaternion.identity);
+			Assert.Equal(MiscArea.HillCenter, man.transform.position);
 		}
 
 		[Fact]
