@@ -120,6 +120,57 @@ namespace Game.Tests
 			Assert.Equal(MiscArea.HillCenter, man.transform.position);
 		}
 
+		/// <summary>A car to place: its body collider measured by TotalBounds when it wakes, as a vehicle's bounds are.</summary>
+		private static GameObject GiftCar()
+		{
+			var car = new GameObject("GiftCar");
+			car.SetActive(false);
+			car.transform.position = new Vector3(500f, 0f, 500f);
+			var body = new GameObject("Body");
+			body.transform.SetParent(car.transform, false);
+			var box = body.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, 0.75f, 0f);
+			box.size = new Vector3(2f, 1.5f, 4.5f);
+			var bounds = car.AddComponent<TotalBounds>();
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var visual = typeof(TotalBounds).GetField("m_Visual", flags).GetValue(bounds);
+			visual.GetType().GetField("IsCache").SetValue(visual, TypeCache.OnAwake);
+			Build.Set(typeof(TotalBounds).GetField("m_Physics", flags).GetValue(bounds), "ReceiveTarget", TypeTargetComponents.Childs);
+			car.SetActive(true);
+			return car;
+		}
+
+		[Fact]
+		public void ASpawnedCarGetsAFreeSpotBesideTheNearestLane()
+		{
+			GameScene();
+			Frames(1);
+			var car = GiftCar();
+			Vector3 pos;
+			Quaternion rot;
+			Assert.True(FindFreeArea.Static_GetArea(new Vector3(-79f, 0f, 3f), car, out pos, out rot));
+			Assert.True((pos - new Vector3(-80f, 0f, -4.75f)).magnitude < 0.001f);
+			Assert.Equal(90f, rot.eulerAngles.y, 3);
+
+			var parked = new GameObject("Parked");
+			parked.transform.position = new Vector3(-80f, 0.75f, -4.75f);
+			parked.AddComponent<BoxCollider>().size = new Vector3(5f, 1.5f, 2f);
+			Assert.True(FindFreeArea.Static_GetArea(new Vector3(-79f, 0f, 3f), car, out pos, out rot));
+			Assert.Equal(-4.75f, pos.z, 3);
+			Assert.Equal(5f, Mathf.Abs(pos.x + 80f), 3);
+		}
+
+		[Fact]
+		public void NoSpotIsFoundWithoutBoundsOrWithoutLanes()
+		{
+			Scene();
+			Vector3 pos;
+			Quaternion rot;
+			Assert.False(FindFreeArea.Static_GetArea(Vector3.zero, new GameObject("NoBounds"), out pos, out rot));
+			Assert.False(FindFreeArea.Static_GetArea(Vector3.zero, GiftCar(), out pos, out rot));
+			Assert.False(FindFreeArea.Static_GetAreaOnRoofBuilding(Vector3.zero, out pos, out rot));
+		}
+
 		[Fact]
 		public void RenderersFarFromThePlayerAreCulledOnceHeMoves()
 		{
