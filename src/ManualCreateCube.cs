@@ -54,7 +54,7 @@ public class ManualCreateCube : MonoBehaviour {
         for (int i = 0; i < 8; i++) {
             f += string.Format("v {0} {1} {2}\n", all[i].x, all[i].y, all[i].z );
         }
-        for (int i = 0; i < 8; i++) {
+        for (int i = 0; i < asdasd.Length; i++) {
             // Each index is repeated as vertex/texture/normal, so entry (1,2,3) prints f 1/1/1
             // 2/2/2 3/3/3.
             f += string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n",

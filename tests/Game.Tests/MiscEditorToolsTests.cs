@@ -284,6 +284,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ManualCreateCubeWritesAWholeCubeAsAnObjFile()
+		{
+			var cwd = Directory.GetCurrentDirectory();
+			var dir = Path.Combine(Path.GetTempPath(), "cube-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Directory.SetCurrentDirectory(dir);
+			try
+			{
+				new GameObject("Tool").AddComponent<ManualCreateCube>();
+				Frames(1);
+				var lines = File.ReadAllLines(Path.Combine(dir, "AAA_MYBOX.obj"));
+				Assert.Equal(8, lines.Count(l => l.StartsWith("v ")));
+				Assert.Equal(12, lines.Count(l => l.StartsWith("f ")));
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
 		public void SortMeshesGroupsTheRenderersUnderOneObjectPerMaterial()
 		{
 			var brick = new Material(Shader.Find("Standard")) { name = "Brick" };
