@@ -9,18 +9,15 @@ namespace Game.Tests
 	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects (issue 10).</summary>
 	public class MiscTests : GameTest
 	{
-		/// <summary>This area's part of the game scene on its own (a camera, the canvas and what MiscArea builds).</summary>
+		/// <summary>
+		/// This area's part of the game scene on its own (a camera, the canvas and what MiscArea builds), with a stand-in
+		/// for what the player area places: the transform the player controls.
+		/// </summary>
 		private static void Scene()
 		{
+			if (Player.CurrentObjectPlayerControl == null)
+				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
 			MiscArea.Build(new GameWorld { Camera = GameScenes.Camera("Main Camera"), Canvas = GameScenes.Canvas("Canvas") });
-		}
-
-		/// <summary>The whole game scene with this area's part in it.</summary>
-		internal static void GameScene()
-		{
-			Load(GameScenes.Game);
-			if (Find<WorldDoorController>() == null)
-				MiscArea.Build(new GameWorld { Camera = Camera.main, Canvas = GameObject.Find("Canvas").transform });
 		}
 
 		private static Transform Leaf { get { return GameObject.Find("HangarGate").transform.Find("Leaf"); } }
@@ -143,7 +140,8 @@ namespace Game.Tests
 		[Fact]
 		public void ASpawnedCarGetsAFreeSpotBesideTheNearestLane()
 		{
-			GameScene();
+			Scene();
+			new GameObject("Roads").AddComponent<TSMainManager>().lanes = new[] { VehiclesArea.Lane(new Vector3(-100f, 0f, 0f), new Vector3(100f, 0f, 0f), 5f) };
 			Frames(1);
 			var car = GiftCar();
 			Vector3 pos;
