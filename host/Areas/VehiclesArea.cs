@@ -110,10 +110,14 @@ namespace Host
 			foreach (var path in new[] { "Game/VisualEffects/Explosion", "Game/VisualEffects/RocketExplosion" })
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
 
-			s_Cars["Van Deliver"] = Host.Build.Prefab("Vehicles/Cars/Game/Van Deliver", go => Car(go, CarsKinds.VanDeliver, 700));
-			s_Cars["SUV"] = Host.Build.Prefab("Vehicles/Cars/Game/SUV", go => Car(go, CarsKinds.SUV, 900));
-			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_Van Deliver", go => Wreck(go));
-			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_SUV", go => Wreck(go));
+			// The cars of the traffic (names as the car catalogue gives them) and the tank.
+			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank };
+			foreach (var kind in cars)
+			{
+				var name = StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)kind).Name;
+				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => Car(go, kind, 700));
+				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
+			}
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
 		}
 
@@ -159,8 +163,9 @@ namespace Host
 			Host.Build.Set(life, "VisualEngineEffect", engine.transform);
 			Host.Build.Add<VehicleEffectReceiver>(go);
 
-			Host.Build.Add<TSTrafficAI>(go);
-			Host.Build.Add<TSNavigation>(go);
+			// Off until a spawner hands the car to the traffic (TSTrafficAI.Enable).
+			Host.Build.Add<TSTrafficAI>(go).enabled = false;
+			Host.Build.Add<TSNavigation>(go).enabled = false;
 
 			var car = Host.Build.Add<GtaStyleCarController>(go);
 			var curves = new AnimationCurve[6];
