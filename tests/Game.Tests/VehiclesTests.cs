@@ -131,5 +131,31 @@ namespace Game.Tests
 			Frames(2);
 			Assert.All(parked, c => Assert.False(c.gameObject.activeSelf));
 		}
+
+		[Fact]
+		public void TrafficCarsSpawnOnFreeLanePointsNearThePlayerAndDespawnFarAway()
+		{
+			var player = LoadGame(traffic: true);
+			player.position = Vector3.zero;
+			Frames(30);
+			var cars = VehiclesArea.Traffic.AllVehs.Where(v => v.AI.enabled).ToArray();
+			Assert.NotEmpty(cars);
+			foreach (var car in cars)
+			{
+				var distance = car.TF.position.magnitude;
+				Assert.InRange(distance, 28f, 42f);
+				Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
+				Assert.True(car.Details.IsAnyPassenger());
+				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+
+			player.position = new Vector3(0, 0, 500);
+			Frames(60);
+			foreach (var car in cars)
+			{
+				Assert.False(car.AI.enabled);
+				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+		}
 	}
 }
