@@ -114,8 +114,8 @@ namespace Host
 			targetUi.InfoBar = GameScenes.Ui<UITargetInfoBar>("InfoBar", targetUi.transform);
 			Host.Build.Set(targetUi.InfoBar, "Slider", GameScenes.Ui<UISlider>("Slider", targetUi.InfoBar.transform));
 			targetUi.AimBar = GameScenes.Ui<UIAimPanel>("AimBar", targetUi.transform);
-			Host.Build.Set(targetUi.AimBar, "m_Aim1", GameScenes.Ui<UIAimScaling>("Aim1", targetUi.AimBar.transform));
-			Host.Build.Set(targetUi.AimBar, "m_Aim2", GameScenes.Ui<UIAimScaling>("Aim2", targetUi.AimBar.transform));
+			Host.Build.Set(targetUi.AimBar, "m_Aim1", AimScaling("Aim1", targetUi.AimBar.transform));
+			Host.Build.Set(targetUi.AimBar, "m_Aim2", AimScaling("Aim2", targetUi.AimBar.transform));
 			Host.Build.Set(targetUi.AimBar, "m_Aim3", Host.Build.Ui("Aim3", targetUi.AimBar.transform));
 			Host.Build.Set(targetUi.AimBar, "m_AutoAimZone", Host.Build.Ui("AutoAimZone", targetUi.AimBar.transform).GetComponent<RectTransform>());
 			targetInfo.UI = targetUi;
@@ -163,6 +163,15 @@ namespace Host
 			Death = death;
 
 			Player.SetActive(true);
+		}
+
+		/// <summary>A dispersion reticle: its four corners (left, down, right, up) are its children.</summary>
+		private static UIAimScaling AimScaling(string name, Transform parent)
+		{
+			var aim = GameScenes.Ui<UIAimScaling>(name, parent);
+			foreach (var corner in new[] { "Left", "Down", "Right", "Up" })
+				GameScenes.Ui<Image>(corner, aim.transform);
+			return aim;
 		}
 
 		private static MonoWrapString Text(Transform parent, string name, string value)
