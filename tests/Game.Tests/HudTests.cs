@@ -1,4 +1,5 @@
 using Host;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +12,14 @@ namespace Game.Tests
 		{
 			Load(GameScenes.Game);
 			Frames(5);
+		}
+
+		/// <summary>The base class resets the engine (which clears the list) before it checks it, so the check is made here first.</summary>
+		public override void Dispose()
+		{
+			var thrown = Engine.Exceptions.Count == 0 ? null : Engine.Exceptions[0].ToString();
+			base.Dispose();
+			Assert.Null(thrown);
 		}
 	}
 }
