@@ -23,6 +23,7 @@ namespace Host
 		/// <summary>The parts of the last built scene.</summary>
 		public static GameObject Townsperson, Cop;
 		public static WalkerMetaController Walkers;
+		public static ShootsController Shoots;
 		public static MetaLanesController Lanes;
 		public static ControllerMiscPolice Police;
 		public static EventsHandlerPolice PoliceEvents;
@@ -40,6 +41,7 @@ namespace Host
 			Lanes = Host.Build.Add<MetaLanesController>("MetaLanesController", null);
 			Lanes.lanes = LaneGrid(Center);
 
+			Shoots = Host.Build.Add<ShootsController>("ShootsController", null);
 			Walkers = Host.Build.Add<WalkerMetaController>("WalkerMetaController", null);
 			Host.Build.Set(Walkers, "m_Prefabs", new List<GameObject> { Townsperson });
 
@@ -104,8 +106,8 @@ namespace Host
 			return lanes.ToArray();
 		}
 
-		/// <summary>A human NPC as its prefab holds it: body, life, movement, AI, lane walker and the townsperson logic.</summary>
-		public static GameObject Human(GameObject go, bool cop)
+		/// <summary>A human NPC as its prefab holds it: body, life, movement, AI and (for a townsperson) the lane walker and the townsperson logic.</summary>
+		public static GameObject Human(GameObject go, bool cop, bool townsperson = true)
 		{
 			go.tag = "Untagged";
 			var anim = Host.Build.Add<Animator>(go);
@@ -142,6 +144,7 @@ namespace Host
 			var audio = Host.Build.Add<AudioSource>(go);
 			audio.playOnAwake = false;
 			Host.Build.Add<CharacterSoundControl>(go);
+			if (!townsperson) return go;
 			var main = Host.Build.Add<NPC_AI_Main>(go);
 			main.npc_AI_LifeForm = NPC_AI_MLifeForm.Human;
 			main.npc_AI_Occupation = cop ? NPC_AI_MOccupation.Cop : NPC_AI_MOccupation.Townspeople;
@@ -220,14 +223,14 @@ namespace Host
 			return art;
 		}
 
-		/// <summary>A squad of townspeople led by the first (rank 0), kept in formation by GroupAI.</summary>
+		/// <summary>A squad of armed men led by the first (rank 0), kept in formation by GroupAI.</summary>
 		private static GroupAI BuildSquad(Vector3 at, int count)
 		{
 			var group = Host.Build.Add<GroupAI>("Squad", null);
 			var members = new List<MemberAI>();
 			for (int i = 0; i < count; i++)
 			{
-				var man = Human(Host.Build.Go("SquadMember" + i, group.transform), false);
+				var man = Human(Host.Build.Go("SquadMember" + i, group.transform), false, false);
 				man.transform.position = at + new Vector3(3f * i, 0f, 0f);
 				var member = Host.Build.Add<MemberAI>(man);
 				Host.Build.Set(member, "m_Rank", i);
