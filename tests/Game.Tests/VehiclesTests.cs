@@ -157,5 +157,34 @@ namespace Game.Tests
 				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
 			}
 		}
+
+		[Fact]
+		public void ThePlayerEntersACarAsItsDriverAndLeavesIt()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			car.AI.enabled = car.Navigation.enabled = true;
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			VehicleInfo entered = null, left = null;
+			mover.InVeh += v => entered = v;
+			mover.OutVeh += v => left = v;
+
+			mover.ForceSeatInVehicle(car);
+			Frames(2);
+			Assert.Same(car, entered);
+			Assert.Same(car, mover.GetVehicle());
+			Assert.Equal(PlayerArea.Player, car.Details.GetDriver());
+			Assert.False(car.AI.enabled);
+			Assert.False(car.Navigation.enabled);
+			Assert.Equal("Player", car.gameObject.tag);
+			Assert.Equal(car.TF, Player.CurrentObjectPlayerControl);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.Same(car, left);
+			Assert.False(car.Details.IsAnyPassenger());
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
 	}
 }
