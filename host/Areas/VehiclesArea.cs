@@ -13,6 +13,7 @@ namespace Host
 		public static VehicleSpawnersController ParkedSpawner;
 		public static WreckedVehiclesController Wrecks;
 		public static AircraftControlUIController AirUI;
+		public static GroundVehicleControlMediator Mediator;
 
 		/// <summary>The four joysticks of the aircraft UI (left/right of full control, left/right of simple control).</summary>
 		public static JoystickControl LeftJoyF, RightJoyF, LeftJoyS, RightJoyS;
@@ -48,6 +49,7 @@ namespace Host
 			Host.Build.Set(ParkedSpawner, "spawnChancePercent", 100);
 
 			AirUI = AircraftUI(world.Canvas);
+			Mediator = Host.Build.Add<GroundVehicleControlMediator>("GroundVehicleControl", null);
 		}
 
 		private static readonly Dictionary<string, GameObject> s_Cars = new Dictionary<string, GameObject>();

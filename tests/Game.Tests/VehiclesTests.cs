@@ -41,32 +41,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCarControllerTurnsGasSteerAndBrakeIntoWheelTorqueAndSteering()
-		{
-			LoadGame();
-			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(10, 0, 10));
-			Frames(1);
-			var controller = car.Controller;
-			controller.EngineRunning = true;
-			var input = controller.GetOutput();
-			input.gasInput = 1f;
-			input.steerInput = 1f;
-			controller.SetInput(input);
-			Frames(2);
-			Assert.True(controller.p_RearLeft.WC.motorTorque > 1f);
-			Assert.Equal(0f, controller.p_RearLeft.WC.brakeTorque);
-			Assert.Equal(controller.steerAngle, controller.p_FrontLeft.WC.steerAngle, 3);
-
-			input.gasInput = 0f;
-			input.steerInput = 0f;
-			input.brakeInput = 1f;
-			controller.SetInput(input);
-			Frames(2);
-			Assert.True(controller.p_RearLeft.WC.motorTorque < 1f);
-			Assert.True(controller.p_FrontRight.WC.brakeTorque > 0f);
-		}
-
-		[Fact]
 		public void DamageSetsTheCarOnFireAndTheFireEndsItInAWreck()
 		{
 			LoadGame();
@@ -185,6 +159,43 @@ namespace Game.Tests
 			Assert.Same(car, left);
 			Assert.False(car.Details.IsAnyPassenger());
 			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
+
+		/// <summary>A touch on the vehicle panel's control button with this id (0 forward, 1 back, 2 left, 3 right).</summary>
+		private static void Press(int id, bool down)
+		{
+			var buttons = HudArea.GamePanel.VehiclePanel.ControlButtons;
+			var touch = new PointerEventData { position = buttons.transform.Find("Button" + id).position };
+			if (down) ((IPointerDownHandler)buttons).OnPointerDown(touch);
+			else ((IPointerUpHandler)buttons).OnPointerUp(touch);
+		}
+
+		[Fact]
+		public void TheDrivingButtonsGiveGasSteeringAndBrakeToThePlayersCar()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
+			Frames(2);
+			var wheels = car.Controller;
+
+			Press(0, true);
+			Press(3, true);
+			Frames(10);
+			Assert.True(wheels.p_RearLeft.WC.motorTorque > 1f);
+			Assert.Equal(0f, wheels.p_RearLeft.WC.brakeTorque);
+			Assert.True(wheels.p_FrontLeft.WC.steerAngle > 0f);
+
+			// Back while rolling forward brakes.
+			Press(0, false);
+			Press(3, false);
+			car.RB.velocity = car.TF.forward * 10f;
+			Press(1, true);
+			Frames(2);
+			Assert.False(wheels.GetOutput().reverseGear);
+			Assert.True(wheels.p_RearLeft.WC.brakeTorque > 0f);
+			Assert.True(wheels.p_RearLeft.WC.motorTorque < 1f);
 		}
 	}
 }
