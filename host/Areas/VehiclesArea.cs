@@ -50,7 +50,19 @@ namespace Host
 
 			AirUI = AircraftUI(world.Canvas);
 			Mediator = Host.Build.Add<GroundVehicleControlMediator>("GroundVehicleControl", null);
+
+			// Pay'n'Spray: a trigger box the player's vehicle drives into.
+			var spray = Host.Build.Go("PayAndSpray");
+			spray.transform.position = SprayPosition;
+			var sprayBox = Host.Build.Add<BoxCollider>(spray);
+			sprayBox.isTrigger = true;
+			sprayBox.size = new Vector3(6, 4, 8);
+			Host.Build.Add<TriggerZone>(spray);
+			Spray = Host.Build.Add<PayAndSpray>(spray);
 		}
+
+		public static readonly Vector3 SprayPosition = new Vector3(-40, 0, -40);
+		public static PayAndSpray Spray;
 
 		private static readonly Dictionary<string, GameObject> s_Cars = new Dictionary<string, GameObject>();
 
@@ -120,6 +132,7 @@ namespace Host
 				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => Car(go, kind, 700));
 				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
 			}
+			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
 		}
 

@@ -197,5 +197,33 @@ namespace Game.Tests
 			Assert.True(wheels.p_RearLeft.WC.brakeTorque > 0f);
 			Assert.True(wheels.p_RearLeft.WC.motorTorque < 1f);
 		}
+
+		[Fact]
+		public void PayAndSprayRepairsAndRepaintsThePlayersCarFor5000()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
+			Frames(2);
+			car.LifeControl.SetDamage(car.LifeControl.HealthPoints.Max * 0.5f);
+			PlayerArea.Controller.ControlCurrency.Money = 6000;
+			bool sprayed = false;
+			PayAndSpray.SprayVehicle += (sender, args) => sprayed = true;
+
+			car.TF.position = VehiclesArea.SprayPosition;
+			Frames(10);
+			// The dialog offers the paint for 5000 (cancel button) or free with an ad, which is not shown here.
+			var dialog = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy);
+			var cancel = dialog.transform.Find("Buttons");
+			var touch = new PointerEventData { position = cancel.Find("Button0").position };
+			((IPointerDownHandler)cancel.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
+			((IPointerUpHandler)cancel.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+			Frames(2);
+
+			Assert.True(sprayed);
+			Assert.Equal(1000, PlayerArea.Controller.ControlCurrency.Money);
+			Assert.Equal(car.LifeControl.HealthPoints.Max, car.LifeControl.HealthPoints.Value);
+		}
 	}
 }
