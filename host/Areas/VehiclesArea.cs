@@ -59,7 +59,45 @@ namespace Host
 			sprayBox.size = new Vector3(6, 4, 8);
 			Host.Build.Add<TriggerZone>(spray);
 			Spray = Host.Build.Add<PayAndSpray>(spray);
+
+			GarageCtrl = Garage();
 		}
+
+		/// <summary>The garage: an outer zone that opens the door, an inner zone that takes the car in, the car's and the player's places.</summary>
+		private static GarageController Garage()
+		{
+			var root = Host.Build.Go("Garage");
+			root.transform.position = GaragePosition;
+			var door = Host.Build.Go("Door", root.transform);
+			var doorLerped = Host.Build.Add<DoorLerped>(door);
+			Host.Build.Set(doorLerped, "obstacle", Host.Build.Add<UnityEngine.AI.NavMeshObstacle>(door));
+			Host.Build.Set(doorLerped, "doorObj", door.transform);
+			Host.Build.Set(doorLerped, "doorClosed", Host.Build.Go("DoorClosed", root.transform).transform);
+			var opened = Host.Build.Go("DoorOpened", root.transform);
+			opened.transform.localPosition = new Vector3(0, 3, 0);
+			Host.Build.Set(doorLerped, "doorOpened", opened.transform);
+			var outer = Host.Build.Go("GarageZone", root.transform);
+			var outerBox = Host.Build.Add<BoxCollider>(outer);
+			outerBox.isTrigger = true;
+			outerBox.size = new Vector3(10, 4, 14);
+			var inner = Host.Build.Go("InnerGarageZone", root.transform);
+			var innerBox = Host.Build.Add<BoxCollider>(inner);
+			innerBox.isTrigger = true;
+			innerBox.size = new Vector3(4, 4, 6);
+			var car = Host.Build.Go("CarPlace", root.transform);
+			var player = Host.Build.Go("PlayerPlace", root.transform);
+			player.transform.localPosition = new Vector3(0, 0, -10);
+			var garage = Host.Build.Add<GarageController>(root);
+			garage.GaragePosition = car.transform;
+			garage.PlayerPosition = player.transform;
+			garage.carDoor = doorLerped;
+			garage.GarageTZ = Host.Build.Add<TriggerZone>(outer);
+			garage.InnerGarageTZ = Host.Build.Add<TriggerZone>(inner);
+			return garage;
+		}
+
+		public static readonly Vector3 GaragePosition = new Vector3(40, 0, -40);
+		public static GarageController GarageCtrl;
 
 		public static readonly Vector3 SprayPosition = new Vector3(-40, 0, -40);
 		public static PayAndSpray Spray;

@@ -225,5 +225,32 @@ namespace Game.Tests
 			Assert.Equal(1000, PlayerArea.Controller.ControlCurrency.Money);
 			Assert.Equal(car.LifeControl.HealthPoints.Max, car.LifeControl.HealthPoints.Value);
 		}
+
+		[Fact]
+		public void TheGarageStoresThePlayersCarAndGivesItBack()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.HotRod, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			mover.ForceSeatInVehicle(car);
+			Frames(2);
+			var garage = VehiclesArea.GarageCtrl;
+			int slot = -1;
+			garage.VehicleActionWithGarage += (id, s, stored) => { if (stored) slot = s; };
+
+			Assert.True(garage.TryPackVehicle(car));
+			Frames(2);
+			Assert.True(car == null);
+			Assert.Null(mover.GetVehicle());
+			Assert.True(slot >= 0);
+
+			garage.UnpackVehicle(slot);
+			Frames(2);
+			var back = mover.GetVehicle() as CarInfo;
+			Assert.NotNull(back);
+			Assert.Equal(CarsKinds.HotRod, back.Kind);
+			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
+		}
 	}
 }
