@@ -38,11 +38,11 @@ public class WaterJetParticles : MonoBehaviour
     {
         m_Particle = GetComponent<ParticleSystem>();
         collisionEvents = new List<ParticleCollisionEvent>(100);
+        m_Particles = new ParticleSystem.Particle[m_Particle.main.maxParticles];
     }
 
     private void Start()
     {
-        m_Particles = new ParticleSystem.Particle[m_Particle.main.maxParticles];
         AudioController.RegisterSource(m_WaterSound);
     }
 

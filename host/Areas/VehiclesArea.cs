@@ -50,6 +50,7 @@ namespace Host
 
 			AirUI = AircraftUI(world.Canvas);
 			Mediator = Host.Build.Add<GroundVehicleControlMediator>("GroundVehicleControl", null);
+			Host.Build.Add<WaterJetCarController>(Host.Build.Go("WaterJetCarController"));
 
 			// Pay'n'Spray: a trigger box the player's vehicle drives into.
 			var spray = Host.Build.Go("PayAndSpray");
@@ -163,11 +164,11 @@ namespace Host
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
 
 			// The cars of the traffic (names as the car catalogue gives them) and the tank.
-			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank };
+			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank, CarsKinds.FireEngine };
 			foreach (var kind in cars)
 			{
 				var name = StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)kind).Name;
-				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => Car(go, kind, 700));
+				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => { Car(go, kind, 700); if (kind == CarsKinds.FireEngine) WaterCannon(go); });
 				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
 			}
 			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
@@ -256,6 +257,20 @@ namespace Host
 		private static AudioClip Clip(string name)
 		{
 			return new AudioClip { name = name };
+		}
+
+		/// <summary>The fire engine's water cannon: a turning nozzle with the jet's particles and sound.</summary>
+		private static void WaterCannon(GameObject go)
+		{
+			var turret = Host.Build.Go("WaterCannon", go.transform);
+			turret.transform.localPosition = new Vector3(0, 2, 1);
+			var jet = Host.Build.Go("WaterJet", turret.transform);
+			Host.Build.Add<ParticleSystem>(jet);
+			var particles = Host.Build.Add<WaterJetParticles>(jet);
+			Host.Build.Set(particles, "m_WaterSound", Host.Build.Add<AudioSource>(jet));
+			var cannon = Host.Build.Add<WaterJetCar>(go);
+			Host.Build.Set(cannon, "m_WaterJet", particles);
+			Host.Build.Set(cannon, "m_TargetRot", turret.transform);
 		}
 
 		/// <summary>A wreck: the burnt hull, a body and a collider.</summary>

@@ -13,6 +13,10 @@ namespace Game.Tests
 		/// <summary>The game scene; until the player area places the player, a plain transform stands for what the player controls.</summary>
 		private static Transform LoadGame(bool traffic = false)
 		{
+			// AnalyticCurrencyCount keeps a static "initialised" flag across scene loads: from the second scene on, its
+			// new instance destroys itself in Start yet subscribes to ChangeMoney in Update and throws on every payment
+			// (economy area). Each test here loads a first game scene, so the flag is cleared as a fresh start has it.
+			typeof(GameAnalytic.AnalyticCurrencyCount).GetField("m_IsInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			Load(GameScenes.Game);
 			if (Player.CurrentObjectPlayerControl == null)
 				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
@@ -251,6 +255,29 @@ namespace Game.Tests
 			Assert.NotNull(back);
 			Assert.Equal(CarsKinds.HotRod, back.Kind);
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
+		}
+
+		[Fact]
+		public void TheAttackButtonSwitchesTheFireEnginesWaterCannonOnAndOff()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.FireEngine, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
+			Frames(2);
+			var jet = car.GetComponentInChildren<WaterJetParticles>();
+			Assert.False(jet.IsActive);
+
+			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
+			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
+			((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
+			((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+			Frames(1);
+			Assert.True(jet.IsActive);
+
+			PlayerArea.Controller.VehicleControl.GetOutOfVehicle();
+			Frames(30);
+			Assert.False(jet.IsActive);
 		}
 	}
 }
