@@ -203,7 +203,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PayAndSprayRepairsAndRepaintsThePlayersCarFor5000()
+		public void PayAndSprayRepairsThePlayersCarFor5000()
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
