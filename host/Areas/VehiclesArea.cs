@@ -13,6 +13,7 @@ namespace Host
 		public static VehicleSpawnersController ParkedSpawner;
 		public static WreckedVehiclesController Wrecks;
 		public static AircraftControlUIController AirUI;
+		public static GroundVehicleControlMediator Mediator;
 
 		/// <summary>The four joysticks of the aircraft UI (left/right of full control, left/right of simple control).</summary>
 		public static JoystickControl LeftJoyF, RightJoyF, LeftJoyS, RightJoyS;
@@ -48,7 +49,59 @@ namespace Host
 			Host.Build.Set(ParkedSpawner, "spawnChancePercent", 100);
 
 			AirUI = AircraftUI(world.Canvas);
+			Mediator = Host.Build.Add<GroundVehicleControlMediator>("GroundVehicleControl", null);
+			Host.Build.Add<WaterJetCarController>(Host.Build.Go("WaterJetCarController"));
+
+			// Pay'n'Spray: a trigger box the player's vehicle drives into.
+			var spray = Host.Build.Go("PayAndSpray");
+			spray.transform.position = SprayPosition;
+			var sprayBox = Host.Build.Add<BoxCollider>(spray);
+			sprayBox.isTrigger = true;
+			sprayBox.size = new Vector3(6, 4, 8);
+			Host.Build.Add<TriggerZone>(spray);
+			Spray = Host.Build.Add<PayAndSpray>(spray);
+
+			GarageCtrl = Garage();
 		}
+
+		/// <summary>The garage: an outer zone that opens the door, an inner zone that takes the car in, the car's and the player's places.</summary>
+		private static GarageController Garage()
+		{
+			var root = Host.Build.Go("Garage");
+			root.transform.position = GaragePosition;
+			var door = Host.Build.Go("Door", root.transform);
+			var doorLerped = Host.Build.Add<DoorLerped>(door);
+			Host.Build.Set(doorLerped, "obstacle", Host.Build.Add<UnityEngine.AI.NavMeshObstacle>(door));
+			Host.Build.Set(doorLerped, "doorObj", door.transform);
+			Host.Build.Set(doorLerped, "doorClosed", Host.Build.Go("DoorClosed", root.transform).transform);
+			var opened = Host.Build.Go("DoorOpened", root.transform);
+			opened.transform.localPosition = new Vector3(0, 3, 0);
+			Host.Build.Set(doorLerped, "doorOpened", opened.transform);
+			var outer = Host.Build.Go("GarageZone", root.transform);
+			var outerBox = Host.Build.Add<BoxCollider>(outer);
+			outerBox.isTrigger = true;
+			outerBox.size = new Vector3(10, 4, 14);
+			var inner = Host.Build.Go("InnerGarageZone", root.transform);
+			var innerBox = Host.Build.Add<BoxCollider>(inner);
+			innerBox.isTrigger = true;
+			innerBox.size = new Vector3(4, 4, 6);
+			var car = Host.Build.Go("CarPlace", root.transform);
+			var player = Host.Build.Go("PlayerPlace", root.transform);
+			player.transform.localPosition = new Vector3(0, 0, -10);
+			var garage = Host.Build.Add<GarageController>(root);
+			garage.GaragePosition = car.transform;
+			garage.PlayerPosition = player.transform;
+			garage.carDoor = doorLerped;
+			garage.GarageTZ = Host.Build.Add<TriggerZone>(outer);
+			garage.InnerGarageTZ = Host.Build.Add<TriggerZone>(inner);
+			return garage;
+		}
+
+		public static readonly Vector3 GaragePosition = new Vector3(40, 0, -40);
+		public static GarageController GarageCtrl;
+
+		public static readonly Vector3 SprayPosition = new Vector3(-40, 0, -40);
+		public static PayAndSpray Spray;
 
 		private static readonly Dictionary<string, GameObject> s_Cars = new Dictionary<string, GameObject>();
 
@@ -110,10 +163,15 @@ namespace Host
 			foreach (var path in new[] { "Game/VisualEffects/Explosion", "Game/VisualEffects/RocketExplosion" })
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
 
-			s_Cars["Van Deliver"] = Host.Build.Prefab("Vehicles/Cars/Game/Van Deliver", go => Car(go, CarsKinds.VanDeliver, 700));
-			s_Cars["SUV"] = Host.Build.Prefab("Vehicles/Cars/Game/SUV", go => Car(go, CarsKinds.SUV, 900));
-			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_Van Deliver", go => Wreck(go));
-			Host.Build.Prefab("Vehicles/Cars/Wrecked/W_SUV", go => Wreck(go));
+			// The cars of the traffic (names as the car catalogue gives them) and the tank.
+			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank, CarsKinds.FireEngine };
+			foreach (var kind in cars)
+			{
+				var name = StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)kind).Name;
+				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => { Car(go, kind, 700); if (kind == CarsKinds.FireEngine) WaterCannon(go); });
+				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
+			}
+			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
 		}
 
@@ -159,8 +217,9 @@ namespace Host
 			Host.Build.Set(life, "VisualEngineEffect", engine.transform);
 			Host.Build.Add<VehicleEffectReceiver>(go);
 
-			Host.Build.Add<TSTrafficAI>(go);
-			Host.Build.Add<TSNavigation>(go);
+			// Off until a spawner hands the car to the traffic (TSTrafficAI.Enable).
+			Host.Build.Add<TSTrafficAI>(go).enabled = false;
+			Host.Build.Add<TSNavigation>(go).enabled = false;
 
 			var car = Host.Build.Add<GtaStyleCarController>(go);
 			var curves = new AnimationCurve[6];
@@ -198,6 +257,20 @@ namespace Host
 		private static AudioClip Clip(string name)
 		{
 			return new AudioClip { name = name };
+		}
+
+		/// <summary>The fire engine's water cannon: a turning nozzle with the jet's particles and sound.</summary>
+		private static void WaterCannon(GameObject go)
+		{
+			var turret = Host.Build.Go("WaterCannon", go.transform);
+			turret.transform.localPosition = new Vector3(0, 2, 1);
+			var jet = Host.Build.Go("WaterJet", turret.transform);
+			Host.Build.Add<ParticleSystem>(jet);
+			var particles = Host.Build.Add<WaterJetParticles>(jet);
+			Host.Build.Set(particles, "m_WaterSound", Host.Build.Add<AudioSource>(jet));
+			var cannon = Host.Build.Add<WaterJetCar>(go);
+			Host.Build.Set(cannon, "m_WaterJet", particles);
+			Host.Build.Set(cannon, "m_TargetRot", turret.transform);
 		}
 
 		/// <summary>A wreck: the burnt hull, a body and a collider.</summary>
