@@ -221,6 +221,9 @@ public class ControllerMiscPolice : MonoSingleton<ControllerMiscPolice>
         if (TransactTimer.Tick())
             TransactionRating();
         int star = m_Rating.Level;
+        // Setting false takes the callbacks' miss, so the flag (and the flashing stars) follows
+        // the police at any star level; with no stars it can stay true if they report a miss.
+        IsMissTarget = false;
         if (star > 0)
         {
             if (IsMissTarget)
@@ -250,8 +253,6 @@ public class ControllerMiscPolice : MonoSingleton<ControllerMiscPolice>
         {
             m_CurrentTimer = 0f;
             m_WaitAfterMissTarget.SetTimerToMax();
-            // With no stars this still leaves the flag true if the callbacks report a miss.
-            IsMissTarget = false;
         }
     }  
  }

@@ -11,12 +11,6 @@ namespace Game.Tests
 	/// <summary>Pedestrians, NPC reactions, crime rating and stars, police on foot, the police HUD and siren, the squad (issue 6).</summary>
 	public class NpcTests : GameTest
 	{
-		public override void Dispose()
-		{
-			foreach (var e in StandIn.Engine.Exceptions) System.IO.File.AppendAllText("/tmp/npc-ex.txt", GetType().Name + " EX " + e.GetType().Name + ": " + e.Message + " @ " + (e.StackTrace ?? "").Split('\n')[0].Trim() + "\n");
-			base.Dispose();
-		}
-
 		private static Vector3 PlayerPos { get { return PlayerArea.Player.transform.position; } }
 
 		/// <summary>The live pedestrians the spawner placed (townspeople clones, not the squad, not cops).</summary>
@@ -94,20 +88,52 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HurtingPeopleRaisesTheCrimeRatingAndTheStars()
+		public void HurtingAndKillingPeopleRaisesTheCrimeRatingAndTheStars()
 		{
 			Game();
-			Frames(1);
 			var police = NpcArea.Police;
-			Hurt(Pedestrians()[0], 10f);
+			var people = Pedestrians();
+			Hurt(people[0], 10f);
 			Frames(12);
-			Assert.True(police.CrimeRating.CurrentRating > 0);
+			Assert.Equal((int)EventIncreasePoliceRating.CivFire, police.CrimeRating.CurrentRating);
 			Assert.Equal(0, police.Stars);
 
-			PlayerArea.Player.transform.position += Vector3.zero;
-			foreach (var w in Pedestrians().Take(3)) Hurt(w, 1000f);
+			Hurt(people[1], 1000f);
 			Frames(12);
-			Assert.True(police.Stars >= 1);
+			Assert.Equal(12, police.CrimeRating.CurrentRating);
+			Assert.Equal(1, police.Stars);
+		}
+
+		[Fact]
+		public void TheRatingRulesDependOnTheStarsTheCulpritAndTheSwitch()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var people = Pedestrians();
+
+			// Only the player's damage counts.
+			people[0].GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(10f, people[1].gameObject, people[1].Character));
+			Frames(12);
+			Assert.Equal(0, police.CrimeRating.CurrentRating);
+
+			// While rating is not taken, points are dropped.
+			police.IsTakeRating = false;
+			Hurt(people[0], 1000f);
+			Frames(12);
+			Assert.Equal(0, police.CrimeRating.CurrentRating);
+			police.IsTakeRating = true;
+
+			// From 3 stars on, hurting a civilian adds nothing.
+			police.Stars = 3;
+			Hurt(people[1], 10f);
+			Frames(12);
+			Assert.Equal(100, police.CrimeRating.CurrentRating);
+
+			// From 4 stars on, a civilian's death weighs more.
+			police.Stars = 4;
+			Hurt(people[2], 1000f);
+			Frames(12);
+			Assert.Equal(500 + (int)EventIncreasePoliceRating.CivKillHighRating, police.CrimeRating.CurrentRating);
 		}
 
 		[Fact]
@@ -138,16 +164,76 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStarsDropBackWhenThePoliceLoseThePlayer()
+		public void TheStarsFlashAndDropBackWhenThePoliceLoseThePlayer()
 		{
 			Game();
 			var police = NpcArea.Police;
+			var star = NpcArea.PoliceUI.Stars.Sprites[0];
 			NpcArea.Cops.Active(false);
 			police.Stars = 1;
 			Frames(35);
 			Assert.True(police.IsMissTarget);
-			Frames(30 * 12);
+			Frames(5);
+			Assert.True(star.color.a < 1f);
+
+			Frames(30 * 4);
+			Assert.Equal(1, police.Stars);
+			Frames(30 * 7);
 			Assert.Equal(0, police.Stars);
+		}
+
+		[Fact]
+		public void CopsNearThePlayerKeepTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			police.Stars = 1;
+			Frames(30 * 3);
+			foreach (var cop in Cops()) cop.transform.position = PlayerPos + new Vector3(10f, 0f, 0f);
+			Frames(30 * 20);
+			Assert.False(police.IsMissTarget);
+			Assert.Equal(1, police.Stars);
+		}
+
+		[Fact]
+		public void DeadOrFarCopsAreTakenBackAndCalmedWhenTheStarsAreGone()
+		{
+			Game();
+			var police = NpcArea.Police;
+			police.Stars = 2;
+			Frames(30 * 4);
+			var cops = Cops();
+			Assert.Equal(3, cops.Count);
+
+			Hurt(cops[0], 1000f);
+			cops[1].transform.position = PlayerPos + new Vector3(100f, 0f, 0f);
+			Frames(35);
+			Assert.False(cops[0].Character.LifeControl.Lived);
+			Assert.True(cops[0].gameObject.activeSelf);
+			Assert.InRange(Dist(cops[1]), 29f, 41f);
+			Frames(30 * 11);
+			Assert.True(cops[0].Character.LifeControl.Lived);
+			Assert.InRange(Dist(cops[0]), 29f, 41f);
+
+			police.Stars = 0;
+			Frames(35);
+			Assert.All(Cops(), c => Assert.Null(c.Character.CombatControl.Target));
+			Assert.All(Cops(), c => Assert.Equal(AI_NPC_States.FreedomState, c.Character.NPC_AI.currState));
+		}
+
+		[Fact]
+		public void ADeadPedestrianLiesTenSecondsThenComesBackOnALane()
+		{
+			Game();
+			Frames(1);
+			var dead = Pedestrians()[0];
+			dead.GetComponent<LifeControl>().SetDamage(1000f);
+			Frames(30 * 9);
+			Assert.True(dead.gameObject.activeSelf);
+			Assert.False(dead.Character.LifeControl.Lived);
+			Frames(30 * 3);
+			Assert.True(dead.Character.LifeControl.Lived);
+			Assert.Equal(15, Pedestrians().Count);
 		}
 
 		[Fact]
@@ -180,6 +266,20 @@ namespace Game.Tests
 				var place = new LineFormation().Position(commander, m.Rank);
 				Assert.Equal(place, m.GetComponent<ImprovedAICharacterControl>().Agent.destination);
 			}
+		}
+
+		[Fact]
+		public void TheSquadFightsBackWhenHurtAndTheNextInRankLeadsWhenTheCommanderDies()
+		{
+			Game();
+			var squad = NpcArea.Squad;
+			var members = squad.GetComponentsInChildren<MemberAI>().OrderBy(m => m.Rank).ToArray();
+			Hurt(members[2], 10f);
+			Assert.Equal(GroupBehavior.Combat, squad.GroupBehavior);
+
+			members[0].GetComponent<LifeControl>().SetDamage(1000f);
+			Frames(1);
+			Assert.Same(members[1].GetComponent<CharacterInfo>(), members[2].Commander);
 		}
 	}
 }
