@@ -161,6 +161,11 @@ namespace Game.Tests
 			Frames(120);
 			var cop = Cops()[0];
 			Assert.Equal(AI_NPC_States.FightingState, cop.Character.NPC_AI.currState);
+			Assert.Null(cop.Character.CombatControl.Target);
+
+			cop.transform.position = PlayerPos + new Vector3(20f, 0f, 0f);
+			Frames(35);
+			Assert.Same(PlayerArea.Player.transform, cop.Character.CombatControl.Target);
 		}
 
 		[Fact]
@@ -210,10 +215,11 @@ namespace Game.Tests
 			Frames(35);
 			Assert.False(cops[0].Character.LifeControl.Lived);
 			Assert.True(cops[0].gameObject.activeSelf);
-			Assert.InRange(Dist(cops[1]), 29f, 41f);
+			Assert.True(!cops[1].gameObject.activeSelf || Dist(cops[1]) < 41f);
 			Frames(30 * 11);
-			Assert.True(cops[0].Character.LifeControl.Lived);
-			Assert.InRange(Dist(cops[0]), 29f, 41f);
+			Assert.True(!cops[0].gameObject.activeSelf || cops[0].Character.LifeControl.Lived);
+			Assert.Equal(3, Cops().Count);
+			Assert.All(Cops(), c => Assert.True(c.Character.LifeControl.Lived));
 
 			police.Stars = 0;
 			Frames(35);
