@@ -1,23 +1,156 @@
+using System;
 using Host;
+using Maps;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UserMessages;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class HudTests : GameTest
 	{
+		private static void Touch(UIPointerDownUpElements group, int id)
+		{
+			var data = new PointerEventData() { position = group.GetButtonInfo(id).TriggerTarget.rectTransform.position };
+			((IPointerDownHandler)group).OnPointerDown(data);
+			((IPointerUpHandler)group).OnPointerUp(data);
+		}
+
 		[Fact]
-		public void GameSceneRuns()
+		public void CameraFollowsThePlayer()
 		{
 			Load(GameScenes.Game);
-			Frames(5);
+			Frames(2);
+			PlayerArea.Player.transform.position = new Vector3(30, 0, 40);
+			Frames(60);
+			var root = HudArea.CameraManager.StateComponents.RootStation.position;
+			Assert.True((root - new Vector3(30, 0, 40)).magnitude < 1f, root.ToString());
+			Assert.Same(HudArea.CameraManager.StateComponents.Camera, CameraUtillity.GetMainCamera());
+		}
+
+		[Fact]
+		public void SniperStateZoomsWithTheSlider()
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+			var camera = HudArea.CameraManager.StateComponents.Camera;
+			HudArea.CameraManager.SetCharacterMode((int)States.Camera.Character.TypeStates.StateSniperAim);
+			Frames(1);
+			Assert.Equal(60f, camera.fieldOfView, 3);
+			HudArea.GamePanel.CharacterPanel.SniperPanel.ZoomRifleSlider.value = 3;
+			Frames(1);
+			Assert.Equal(20f, camera.fieldOfView, 3);
+			HudArea.CameraManager.SetCharacterMode((int)States.Camera.Character.TypeStates.StateDefault);
+			Assert.Equal(60f, camera.fieldOfView, 3);
+		}
+
+		[Fact]
+		public void PauseOpensThePanelStackAndStopsTimeAndHidesTheHud()
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+			Touch(HudArea.GamePanel.UIMiniMap.Button, 0);
+			Assert.True(HudArea.PausePanel.gameObject.activeSelf);
+			Assert.True(HudArea.InfoGame.TabButtons[0].Panel.activeSelf);
+			Assert.False(HudArea.GamePanel.gameObject.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			HudArea.InfoGame.Active(false);
+			Assert.False(HudArea.PausePanel.gameObject.activeSelf);
+			Assert.True(HudArea.GamePanel.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Theory]
+		[InlineData(1, "accept")]
+		[InlineData(0, "cancel")]
+		public void DialogRunsTheCallbackOfTheTouchedButton(int button, string expected)
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+			string result = null;
+			ManagerUserMessages.Static_SetMessage(new UserDialogMessageParams
+			{
+				UIParams = new UserMessageUIParams { main = "Continue?", accept = "Yes", cancel = "No", isAccept = true },
+				OnAccept = () => result = "accept",
+				OnCancel = () => result = "cancel"
+			});
+			var dialog = (UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.Messages);
+			Assert.True(dialog.gameObject.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			var buttons = (UIPointerDownUpElements)typeof(UIUserDialogMessage).GetField("Buttons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+			Touch(buttons, button);
+			Assert.Equal(expected, result);
+			Assert.False(dialog.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void MinimapShowsAMappedObjectByPriorityAndDistance()
+		{
+			Load(GameScenes.Game);
+			var near = Mapped("Near", new Vector3(20, 0, 0), PriorityMapIcon.Medium);
+			var far = Mapped("Far", new Vector3(500, 0, 0), PriorityMapIcon.High);
+			Frames(3);
+			Assert.True(Icon(near).ActiveSelf);
+			Assert.False(Icon(far).ActiveSelf);
+			MapObjectController.I.IconsLessThanPriority(PriorityMapIcon.Medium);
+			Frames(1);
+			Assert.False(Icon(near).ActiveSelf);
+		}
+
+		private static MappedObject Mapped(string name, Vector3 position, PriorityMapIcon priority)
+		{
+			var go = new GameObject(name);
+			go.transform.position = position;
+			var mapped = go.AddComponent<MappedObject>();
+			var info = (MapObjectInfo)typeof(MappedObject).GetField("m_Info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mapped);
+			info.Priority = (int)priority;
+			return mapped;
+		}
+
+		private static MiniMapIcon Icon(MappedObject mapped)
+		{
+			var obj = typeof(MappedObject).GetField("m_MapObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mapped);
+			var anim = (AnimationIcon)obj.GetType().GetField("animationIcon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(obj);
+			return anim.MiniMapIcon;
+		}
+
+		[Fact]
+		public void MoveJoystickDirectionReachesThePlayersMovement()
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+			var joy = HudArea.GamePanel.CharacterPanel.JoyControl;
+			var center = (Vector2)joy.transform.Find("Background").position;
+			var data = new PointerEventData() { position = center };
+			joy.OnPointerDown(data);
+			data.position = center + new Vector2(0, 100);
+			joy.OnDrag(data);
+			Frames(2);
+			Assert.Equal(new Vector2(0, 1), JoysticksManager.CharacterMoveJoystick.MotionDir);
+			var move = PlayerArea.Info.MoveControl.Input.MoveDir;
+			Assert.True(new Vector2(move.x, move.z).magnitude > 0.9f, move.ToString());
+		}
+
+		[Fact]
+		public void QuickAccessButtonSpendsAKit()
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+			KitControl.I.FirstAidKitCount = 1;
+			PlayerArea.Controller.LifeControl.SetPlayerHealth(PlayerArea.Info.LifeControl);
+			Frames(1);
+			Touch((UIPointerDownUpElements)typeof(Bonuses.UIQuickAccessPanel).GetField("m_Buttons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.GamePanel.PackagesPanel), (int)BonusTypes.FirstAidKit);
+			Assert.Equal(0, KitControl.I.FirstAidKitCount);
 		}
 
 		/// <summary>The base class resets the engine (which clears the list) before it checks it, so the check is made here first.</summary>
 		public override void Dispose()
 		{
 			var thrown = Engine.Exceptions.Count == 0 ? null : Engine.Exceptions[0].ToString();
+			foreach (var e in Engine.Exceptions) Console.WriteLine("EXC " + e.ToString().Split('\n')[0] + " | " + string.Join(" < ", e.StackTrace.Split('\n'), 0, Math.Min(3, e.StackTrace.Split('\n').Length)));
 			base.Dispose();
 			Assert.Null(thrown);
 		}
