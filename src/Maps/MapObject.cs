@@ -101,7 +101,7 @@ namespace Maps
             }
             bool isAllowed = Info.Priority > mapInfo.DisablePriority;         //Какой то приоритет отображения
             Vector2 dir = mapInfo.Direction(Info.Pos);
-            // For visible objects with a finite MaxDist, the distance test decides: squared
+            // For visible objects with a finite MaxDist, the distance test applies too: squared
             // distance against MaxDist squared, so MaxDist 100 shows the icon while sqrMagnitude
             // is below 10000. Always-visible objects keep the priority result, and invisible ones
             // are always hidden.
@@ -111,7 +111,7 @@ namespace Maps
                 {
                     //Проверка на максимальное расстояние
                     float dis = dir.sqrMagnitude;//расстояние от объекта до точки миникарты
-                    isAllowed = dis < Info.MaxDist * Info.MaxDist;
+                    isAllowed = isAllowed && dis < Info.MaxDist * Info.MaxDist;
                 }
             }
             else
