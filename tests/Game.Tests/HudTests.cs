@@ -148,10 +148,12 @@ namespace Game.Tests
 			LoadGame();
 			Frames(2);
 			KitControl.I.FirstAidKitCount = 1;
-			PlayerArea.Controller.LifeControl.SetPlayerHealth(PlayerArea.Info.LifeControl);
-			Frames(1);
+			var life = PlayerArea.Player.GetComponent<LifeControl>();
+			life.SetDamage(30f);
+			Assert.False(life.HealthPoints.IsMax);
 			Touch((UIPointerDownUpElements)typeof(Bonuses.UIQuickAccessPanel).GetField("m_Buttons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.GamePanel.PackagesPanel), (int)BonusTypes.FirstAidKit);
 			Assert.Equal(0, KitControl.I.FirstAidKitCount);
+			Assert.True(life.HealthPoints.IsMax);
 		}
 
 		/// <summary>The base class resets the engine (which clears the list) before it checks it, so the check is made here first.</summary>
