@@ -38,6 +38,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EnteringACarSwitchesTheCameraAndTheHudToTheVehicleAndLeavingSwitchesBack()
+		{
+			LoadGame();
+			var car = VehiclesMiscStaticData.CreateVehicle((int)CategoryVehicle.CAR, (int)CarsKinds.SUV, PlayerArea.Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity);
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			var cameraStates = (TimedStateManager)typeof(CameraStateManager).GetField("m_StateManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.CameraManager);
+			Assert.Equal((int)CameraStates.TypeStates.StateCharacter, cameraStates.TypeCurrentState);
+
+			mover.ForceSeatInVehicle(car);
+			Frames(2);
+			Assert.Equal((int)CameraStates.TypeStates.StateVehicle, cameraStates.TypeCurrentState);
+			Assert.True(HudArea.GamePanel.VehiclePanel.gameObject.activeSelf);
+			Assert.True(HudArea.GamePanel.VehiclePanel.GroundPanel.activeSelf);
+			Assert.False(HudArea.GamePanel.CharacterPanel.gameObject.activeSelf);
+			Assert.Equal(QuickAccessPanelControl.ModeType.Vehicle, HudArea.QuickAccess.Mode);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.Equal((int)CameraStates.TypeStates.StateCharacter, cameraStates.TypeCurrentState);
+			Assert.False(HudArea.GamePanel.VehiclePanel.gameObject.activeSelf);
+			Assert.True(HudArea.GamePanel.CharacterPanel.gameObject.activeSelf);
+			Assert.Equal(QuickAccessPanelControl.ModeType.Character, HudArea.QuickAccess.Mode);
+		}
+
+		[Fact]
 		public void SniperStateZoomsWithTheSlider()
 		{
 			LoadGame();
