@@ -1,0 +1,190 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Air;
+using Host;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class VehiclesTests : GameTest
+	{
+		/// <summary>The game scene; until the player area places the player, a plain transform stands for what the player controls.</summary>
+		private static Transform LoadGame(bool traffic = false)
+		{
+			Load(GameScenes.Game);
+			if (Player.CurrentObjectPlayerControl == null)
+				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
+			// Traffic seats walkers (the NPC area's) in its cars; tests of other jobs run without it.
+			if (!traffic) VehiclesArea.Traffic.ActiveAllCars(false, true);
+			return Player.CurrentObjectPlayerControl;
+		}
+
+		private static T Create<T>(CategoryVehicle category, int kind, Vector3 pos) where T : VehicleInfo
+		{
+			return (T)VehiclesMiscStaticData.CreateVehicle((int)category, kind, pos, Quaternion.identity);
+		}
+
+		/// <summary>This area's scripts (and the classes written for them), by file.</summary>
+		private static readonly Regex s_AreaCode = new Regex(@"[/\\]src[/\\](?:\w+[/\\])?(?:Accelerometer|AircraftBase|Altimeter|ChannelMixer|HelicopterController|IAir|InfoBinder|Motor|VisualMotor|AirVehicleControlMediator|AircraftControlUI|AircraftControlUIController|BaseSpawnObjects|BatchSpawnerBase|BatchSpawnerIterative|BrickQuadrocopterController|CameraStateVehicle|CameraStateVehicleAir|CameraStateVehicleCar|CarDetails|CarDetecting|CarEnterButton|CarFliper|CarInfo|CarPassengers|CarShopController|ChangeParentForSpawnerObjects|CheckpointsCars|CombineLanes|ConstructorGroundVehicleDetails|ControllerShopVehicles|CrashSoundComponent|EditorLaneController|EditorMetaLanesController|FlyDetails|FlyInfo|GarageController|Gidrant|GroundVehDetails|GroundVehicle|GroundVehicleControlMediator|GtaStyleCarController|ControllerHouseVehicle|HouseVehicle|HouseVehicleCategory|ICrashSoundComponent|IPassengerEvents|IPassengersLand|IVehicleCollisionControl|InnerInputData|InputCar|InputData|InteractiveVehicleStore|JetPackController|LaneController|ManagerTakenFlyView|MotoDetails|MotoInfo|MotoKinds|MotoPassengers|MotoVisualRemove|OutputCar|PayAndSpray|PeopleForCarController|PrefabSpawnerForGetin|PrefabTypeVehicle|BehaviourWaypoints|BotCarMission|FMPoliceTraffic|IObjectForWaypoint|SimplePrefabSpawner|SpawnAllSpawners|SpawnerForManyObjects|SpawnerForWaypoint|VehicleWreck|WaypointsModule|QuadrocopterController|RandomVehicleColor|RoadData|ShopVehicle|ShopVehicleCategory|SpawnerBase|TSLaneExtensions|TSMainManager|TSPoints|TSTrafficLightGroupManager|TSTrafficSpawner|TestWaypoints|TSTrafficLightsController|TrafficLightType|TypeOfPassengers|TypeVehicleDetails|UITakenFlyView|UIVehiclePanel|UniqueSpawnerForWaypoint|VehicleCollisionBase|VehicleCollisionManager|VehicleDetails|VehicleHelper|VehicleInfo|VehicleModel|VehicleSpawnersController|VehicleStatData|VehicleStatsData|VehicleUserMover|WaterJetCar|WaterJetCarController|WaterJetParticles|WayPointsData|WaypointsCars|WheelsGraphicsMover|WreckedVehiclesController|TSTrafficAI|TSNavigation|VehicleLifeControl|VehiclesMiscStaticData|CarVisualEffectController|EffectsController|MoveTowerTank|FlyStaticData|TemplateStaticData)\\.cs:line");
+
+		/// <summary>
+		/// The base class checks the exceptions after it resets the engine, which clears them; these tests check before,
+		/// for what this area's code threw (other areas' parts of the scene are still being built).
+		/// </summary>
+		public override void Dispose()
+		{
+			var thrown = StandIn.Engine.Exceptions.Where(e => s_AreaCode.IsMatch(e.ToString())).ToArray();
+			base.Dispose();
+			Assert.Empty(thrown);
+		}
+
+		[Fact]
+		public void TheCarControllerTurnsGasSteerAndBrakeIntoWheelTorqueAndSteering()
+		{
+			LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(10, 0, 10));
+			Frames(1);
+			var controller = car.Controller;
+			controller.EngineRunning = true;
+			var input = controller.GetOutput();
+			input.gasInput = 1f;
+			input.steerInput = 1f;
+			controller.SetInput(input);
+			Frames(2);
+			Assert.True(controller.p_RearLeft.WC.motorTorque > 1f);
+			Assert.Equal(0f, controller.p_RearLeft.WC.brakeTorque);
+			Assert.Equal(controller.steerAngle, controller.p_FrontLeft.WC.steerAngle, 3);
+
+			input.gasInput = 0f;
+			input.steerInput = 0f;
+			input.brakeInput = 1f;
+			controller.SetInput(input);
+			Frames(2);
+			Assert.True(controller.p_RearLeft.WC.motorTorque < 1f);
+			Assert.True(controller.p_FrontRight.WC.brakeTorque > 0f);
+		}
+
+		[Fact]
+		public void DamageSetsTheCarOnFireAndTheFireEndsItInAWreck()
+		{
+			LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(10, 0, 10));
+			var life = (VehicleLifeControl)car.LifeControl;
+			bool burning = false;
+			life.Burning += () => burning = true;
+			Frames(1);
+
+			life.SetDamage(life.MaxHealth * 0.75f);
+			Assert.True(life.IsGraySmoke);
+			life.SetDamage(life.MaxHealth * 0.15f);
+			Assert.True(life.IsBurn);
+			Assert.True(burning);
+
+			Frames(30 * 6);
+			Assert.False(life.Lived);
+			Assert.False(car.gameObject.activeSelf);
+			var wreck = GameObject.Find("W_SUV(Clone)");
+			Assert.NotNull(wreck);
+			Assert.True(wreck.activeSelf);
+			Assert.Equal(new Vector3(10, 0, 10), wreck.transform.position);
+		}
+
+		[Fact]
+		public void TheAircraftUiSticksReachTheHelicopter()
+		{
+			LoadGame();
+			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)FlyKinds.CivilHelicopter, new Vector3(0, 5, 0));
+			var aircraft = heli.GetComponent<AircraftBase>();
+			Frames(1);
+			var ui = VehiclesArea.AirUI;
+			ui.Bind(aircraft);
+			ui.SetActiveUI(true);
+			ui.SetAirControlType(AirControlType.FourChannels);
+			aircraft.SetActive(true);
+
+			Frames(3);
+			float idle = heli.RB.velocity.y;
+			// The left stick pushed full up: the gas channel.
+			var center = (Vector2)VehiclesArea.LeftJoyF.transform.GetChild(0).position;
+			var touch = new PointerEventData { position = center };
+			VehiclesArea.LeftJoyF.OnPointerDown(touch);
+			touch.position = center + new Vector2(0, 200);
+			VehiclesArea.LeftJoyF.OnDrag(touch);
+			Frames(3);
+			float climb = heli.RB.velocity.y - idle;
+			Assert.True(climb > idle * 1.5f, "idle " + idle + ", climb " + climb);
+		}
+
+		[Fact]
+		public void ParkedCarsSpawnAtTheirPointsNearThePlayerAndGoAwayFarOff()
+		{
+			var player = LoadGame();
+			Frames(2);
+			var parked = Object.FindObjectsOfType<CarInfo>().Where(c => c.gameObject.activeSelf).ToArray();
+			Assert.Equal(2, parked.Length);
+			Assert.Contains(parked, c => c.transform.position == VehiclesArea.ParkingPosition + new Vector3(5, 0, 0));
+			Assert.Contains(parked, c => c.transform.position == VehiclesArea.ParkingPosition + new Vector3(-5, 0, 0));
+
+			player.position = new Vector3(0, 0, 400);
+			Frames(2);
+			Assert.All(parked, c => Assert.False(c.gameObject.activeSelf));
+		}
+
+		[Fact]
+		public void TrafficCarsSpawnOnFreeLanePointsNearThePlayerAndDespawnFarAway()
+		{
+			var player = LoadGame(traffic: true);
+			player.position = Vector3.zero;
+			Frames(30);
+			var cars = VehiclesArea.Traffic.AllVehs.Where(v => v.AI.enabled).ToArray();
+			Assert.NotEmpty(cars);
+			foreach (var car in cars)
+			{
+				var distance = car.TF.position.magnitude;
+				Assert.InRange(distance, 28f, 42f);
+				Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
+				Assert.True(car.Details.IsAnyPassenger());
+				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+
+			player.position = new Vector3(0, 0, 500);
+			Frames(60);
+			foreach (var car in cars)
+			{
+				Assert.False(car.AI.enabled);
+				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+		}
+
+		[Fact]
+		public void ThePlayerEntersACarAsItsDriverAndLeavesIt()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			car.AI.enabled = car.Navigation.enabled = true;
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			VehicleInfo entered = null, left = null;
+			mover.InVeh += v => entered = v;
+			mover.OutVeh += v => left = v;
+
+			mover.ForceSeatInVehicle(car);
+			Frames(2);
+			Assert.Same(car, entered);
+			Assert.Same(car, mover.GetVehicle());
+			Assert.Equal(PlayerArea.Player, car.Details.GetDriver());
+			Assert.False(car.AI.enabled);
+			Assert.False(car.Navigation.enabled);
+			Assert.Equal("Player", car.gameObject.tag);
+			Assert.Equal(car.TF, Player.CurrentObjectPlayerControl);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.Same(car, left);
+			Assert.False(car.Details.IsAnyPassenger());
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
+	}
+}
