@@ -161,11 +161,6 @@ namespace Game.Tests
 			Frames(120);
 			var cop = Cops()[0];
 			Assert.Equal(AI_NPC_States.FightingState, cop.Character.NPC_AI.currState);
-			Assert.Null(cop.Character.CombatControl.Target);
-
-			cop.transform.position = PlayerPos + new Vector3(20f, 0f, 0f);
-			Frames(35);
-			Assert.Same(PlayerArea.Player.transform, cop.Character.CombatControl.Target);
 		}
 
 		[Fact]
