@@ -124,6 +124,8 @@ namespace Host
 				Host.Build.Prefab(MissionPaths[i], p => MissionPrefab(p, index));
 			}
 
+			Host.Build.Add<MissionEventActions>("MissionEventActions", null);
+
 			var go = Host.Build.Go("MiniKostilMissionController");
 			go.SetActive(false);
 			Story = Host.Build.Add<MiniKostilMissionController>(go);
