@@ -5,6 +5,7 @@ using System.Reflection;
 using PrilaVan;
 using SOLTAZO;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -26,6 +27,10 @@ namespace Host
 		public static TimerController Timers;
 		public static SOLTAZOQuestGiver QuestGiver;
 		public static SOLTAZOQuestGiverUI QuestGiverUI;
+		public static TutorialGameScene Tutorial;
+
+		/// <summary>The weapon the tutorial hands over at its pickup point (the pistol G_17 comes at its end).</summary>
+		public const WeaponsKinds TutorialWeapon = WeaponsKinds.M_2004;
 
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
 		public static void Build(GameWorld world)
@@ -36,6 +41,7 @@ namespace Host
 			BuildCheckPointArrow(world);
 			BuildStory();
 			BuildQuestGiver(world);
+			BuildTutorialHelpers(world);
 		}
 
 		/// <summary>TimerController, unless the core part of the scene holds it already.</summary>
@@ -52,7 +58,7 @@ namespace Host
 			var macroGo = Host.Build.Ui("MacroDialog", world.Canvas);
 			var macroText = GameScenes.Ui<Text>("Text", macroGo.transform);
 			var macroIcon = GameScenes.Ui<Image>("Icon", macroGo.transform);
-			var skip = GameScenes.Ui<UIPointerDownUpElements>("Skip", macroGo.transform);
+			var skip = Button(Host.Build.Ui("Skip", macroGo.transform));
 			macroGo.SetActive(false);
 			MacroDialog = Host.Build.Add<UIPanelMacroDialog>(macroGo);
 			MacroDialog.Text = macroText;
@@ -72,6 +78,76 @@ namespace Host
 			Host.Build.Set(Dialogs, "m_MiniDialog", MiniDialog);
 			go.SetActive(true);
 			return Dialogs;
+		}
+
+		/// <summary>A pointer button group with one button (ID 0) whose trigger area is the object's image.</summary>
+		public static UIPointerDownUpElements Button(GameObject go)
+		{
+			var image = Host.Build.Add<Image>(go);
+			var button = Host.Build.Add<UIPointerDownUpElements>(go);
+			var element = new UIPointerDownUpElements.ButtonElement { ID = 0 };
+			element.Info.TriggerTarget = image;
+			element.Info.Image = image;
+			Host.Build.Set(button, "m_Buttons", new[] { element });
+			return button;
+		}
+
+		/// <summary>
+		/// The tutorial overlays the game scene holds: SplashTutorial (the moving and shooting splashes, the finger
+		/// pointer and its close button) and TutorialController with its popups (vehicles, aim, fire, bonus panel),
+		/// each a prefab with a close button that TutorialController puts under GameMenu's misc root.
+		/// </summary>
+		public static void BuildTutorialHelpers(GameWorld world)
+		{
+			var splashGo = Host.Build.Ui("SplashTutorial", world.Canvas);
+			var close = Button(Host.Build.Ui("Close", splashGo.transform));
+			var background = Host.Build.Ui("Background", splashGo.transform);
+			var moving = Host.Build.Ui("Moving", splashGo.transform);
+			var shoot = Host.Build.Ui("Shoot", splashGo.transform);
+			var finger = Host.Build.Ui("Finger", splashGo.transform);
+			var fingerText = GameScenes.Ui<Text>("FingerText", finger.transform);
+			var splash = Host.Build.Add<SplashTutorial>(splashGo);
+			var objectType = typeof(SplashTutorial).GetNestedType("TutorialObject", BindingFlags.NonPublic);
+			var objects = Array.CreateInstance(objectType, 2);
+			objects.SetValue(TutorialObject(objectType, SplashTutorial.TutorialType.Moving, moving), 0);
+			objects.SetValue(TutorialObject(objectType, SplashTutorial.TutorialType.Shoot, shoot), 1);
+			Host.Build.Set(splash, "m_CloseButton", close);
+			Host.Build.Set(splash, "m_Background", background);
+			Host.Build.Set(splash, "m_Tutorials", objects);
+			Host.Build.Set(splash, "m_AnimatedFinger", finger.GetComponent<RectTransform>());
+			Host.Build.Set(splash, "m_FingerText", fingerText);
+
+			var controller = Host.Build.Add<TutorialController>("TutorialController", null);
+			var nodeType = typeof(TutorialController).GetNestedType("Node", BindingFlags.NonPublic);
+			Host.Build.Set(controller, "m_FlyTutor", Popup(nodeType, TutorialController.TUTOR_FLY_VEH, 1f, true));
+			Host.Build.Set(controller, "m_GroundTutor", Popup(nodeType, TutorialController.TUTOR_GROUND_VEH, 1f, true));
+			Host.Build.Set(controller, "m_AimTutor", Popup(nodeType, TutorialController.TUTOR_AIM_ATTACK, 0f, false));
+			Host.Build.Set(controller, "m_FireTutor", Popup(nodeType, TutorialController.TUTOR_FIRE_ATTACK, 0f, false));
+			Host.Build.Set(controller, "m_BonusPanel", Popup(nodeType, TutorialController.TUTOR_BONUS_PANEL, 0f, false));
+		}
+
+		private static object TutorialObject(Type type, SplashTutorial.TutorialType kind, GameObject go)
+		{
+			var node = Activator.CreateInstance(type, true);
+			Host.Build.Set(node, "Type", kind);
+			Host.Build.Set(node, "Object", go);
+			Host.Build.Set(node, "Blocking", true);
+			return node;
+		}
+
+		private static object Popup(Type type, string key, float timerBlock, bool disableFullUI)
+		{
+			var prefab = Host.Build.Prefab("UI/Tutorials/" + key, p =>
+			{
+				Host.Build.Add<RectTransform>(p);
+				GameScenes.Ui<Text>("Text", p.transform);
+				Button(Host.Build.Ui("Button", p.transform));
+			});
+			var node = Activator.CreateInstance(type, true);
+			Host.Build.Set(node, "GO", prefab);
+			Host.Build.Set(node, "TimerBlock", timerBlock);
+			Host.Build.Set(node, "DisableFullUI", disableFullUI);
+			return node;
 		}
 
 		/// <summary>The mission result panels that WholeMissionControllerSpawner looks for under the canvas root.</summary>
@@ -225,6 +301,100 @@ namespace Host
 				SOLTAZOMiniMissionList = new[] { SOLTAZOTypeMission.Survival }
 			});
 			return QuestGiver;
+		}
+
+		/// <summary>
+		/// The tutorial scene's own objects (scene 3, built after the game scene's areas): TutorialGameScene with its
+		/// start point, the weapon to pick up, two targets to destroy, the gift that gives the tank, and its tasks in
+		/// order: take the weapon, destroy the targets, open the gift, get in the tank, drive out of the hangar.
+		/// </summary>
+		public static TutorialGameScene BuildTutorial(GameWorld world)
+		{
+			Host.Build.Prefab("3DArrowTarget", p => Host.Build.Add<MeshRenderer>(p));
+			Host.Build.Prefab("Weapons/Models/M_" + WeaponName(TutorialWeapon), p => Host.Build.Add<MeshRenderer>(p));
+			var targetPrefab = Host.Build.Prefab("Tutorial/Target", p =>
+			{
+				var box = Host.Build.Add<BoxCollider>(p);
+				box.size = new Vector3(1f, 2f, 1f);
+				Host.Build.Add<LifeControl>(p);
+				Host.Build.Go("AimPoint", p.transform).transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			});
+
+			var root = Host.Build.Go("Tutorial");
+			root.transform.position = new Vector3(0f, 0f, -60f);
+			Tutorial = Host.Build.Add<TutorialGameScene>(root);
+			var playerPos = Host.Build.Go("PlayerPos", root.transform).transform;
+			var weaponPivot = Host.Build.Go("WeaponPivot", root.transform).transform;
+			weaponPivot.localPosition = new Vector3(0f, 1f, 8f);
+
+			var targets = new SpawnerForWaypoint[2];
+			var arrows = new Set3dTarget[2];
+			for (int i = 0; i < targets.Length; i++)
+			{
+				targets[i] = Host.Build.Add<SpawnerForWaypoint>("Target_" + i, root.transform);
+				targets[i].transform.localPosition = new Vector3(-4f + 8f * i, 0f, 25f);
+				Host.Build.Set(targets[i], "m_Prefab", targetPrefab);
+				arrows[i] = Host.Build.Add<Set3dTarget>(targets[i].gameObject);
+			}
+
+			var tank = Host.Build.Add<SpawnerForWaypoint>("TankSpawner", root.transform);
+			tank.transform.localPosition = new Vector3(10f, 0f, 35f);
+			Host.Build.Set(tank, "m_Prefab", Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject);
+
+			var takeWeapon = ZoneTask("Task_TakeWeapon", root.transform, weaponPivot.localPosition, Tutorial.WeaponTZ_OnActivation);
+			var destroyTargets = TriggerTask("Task_DestroyTargets", root, "DestroyTargets_Condition", Tutorial.DestroyAllTargets_OnActivation);
+			var openGift = TriggerTask("Task_OpenGift", root, "IsOpenGift", Tutorial.OnActivation_GiftBox);
+			var getIn = Host.Build.Add<GetInWithSpawner>("Task_GetInTank", root.transform);
+			Host.Build.Set(getIn, "m_Spawner", tank);
+			var leave = ZoneTask("Task_LeaveHangar", root.transform, new Vector3(0f, 0f, 70f), Tutorial.OnActivation_OutTrigger);
+
+			Host.Build.Set(Tutorial, "m_PlayerPos", playerPos);
+			Host.Build.Set(Tutorial, "m_WeaponPivot", weaponPivot);
+			Host.Build.Set(Tutorial, "m_WeaponType", TutorialWeapon);
+			Host.Build.Set(Tutorial, "m_Preserve", Host.Build.Add<ChangeParentForSpawnerObjects>(root));
+			Host.Build.Set(Tutorial, "m_TankSpawner", tank);
+			Host.Build.Set(Tutorial, "m_Targets", targets);
+			Host.Build.Set(Tutorial, "m_TargetsArrow", arrows);
+			Host.Build.Set(Tutorial, "m_TimeAnalyticForBeginFire", Host.Build.Add<ComponentPeriods>(root));
+			Host.Build.Set(Tutorial, "m_Tasks", new List<SimpleWaypoint> { takeWeapon, destroyTargets, openGift, getIn, leave });
+			return Tutorial;
+		}
+
+		private static string WeaponName(WeaponsKinds kind)
+		{
+			foreach (WeaponData data in WeaponDataInit.Get())
+				foreach (var item in data.Items)
+					if (item.ID == (int)kind) return ((FullWeaponInfo)item).Info.Name;
+			return kind.ToString();
+		}
+
+		/// <summary>A task done when the player enters its trigger zone.</summary>
+		private static DestinationTriggerZone ZoneTask(string name, Transform parent, Vector3 localPosition, UnityAction onActivation)
+		{
+			var task = Host.Build.Add<DestinationTriggerZone>(name, parent);
+			task.transform.localPosition = localPosition;
+			var zone = Host.Build.Add<TriggerZone>("Zone", task.transform);
+			var box = Host.Build.Add<BoxCollider>(zone.gameObject);
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 2f, 3f);
+			Host.Build.Set(task, "m_Zone", zone);
+			task.m_OnActivation = new UnityEvent();
+			task.m_OnActivation.AddListener(onActivation);
+			return task;
+		}
+
+		/// <summary>A task done when a condition method of the tutorial (found by name, as FuncEvent does) is true.</summary>
+		private static Trigger TriggerTask(string name, GameObject tutorial, string condition, UnityAction onActivation)
+		{
+			var task = Host.Build.Add<Trigger>(name, tutorial.transform);
+			var func = new FuncEvent();
+			Host.Build.Set(func, "Target", tutorial);
+			Host.Build.Set(func, "Script", typeof(TutorialGameScene).Name);
+			Host.Build.Set(func, "Event", condition);
+			task.m_Condition = func;
+			task.m_OnActivation = new UnityEvent();
+			task.m_OnActivation.AddListener(onActivation);
+			return task;
 		}
 	}
 }
