@@ -60,5 +60,63 @@ namespace Game.Tests
 			Frames(120);
 			Assert.Equal(1, Weapons.GetAmmoInfo(WeaponsKinds.Decider).CurCountAmmoInCage);
 		}
+	
+
+		[Fact]
+		public void TheMoveJoystickWalksThePlayerAlongTheCameraForward()
+		{
+			LoadGame();
+			Frames(3);
+			var joy = JoysticksManager.CharacterMoveJoystick;
+			var touch = new UnityEngine.EventSystems.PointerEventData() { pointerId = 1, position = new Vector2(200f, 200f) };
+			joy.OnPointerDown(touch);
+			touch.position = new Vector2(200f, 400f);
+			joy.OnDrag(touch);
+			Frames(10);
+			// the stick's direction turned by the camera, on the ground
+			var stick = joy.MotionDir;
+			var cam = Camera.main.transform;
+			var expected = cam.forward * stick.y + cam.right * stick.x;
+			expected.y = 0f;
+			var velocity = PlayerArea.Info.RB.velocity;
+			Assert.True(stick.sqrMagnitude > 0.5f);
+			Assert.True(Vector3.Angle(velocity, expected) < 10f, "velocity " + velocity + " expected " + expected);
+			Assert.Equal(4f, velocity.magnitude, 1);
+			Assert.True(Vector3.Angle(PlayerArea.Player.transform.forward, expected) < 10f);
+			joy.OnPointerUp(touch);
+		}
+
+		[Fact]
+		public void CrouchJumpAndFallBackChangeTheCharacterState()
+		{
+			LoadGame();
+			Frames(3);
+			var move = PlayerArea.Info.MoveControl;
+			var buttons = HudArea.GamePanel.CharacterPanel.ControlButtons;
+			float height = PlayerArea.Info.CLD.height;
+			Press(buttons, 1);
+			Assert.True(move.IsCrouch);
+			Assert.Equal(height / 2f, PlayerArea.Info.CLD.height, 3);
+			Press(buttons, 2);
+			Assert.False(move.IsCrouch);
+			Assert.True(move.IsJump);
+			Assert.Equal(height, PlayerArea.Info.CLD.height, 3);
+
+			int falls = 0, getUps = 0;
+			move.WasFall += () => falls++;
+			move.WasGetUp += () => getUps++;
+			move.SetFallState(CharacterFallState.FallBack);
+			Frames(2);
+			Assert.True(move.IsFallState);
+			Assert.True(PlayerController.I.CheckFallState());
+			Assert.Equal(1, falls);
+			// the fall clip ends, then the get-up clip: the animator's state events
+			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.FallState, default(AnimatorStateInfo), 0);
+			Frames(2);
+			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.GetUp, default(AnimatorStateInfo), 0);
+			Frames(2);
+			Assert.False(move.IsFallState);
+			Assert.Equal(1, getUps);
+		}
 	}
 }
