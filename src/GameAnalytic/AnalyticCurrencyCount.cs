@@ -96,7 +96,7 @@ namespace GameAnalytic {
         }
 
         private void Update() {
-            if (MonoSingleton<PlayerController>.Can) {
+            if (m_CurrencyRanges != null && MonoSingleton<PlayerController>.Can) {
 
                 MonoSingleton<PlayerController>.I.ControlCurrency.ChangeMoney += OnChangeMoney;
                 enabled = false;

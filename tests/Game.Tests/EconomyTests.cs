@@ -4,9 +4,12 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Bonuses;
 using GameAnalytic;
 using Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -91,11 +94,105 @@ namespace Game.Tests
 			player.ControlCurrency.Money = 6000;
 			player.ControlCurrency.Money = 100;
 			player.ControlCurrency.Money = 7000;
-			var sent = UserAnalytics.SentMessages;
-			Assert.Equal(3, sent.Count - before);
+			var sent = SentSince(before);
+			Assert.Equal(3, sent.Count);
 			Assert.Contains(sent, m => m.Contains("0-1000") && m.Contains("MONEY"));
 			Assert.Contains(sent, m => m.Contains("5000-10000"));
 			Assert.Equal("1", PlayerPrefs.GetString("1000-5000"));
+		}
+
+		[Fact]
+		public void BonusPanelOffersOnlyAnAdWithoutEnoughMoneyAndAnUnloadedAdGivesNothing()
+		{
+			Load(GameScenes.Game);
+			var player = PlayerForCurrency();
+			int mark = UserAnalytics.SentMessages.Count;
+			OpenBonusPanel();
+			player.ControlCurrency.Money = 500;
+
+			var info = ChooseBonus(BonusTypes.JetPack);
+			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Open><JetPack><NoCurrency>"));
+			TapButton(BuyWindowButtons(), 1);
+			Assert.Equal(500, player.ControlCurrency.Money);
+			Assert.DoesNotContain(SentSince(mark), m => m.Contains("<Buy>"));
+
+			TapButton(BuyWindowButtons(), 2);
+			Assert.Equal(0, info.WatchedCount);
+			Assert.Equal(500, player.ControlCurrency.Money);
+			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><JetPack><Ads><NoLoad><No>"));
+		}
+
+		[Fact]
+		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
+		{
+			Load(GameScenes.Game);
+			PlayerForCurrency();
+			int mark = UserAnalytics.SentMessages.Count;
+			OpenBonusPanel();
+			Assert.True(EconomyArea.BonusPanelUI.IsActive);
+			Assert.Contains("<BonusPanel><Main><Open>", SentSince(mark));
+			Assert.Equal(1, PlayerPrefs.GetInt("PlusScaling"));
+		}
+
+		/// <summary>The pause panel Inits its panel elements; then the "+" button is tapped.</summary>
+		static void OpenBonusPanel()
+		{
+			if (!MonoSingleton<UIPausePanel>.Can) EconomyArea.BonusPanelUI.SetPanelElement(0, false);
+			Frames(2);
+			TapButton(EconomyArea.PlusButton.Button, 0);
+			Frames(1);
+		}
+
+		/// <summary>Taps the bonus's element on the panel (placed apart, as the panel's layout would) and returns what the panel holds for it.</summary>
+		static UIContainerBonusInfoWithSavedParameters ChooseBonus(BonusTypes type)
+		{
+			var elements = EconomyArea.BonusPanelUI.GetComponentsInChildren<BonusUIElement>(true);
+			int index = Array.FindIndex(BonusStaticData.Bonuses, b => b.Type == type);
+			var element = elements[index];
+			element.transform.position = new Vector3(1000, 650, 0);
+			var buttons = (UIPointerDownUpElements)Field(Field(EconomyArea.BonusPanelUI, "m_BonusPanel"), "m_Buttons");
+			Tap(buttons, element.Icon);
+			var registered = (System.Collections.IDictionary)Field(EconomyArea.BonusPanel, "m_RegisteredBonuses");
+			foreach (UIContainerBonusInfoWithSavedParameters info in registered.Values)
+				if (info.Type == type) return info;
+			return null;
+		}
+
+		static UIPointerDownUpElements BuyWindowButtons()
+		{
+			return (UIPointerDownUpElements)Field(Field(EconomyArea.BonusPanelUI, "m_BuyWindow"), "m_Buttons");
+		}
+
+		static void TapButton(UIPointerDownUpElements buttons, int id)
+		{
+			Tap(buttons, buttons.GetButtonInfo(id).TriggerTarget);
+		}
+
+		/// <summary>A touch on the image: the group's pointer handlers get a press and a release at its place.</summary>
+		static void Tap(UIPointerDownUpElements buttons, Image image)
+		{
+			var p = image.rectTransform.position;
+			var data = new PointerEventData { position = new Vector2(p.x, p.y), pointerId = 1 };
+			((IPointerDownHandler)buttons).OnPointerDown(data);
+			((IPointerUpHandler)buttons).OnPointerUp(data);
+		}
+
+		static System.Collections.Generic.List<string> SentSince(int mark)
+		{
+			var all = UserAnalytics.SentMessages;
+			var list = new System.Collections.Generic.List<string>();
+			for (int i = mark; i < all.Count; i++) list.Add(all[i]);
+			return list;
+		}
+
+		static object Field(object owner, string name)
+		{
+			for (var t = owner.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (f != null) return f.GetValue(owner);
+			}
+			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 
 		/// <summary>The player's currency as the analytics find it (PlayerController.I).</summary>
