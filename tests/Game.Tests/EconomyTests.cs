@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class EconomyTests : GameTest
+	public class EconomyTests : PlayerTestBase
 	{
 		[Fact]
 		public void AdServiceAnswersNotLoadedWhenNoBackEndHasAnAd()
@@ -87,7 +87,7 @@ namespace Game.Tests
 		public void EachMoneyRangeReachedIsSentOnce()
 		{
 			ResetStatic(typeof(AnalyticCurrencyCount), "m_IsInit");
-			Load(GameScenes.Game);
+			LoadGame();
 			var player = PlayerForCurrency();
 			Frames(2);
 			int before = UserAnalytics.SentMessages.Count;
@@ -104,7 +104,7 @@ namespace Game.Tests
 		[Fact]
 		public void BonusPanelOffersOnlyAnAdWithoutEnoughMoneyAndAnUnloadedAdGivesNothing()
 		{
-			Load(GameScenes.Game);
+			LoadGame();
 			var player = PlayerForCurrency();
 			int mark = UserAnalytics.SentMessages.Count;
 			OpenBonusPanel();
@@ -123,9 +123,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BonusPanelSellsABonusForMoney()
+		{
+			StaticData.LoadPlayerData();
+			LoadGame();
+			var player = PlayerForCurrency();
+			OpenBonusPanel();
+			player.ControlCurrency.Money = 1000;
+			int mark = UserAnalytics.SentMessages.Count;
+			ChooseBonus(BonusTypes.Shotgun);
+			TapButton(BuyWindowButtons(), 1);
+			Assert.Equal(200, player.ControlCurrency.Money);
+			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
+			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><Shotgun><Money><Yes>"));
+		}
+
+		[Fact]
 		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
 		{
-			Load(GameScenes.Game);
+			LoadGame();
 			PlayerForCurrency();
 			int mark = UserAnalytics.SentMessages.Count;
 			OpenBonusPanel();
@@ -134,11 +150,11 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("PlusScaling"));
 		}
 
-		/// <summary>The pause panel Inits its panel elements; then the "+" button is tapped.</summary>
+		/// <summary>The pause panel Inits its panel elements (played here while the bonus panel is not yet under it); then the "+" button is tapped.</summary>
 		static void OpenBonusPanel()
 		{
-			if (!MonoSingleton<UIPausePanel>.Can) EconomyArea.BonusPanelUI.SetPanelElement(0, false);
-			Frames(2);
+			if (EconomyArea.BonusPanelUI.GetComponentInParent<UIPausePanel>() == null) EconomyArea.BonusPanelUI.SetPanelElement(0, false);
+			Frames(5);
 			TapButton(EconomyArea.PlusButton.Button, 0);
 			Frames(1);
 		}
