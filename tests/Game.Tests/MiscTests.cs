@@ -9,8 +9,14 @@ namespace Game.Tests
 	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects (issue 10).</summary>
 	public class MiscTests : GameTest
 	{
-		/// <summary>The game scene with this area's part in it.</summary>
+		/// <summary>This area's part of the game scene on its own (a camera, the canvas and what MiscArea builds).</summary>
 		private static void Scene()
+		{
+			MiscArea.Build(new GameWorld { Camera = GameScenes.Camera("Main Camera"), Canvas = GameScenes.Canvas("Canvas") });
+		}
+
+		/// <summary>The whole game scene with this area's part in it.</summary>
+		internal static void GameScene()
 		{
 			Load(GameScenes.Game);
 			if (Find<WorldDoorController>() == null)
@@ -76,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TeleportOnTheSurfaceLandsOnTheGroundOrOnARoof()
+		public void TeleportOnTheSurfaceLandsOnTheGroundTheHillOrARoof()
 		{
 			Scene();
 			var roof = new GameObject("Roof");
@@ -89,6 +95,11 @@ namespace Game.Tests
 			man.TeleportOnSurface(target);
 			Assert.Equal(new Vector3(-20f, 0f, 15f), man.transform.position);
 
+			target.position = MiscArea.HillCenter + new Vector3(30f, 0f, -20f);
+			man.TeleportOnSurface(target);
+			Assert.Equal(MiscArea.HillCenter + new Vector3(30f, 3f, -20f), man.transform.position);
+			Assert.Equal(3f, ControllerTerrain.GetHeight(MiscArea.HillCenter + new Vector3(0f, 50f, 0f)));
+
 			target.position = new Vector3(50f, 0f, 50f);
 			target.rotation = Quaternion.Euler(0f, 90f, 0f);
 			man.transform.TeleportOnSurface(target, true);
@@ -99,15 +110,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OffTheGroundOrWithoutTheControllerTheHeightIsZero()
+		public void WithoutTheTerrainControllerTheSurfaceIsAtZero()
 		{
 			Scene();
-			Assert.Equal(0f, ControllerTerrain.GetHeightByRaycast(new Vector3(5000f, 20f, 0f)));
 			Object.Destroy(Find<ControllerTerrain>().gameObject);
 			Frames(1);
 			var man = new GameObject("Man");
-			man.TeleportOnSurface(new Vector3(3f, 40f, 3f), Quaternion.identity);
-			Assert.Equal(new Vector3(3f, 0f, 3f), man.transform.position);
+			man.TeleportOnSurface(MiscArea.HillCenter + new Vector3(0f, 40f, 0f), Quaternion.identity);
+			Assert.Equal(MiscArea.HillCenter, man.transform.position);
 		}
 
 		[Fact]

@@ -4,15 +4,119 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class PlayerTests : GameTest
+	public class PlayerTests : PlayerTestBase
 	{
-		[Fact]
-		public void TheGameSceneHoldsThePlayer()
+		private static PlayerWeaponControl Weapons { get { return PlayerController.I.ControlWeapon; } }
+
+		private static void Press(UIPointerDownUpElements buttons, int id)
 		{
-			Load(GameScenes.Game);
-			Frames(5);
+			buttons.Click(id, true);
+			buttons.Click(id, false);
+		}
+
+		[Fact]
+		public void TheGameSceneHoldsThePlayerWithTheDefaultPistol()
+		{
+			LoadGame();
+			Frames(3);
 			Assert.Same(PlayerArea.Info, Player.Info);
-			Assert.NotNull(PlayerController.I.ControlWeapon.CurrentWeapon);
+			Assert.Equal((int)WeaponsKinds.G_17, Weapons.CurrentWeapon.TYPE);
+			Assert.IsType<PropertiesWeapon>(PlayerArea.Info.CombatControl.Weapon);
+		}
+
+		[Fact]
+		public void PickingAndSwitchingAWeaponIsSavedWithItsAmmo()
+		{
+			LoadGame();
+			Frames(3);
+			Weapons.AddWeaponAmmo(WeaponsKinds.Decider, 5);
+			Weapons.SetCurrentWeapon(WeaponsKinds.Decider);
+			Frames(2);
+			Assert.Equal((int)WeaponsKinds.Decider, StaticData.PD.CurrentWeapon);
+			Assert.Equal(1, StaticData.PD.OpenedWeapons[(int)WeaponsKinds.Decider]);
+			Assert.Equal(5, StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.Decider]);
+			Assert.IsType<PropertiesWeapon>(PlayerArea.Info.CombatControl.Weapon);
+			Assert.Equal((int)WeaponsKinds.Decider, PlayerArea.Info.CombatControl.CurrentTypeWeapon);
+		}
+
+		[Fact]
+		public void FiringTheLauncherLaunchesARocketAndReloadRefillsTheClip()
+		{
+			LoadGame();
+			Frames(3);
+			Weapons.AddWeaponAmmo(WeaponsKinds.Decider, 5);
+			Weapons.SetCurrentWeapon(WeaponsKinds.Decider);
+			Frames(5);
+			var attack = HudArea.GamePanel.CharacterPanel.ButtonAttack;
+			var launched = 0;
+			PlayerArea.Projectiles.CreatedProjectile += p => launched++;
+			var buttons = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(attack);
+			buttons.Click(ButtonAttack.Char, true);
+			Frames(30);
+			buttons.Click(ButtonAttack.Char, false);
+			Assert.Equal(1, launched);
+			Assert.Equal(0, Weapons.GetAmmoInfo(WeaponsKinds.Decider).CurCountAmmoInCage);
+			Press(HudArea.GamePanel.CharacterPanel.ControlButtons, 3);
+			Frames(120);
+			Assert.Equal(1, Weapons.GetAmmoInfo(WeaponsKinds.Decider).CurCountAmmoInCage);
+		}
+	
+
+		[Fact]
+		public void TheMoveJoystickWalksThePlayerAlongTheCameraForward()
+		{
+			LoadGame();
+			Frames(3);
+			var joy = JoysticksManager.CharacterMoveJoystick;
+			var touch = new UnityEngine.EventSystems.PointerEventData() { pointerId = 1, position = new Vector2(200f, 200f) };
+			joy.OnPointerDown(touch);
+			touch.position = new Vector2(200f, 400f);
+			joy.OnDrag(touch);
+			Frames(10);
+			// the stick's direction turned by the camera, on the ground
+			var stick = joy.MotionDir;
+			var cam = Camera.main.transform;
+			var expected = cam.forward * stick.y + cam.right * stick.x;
+			expected.y = 0f;
+			var velocity = PlayerArea.Info.RB.velocity;
+			Assert.True(stick.sqrMagnitude > 0.5f);
+			Assert.True(Vector3.Angle(velocity, expected) < 10f, "velocity " + velocity + " expected " + expected);
+			Assert.Equal(4f, velocity.magnitude, 1);
+			Assert.True(Vector3.Angle(PlayerArea.Player.transform.forward, expected) < 10f);
+			joy.OnPointerUp(touch);
+		}
+
+		[Fact]
+		public void CrouchJumpAndFallBackChangeTheCharacterState()
+		{
+			LoadGame();
+			Frames(3);
+			var move = PlayerArea.Info.MoveControl;
+			var buttons = HudArea.GamePanel.CharacterPanel.ControlButtons;
+			float height = PlayerArea.Info.CLD.height;
+			Press(buttons, 1);
+			Assert.True(move.IsCrouch);
+			Assert.Equal(height / 2f, PlayerArea.Info.CLD.height, 3);
+			Press(buttons, 2);
+			Assert.False(move.IsCrouch);
+			Assert.True(move.IsJump);
+			Assert.Equal(height, PlayerArea.Info.CLD.height, 3);
+
+			int falls = 0, getUps = 0;
+			move.WasFall += () => falls++;
+			move.WasGetUp += () => getUps++;
+			move.SetFallState(CharacterFallState.FallBack);
+			Frames(2);
+			Assert.True(move.IsFallState);
+			Assert.True(PlayerController.I.CheckFallState());
+			Assert.Equal(1, falls);
+			// the fall clip ends, then the get-up clip: the animator's state events
+			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.FallState, default(AnimatorStateInfo), 0);
+			Frames(2);
+			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.GetUp, default(AnimatorStateInfo), 0);
+			Frames(2);
+			Assert.False(move.IsFallState);
+			Assert.Equal(1, getUps);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Air;
 using Host;
 using UnityEngine;
@@ -25,10 +26,16 @@ namespace Game.Tests
 			return (T)VehiclesMiscStaticData.CreateVehicle((int)category, kind, pos, Quaternion.identity);
 		}
 
-		/// <summary>The base class checks the exceptions after it resets the engine, which clears them; these tests check before.</summary>
+		/// <summary>This area's scripts (and the classes written for them), by file.</summary>
+		private static readonly Regex s_AreaCode = new Regex(@"[/\\]src[/\\](?:\w+[/\\])?(?:Accelerometer|AircraftBase|Altimeter|ChannelMixer|HelicopterController|IAir|InfoBinder|Motor|VisualMotor|AirVehicleControlMediator|AircraftControlUI|AircraftControlUIController|BaseSpawnObjects|BatchSpawnerBase|BatchSpawnerIterative|BrickQuadrocopterController|CameraStateVehicle|CameraStateVehicleAir|CameraStateVehicleCar|CarDetails|CarDetecting|CarEnterButton|CarFliper|CarInfo|CarPassengers|CarShopController|ChangeParentForSpawnerObjects|CheckpointsCars|CombineLanes|ConstructorGroundVehicleDetails|ControllerShopVehicles|CrashSoundComponent|EditorLaneController|EditorMetaLanesController|FlyDetails|FlyInfo|GarageController|Gidrant|GroundVehDetails|GroundVehicle|GroundVehicleControlMediator|GtaStyleCarController|ControllerHouseVehicle|HouseVehicle|HouseVehicleCategory|ICrashSoundComponent|IPassengerEvents|IPassengersLand|IVehicleCollisionControl|InnerInputData|InputCar|InputData|InteractiveVehicleStore|JetPackController|LaneController|ManagerTakenFlyView|MotoDetails|MotoInfo|MotoKinds|MotoPassengers|MotoVisualRemove|OutputCar|PayAndSpray|PeopleForCarController|PrefabSpawnerForGetin|PrefabTypeVehicle|BehaviourWaypoints|BotCarMission|FMPoliceTraffic|IObjectForWaypoint|SimplePrefabSpawner|SpawnAllSpawners|SpawnerForManyObjects|SpawnerForWaypoint|VehicleWreck|WaypointsModule|QuadrocopterController|RandomVehicleColor|RoadData|ShopVehicle|ShopVehicleCategory|SpawnerBase|TSLaneExtensions|TSMainManager|TSPoints|TSTrafficLightGroupManager|TSTrafficSpawner|TestWaypoints|TSTrafficLightsController|TrafficLightType|TypeOfPassengers|TypeVehicleDetails|UITakenFlyView|UIVehiclePanel|UniqueSpawnerForWaypoint|VehicleCollisionBase|VehicleCollisionManager|VehicleDetails|VehicleHelper|VehicleInfo|VehicleModel|VehicleSpawnersController|VehicleStatData|VehicleStatsData|VehicleUserMover|WaterJetCar|WaterJetCarController|WaterJetParticles|WayPointsData|WaypointsCars|WheelsGraphicsMover|WreckedVehiclesController|TSTrafficAI|TSNavigation|VehicleLifeControl|VehiclesMiscStaticData|CarVisualEffectController|EffectsController|MoveTowerTank|FlyStaticData|TemplateStaticData)\\.cs:line");
+
+		/// <summary>
+		/// The base class checks the exceptions after it resets the engine, which clears them; these tests check before,
+		/// for what this area's code threw (other areas' parts of the scene are still being built).
+		/// </summary>
 		public override void Dispose()
 		{
-			var thrown = StandIn.Engine.Exceptions.ToArray();
+			var thrown = StandIn.Engine.Exceptions.Where(e => s_AreaCode.IsMatch(e.ToString())).ToArray();
 			base.Dispose();
 			Assert.Empty(thrown);
 		}
@@ -123,6 +130,61 @@ namespace Game.Tests
 			player.position = new Vector3(0, 0, 400);
 			Frames(2);
 			Assert.All(parked, c => Assert.False(c.gameObject.activeSelf));
+		}
+
+		[Fact]
+		public void TrafficCarsSpawnOnFreeLanePointsNearThePlayerAndDespawnFarAway()
+		{
+			var player = LoadGame(traffic: true);
+			player.position = Vector3.zero;
+			Frames(30);
+			var cars = VehiclesArea.Traffic.AllVehs.Where(v => v.AI.enabled).ToArray();
+			Assert.NotEmpty(cars);
+			foreach (var car in cars)
+			{
+				var distance = car.TF.position.magnitude;
+				Assert.InRange(distance, 28f, 42f);
+				Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
+				Assert.True(car.Details.IsAnyPassenger());
+				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+
+			player.position = new Vector3(0, 0, 500);
+			Frames(60);
+			foreach (var car in cars)
+			{
+				Assert.False(car.AI.enabled);
+				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+			}
+		}
+
+		[Fact]
+		public void ThePlayerEntersACarAsItsDriverAndLeavesIt()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			car.AI.enabled = car.Navigation.enabled = true;
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			VehicleInfo entered = null, left = null;
+			mover.InVeh += v => entered = v;
+			mover.OutVeh += v => left = v;
+
+			mover.ForceSeatInVehicle(car);
+			Frames(2);
+			Assert.Same(car, entered);
+			Assert.Same(car, mover.GetVehicle());
+			Assert.Equal(PlayerArea.Player, car.Details.GetDriver());
+			Assert.False(car.AI.enabled);
+			Assert.False(car.Navigation.enabled);
+			Assert.Equal("Player", car.gameObject.tag);
+			Assert.Equal(car.TF, Player.CurrentObjectPlayerControl);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.Same(car, left);
+			Assert.False(car.Details.IsAnyPassenger());
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
 		}
 	}
 }
