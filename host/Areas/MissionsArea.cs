@@ -194,6 +194,7 @@ namespace Host
 		/// <summary>MiniKostilMissionController with the story list and the mission prefabs it loads.</summary>
 		public static MiniKostilMissionController BuildStory()
 		{
+			s_Bot = null;
 			for (int i = 0; i < MissionPaths.Length; i++)
 			{
 				int index = i;
@@ -221,8 +222,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is the player's
-		/// waypoint mission: reach a point, then kill a target. The mission's dialogs are MissionsDialogs mission 0.
+		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is a waypoint
+		/// mission led by a bot (the partner, a human with squad AI spawned with the mission): reach a point, then
+		/// kill a target. The mission's dialogs are MissionsDialogs mission 'index'.
 		/// </summary>
 		private static void MissionPrefab(GameObject root, int index)
 		{
@@ -230,11 +232,13 @@ namespace Host
 
 			var part = Host.Build.Add<SubMission>("Part_1", root.transform);
 			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
-			part.MissionRespawnPoint.position = new Vector3(0f, 0f, 0f);
 
 			var missionGo = Host.Build.Go("Mission", part.transform);
-			missionGo.SetActive(false);
-			var mission = Host.Build.Add<BotPlayerMission>(missionGo);
+			var mission = Host.Build.Add<IBotMission>(missionGo);
+			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", missionGo.transform);
+			bot.transform.position = new Vector3(5f, 0f, 5f);
+			Host.Build.Set(bot, "m_Prefab", BotPrefab());
+			Host.Build.Set(mission, "m_PrefabCharacter", bot);
 			var point = Host.Build.Add<Destination>("Point", missionGo.transform);
 			point.transform.position = new Vector3(20f + 10f * index, 0f, 30f);
 			var targetGo = Host.Build.Go("Target", missionGo.transform);
@@ -250,6 +254,21 @@ namespace Host
 			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
 			Host.Build.Set(spawner, "m_FailText", "Mission failed");
 			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
+		}
+
+		private static GameObject s_Bot;
+
+		/// <summary>The mission partner: a human built as the NPC area builds them, with squad AI.</summary>
+		private static GameObject BotPrefab()
+		{
+			if (s_Bot != null) return s_Bot;
+			s_Bot = StandIn.Engine.NewPrefab("Partner");
+			StandIn.Engine.Load(() =>
+			{
+				NpcArea.Human(s_Bot, false, false);
+				Host.Build.Add<MasterAI.MemberAI>(s_Bot);
+			});
+			return s_Bot;
 		}
 
 		/// <summary>
