@@ -17,7 +17,7 @@ namespace Game.Tests
 		/// The parts of this area that stand on their own, in a scene of their own (the whole game scene needs
 		/// the player and the HUD of other areas; the pause panel stands in for the HUD's here).
 		/// </summary>
-		private static void LoadParts()
+		private static void LoadParts(bool story = false)
 		{
 			Engine.RegisterScene(MissionsScene, "Missions", () =>
 			{
@@ -28,6 +28,7 @@ namespace Game.Tests
 				MissionsArea.BuildMissionPanels(world);
 				MissionsArea.BuildCheckPointArrow(world);
 				MissionsArea.BuildQuestGiver(world);
+				if (story) MissionsArea.BuildStory();
 			});
 			StaticData.LoadPlayerData();
 			Load(MissionsScene);
@@ -163,6 +164,17 @@ namespace Game.Tests
 			SOLTAZOQuestGiverControl.Enter(MissionsArea.QuestGiver);
 			Assert.True(GameObject.Find("NotAvailable").activeSelf);
 			Assert.StartsWith("09:", MissionsArea.QuestGiverUI.TimerWait.text);
+		}
+
+		[Fact]
+		public void StoryChainStartsNoMissionOnceEveryMissionIsSavedComplete()
+		{
+			foreach (var id in MissionsArea.MissionIDs) PlayerPrefs.SetString("COMPLETE_MISSION" + id, "1");
+			LoadParts(true);
+			Frames(3);
+			Assert.True(MissionsArea.Story.IsFullMissionsComplete);
+			Assert.False(MissionsArea.Story.HaveMission);
+			Assert.Null(Find<WholeMissionControllerSpawner>());
 		}
 	}
 }
