@@ -139,6 +139,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponShopSellsForMoneyOrGemsAndRefusesWithoutEnough()
+		{
+			StaticData.LoadPlayerData();
+			LoadGame();
+			var player = PlayerForCurrency();
+			Frames(5);
+			bool entered = false;
+			EconomyArea.WeaponShop.Enter += id => entered = true;
+			ControllerEnterToBuilding.I.EnterToInteractiveImmediate(ObjectType.WEAPON_SHOP, 0);
+			Assert.True(entered);
+			IStore store = EconomyArea.WeaponShop;
+			int shotguns = (int)WeaponsSubTypes.SHOTGUN;
+			var shotgun = store.GetShopModel(StaticDataObjects.Weapons.GetData<IdentifierClass>(shotguns).ID, (int)WeaponsKinds.Stack_1798, 0);
+
+			player.ControlCurrency.Money = 1000;
+			player.ControlCurrency.Gems = 10;
+			Assert.Equal(StatusModelShop.NoCanBuyForCurrency, shotgun.GetStatus(CurrencyType.MONEY));
+			Assert.False(shotgun.Buy(CurrencyType.MONEY));
+			Assert.False(shotgun.Buy(CurrencyType.GEMS));
+			Assert.Equal(1000, player.ControlCurrency.Money);
+			Assert.Equal(10, player.ControlCurrency.Gems);
+			Assert.False(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
+
+			player.ControlCurrency.Gems = 20;
+			Assert.True(shotgun.Buy(CurrencyType.GEMS));
+			Assert.Equal(5, player.ControlCurrency.Gems);
+			Assert.Equal(1000, player.ControlCurrency.Money);
+			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
+
+			player.ControlCurrency.Money = 2000;
+			Assert.True(shotgun.Buy(CurrencyType.MONEY));
+			Assert.Equal(500, player.ControlCurrency.Money);
+		}
+
+		[Fact]
 		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
 		{
 			LoadGame();
