@@ -174,6 +174,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GiftBoxOpensActivatesItsGiftAndReturnsToThePool()
+		{
+			LoadGame();
+			Frames(5);
+			var events = new System.Collections.Generic.List<int>();
+			EconomyArea.GiftBoxes.Events += a => events.Add(a.State);
+			var gift = GiftBoxController.GetDefaultBoxGift<LootBoxWrapper>();
+			gift.GiftSubType = 1;
+			gift.StationTarget = new GameObject("Station");
+			bool activated = false;
+			gift.ActivationEvent += () => activated = true;
+
+			var box = GiftBoxController.Static_CreateGiftBox(gift);
+			Assert.Equal(1, box.Type.OtherID);
+			Assert.True(box.gameObject.activeSelf);
+			GiftBoxController.Static_OpenGiftBox(box);
+			Assert.True(activated);
+			Assert.False(box.Collider.enabled);
+			Frames((int)(EconomyArea.GiftBoxWaitAfterOpen * 30) + 5);
+			Assert.False(box.gameObject.activeSelf);
+			Assert.Equal(new[] { GiftBoxController.CREATE_CONST, GiftBoxController.OPEN_CONST }, events);
+
+			activated = false;
+			GiftBoxController.Static_OpenGiftBox(box);
+			Assert.False(activated);
+		}
+
+		[Fact]
 		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
 		{
 			LoadGame();
