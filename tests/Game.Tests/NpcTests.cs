@@ -1,0 +1,285 @@
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using MasterAI;
+using PrilaVan;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Pedestrians, NPC reactions, crime rating and stars, police on foot, the police HUD and siren, the squad (issue 6).</summary>
+	public class NpcTests : GameTest
+	{
+		private static Vector3 PlayerPos { get { return PlayerArea.Player.transform.position; } }
+
+		/// <summary>The live pedestrians the spawner placed (townspeople clones, not the squad, not cops).</summary>
+		private static List<WalkerController> Pedestrians()
+		{
+			return Object.FindObjectsOfType<WalkerController>()
+				.Where(w => w.gameObject.activeInHierarchy && w.GetComponent<MemberAI>() == null && !w.GetComponent<NPC_HumanAI_Townspeople>().IsCop)
+				.ToList();
+		}
+
+		private static List<WalkerController> Cops()
+		{
+			return Object.FindObjectsOfType<WalkerController>()
+				.Where(w => w.gameObject.activeInHierarchy && w.GetComponent<NPC_HumanAI_Townspeople>().IsCop)
+				.ToList();
+		}
+
+		private static float Dist(Component c) { return Vector3.Distance(c.transform.position, PlayerPos); }
+
+		private static void Hurt(Component target, float damage)
+		{
+			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
+		}
+
+		private static void Game()
+		{
+			Load(GameScenes.Game);
+			Frames(2);
+		}
+
+		[Fact]
+		public void PedestriansSpawnInTheRingAroundThePlayerAndDespawnWhenFarAway()
+		{
+			Game();
+			Frames(1);
+			var spawned = Pedestrians();
+			Assert.Equal(15, spawned.Count);
+			Assert.All(spawned, w => Assert.InRange(Dist(w), 29f, 41f));
+
+			PlayerArea.Player.transform.position = new Vector3(110f, 0f, 110f);
+			Frames(35);
+			Assert.All(spawned.Where(w => w.gameObject.activeInHierarchy), w => Assert.InRange(Dist(w), 0f, 85f));
+			Assert.Equal(15, Pedestrians().Count);
+		}
+
+		[Fact]
+		public void APedestrianWalksItsLaneAndReactsWhenThePlayerHurtsIt()
+		{
+			Game();
+			Frames(1);
+			var walker = Pedestrians().First(w => w.Character.NPC_AI.npc_main.npc_AI_Behavior != NPC_AI_MBehavior.Aggresive);
+			var start = walker.transform.position;
+			Frames(10);
+			Assert.Equal(AI_NPC_States.FreedomState, walker.Character.NPC_AI.currState);
+			var agent = walker.AI.Agent;
+			Assert.Equal(walker.Info.lane.points[walker.Info.curPoint], agent.destination);
+			Assert.Equal(NpcArea.PointStep, Vector3.Distance(start, agent.destination), 3);
+			Assert.Equal(agent.speed, agent.desiredVelocity.magnitude, 3);
+
+			Hurt(walker, 80f);
+			Frames(1);
+			Assert.Contains(walker.Character.NPC_AI.currState, new[] { AI_NPC_States.FearState, AI_NPC_States.FightingState });
+		}
+
+		[Fact]
+		public void ShotsNearPedestriansMakeThemFlee()
+		{
+			Game();
+			Frames(1);
+			var calm = Pedestrians().Where(w => w.Character.NPC_AI.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Cowardly).ToList();
+			Assert.NotEmpty(calm);
+			NpcArea.Shoots.CheckPedestriansAfterShooting(PlayerArea.Player);
+			Frames(1);
+			Assert.All(calm, w => Assert.Equal(AI_NPC_States.FearState, w.Character.NPC_AI.currState));
+		}
+
+		[Fact]
+		public void HurtingAndKillingPeopleRaisesTheCrimeRatingAndTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var people = Pedestrians();
+			Hurt(people[0], 10f);
+			Frames(12);
+			Assert.Equal((int)EventIncreasePoliceRating.CivFire, police.CrimeRating.CurrentRating);
+			Assert.Equal(0, police.Stars);
+
+			Hurt(people[1], 1000f);
+			Frames(12);
+			Assert.Equal(12, police.CrimeRating.CurrentRating);
+			Assert.Equal(1, police.Stars);
+		}
+
+		[Fact]
+		public void TheRatingRulesDependOnTheStarsTheCulpritAndTheSwitch()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var people = Pedestrians();
+
+			// Only the player's damage counts.
+			people[0].GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(10f, people[1].gameObject, people[1].Character));
+			Frames(12);
+			Assert.Equal(0, police.CrimeRating.CurrentRating);
+
+			// While rating is not taken, points are dropped.
+			police.IsTakeRating = false;
+			Hurt(people[0], 1000f);
+			Frames(12);
+			Assert.Equal(0, police.CrimeRating.CurrentRating);
+			police.IsTakeRating = true;
+
+			// From 3 stars on, hurting a civilian adds nothing.
+			police.Stars = 3;
+			Hurt(people[1], 10f);
+			Frames(12);
+			Assert.Equal(100, police.CrimeRating.CurrentRating);
+
+			// From 4 stars on, a civilian's death weighs more.
+			police.Stars = 4;
+			Hurt(people[2], 1000f);
+			Frames(12);
+			Assert.Equal(500 + (int)EventIncreasePoliceRating.CivKillHighRating, police.CrimeRating.CurrentRating);
+		}
+
+		[Fact]
+		public void HurtingACopSetsTwoStarsAndThePoliceComeByTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			police.Stars = 1;
+			Frames(75);
+			var cops = Cops();
+			Assert.Equal(2, cops.Count);
+			Assert.All(cops, c => Assert.InRange(Dist(c), 29f, 41f));
+
+			Hurt(cops[0], 5f);
+			Assert.Equal(2, police.Stars);
+			Frames(75);
+			Assert.Equal(3, Cops().Count);
+		}
+
+		[Fact]
+		public void CopsChaseThePlayerWhileThereAreStars()
+		{
+			Game();
+			NpcArea.Police.Stars = 1;
+			Frames(120);
+			var cop = Cops()[0];
+			Assert.Equal(AI_NPC_States.FightingState, cop.Character.NPC_AI.currState);
+		}
+
+		[Fact]
+		public void TheStarsFlashAndDropBackWhenThePoliceLoseThePlayer()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var star = NpcArea.PoliceUI.Stars.Sprites[0];
+			NpcArea.Cops.Active(false);
+			police.Stars = 1;
+			Frames(35);
+			Assert.True(police.IsMissTarget);
+			Frames(5);
+			Assert.True(star.color.a < 1f);
+
+			Frames(30 * 4);
+			Assert.Equal(1, police.Stars);
+			Frames(30 * 7);
+			Assert.Equal(0, police.Stars);
+		}
+
+		[Fact]
+		public void CopsNearThePlayerKeepTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			police.Stars = 1;
+			Frames(30 * 3);
+			foreach (var cop in Cops()) cop.transform.position = PlayerPos + new Vector3(10f, 0f, 0f);
+			Frames(30 * 20);
+			Assert.False(police.IsMissTarget);
+			Assert.Equal(1, police.Stars);
+		}
+
+		[Fact]
+		public void DeadOrFarCopsAreTakenBackAndCalmedWhenTheStarsAreGone()
+		{
+			Game();
+			var police = NpcArea.Police;
+			police.Stars = 2;
+			Frames(30 * 4);
+			var cops = Cops();
+			Assert.Equal(3, cops.Count);
+
+			Hurt(cops[0], 1000f);
+			cops[1].transform.position = PlayerPos + new Vector3(100f, 0f, 0f);
+			Frames(35);
+			Assert.False(cops[0].Character.LifeControl.Lived);
+			Assert.True(cops[0].gameObject.activeSelf);
+			Assert.InRange(Dist(cops[1]), 29f, 41f);
+			Frames(30 * 11);
+			Assert.True(cops[0].Character.LifeControl.Lived);
+			Assert.InRange(Dist(cops[0]), 29f, 41f);
+
+			police.Stars = 0;
+			Frames(35);
+			Assert.All(Cops(), c => Assert.Null(c.Character.CombatControl.Target));
+			Assert.All(Cops(), c => Assert.Equal(AI_NPC_States.FreedomState, c.Character.NPC_AI.currState));
+		}
+
+		[Fact]
+		public void ADeadPedestrianLiesTenSecondsThenComesBackOnALane()
+		{
+			Game();
+			Frames(1);
+			var dead = Pedestrians()[0];
+			dead.GetComponent<LifeControl>().SetDamage(1000f);
+			Frames(30 * 9);
+			Assert.True(dead.gameObject.activeSelf);
+			Assert.False(dead.Character.LifeControl.Lived);
+			Frames(30 * 3);
+			Assert.True(dead.Character.LifeControl.Lived);
+			Assert.Equal(15, Pedestrians().Count);
+		}
+
+		[Fact]
+		public void TheHudStarsAndTheSirenFollowTheLevel()
+		{
+			Game();
+			var stars = NpcArea.PoliceUI.Stars;
+			var siren = NpcArea.Siren.GetComponent<AudioSource>();
+			Assert.False(siren.isPlaying);
+
+			NpcArea.Police.Stars = 3;
+			Assert.Equal(3, stars.Sprites.Count(s => s.sprite == stars.OnSprite));
+			Assert.True(siren.isPlaying);
+
+			NpcArea.Police.Stars = 0;
+			Assert.All(stars.Sprites, s => Assert.Same(stars.OffSprite, s.sprite));
+			Assert.False(siren.isPlaying);
+		}
+
+		[Fact]
+		public void ASquadFollowsItsCommanderInLineFormation()
+		{
+			Game();
+			var members = NpcArea.Squad.GetComponentsInChildren<MemberAI>();
+			var commander = members.Single(m => m.Rank == 0).transform;
+			commander.position += new Vector3(0f, 0f, 20f);
+			Frames(35);
+			foreach (var m in members.Where(m => m.Rank > 0))
+			{
+				var place = new LineFormation().Position(commander, m.Rank);
+				Assert.Equal(place, m.GetComponent<ImprovedAICharacterControl>().Agent.destination);
+			}
+		}
+
+		[Fact]
+		public void TheSquadFightsBackWhenHurtAndTheNextInRankLeadsWhenTheCommanderDies()
+		{
+			Game();
+			var squad = NpcArea.Squad;
+			var members = squad.GetComponentsInChildren<MemberAI>().OrderBy(m => m.Rank).ToArray();
+			Hurt(members[2], 10f);
+			Assert.Equal(GroupBehavior.Combat, squad.GroupBehavior);
+
+			members[0].GetComponent<LifeControl>().SetDamage(1000f);
+			Frames(1);
+			Assert.Same(members[1].GetComponent<CharacterInfo>(), members[2].Commander);
+		}
+	}
+}
