@@ -202,6 +202,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LowHealthOfferIsHeldBackWhileNoAdIsLoadedAndShowsWhenForced()
+		{
+			StaticData.LoadPlayerData();
+			LoadGame();
+			Frames(5);
+			var events = new System.Collections.Generic.List<ControllerOfferEvents.Args>();
+			ControllerOfferEvents.I.ShowOfferEvent += a => events.Add(a);
+			var life = PlayerController.I.PlayerTarget.LifeControl;
+			life.SetValueHealth(life.HealthPoints.Max * 0.3f);
+			Assert.Empty(events);
+
+			ControllerOfferEvents.I.ShowOffer(TypeOffer.FillHealth, ShowTypeOffer.Ad, true);
+			Assert.Contains(events, a => a.Event == ControllerOfferEvents.EventType.Show && a.Type == TypeOffer.FillHealth);
+		}
+
+		[Fact]
 		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
 		{
 			LoadGame();
