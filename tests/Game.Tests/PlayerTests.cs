@@ -118,5 +118,47 @@ namespace Game.Tests
 			Assert.False(move.IsFallState);
 			Assert.Equal(1, getUps);
 		}
+	
+
+		[Fact]
+		public void ThePlayersHealthAndArmorAreSavedOnChangeArmorFirst()
+		{
+			LoadGame();
+			Frames(3);
+			var life = PlayerArea.Info.LifeControl;
+			PlayerController.I.LifeControl.CurrentArmor = 20f;
+			Assert.Equal(20f, StaticData.PD.CurrentArmor);
+			life.SetDamage(30f);
+			Frames(1);
+			Assert.Equal(0f, life.CurrentArmor);
+			Assert.Equal(0f, StaticData.PD.CurrentArmor);
+			Assert.Equal(life.MaxHealth - 10f, life.CurrentHealth);
+			Assert.Equal(life.CurrentHealth, StaticData.PD.CurrentHealth);
+		}
+
+		[Fact]
+		public void ADeadPlayerIsOfferedNoReviveWithoutAnAdAndRespawnsAtTheRespawnPlace()
+		{
+			LoadGame();
+			Frames(3);
+			var life = PlayerArea.Info.LifeControl;
+			int deaths = 0;
+			GlobalEventInGame.PlayerIsDeath += a => deaths++;
+			life.SetDamage(life.MaxHealth * 2f);
+			life.SetDamage(10f);
+			Frames(1);
+			Assert.Equal(1, deaths);
+			Assert.False(life.Lived);
+			Assert.True(PlayerController.I.CheckDeath());
+			Frames(200);
+			var dialog = HudArea.Messages.GetComponentInChildren<UserMessages.UIUserDialogMessage>(true);
+			var buttons = dialog.GetComponentInChildren<UIPointerDownUpElements>(true);
+			Assert.True(dialog.gameObject.activeSelf);
+			Press(buttons, 0);
+			Frames(200);
+			Assert.True(life.Lived);
+			Assert.Equal(life.MaxHealth, life.CurrentHealth);
+			Assert.Equal(PlayerArea.RespawnPlace.position, PlayerArea.Player.transform.position);
+		}
 	}
 }
