@@ -14,6 +14,7 @@ namespace Game.Tests
 			var go = new GameObject("StandInSingletons");
 			if (!AudioListenerController.Can) go.AddComponent<AudioListenerController>().enabled = false;
 			if (!SpriteData.Can) go.AddComponent<SpriteData>().enabled = false;
+			if (ControllerOfferEvents.I == null) go.AddComponent<ControllerOfferEvents>().enabled = false;
 		}
 	}
 }

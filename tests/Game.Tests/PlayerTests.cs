@@ -150,12 +150,11 @@ namespace Game.Tests
 			Assert.Equal(1, deaths);
 			Assert.False(life.Lived);
 			Assert.True(PlayerController.I.CheckDeath());
-			Frames(200);
-			var dialog = HudArea.Messages.GetComponentInChildren<UserMessages.UIUserDialogMessage>(true);
-			var buttons = dialog.GetComponentInChildren<UIPointerDownUpElements>(true);
-			Assert.True(dialog.gameObject.activeSelf);
-			Press(buttons, 0);
-			Frames(200);
+			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(HudArea.Messages);
+			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
+			Assert.True(dialog.gameObject.activeInHierarchy);
+			Press(dialog.GetComponentInChildren<UIPointerDownUpElements>(true), 0);
+			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
 			Assert.True(life.Lived);
 			Assert.Equal(life.MaxHealth, life.CurrentHealth);
 			Assert.Equal(PlayerArea.RespawnPlace.position, PlayerArea.Player.transform.position);
