@@ -228,6 +228,26 @@ namespace Host
 					Host.Build.Prefab("Weapons/Game/" + full.Info.Name, go => Weapon(go, subtype));
 				}
 			}
+			Clothes();
+		}
+
+		/// <summary>One game prefab per cloth of the catalogue: a costume ('Clothes/Game/Body/') carries its body mesh and material, a head cloth ('Clothes/Game/Head/') is a plain model.</summary>
+		private static void Clothes()
+		{
+			foreach (ClothKinds kind in System.Enum.GetValues(typeof(ClothKinds)))
+			{
+				var info = StaticDataObjects.Clothes.GetInfo<ClothInfo>((int)kind);
+				if (info == null) continue;
+				if (info.SlotType == ClothesSlotType.BODY)
+					Host.Build.Prefab("Clothes/Game/Body/" + info.Name, go =>
+					{
+						var model = Host.Build.Add<ModelDataPrefab>(go);
+						model.Mesh = new Mesh();
+						model.Material = new Material((Shader)null);
+					});
+				else
+					Host.Build.Prefab("Clothes/Game/Head/" + info.Name, go => Host.Build.Add<MeshRenderer>(go));
+			}
 		}
 
 		private static void Weapon(GameObject go, WeaponsSubTypes subtype)

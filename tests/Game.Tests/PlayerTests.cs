@@ -159,5 +159,26 @@ namespace Game.Tests
 			Assert.Equal(life.MaxHealth, life.CurrentHealth);
 			Assert.Equal(PlayerArea.RespawnPlace.position, PlayerArea.Player.transform.position);
 		}
+	
+
+		[Fact]
+		public void DressingClothesIsSavedByKindAndSlot()
+		{
+			LoadGame();
+			Frames(3);
+			var clothes = PlayerController.I.ControlCloth;
+			var renderer = PlayerArea.Player.GetComponentInChildren<SkinnedMeshRenderer>();
+			var body = renderer.sharedMesh;
+			clothes.AddClothesAndSetInSlot(ClothKinds.MaskCat);
+			clothes.AddClothesAndSetInSlot(ClothKinds.DangerBoy);
+			Assert.Equal(1, StaticData.PD.Clothes[(int)ClothKinds.MaskCat]);
+			Assert.Equal((int)ClothKinds.MaskCat, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.HEAD]);
+			Assert.Equal((int)ClothKinds.DangerBoy, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.BODY]);
+			Assert.NotSame(body, renderer.sharedMesh);
+			Assert.True(clothes.GetClothDressStatus(ClothKinds.MaskCat));
+			clothes.SetInSlot(ClothKinds.DangerBoy, false);
+			Assert.Equal(-1, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.BODY]);
+			Assert.Same(body, renderer.sharedMesh);
+		}
 	}
 }
