@@ -229,6 +229,7 @@ namespace Host
 				}
 			}
 			Clothes();
+			Pickups();
 		}
 
 		/// <summary>One game prefab per cloth of the catalogue: a costume ('Clothes/Game/Body/') carries its body mesh and material, a head cloth ('Clothes/Game/Head/') is a plain model.</summary>
@@ -248,6 +249,21 @@ namespace Host
 				else
 					Host.Build.Prefab("Clothes/Game/Head/" + info.Name, go => Host.Build.Add<MeshRenderer>(go));
 			}
+		}
+
+		/// <summary>The pickups' trigger zones ('Triggers/...') and the kit and money models ('Model/...') that PrefabsData loads.</summary>
+		private static void Pickups()
+		{
+			foreach (var model in new[] { "Model/Kit/FirstAidKit", "Model/Kit/ArmorKit", "Model/Kit/RepairKit", "Model/Money" })
+				Host.Build.Prefab(model, go => Host.Build.Add<MeshRenderer>(go));
+			foreach (var zone in new[] { "Triggers/DefaultTriggerZone", "Triggers/DefaultPickup", "Triggers/KitPickup", "Triggers/WeaponPickup" })
+				Host.Build.Prefab(zone, go =>
+				{
+					var sphere = Host.Build.Add<SphereCollider>(go);
+					sphere.isTrigger = true;
+					sphere.radius = 1f;
+					Host.Build.Add<TriggerZone>(go);
+				});
 		}
 
 		private static void Weapon(GameObject go, WeaponsSubTypes subtype)

@@ -180,5 +180,31 @@ namespace Game.Tests
 			Assert.Equal(-1, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.BODY]);
 			Assert.Same(body, renderer.sharedMesh);
 		}
+	
+
+		[Fact]
+		public void MoneyAndKitPickupsAreTakenOnEnterAndAKitHeals()
+		{
+			LoadGame();
+			Frames(3);
+			int money = StaticData.PD.Money, kits = KitControl.I.FirstAidKitCount;
+			var at = PlayerArea.Player.transform.position + new Vector3(0f, 1f, 0f);
+			var cash = PickupObjectManager.CreateMoneyPickup(100);
+			cash.transform.position = at;
+			var kit = PickupObjectManager.CreateKitPickup(TypeKit.FirstAid, 2);
+			kit.transform.position = at;
+			Frames(3);
+			Assert.Equal(money + 100, StaticData.PD.Money);
+			Assert.Equal(kits + 2, KitControl.I.FirstAidKitCount);
+			Assert.True(cash == null);
+			Assert.True(kit == null);
+
+			var life = PlayerArea.Info.LifeControl;
+			Assert.False(KitControl.I.CanUseFirstAidKit);
+			life.SetDamage(40f);
+			Assert.True(KitControl.I.UseFirstAidKit());
+			Assert.Equal(life.MaxHealth, life.CurrentHealth);
+			Assert.Equal(kits + 1, KitControl.I.FirstAidKitCount);
+		}
 	}
 }
