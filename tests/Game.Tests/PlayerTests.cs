@@ -206,5 +206,33 @@ namespace Game.Tests
 			Assert.Equal(life.MaxHealth, life.CurrentHealth);
 			Assert.Equal(kits + 1, KitControl.I.FirstAidKitCount);
 		}
+	
+
+		private static float Explode(Vector3 at)
+		{
+			var life = PlayerArea.Info.LifeControl;
+			life.SetMaxHealth();
+			var go = new GameObject("Explosion");
+			go.SetActive(false);
+			go.transform.position = at;
+			var explosion = go.AddComponent<ExplosionDamage>();
+			explosion.DamageInfo = new IncomeDamageInfo { Damage = 40f, Explosion = true };
+			go.SetActive(true);
+			Frames(2);
+			Object.Destroy(go);
+			return life.MaxHealth - life.CurrentHealth;
+		}
+
+		[Fact]
+		public void ExplosionDamageFallsOffWithDistanceToNothingAtTheRadius()
+		{
+			LoadGame();
+			Frames(3);
+			var player = PlayerArea.Player.transform.position;
+			Assert.Equal(40f, Explode(player + new Vector3(1f, 0.9f, 0f)), 1);
+			// 6 m from the body's surface: half way between the 2 m of full damage and the 10 m radius
+			Assert.Equal(20f, Explode(player + new Vector3(6.3f, 0.9f, 0f)), 1);
+			Assert.Equal(0f, Explode(player + new Vector3(11f, 0.9f, 0f)), 1);
+		}
 	}
 }
