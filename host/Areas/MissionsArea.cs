@@ -1,13 +1,400 @@
 // The start: story missions, dialogs and side jobs (issue 7), built in the game scene.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using PrilaVan;
+using SOLTAZO;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
 	public static class MissionsArea
 	{
+		/// <summary>The story chain: mission ids and the Resources paths of their prefabs, in order.</summary>
+		public static readonly string[] MissionIDs = { "M1", "M2" };
+		public static readonly string[] MissionPaths = { "Missions/Mission_1", "Missions/Mission_2" };
+
+		public static MiniKostilMissionController Story;
+		public static DialogViewer Dialogs;
+		public static UIPanelMacroDialog MacroDialog;
+		public static UIPanelMiniDialog MiniDialog;
+		public static CheckPointArrow Arrow;
+		public static UIMissionCompletedInfo CompletedPanel;
+		public static UIMissionFailedInfo FailedPanel;
+		public static TimerController Timers;
+		public static SOLTAZOQuestGiver QuestGiver;
+		public static SOLTAZOQuestGiverUI QuestGiverUI;
+		public static TutorialGameScene Tutorial;
+
+		/// <summary>The weapon the tutorial hands over at its pickup point (the pistol G_17 comes at its end).</summary>
+		public const WeaponsKinds TutorialWeapon = WeaponsKinds.M_2004;
+
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
 		public static void Build(GameWorld world)
 		{
+			BuildTimers();
+			BuildDialogs(world);
+			BuildMissionPanels(world);
+			BuildCheckPointArrow(world);
+			BuildStory();
+			BuildQuestGiver(world);
+			BuildTutorialHelpers(world);
+		}
+
+		/// <summary>TimerController, unless the core part of the scene holds it already.</summary>
+		public static TimerController BuildTimers()
+		{
+			Timers = Object.FindObjectOfType<TimerController>();
+			if (Timers == null) Timers = Host.Build.Add<TimerController>("TimerController", null);
+			return Timers;
+		}
+
+		/// <summary>DialogViewer with its two views: the big (macro) panel with a skip button and the subtitle line.</summary>
+		public static DialogViewer BuildDialogs(GameWorld world)
+		{
+			var macroGo = Host.Build.Ui("MacroDialog", world.Canvas);
+			var macroText = GameScenes.Ui<Text>("Text", macroGo.transform);
+			var macroIcon = GameScenes.Ui<Image>("Icon", macroGo.transform);
+			var skip = Button(Host.Build.Ui("Skip", macroGo.transform));
+			macroGo.SetActive(false);
+			MacroDialog = Host.Build.Add<UIPanelMacroDialog>(macroGo);
+			MacroDialog.Text = macroText;
+			MacroDialog.Icon = macroIcon;
+			MacroDialog.SkipButton = skip;
+
+			var miniGo = Host.Build.Ui("MiniDialog", world.Canvas);
+			var miniText = GameScenes.Ui<Text>("Text", miniGo.transform);
+			miniGo.SetActive(false);
+			MiniDialog = Host.Build.Add<UIPanelMiniDialog>(miniGo);
+			MiniDialog.Text = miniText;
+
+			var go = Host.Build.Go("DialogViewer");
+			go.SetActive(false);
+			Dialogs = Host.Build.Add<DialogViewer>(go);
+			Host.Build.Set(Dialogs, "m_MacroDialog", MacroDialog);
+			Host.Build.Set(Dialogs, "m_MiniDialog", MiniDialog);
+			go.SetActive(true);
+			return Dialogs;
+		}
+
+		/// <summary>A pointer button group with one button (ID 0) whose trigger area is the object's image.</summary>
+		public static UIPointerDownUpElements Button(GameObject go)
+		{
+			var image = Host.Build.Add<Image>(go);
+			var button = Host.Build.Add<UIPointerDownUpElements>(go);
+			var element = new UIPointerDownUpElements.ButtonElement { ID = 0 };
+			element.Info.TriggerTarget = image;
+			element.Info.Image = image;
+			Host.Build.Set(button, "m_Buttons", new[] { element });
+			return button;
+		}
+
+		/// <summary>
+		/// The tutorial overlays the game scene holds: SplashTutorial (the moving and shooting splashes, the finger
+		/// pointer and its close button) and TutorialController with its popups (vehicles, aim, fire, bonus panel),
+		/// each a prefab with a close button that TutorialController puts under GameMenu's misc root.
+		/// </summary>
+		public static void BuildTutorialHelpers(GameWorld world)
+		{
+			var splashGo = Host.Build.Ui("SplashTutorial", world.Canvas);
+			var close = Button(Host.Build.Ui("Close", splashGo.transform));
+			var background = Host.Build.Ui("Background", splashGo.transform);
+			var moving = Host.Build.Ui("Moving", splashGo.transform);
+			var shoot = Host.Build.Ui("Shoot", splashGo.transform);
+			var finger = Host.Build.Ui("Finger", splashGo.transform);
+			var fingerText = GameScenes.Ui<Text>("FingerText", finger.transform);
+			var splash = Host.Build.Add<SplashTutorial>(splashGo);
+			var objectType = typeof(SplashTutorial).GetNestedType("TutorialObject", BindingFlags.NonPublic);
+			var objects = Array.CreateInstance(objectType, 2);
+			objects.SetValue(TutorialObject(objectType, SplashTutorial.TutorialType.Moving, moving), 0);
+			objects.SetValue(TutorialObject(objectType, SplashTutorial.TutorialType.Shoot, shoot), 1);
+			Host.Build.Set(splash, "m_CloseButton", close);
+			Host.Build.Set(splash, "m_Background", background);
+			Host.Build.Set(splash, "m_Tutorials", objects);
+			Host.Build.Set(splash, "m_AnimatedFinger", finger.GetComponent<RectTransform>());
+			Host.Build.Set(splash, "m_FingerText", fingerText);
+
+			var controller = Host.Build.Add<TutorialController>("TutorialController", null);
+			var nodeType = typeof(TutorialController).GetNestedType("Node", BindingFlags.NonPublic);
+			Host.Build.Set(controller, "m_FlyTutor", Popup(nodeType, TutorialController.TUTOR_FLY_VEH, 1f, true));
+			Host.Build.Set(controller, "m_GroundTutor", Popup(nodeType, TutorialController.TUTOR_GROUND_VEH, 1f, true));
+			Host.Build.Set(controller, "m_AimTutor", Popup(nodeType, TutorialController.TUTOR_AIM_ATTACK, 0f, false));
+			Host.Build.Set(controller, "m_FireTutor", Popup(nodeType, TutorialController.TUTOR_FIRE_ATTACK, 0f, false));
+			Host.Build.Set(controller, "m_BonusPanel", Popup(nodeType, TutorialController.TUTOR_BONUS_PANEL, 0f, false));
+		}
+
+		private static object TutorialObject(Type type, SplashTutorial.TutorialType kind, GameObject go)
+		{
+			var node = Activator.CreateInstance(type, true);
+			Host.Build.Set(node, "Type", kind);
+			Host.Build.Set(node, "Object", go);
+			Host.Build.Set(node, "Blocking", true);
+			return node;
+		}
+
+		private static object Popup(Type type, string key, float timerBlock, bool disableFullUI)
+		{
+			var prefab = Host.Build.Prefab("UI/Tutorials/" + key, p =>
+			{
+				Host.Build.Add<RectTransform>(p);
+				GameScenes.Ui<Text>("Text", p.transform);
+				Button(Host.Build.Ui("Button", p.transform));
+			});
+			var node = Activator.CreateInstance(type, true);
+			Host.Build.Set(node, "GO", prefab);
+			Host.Build.Set(node, "TimerBlock", timerBlock);
+			Host.Build.Set(node, "DisableFullUI", disableFullUI);
+			return node;
+		}
+
+		/// <summary>The mission result panels that WholeMissionControllerSpawner looks for under the canvas root.</summary>
+		public static void BuildMissionPanels(GameWorld world)
+		{
+			var done = Host.Build.Ui("MissionCompleted", world.Canvas);
+			var coins = GameScenes.Ui<Text>("Coins", done.transform);
+			var coinsImage = GameScenes.Ui<Image>("CoinsIcon", done.transform);
+			var ammo = GameScenes.Ui<Text>("Ammo", done.transform);
+			var ammoImage = GameScenes.Ui<Image>("AmmoIcon", done.transform);
+			done.SetActive(false);
+			CompletedPanel = Host.Build.Add<UIMissionCompletedInfo>(done);
+			CompletedPanel.RewardCoinsText = coins;
+			CompletedPanel.RewardCoinsImage = coinsImage;
+			CompletedPanel.RewardAmmoText = ammo;
+			CompletedPanel.RewardAmmoImage = ammoImage;
+
+			var fail = Host.Build.Ui("MissionFailed", world.Canvas);
+			var failText = GameScenes.Ui<Text>("Text", fail.transform);
+			fail.SetActive(false);
+			FailedPanel = Host.Build.Add<UIMissionFailedInfo>(fail);
+			FailedPanel.FailedText = failText;
+		}
+
+		/// <summary>CheckPointArrow with its pool of arrows (the prefab "Prefab/CheckPointArrow": an arrow with its distance text).</summary>
+		public static CheckPointArrow BuildCheckPointArrow(GameWorld world)
+		{
+			Host.Build.Prefab("Prefab/CheckPointArrow", p =>
+			{
+				Host.Build.Add<RectTransform>(p);
+				Host.Build.Add<Image>(p);
+				GameScenes.Ui<Text>("Distance", p.transform);
+			});
+			var parent = Host.Build.Ui("CheckPointArrows", world.Canvas).GetComponent<RectTransform>();
+			var go = Host.Build.Go("CheckPointArrow");
+			go.SetActive(false);
+			var pool = Host.Build.Add<MiniPullCheckArrow>(go);
+			Host.Build.Set(pool, "ParentArrows", parent);
+			Arrow = Host.Build.Add<CheckPointArrow>(go);
+			go.SetActive(true);
+			return Arrow;
+		}
+
+		/// <summary>MiniKostilMissionController with the story list and the mission prefabs it loads.</summary>
+		public static MiniKostilMissionController BuildStory()
+		{
+			for (int i = 0; i < MissionPaths.Length; i++)
+			{
+				int index = i;
+				Host.Build.Prefab(MissionPaths[i], p => MissionPrefab(p, index));
+			}
+
+			Host.Build.Add<MissionEventActions>("MissionEventActions", null);
+
+			var go = Host.Build.Go("MiniKostilMissionController");
+			go.SetActive(false);
+			Story = Host.Build.Add<MiniKostilMissionController>(go);
+			var nodeType = typeof(MiniKostilMissionController).GetNestedType("Node", BindingFlags.NonPublic);
+			var nodes = Array.CreateInstance(nodeType, MissionIDs.Length);
+			for (int i = 0; i < MissionIDs.Length; i++)
+			{
+				var node = Activator.CreateInstance(nodeType, true);
+				Host.Build.Set(node, "ID", MissionIDs[i]);
+				Host.Build.Set(node, "DisplayID", (i + 1).ToString());
+				Host.Build.Set(node, "Path", MissionPaths[i]);
+				nodes.SetValue(node, i);
+			}
+			Host.Build.Set(Story, "m_MissionPaths", nodes);
+			go.SetActive(true);
+			return Story;
+		}
+
+		/// <summary>
+		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is the player's
+		/// waypoint mission: reach a point, then kill a target. The mission's dialogs are MissionsDialogs mission 0.
+		/// </summary>
+		private static void MissionPrefab(GameObject root, int index)
+		{
+			var spawner = Host.Build.Add<WholeMissionControllerSpawner>(root);
+
+			var part = Host.Build.Add<SubMission>("Part_1", root.transform);
+			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
+			part.MissionRespawnPoint.position = new Vector3(0f, 0f, 0f);
+
+			var missionGo = Host.Build.Go("Mission", part.transform);
+			missionGo.SetActive(false);
+			var mission = Host.Build.Add<BotPlayerMission>(missionGo);
+			var point = Host.Build.Add<Destination>("Point", missionGo.transform);
+			point.transform.position = new Vector3(20f + 10f * index, 0f, 30f);
+			var targetGo = Host.Build.Go("Target", missionGo.transform);
+			targetGo.transform.position = new Vector3(40f, 0f, 40f);
+			Host.Build.Add<LifeControl>(targetGo);
+			var kill = Host.Build.Add<Kill>("KillTarget", missionGo.transform);
+			kill.SetTarget(targetGo.transform);
+			Host.Build.Set(mission, "m_Tasks", new List<SimpleWaypoint> { point, kill });
+			part.Mission = mission;
+
+			Host.Build.Set(spawner, "m_SubMissions", new[] { part });
+			Host.Build.Set(spawner, "m_DialogMission", index);
+			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
+			Host.Build.Set(spawner, "m_FailText", "Mission failed");
+			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
+		}
+
+		/// <summary>
+		/// A quest giver (SOLTAZO) with its zone, the giver panel and its countdown, the giver hub and the side-job
+		/// handlers (analytics and ads) that SOLTAZOMissionControl calls.
+		/// </summary>
+		public static SOLTAZOQuestGiver BuildQuestGiver(GameWorld world)
+		{
+			Host.Build.Add<SOLTAZOTimeController>("SOLTAZOTimeController", null);
+			Host.Build.Add<SOLTAZOQuestGiverControl>("SOLTAZOQuestGiverControl", null);
+			var handlers = Host.Build.Go("SOLTAZOHandlers");
+			Host.Build.Add<SOLTAZOAnalytics>(handlers);
+			Host.Build.Add<SOLTAZO_AD>(handlers);
+
+			var ui = Host.Build.Ui("QuestGiverPanel", world.Canvas);
+			var panel = Host.Build.Ui("Panel", ui.transform);
+			var available = Host.Build.Ui("Available", panel.transform);
+			var notAvailable = Host.Build.Ui("NotAvailable", panel.transform);
+			QuestGiverUI = Host.Build.Add<SOLTAZOQuestGiverUI>(ui);
+			Host.Build.Set(QuestGiverUI, "PanelSOLTAZOQuestGiverUI", panel);
+			Host.Build.Set(QuestGiverUI, "PanelAvailable", available);
+			Host.Build.Set(QuestGiverUI, "PanelNotAvailable", notAvailable);
+			QuestGiverUI.Name = GameScenes.Ui<Text>("Name", available.transform);
+			QuestGiverUI.Description = GameScenes.Ui<Text>("Description", available.transform);
+			QuestGiverUI.Timer = GameScenes.Ui<Text>("Timer", available.transform);
+			QuestGiverUI.Count = GameScenes.Ui<Text>("Count", available.transform);
+			QuestGiverUI.CurrentFaceQuestGiver = GameScenes.Ui<Image>("Face", available.transform);
+			QuestGiverUI.MissionIcon = GameScenes.Ui<Image>("Icon", available.transform);
+			QuestGiverUI.MissionIcon1 = GameScenes.Ui<Image>("Icon1", available.transform);
+			QuestGiverUI.RewardText = new[] { GameScenes.Ui<Text>("Reward0", available.transform), GameScenes.Ui<Text>("Reward1", available.transform) };
+			QuestGiverUI.MissionIcon2 = GameScenes.Ui<Image>("Icon2", notAvailable.transform);
+			QuestGiverUI.TimerWait = GameScenes.Ui<Text>("TimerWait", notAvailable.transform);
+			available.SetActive(false);
+			notAvailable.SetActive(false);
+			panel.SetActive(false);
+
+			var go = Host.Build.Go("QuestGiver_0");
+			go.transform.position = new Vector3(-30f, 0f, 10f);
+			var zone = Host.Build.Add<TriggerZone>("Zone", go.transform);
+			var box = Host.Build.Add<BoxCollider>(zone.gameObject);
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 2f, 3f);
+			QuestGiver = Host.Build.Add<SOLTAZOQuestGiver>(go);
+			Host.Build.Set(QuestGiver, "info", new SOLTAZOQuestGiverInfo
+			{
+				ID = 0,
+				SecondsDelay = 600f,
+				State = SOLTAZOQuestGiverState.Init,
+				SOLTAZOMiniMissionList = new[] { SOLTAZOTypeMission.Survival }
+			});
+			return QuestGiver;
+		}
+
+		/// <summary>
+		/// The tutorial scene's own objects (scene 3, built after the game scene's areas): TutorialGameScene with its
+		/// start point, the weapon to pick up, two targets to destroy, the gift that gives the tank, and its tasks in
+		/// order: take the weapon, destroy the targets, open the gift, get in the tank, drive out of the hangar.
+		/// </summary>
+		public static TutorialGameScene BuildTutorial(GameWorld world)
+		{
+			Host.Build.Prefab("3DArrowTarget", p => Host.Build.Add<MeshRenderer>(p));
+			Host.Build.Prefab("Weapons/Models/M_" + WeaponName(TutorialWeapon), p => Host.Build.Add<MeshRenderer>(p));
+			var targetPrefab = Host.Build.Prefab("Tutorial/Target", p =>
+			{
+				var box = Host.Build.Add<BoxCollider>(p);
+				box.size = new Vector3(1f, 2f, 1f);
+				Host.Build.Add<LifeControl>(p);
+				Host.Build.Go("AimPoint", p.transform).transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			});
+
+			var root = Host.Build.Go("Tutorial");
+			root.transform.position = new Vector3(0f, 0f, -60f);
+			Tutorial = Host.Build.Add<TutorialGameScene>(root);
+			var playerPos = Host.Build.Go("PlayerPos", root.transform).transform;
+			var weaponPivot = Host.Build.Go("WeaponPivot", root.transform).transform;
+			weaponPivot.localPosition = new Vector3(0f, 1f, 8f);
+
+			var targets = new SpawnerForWaypoint[2];
+			var arrows = new Set3dTarget[2];
+			for (int i = 0; i < targets.Length; i++)
+			{
+				targets[i] = Host.Build.Add<SpawnerForWaypoint>("Target_" + i, root.transform);
+				targets[i].transform.localPosition = new Vector3(-4f + 8f * i, 0f, 25f);
+				Host.Build.Set(targets[i], "m_Prefab", targetPrefab);
+				arrows[i] = Host.Build.Add<Set3dTarget>(targets[i].gameObject);
+			}
+
+			var tank = Host.Build.Add<SpawnerForWaypoint>("TankSpawner", root.transform);
+			tank.transform.localPosition = new Vector3(10f, 0f, 35f);
+			Host.Build.Set(tank, "m_Prefab", Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject);
+
+			var takeWeapon = ZoneTask("Task_TakeWeapon", root.transform, weaponPivot.localPosition, Tutorial.WeaponTZ_OnActivation);
+			var destroyTargets = TriggerTask("Task_DestroyTargets", root, "DestroyTargets_Condition", Tutorial.DestroyAllTargets_OnActivation);
+			var openGift = TriggerTask("Task_OpenGift", root, "IsOpenGift", Tutorial.OnActivation_GiftBox);
+			var getIn = Host.Build.Add<GetInWithSpawner>("Task_GetInTank", root.transform);
+			Host.Build.Set(getIn, "m_Spawner", tank);
+			var leave = ZoneTask("Task_LeaveHangar", root.transform, new Vector3(0f, 0f, 70f), Tutorial.OnActivation_OutTrigger);
+
+			Host.Build.Set(Tutorial, "m_PlayerPos", playerPos);
+			Host.Build.Set(Tutorial, "m_WeaponPivot", weaponPivot);
+			Host.Build.Set(Tutorial, "m_WeaponType", TutorialWeapon);
+			Host.Build.Set(Tutorial, "m_Preserve", Host.Build.Add<ChangeParentForSpawnerObjects>(root));
+			Host.Build.Set(Tutorial, "m_TankSpawner", tank);
+			Host.Build.Set(Tutorial, "m_Targets", targets);
+			Host.Build.Set(Tutorial, "m_TargetsArrow", arrows);
+			Host.Build.Set(Tutorial, "m_TimeAnalyticForBeginFire", Host.Build.Add<ComponentPeriods>(root));
+			Host.Build.Set(Tutorial, "m_Tasks", new List<SimpleWaypoint> { takeWeapon, destroyTargets, openGift, getIn, leave });
+			return Tutorial;
+		}
+
+		private static string WeaponName(WeaponsKinds kind)
+		{
+			foreach (WeaponData data in WeaponDataInit.Get())
+				foreach (var item in data.Items)
+					if (item.ID == (int)kind) return ((FullWeaponInfo)item).Info.Name;
+			return kind.ToString();
+		}
+
+		/// <summary>A task done when the player enters its trigger zone.</summary>
+		private static DestinationTriggerZone ZoneTask(string name, Transform parent, Vector3 localPosition, UnityAction onActivation)
+		{
+			var task = Host.Build.Add<DestinationTriggerZone>(name, parent);
+			task.transform.localPosition = localPosition;
+			var zone = Host.Build.Add<TriggerZone>("Zone", task.transform);
+			var box = Host.Build.Add<BoxCollider>(zone.gameObject);
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 2f, 3f);
+			Host.Build.Set(task, "m_Zone", zone);
+			task.m_OnActivation = new UnityEvent();
+			task.m_OnActivation.AddListener(onActivation);
+			return task;
+		}
+
+		/// <summary>A task done when a condition method of the tutorial (found by name, as FuncEvent does) is true.</summary>
+		private static Trigger TriggerTask(string name, GameObject tutorial, string condition, UnityAction onActivation)
+		{
+			var task = Host.Build.Add<Trigger>(name, tutorial.transform);
+			var func = new FuncEvent();
+			Host.Build.Set(func, "Target", tutorial);
+			Host.Build.Set(func, "Script", typeof(TutorialGameScene).Name);
+			Host.Build.Set(func, "Event", condition);
+			task.m_Condition = func;
+			task.m_OnActivation = new UnityEvent();
+			task.m_OnActivation.AddListener(onActivation);
+			return task;
 		}
 	}
 }
