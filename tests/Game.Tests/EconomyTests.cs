@@ -290,14 +290,10 @@ namespace Game.Tests
 			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 
-		/// <summary>The player's currency as the analytics find it (PlayerController.I).</summary>
+		/// <summary>The player's controller, whose currency the shops, the bonus panel and the analytics use.</summary>
 		static PlayerController PlayerForCurrency()
 		{
-			if (MonoSingleton<PlayerController>.Can) return PlayerController.I;
-			var go = new GameObject("Player");
-			var pc = go.AddComponent<PlayerController>();
-			pc.enabled = false;
-			return pc;
+			return PlayerController.I;
 		}
 
 		static void ResetStatic(Type type, string field)
