@@ -228,6 +228,42 @@ namespace Host
 					Host.Build.Prefab("Weapons/Game/" + full.Info.Name, go => Weapon(go, subtype));
 				}
 			}
+			Clothes();
+			Pickups();
+		}
+
+		/// <summary>One game prefab per cloth of the catalogue: a costume ('Clothes/Game/Body/') carries its body mesh and material, a head cloth ('Clothes/Game/Head/') is a plain model.</summary>
+		private static void Clothes()
+		{
+			foreach (ClothKinds kind in System.Enum.GetValues(typeof(ClothKinds)))
+			{
+				var info = StaticDataObjects.Clothes.GetInfo<ClothInfo>((int)kind);
+				if (info == null) continue;
+				if (info.SlotType == ClothesSlotType.BODY)
+					Host.Build.Prefab("Clothes/Game/Body/" + info.Name, go =>
+					{
+						var model = Host.Build.Add<ModelDataPrefab>(go);
+						model.Mesh = new Mesh();
+						model.Material = new Material((Shader)null);
+					});
+				else
+					Host.Build.Prefab("Clothes/Game/Head/" + info.Name, go => Host.Build.Add<MeshRenderer>(go));
+			}
+		}
+
+		/// <summary>The pickups' trigger zones ('Triggers/...') and the kit and money models ('Model/...') that PrefabsData loads.</summary>
+		private static void Pickups()
+		{
+			foreach (var model in new[] { "Model/Kit/FirstAidKit", "Model/Kit/ArmorKit", "Model/Kit/RepairKit", "Model/Money" })
+				Host.Build.Prefab(model, go => Host.Build.Add<MeshRenderer>(go));
+			foreach (var zone in new[] { "Triggers/DefaultTriggerZone", "Triggers/DefaultPickup", "Triggers/KitPickup", "Triggers/WeaponPickup" })
+				Host.Build.Prefab(zone, go =>
+				{
+					var sphere = Host.Build.Add<SphereCollider>(go);
+					sphere.isTrigger = true;
+					sphere.radius = 1f;
+					Host.Build.Add<TriggerZone>(go);
+				});
 		}
 
 		private static void Weapon(GameObject go, WeaponsSubTypes subtype)

@@ -139,6 +139,85 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponShopSellsForMoneyOrGemsAndRefusesWithoutEnough()
+		{
+			StaticData.LoadPlayerData();
+			LoadGame();
+			var player = PlayerForCurrency();
+			Frames(5);
+			bool entered = false;
+			EconomyArea.WeaponShop.Enter += id => entered = true;
+			ControllerEnterToBuilding.I.EnterToInteractiveImmediate(ObjectType.WEAPON_SHOP, 0);
+			Assert.True(entered);
+			IStore store = EconomyArea.WeaponShop;
+			int shotguns = (int)WeaponsSubTypes.SHOTGUN;
+			var shotgun = store.GetShopModel(StaticDataObjects.Weapons.GetData<IdentifierClass>(shotguns).ID, (int)WeaponsKinds.Stack_1798, 0);
+
+			player.ControlCurrency.Money = 1000;
+			player.ControlCurrency.Gems = 10;
+			Assert.Equal(StatusModelShop.NoCanBuyForCurrency, shotgun.GetStatus(CurrencyType.MONEY));
+			Assert.False(shotgun.Buy(CurrencyType.MONEY));
+			Assert.False(shotgun.Buy(CurrencyType.GEMS));
+			Assert.Equal(1000, player.ControlCurrency.Money);
+			Assert.Equal(10, player.ControlCurrency.Gems);
+			Assert.False(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
+
+			player.ControlCurrency.Gems = 20;
+			Assert.True(shotgun.Buy(CurrencyType.GEMS));
+			Assert.Equal(5, player.ControlCurrency.Gems);
+			Assert.Equal(1000, player.ControlCurrency.Money);
+			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
+
+			player.ControlCurrency.Money = 2000;
+			Assert.True(shotgun.Buy(CurrencyType.MONEY));
+			Assert.Equal(500, player.ControlCurrency.Money);
+		}
+
+		[Fact]
+		public void GiftBoxOpensActivatesItsGiftAndReturnsToThePool()
+		{
+			LoadGame();
+			Frames(5);
+			var events = new System.Collections.Generic.List<int>();
+			EconomyArea.GiftBoxes.Events += a => events.Add(a.State);
+			var gift = GiftBoxController.GetDefaultBoxGift<LootBoxWrapper>();
+			gift.GiftSubType = 1;
+			gift.StationTarget = new GameObject("Station");
+			bool activated = false;
+			gift.ActivationEvent += () => activated = true;
+
+			var box = GiftBoxController.Static_CreateGiftBox(gift);
+			Assert.Equal(1, box.Type.OtherID);
+			Assert.True(box.gameObject.activeSelf);
+			GiftBoxController.Static_OpenGiftBox(box);
+			Assert.True(activated);
+			Assert.False(box.Collider.enabled);
+			Frames((int)(EconomyArea.GiftBoxWaitAfterOpen * 30) + 5);
+			Assert.False(box.gameObject.activeSelf);
+			Assert.Equal(new[] { GiftBoxController.CREATE_CONST, GiftBoxController.OPEN_CONST }, events);
+
+			activated = false;
+			GiftBoxController.Static_OpenGiftBox(box);
+			Assert.False(activated);
+		}
+
+		[Fact]
+		public void LowHealthOfferIsHeldBackWhileNoAdIsLoadedAndShowsWhenForced()
+		{
+			StaticData.LoadPlayerData();
+			LoadGame();
+			Frames(5);
+			var events = new System.Collections.Generic.List<ControllerOfferEvents.Args>();
+			ControllerOfferEvents.I.ShowOfferEvent += a => events.Add(a);
+			var life = PlayerController.I.PlayerTarget.LifeControl;
+			life.SetValueHealth(life.HealthPoints.Max * 0.3f);
+			Assert.Empty(events);
+
+			ControllerOfferEvents.I.ShowOffer(TypeOffer.FillHealth, ShowTypeOffer.Ad, true);
+			Assert.Contains(events, a => a.Event == ControllerOfferEvents.EventType.Show && a.Type == TypeOffer.FillHealth);
+		}
+
+		[Fact]
 		public void PlusButtonOpensTheBonusPanelAndAnalyticsHearIt()
 		{
 			LoadGame();
@@ -211,14 +290,10 @@ namespace Game.Tests
 			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 
-		/// <summary>The player's currency as the analytics find it (PlayerController.I).</summary>
+		/// <summary>The player's controller, whose currency the shops, the bonus panel and the analytics use.</summary>
 		static PlayerController PlayerForCurrency()
 		{
-			if (MonoSingleton<PlayerController>.Can) return PlayerController.I;
-			var go = new GameObject("Player");
-			var pc = go.AddComponent<PlayerController>();
-			pc.enabled = false;
-			return pc;
+			return PlayerController.I;
 		}
 
 		static void ResetStatic(Type type, string field)

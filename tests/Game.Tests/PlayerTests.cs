@@ -118,5 +118,121 @@ namespace Game.Tests
 			Assert.False(move.IsFallState);
 			Assert.Equal(1, getUps);
 		}
+	
+
+		[Fact]
+		public void ThePlayersHealthAndArmorAreSavedOnChangeArmorFirst()
+		{
+			LoadGame();
+			Frames(3);
+			var life = PlayerArea.Info.LifeControl;
+			PlayerController.I.LifeControl.CurrentArmor = 20f;
+			Assert.Equal(20f, StaticData.PD.CurrentArmor);
+			life.SetDamage(30f);
+			Frames(1);
+			Assert.Equal(0f, life.CurrentArmor);
+			Assert.Equal(0f, StaticData.PD.CurrentArmor);
+			Assert.Equal(life.MaxHealth - 10f, life.CurrentHealth);
+			Assert.Equal(life.CurrentHealth, StaticData.PD.CurrentHealth);
+		}
+
+		[Fact]
+		public void ADeadPlayerIsOfferedNoReviveWithoutAnAdAndRespawnsAtTheRespawnPlace()
+		{
+			LoadGame();
+			Frames(3);
+			var life = PlayerArea.Info.LifeControl;
+			int deaths = 0;
+			GlobalEventInGame.PlayerIsDeath += a => deaths++;
+			life.SetDamage(life.MaxHealth * 2f);
+			life.SetDamage(10f);
+			Frames(1);
+			Assert.Equal(1, deaths);
+			Assert.False(life.Lived);
+			Assert.True(PlayerController.I.CheckDeath());
+			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(HudArea.Messages);
+			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
+			Assert.True(dialog.gameObject.activeInHierarchy);
+			Press(dialog.GetComponentInChildren<UIPointerDownUpElements>(true), 0);
+			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
+			Assert.True(life.Lived);
+			Assert.Equal(life.MaxHealth, life.CurrentHealth);
+			Assert.Equal(PlayerArea.RespawnPlace.position, PlayerArea.Player.transform.position);
+		}
+	
+
+		[Fact]
+		public void DressingClothesIsSavedByKindAndSlot()
+		{
+			LoadGame();
+			Frames(3);
+			var clothes = PlayerController.I.ControlCloth;
+			var renderer = PlayerArea.Player.GetComponentInChildren<SkinnedMeshRenderer>();
+			var body = renderer.sharedMesh;
+			clothes.AddClothesAndSetInSlot(ClothKinds.MaskCat);
+			clothes.AddClothesAndSetInSlot(ClothKinds.DangerBoy);
+			Assert.Equal(1, StaticData.PD.Clothes[(int)ClothKinds.MaskCat]);
+			Assert.Equal((int)ClothKinds.MaskCat, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.HEAD]);
+			Assert.Equal((int)ClothKinds.DangerBoy, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.BODY]);
+			Assert.NotSame(body, renderer.sharedMesh);
+			Assert.True(clothes.GetClothDressStatus(ClothKinds.MaskCat));
+			clothes.SetInSlot(ClothKinds.DangerBoy, false);
+			Assert.Equal(-1, StaticData.PD.ClothesOnHero[(int)ClothesSlotType.BODY]);
+			Assert.Same(body, renderer.sharedMesh);
+		}
+	
+
+		[Fact]
+		public void MoneyAndKitPickupsAreTakenOnEnterAndAKitHeals()
+		{
+			LoadGame();
+			Frames(3);
+			int money = StaticData.PD.Money, kits = KitControl.I.FirstAidKitCount;
+			var at = PlayerArea.Player.transform.position + new Vector3(0f, 1f, 0f);
+			var cash = PickupObjectManager.CreateMoneyPickup(100);
+			cash.transform.position = at;
+			var kit = PickupObjectManager.CreateKitPickup(TypeKit.FirstAid, 2);
+			kit.transform.position = at;
+			Frames(3);
+			Assert.Equal(money + 100, StaticData.PD.Money);
+			Assert.Equal(kits + 2, KitControl.I.FirstAidKitCount);
+			Assert.True(cash == null);
+			Assert.True(kit == null);
+
+			var life = PlayerArea.Info.LifeControl;
+			Assert.False(KitControl.I.CanUseFirstAidKit);
+			life.SetDamage(40f);
+			Assert.True(KitControl.I.UseFirstAidKit());
+			Assert.Equal(life.MaxHealth, life.CurrentHealth);
+			Assert.Equal(kits + 1, KitControl.I.FirstAidKitCount);
+		}
+	
+
+		private static float Explode(Vector3 at)
+		{
+			var life = PlayerArea.Info.LifeControl;
+			life.SetMaxHealth();
+			var go = new GameObject("Explosion");
+			go.SetActive(false);
+			go.transform.position = at;
+			var explosion = go.AddComponent<ExplosionDamage>();
+			explosion.DamageInfo = new IncomeDamageInfo { Damage = 40f, Explosion = true };
+			go.SetActive(true);
+			Frames(2);
+			Object.Destroy(go);
+			return life.MaxHealth - life.CurrentHealth;
+		}
+
+		[Fact]
+		public void ExplosionDamageFallsOffWithDistanceToNothingAtTheRadius()
+		{
+			LoadGame();
+			Frames(3);
+			var player = PlayerArea.Player.transform.position;
+			Assert.Equal(40f, Explode(player + new Vector3(1f, 0.9f, 0f)), 1);
+			// 6 m from the body's surface: half way between the 2 m of full damage and the 10 m radius
+			Assert.Equal(20f, Explode(player + new Vector3(6.3f, 0.9f, 0f)), 1);
+			Assert.Equal(0f, Explode(player + new Vector3(11f, 0.9f, 0f)), 1);
+		}
 	}
 }
