@@ -121,6 +121,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DialogWithoutCallbacksIsNotShown()
+		{
+			LoadGame();
+			Frames(2);
+			ManagerUserMessages.Static_SetMessage(new UserDialogMessageParams { UIParams = new UserMessageUIParams { main = "?" } });
+			var dialog = (UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.Messages);
+			Assert.False(dialog.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
 		public void MinimapShowsAMappedObjectByPriorityAndDistance()
 		{
 			LoadGame();
@@ -129,6 +140,10 @@ namespace Game.Tests
 			Frames(3);
 			Assert.True(Icon(near).ActiveSelf);
 			Assert.False(Icon(far).ActiveSelf);
+			near.enabled = false;
+			Frames(1);
+			Assert.False(Icon(near).ActiveSelf);
+			near.enabled = true;
 			MapObjectController.I.IconsLessThanPriority(PriorityMapIcon.Medium);
 			Frames(1);
 			Assert.False(Icon(near).ActiveSelf);
@@ -169,6 +184,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMoveTouchThatStartsOnTheAttackButtonDoesNotMoveThePlayer()
+		{
+			LoadGame();
+			Frames(2);
+			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HudArea.GamePanel.CharacterPanel.ButtonAttack);
+			var data = new PointerEventData { position = attack.GetButtonInfo(ButtonAttack.Char2).TriggerTarget.rectTransform.position };
+			var joy = HudArea.GamePanel.CharacterPanel.JoyControl;
+			joy.OnPointerDown(data);
+			data.position += new Vector2(0, 100);
+			joy.OnDrag(data);
+			Assert.True(JoysticksManager.CharacterMoveJoystick.Stop);
+			Assert.Equal(Vector2.zero, JoysticksManager.CharacterMoveJoystick.MotionDir);
+			joy.OnPointerUp(data);
+			Assert.False(JoysticksManager.CharacterMoveJoystick.Stop);
+		}
+
+		[Fact]
 		public void QuickAccessButtonSpendsAKit()
 		{
 			LoadGame();
@@ -186,7 +218,6 @@ namespace Game.Tests
 		public override void Dispose()
 		{
 			var thrown = Engine.Exceptions.Count == 0 ? null : Engine.Exceptions[0].ToString();
-			foreach (var e in Engine.Exceptions) Console.WriteLine("EXC " + e.ToString().Split('\n')[0] + " | " + string.Join(" < ", e.StackTrace.Split('\n'), 0, Math.Min(3, e.StackTrace.Split('\n').Length)));
 			base.Dispose();
 			Assert.Null(thrown);
 		}
