@@ -234,5 +234,27 @@ namespace Game.Tests
 			Assert.Equal(20f, Explode(player + new Vector3(6.3f, 0.9f, 0f)), 1);
 			Assert.Equal(0f, Explode(player + new Vector3(11f, 0.9f, 0f)), 1);
 		}
+	
+
+		[Fact]
+		public void TheAimButtonTogglesAimAndAFallingPlayerCannotAim()
+		{
+			LoadGame();
+			Frames(3);
+			var buttons = HudArea.GamePanel.CharacterPanel.ControlButtons;
+			Press(buttons, 0);
+			Frames(1);
+			Assert.True(Weapons.IsAimManual);
+			Press(buttons, 0);
+			Assert.False(Weapons.IsAim);
+			Weapons.IsAim = true;
+			Assert.True(Weapons.IsAim);
+
+			PlayerArea.Info.MoveControl.SetFallState(CharacterFallState.FallBack);
+			Frames(1);
+			Weapons.IsAim = false;
+			Press(buttons, 0);
+			Assert.False(Weapons.IsAim);
+		}
 	}
 }
