@@ -125,6 +125,8 @@ namespace Host
 			var controller = Host.Build.Add<PlayerController>(Host.Build.Go("PlayerController", root.transform));
 			controller.PlayerTarget = Info;
 			Host.Build.Set(controller, "m_AddStartPackWeapons", new WeaponsKinds[0]);
+			// the start pack (+50000 money and a kit of each kind on every start) is a test switch, off in the scene
+			Host.Build.Set(controller, "AddInStartPack", false);
 			Host.Build.Set(controller.LifeControl, "m_VisualDamagePanel", Host.Build.Ui("VisualDamagePanel", world.Canvas));
 			var weapons = controller.ControlWeapon;
 			Host.Build.Set(weapons, "m_TargetInfo", targetInfo);
