@@ -13,6 +13,7 @@ namespace Host
 		public const int Tutorial = 3;
 
 		private static bool s_Logging;
+		private static GameWorld s_World;
 
 		/// <summary>Registers a builder for each scene index of the build and the prefabs that Resources.Load asks for.</summary>
 		public static void RegisterAll()
@@ -21,6 +22,10 @@ namespace Host
 			Engine.RegisterScene(Game, "Game", BuildGame);
 			Engine.RegisterScene(Tutorial, "Tutorial", BuildTutorial);
 			Build.Prefab("UI/LoadingPanel", go => LoadingPanel(go));
+			// The weapons' model prefabs: the catalogue keeps them from its first use, so they are there from the start.
+			foreach (var data in WeaponDataInit.Get())
+				foreach (var item in data.Items)
+					Build.Prefab("Weapons/Models/M_" + item.Name, go => Build.Add<MeshRenderer>(go));
 			SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[host] loaded scene " + scene.buildIndex + " (" + scene.name + ")");
 			if (s_Logging) return;
 			s_Logging = true;
@@ -34,13 +39,15 @@ namespace Host
 			var menu = Build.Add<MenuScript>("Menu", null);
 			menu.MenuPanel = Build.Ui("MenuPanel", canvas);
 			menu.LoadingPanel = LoadingPanel(Build.Ui("LoadingPanel", canvas));
+			CoreArea.BuildSensitivity(null);
 		}
 
 		public static void BuildGame()
 		{
-			var world = new GameWorld { Camera = Camera("Main Camera"), Canvas = Canvas("Canvas") };
+			var world = s_World = new GameWorld { Camera = Camera("Main Camera"), Canvas = Canvas("Canvas") };
 			CoreArea.Build(world);
 			PlayerArea.Build(world);
+			MiscArea.Build(world);
 			VehiclesArea.Build(world);
 			NpcArea.Build(world);
 			MissionsArea.Build(world);
@@ -51,6 +58,7 @@ namespace Host
 		public static void BuildTutorial()
 		{
 			BuildGame();
+			MissionsArea.BuildTutorial(s_World);
 		}
 
 		public static Camera Camera(string name)

@@ -25,9 +25,6 @@ namespace Host
 			Timers = Host.Build.Add<TimerController>("TimerController", controllers.transform);
 			// AudioController comes with it ([RequireComponent]); its presets stay empty, so the built-in ones are used.
 			Audio = Host.Build.Add<AudioSettings>("AudioSettings", controllers.transform);
-			// The scene's ears: the player's start (BB) hands it the camera to follow.
-			var listener = Host.Build.Add<AudioListenerController>("AudioListener", null);
-			Host.Build.Add<AudioListener>(listener.gameObject);
 
 			BuildSensitivity(controllers.transform);
 

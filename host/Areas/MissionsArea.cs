@@ -330,7 +330,6 @@ namespace Host
 		public static TutorialGameScene BuildTutorial(GameWorld world)
 		{
 			Host.Build.Prefab("3DArrowTarget", p => Host.Build.Add<MeshRenderer>(p));
-			Host.Build.Prefab("Weapons/Models/M_" + WeaponName(TutorialWeapon), p => Host.Build.Add<MeshRenderer>(p));
 			var targetPrefab = Host.Build.Prefab("Tutorial/Target", p =>
 			{
 				var box = Host.Build.Add<BoxCollider>(p);

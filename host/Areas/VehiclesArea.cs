@@ -50,7 +50,11 @@ namespace Host
 
 			AirUI = AircraftUI(world.Canvas);
 			Mediator = Host.Build.Add<GroundVehicleControlMediator>("GroundVehicleControl", null);
-			Host.Build.Add<WaterJetCarController>(Host.Build.Go("WaterJetCarController"));
+			var waterJets = Host.Build.Add<WaterJetCarController>(Host.Build.Go("WaterJetCarController"));
+			// The cannon aims where the camera looks.
+			var aim = Host.Build.Add<MonoWrapTransform>(waterJets.gameObject);
+			if (world.Camera != null) aim.SetDefault(world.Camera.transform);
+			Host.Build.Set(waterJets, "m_DirectionTarget", aim);
 
 			// Pay'n'Spray: a trigger box the player's vehicle drives into.
 			var spray = Host.Build.Go("PayAndSpray");
@@ -200,6 +204,10 @@ namespace Host
 			var renderer = Host.Build.Add<MeshRenderer>(model);
 			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
 
+			// Its measured size: spawners and free-spot searches read it from the prefab.
+			var bounds = Host.Build.Add<TotalBounds>(go);
+			foreach (var node in new[] { "m_Visual", "m_Physics", "m_Total" })
+				Host.Build.Set(typeof(TotalBounds).GetField(node, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bounds), "Target", go);
 			var info = Host.Build.Add<CarInfo>(go);
 			info.VehicleType = CategoryVehicle.CAR;
 			info.Kind = kind;
