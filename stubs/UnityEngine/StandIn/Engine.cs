@@ -41,7 +41,8 @@ namespace StandIn
 		/// <summary>Forgets every object, scene, resource, coroutine and the clock: a fresh engine for a test.</summary>
 		public static void Reset()
 		{
-			foreach (var go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+			// Assets (prefabs) outlive a reset, as assets outlive scenes: what the game cached of them stays usable.
+			foreach (var go in s_Objects.ToArray()) if (go.transform.parent == null && !go.IsAsset) DestroyNow(go);
 			s_Objects.Clear();
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
