@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>The jobs that need the player, the traffic and the people of the game scene (the player's test scene, with the hud's singletons it reads).</summary>
 	public class MiscGameSceneTests : PlayerTestBase
 	{
-		private const string Reason = "The game scene of the merged areas still throws in other areas' Start/LateUpdate (TSTrafficSpawner, SOLTAZOQuestGiver, PlayerWeaponControl, UIAimScaling); passes on the behaviour, fails only the no-exception check";
+		private const string Reason = "Fails in the merged game scene: to be looked at";
 
 		private static void Scene()
 		{
@@ -33,7 +33,7 @@ namespace Game.Tests
 			man.gameObject.SendMessage("OnCollisionEnter", new Collision(body, car.GetComponent<Rigidbody>().velocity, Vector3.zero));
 		}
 
-		[Fact(Skip = Reason)]
+		[Fact]
 		public void ACarHittingAPedestrianHurtsHimByItsSpeed()
 		{
 			Scene();
@@ -44,7 +44,7 @@ namespace Game.Tests
 			Assert.Equal(before - 20f, man.LifeControl.CurrentHealth, 3);
 		}
 
-		[Fact(Skip = Reason)]
+		[Fact]
 		public void AFastCarKillsAPedestrianAndASlowOneDoesNothing()
 		{
 			Scene();
