@@ -10,30 +10,66 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		[NonSerialized] internal Transform m_Parent;
+		[NonSerialized] private Transform m_ParentTransform;
 		[NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
 		[NonSerialized] private Vector3 m_LocalPosition = Vector3.zero;
 		[NonSerialized] private Quaternion m_LocalRotation = Quaternion.identity;
 		[NonSerialized] private Vector3 m_LocalScale = Vector3.one;
+
+		// The world placement as columns and translation, kept until this transform or an ancestor changes.
+		[NonSerialized] private bool m_WorldValid;
+		[NonSerialized] private Vector3 m_WorldX, m_WorldY, m_WorldZ, m_WorldT;
+
+		internal Transform m_Parent
+		{
+			get { return m_ParentTransform; }
+			set { m_ParentTransform = value; Invalidate(); }
+		}
+
+		private void Invalidate()
+		{
+			if (!m_WorldValid) return;
+			m_WorldValid = false;
+			foreach (var c in m_Children) c.Invalidate();
+		}
+
+		private void UpdateWorld()
+		{
+			if (m_WorldValid) return;
+			Vector3 x = m_LocalRotation * new Vector3(m_LocalScale.x, 0f, 0f);
+			Vector3 y = m_LocalRotation * new Vector3(0f, m_LocalScale.y, 0f);
+			Vector3 z = m_LocalRotation * new Vector3(0f, 0f, m_LocalScale.z);
+			var p = m_ParentTransform;
+			if (p == null) { m_WorldX = x; m_WorldY = y; m_WorldZ = z; m_WorldT = m_LocalPosition; }
+			else
+			{
+				p.UpdateWorld();
+				m_WorldX = p.Linear(x); m_WorldY = p.Linear(y); m_WorldZ = p.Linear(z);
+				m_WorldT = p.Linear(m_LocalPosition) + p.m_WorldT;
+			}
+			m_WorldValid = true;
+		}
+
+		private Vector3 Linear(Vector3 v) { return m_WorldX * v.x + m_WorldY * v.y + m_WorldZ * v.z; }
 
 		public bool hasChanged { get; set; }
 
 		public Vector3 localPosition
 		{
 			get { return m_LocalPosition; }
-			set { m_LocalPosition = value; hasChanged = true; }
+			set { m_LocalPosition = value; hasChanged = true; Invalidate(); }
 		}
 
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; hasChanged = true; }
+			set { m_LocalRotation = value; hasChanged = true; Invalidate(); }
 		}
 
 		public Vector3 localScale
 		{
 			get { return m_LocalScale; }
-			set { m_LocalScale = value; hasChanged = true; }
+			set { m_LocalScale = value; hasChanged = true; Invalidate(); }
 		}
 
 		public Vector3 position
@@ -182,8 +218,8 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			var v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
-			return m_Parent == null ? v : m_Parent.TransformPoint(v);
+			UpdateWorld();
+			return Linear(p) + m_WorldT;
 		}
 
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
@@ -268,6 +304,7 @@ namespace UnityEngine
 			m_LocalPosition = other.m_LocalPosition;
 			m_LocalRotation = other.m_LocalRotation;
 			m_LocalScale = other.m_LocalScale;
+			Invalidate();
 		}
 	}
 }

@@ -21,6 +21,11 @@ namespace UnityEngine
 		[NonSerialized] private List<Collider> m_Overlaps = new List<Collider>();
 		[NonSerialized] private float m_LastStepTime = float.NegativeInfinity;
 
+		// How many colliders have been made: the physics world gathers its colliders again when this changes.
+		internal static int s_Made;
+
+		public Collider() { s_Made++; }
+
 		public bool enabled
 		{
 			get { return m_Enabled; }

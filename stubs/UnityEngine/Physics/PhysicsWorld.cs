@@ -19,16 +19,17 @@ namespace UnityEngine
 		/// <summary>The enabled colliders of active objects in the world, wheels excepted (their ground is found by rays).</summary>
 		internal static IEnumerable<Collider> LiveColliders()
 		{
-			foreach (var go in Engine.LiveGameObjects())
+			// The colliders of all objects are gathered again only after a collider has been made.
+			if (s_KnownVersion != Collider.s_Made)
 			{
-				if (!go.activeInHierarchy) continue;
-				foreach (var c in go.m_Components)
-				{
-					var col = c as Collider;
-					if (col != null && !(col is WheelCollider) && col.IsLive) yield return col;
-				}
+				s_KnownVersion = Collider.s_Made;
+				s_Known = Engine.LiveGameObjects().SelectMany(go => go.m_Components).OfType<Collider>().Where(c => !(c is WheelCollider)).ToArray();
 			}
+			return s_Known.Where(c => c.IsLive);
 		}
+
+		private static Collider[] s_Known = new Collider[0];
+		private static int s_KnownVersion = -1;
 
 		private static bool Passes(Collider c, int layerMask, QueryTriggerInteraction q)
 		{
