@@ -174,6 +174,59 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ClothesShopSellsAClothForMoney()
+		{
+			LoadGame();
+			var player = PlayerForCurrency();
+			Frames(5);
+			player.ControlCurrency.Money = 1000;
+			ControllerEnterToBuilding.I.EnterToInteractiveImmediate(ObjectType.CLOTHES_SHOP, 0);
+			Assert.True(EconomyArea.ShopUI.IsActive);
+			Assert.Equal("Bear", EconomyArea.ShopUI.Items.InfoItems.Name.text);
+			TapButton(EconomyArea.ShopUI.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.MONEY);
+			Assert.Equal(600, player.ControlCurrency.Money);
+			Assert.True(player.ControlCloth.GetClothStatus(ClothKinds.MaskBear));
+			Assert.True(player.ControlCloth.GetClothDressStatus(ClothKinds.MaskBear));
+			Assert.NotNull(EconomyArea.Home.Clothes.GetHouseModel((int)ClothesSubTypes.HEAD, (int)ClothKinds.MaskBear, 0));
+		}
+
+		[Fact]
+		public void VehicleShopBehindItsZoneSellsACarForMoney()
+		{
+			LoadGame();
+			var player = PlayerForCurrency();
+			Frames(5);
+			player.ControlCurrency.Money = 10000;
+			player.PlayerTarget.transform.position = EconomyArea.VehicleShopPosition;
+			Frames(3);
+			var dialog = (UserMessages.UIUserDialogMessage)Field(HudArea.Messages, "m_UIUserDialogMessagePanel");
+			Assert.True(dialog.gameObject.activeSelf);
+			TapButton((UIPointerDownUpElements)Field(dialog, "Buttons"), 1);
+			Assert.True(EconomyArea.ShopUI.IsActive);
+			TapButton(EconomyArea.ShopUI.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.MONEY);
+			Assert.Equal(2000, player.ControlCurrency.Money);
+			Assert.False(EconomyArea.ShopUI.IsActive);
+			Frames(2);
+			var car = (CarInfo)player.VehicleControl.GetVehicle();
+			Assert.Equal(CarsKinds.HotRod, car.Kind);
+			Assert.Equal(EconomyArea.BoughtCarPosition, car.transform.position);
+		}
+
+		[Fact]
+		public void HouseEquipsAnOwnedCloth()
+		{
+			LoadGame();
+			StaticData.PD.Clothes[(int)ClothKinds.MaskCat] = 1;
+			var player = PlayerForCurrency();
+			Frames(5);
+			Assert.False(player.ControlCloth.GetClothDressStatus(ClothKinds.MaskCat));
+			ControllerEnterToBuilding.I.EnterToInteractiveImmediate(ObjectType.HOUSE, (int)House.HouseElementType.Clothes);
+			Assert.Equal("Cat", EconomyArea.ShopUI.Items.InfoItems.Name.text);
+			TapButton(EconomyArea.ShopUI.ButtonsHouse.ButtonTrigger, 0);
+			Assert.True(player.ControlCloth.GetClothDressStatus(ClothKinds.MaskCat));
+		}
+
+		[Fact]
 		public void GiftBoxOpensActivatesItsGiftAndReturnsToThePool()
 		{
 			LoadGame();
