@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using AppodealAds.Unity.Api;
 using Bonuses;
 using GameAnalytic;
 using Host;
@@ -252,6 +253,60 @@ namespace Game.Tests
 			activated = false;
 			GiftBoxController.Static_OpenGiftBox(box);
 			Assert.False(activated);
+		}
+
+		[Fact]
+		public void LootBoxIsPlacedNearThePlayerAndDropsItsLootAroundIt()
+		{
+			LoadGame();
+			Frames(5);
+			GiftBoxContainer box = null;
+			EconomyArea.GiftBoxes.Events += a => { if (a.IsCreate) box = a.Object; };
+			LootBoxControl.Static_CreateLootBox(0);
+			Assert.InRange(Vector3.Distance(PlayerController.I.PlayerTarget.transform.position, box.transform.position), 1f, 10f);
+			var zones = new System.Collections.Generic.List<TriggerZone>(UnityEngine.Object.FindObjectsOfType<TriggerZone>());
+			GiftBoxController.Static_OpenGiftBox(box);
+			var loot = Array.FindAll(UnityEngine.Object.FindObjectsOfType<TriggerZone>(), z => !zones.Contains(z));
+			Assert.Equal(2, loot.Length);
+			Assert.All(loot, z => Assert.InRange(Vector3.Distance(z.transform.position, box.transform.position), 0.5f, 3f));
+		}
+
+		/// <summary>The test plays the SDK's part: a rewarded video is loaded, and the game's listener hears it finish.</summary>
+		[Fact]
+		public void BonusAndLowHealthOfferGiveTheirRewardOnceTheAdFinishes()
+		{
+			LoadGame();
+			var player = PlayerForCurrency();
+			Appodeal.LoadedTypes = Appodeal.REWARDED_VIDEO;
+			try
+			{
+				Frames(5);
+				var life = player.PlayerTarget.LifeControl;
+				// With a kit in hand the offer comes as a hint (the full-screen offer window is not in the scene).
+				KitControl.I.AddKit(TypeKit.FirstAid, 1);
+				life.SetValueHealth(life.HealthPoints.Max * 0.3f);
+				var hint = (UserMessages.UIUserDialogMessage)Field(HudArea.Messages, "m_UIUserHintMessagePanel");
+				TapButton((UIPointerDownUpElements)Field(hint, "Buttons"), 1);
+				Frames(2);
+				Assert.Equal(life.HealthPoints.Max * 0.3f, life.HealthPoints.Value);
+				Appodeal.RewardedVideoListener.onRewardedVideoFinished(1, "reward");
+				Frames(2);
+				Assert.Equal(life.HealthPoints.Max, life.HealthPoints.Value);
+
+				OpenBonusPanel();
+				player.ControlCurrency.Money = 500;
+				ChooseBonus(BonusTypes.Money);
+				TapButton(BuyWindowButtons(), 2);
+				Frames(2);
+				Assert.Equal(500, player.ControlCurrency.Money);
+				Appodeal.RewardedVideoListener.onRewardedVideoFinished(1, "reward");
+				Frames(2);
+				Assert.Equal(1500, player.ControlCurrency.Money);
+			}
+			finally
+			{
+				Appodeal.LoadedTypes = 0;
+			}
 		}
 
 		[Fact]
