@@ -9,7 +9,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test: a fresh PlayerPrefs folder, a fresh engine and the build's scenes registered.</summary>
+	/// <summary>
+	/// Each test: a fresh PlayerPrefs folder, a fresh engine, the build's scenes registered and the (fresh) player
+	/// data loaded, as the menu loads it before any other scene.
+	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
 		private readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -19,6 +22,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", m_Prefs);
 			Engine.Reset();
 			GameScenes.RegisterAll();
+			StaticData.LoadPlayerData();
 		}
 
 		/// <summary>Builds the scene under this index as the engine loads a first scene.</summary>
