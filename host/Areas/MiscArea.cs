@@ -33,8 +33,9 @@ namespace Host
 			RenderDistance();
 			Course();
 			Phone(world.Canvas);
-			// The ambience listens to the player's vehicle events from OnEnable: built once the player is in the scene.
-			if (PlayerController.I != null) Ambience();
+			// The ambience listens to the player's vehicle events from OnEnable: built once the player is in the scene
+			// (built before it; a scene's objects wake after the whole scene is built, so PlayerController.I is not set yet).
+			if (PlayerArea.Controller != null) Ambience();
 		}
 
 		/// <summary>WorldDoorController, the hangar gate (one leaf that slides up 4 m, with a blocking collider) and the garage door.</summary>

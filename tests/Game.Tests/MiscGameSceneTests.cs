@@ -7,8 +7,6 @@ namespace Game.Tests
 	/// <summary>The jobs that need the player, the traffic and the people of the game scene (the player's test scene, with the hud's singletons it reads).</summary>
 	public class MiscGameSceneTests : PlayerTestBase
 	{
-		private const string Reason = "Fails in the merged game scene: to be looked at";
-
 		private static void Scene()
 		{
 			LoadGame();
@@ -59,7 +57,7 @@ namespace Game.Tests
 			Assert.Equal(before, other.LifeControl.CurrentHealth);
 		}
 
-		[Fact(Skip = Reason)]
+		[Fact]
 		public void TheCitySoundLoopsOnFootAndStopsInAVehicle()
 		{
 			Scene();
