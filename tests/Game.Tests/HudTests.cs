@@ -81,6 +81,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AimingPutsTheCameraInItsAimStateAndWithTheSniperRifleInTheSniperState()
+		{
+			LoadGame();
+			Frames(2);
+			var states = (TimedStateManager)typeof(States.Camera.Character.CameraStateCharacter).GetField("m_Manager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Find<States.Camera.Character.CameraStateCharacter>());
+			var panel = HudArea.GamePanel.CharacterPanel;
+			Touch(panel.ControlButtons, 0);
+			Frames(1);
+			Assert.Equal((int)States.Camera.Character.TypeStates.StateAim, states.TypeCurrentState);
+			Touch(panel.ControlButtons, 0);
+			Assert.Equal((int)States.Camera.Character.TypeStates.StateDefault, states.TypeCurrentState);
+
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.SV_106, 5);
+			PlayerController.I.ControlWeapon.SetCurrentWeapon(WeaponsKinds.SV_106);
+			Frames(2);
+			Touch(panel.ControlButtons, 0);
+			Frames(1);
+			Assert.Equal((int)States.Camera.Character.TypeStates.StateSniperAim, states.TypeCurrentState);
+			Assert.True(panel.SniperPanel.gameObject.activeSelf);
+			Touch(panel.ControlButtons, 0);
+			Assert.Equal((int)States.Camera.Character.TypeStates.StateDefault, states.TypeCurrentState);
+			Assert.False(panel.SniperPanel.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void PauseOpensThePanelStackAndStopsTimeAndHidesTheHud()
 		{
 			LoadGame();
