@@ -33,9 +33,10 @@ namespace Host
 			RenderDistance();
 			Course();
 			Phone(world.Canvas);
-			// The ambience listens to the player's vehicle events from OnEnable: built once the player is in the scene
-			// (built before it; a scene's objects wake after the whole scene is built, so PlayerController.I is not set yet).
-			if (PlayerArea.Controller != null) Ambience();
+			// The ambience reads PlayerController.I from OnEnable and OnDisable: built once the player is in the scene (a scene's
+			// objects wake after the whole scene is built, so PlayerController.I is not set yet here), under the player
+			// controller's root, so that an unloading scene disables it before the controller is destroyed.
+			if (PlayerArea.Controller != null) Ambience(PlayerArea.Controller.transform.parent);
 		}
 
 		/// <summary>WorldDoorController, the hangar gate (one leaf that slides up 4 m, with a blocking collider) and the garage door.</summary>
@@ -183,9 +184,9 @@ namespace Host
 		}
 
 		/// <summary>The looped 2D city sound.</summary>
-		public static EnvironmentSoundComponent Ambience()
+		public static EnvironmentSoundComponent Ambience(Transform parent)
 		{
-			var go = Host.Build.Go("EnvironmentSound");
+			var go = Host.Build.Go("EnvironmentSound", parent);
 			go.SetActive(false);
 			var sound = Host.Build.Add<EnvironmentSoundComponent>(go);
 			Host.Build.Set(sound, "citySoundsClip", new AudioClip());
