@@ -41,6 +41,7 @@ namespace UnityEngine
 		{
 			QuitRequested = true;
 			StandIn.Engine.SendApplicationMessage("OnApplicationQuit", null);
+			PlayerPrefs.Save();
 		}
 	}
 

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.PlayerPrefs): a key-value store kept in a JSON file.
+// Set/Delete change only memory; the file is written on Save and when the application quits (Application.Quit), as the engine does.
 // The folder is a setting: the environment variable UNITY_PREFS_DIR (else a folder in the temp directory).
 using System;
 using System.Collections.Generic;
@@ -41,7 +42,6 @@ namespace UnityEngine
 		private static void Put(string key, object value)
 		{
 			Values[key] = JsonSerializer.SerializeToElement(value);
-			Save();
 		}
 
 		public static void Save()
@@ -54,13 +54,12 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key)
 		{
-			if (Values.Remove(key)) Save();
+			Values.Remove(key);
 		}
 
 		public static void DeleteAll()
 		{
 			Values.Clear();
-			Save();
 		}
 
 		public static void SetInt(string key, int value) { Put(key, value); }
