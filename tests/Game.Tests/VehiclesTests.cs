@@ -10,13 +10,14 @@ namespace Game.Tests
 {
 	public class VehiclesTests : GameTest
 	{
-		/// <summary>The game scene; until the player area places the player, a plain transform stands for what the player controls.</summary>
+		/// <summary>The game scene with the saved player data, as the menu leaves it; until the player area places the player, a plain transform stands for what the player controls.</summary>
 		private static Transform LoadGame(bool traffic = false)
 		{
 			// AnalyticCurrencyCount keeps a static "initialised" flag across scene loads: from the second scene on, its
 			// new instance destroys itself in Start yet subscribes to ChangeMoney in Update and throws on every payment
 			// (economy area). Each test here loads a first game scene, so the flag is cleared as a fresh start has it.
 			typeof(GameAnalytic.AnalyticCurrencyCount).GetField("m_IsInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 			if (Player.CurrentObjectPlayerControl == null)
 				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
