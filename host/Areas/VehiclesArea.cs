@@ -215,6 +215,8 @@ namespace Host
 			var details = Host.Build.Add<CarDetails>(go);
 			details.Seats = 2;
 			details.ModelRenderer = renderer;
+			// Painted from the vehicles' colour table: a random colour at start and at the Pay'n'Spray.
+			Host.Build.Set(details, "m_ChangeColor", true);
 			details.RootDoors = Host.Build.Go("Doors", t).transform;
 			details.Doors = new[] { Door("DoorLeft", details.RootDoors, -1.2f), Door("DoorRight", details.RootDoors, 1.2f) };
 

@@ -204,7 +204,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PayAndSprayRepairsThePlayersCarFor5000()
+		public void PayAndSprayRepairsAndRepaintsThePlayersCarFor5000()
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
@@ -212,6 +212,9 @@ namespace Game.Tests
 			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
 			Frames(2);
 			car.LifeControl.SetDamage(car.LifeControl.HealthPoints.Max * 0.5f);
+			// A colour the table does not hold.
+			var paint = car.GetComponent<CarDetails>().ModelRenderer.material;
+			paint.color = new Color(0.5f, 0f, 0.5f);
 			PlayerArea.Controller.ControlCurrency.Money = 6000;
 			bool sprayed = false;
 			PayAndSpray.SprayVehicle += (sender, args) => sprayed = true;
@@ -229,6 +232,7 @@ namespace Game.Tests
 			Assert.True(sprayed);
 			Assert.Equal(1000, PlayerArea.Controller.ControlCurrency.Money);
 			Assert.Equal(car.LifeControl.HealthPoints.Max, car.LifeControl.HealthPoints.Value);
+			Assert.NotEqual(new Color(0.5f, 0f, 0.5f), paint.color);
 		}
 
 		[Fact]
