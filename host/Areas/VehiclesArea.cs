@@ -172,7 +172,7 @@ namespace Host
 			foreach (var kind in cars)
 			{
 				var name = StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)kind).Name;
-				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => { Car(go, kind, 700); if (kind == CarsKinds.FireEngine) WaterCannon(go); });
+				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => { Car(go, kind, 700); if (kind == CarsKinds.FireEngine) WaterCannon(go); if (kind == CarsKinds.Tank) Turret(go); });
 				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
 			}
 			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
@@ -281,6 +281,24 @@ namespace Host
 			var cannon = Host.Build.Add<WaterJetCar>(go);
 			Host.Build.Set(cannon, "m_WaterJet", particles);
 			Host.Build.Set(cannon, "m_TargetRot", turret.transform);
+		}
+
+		/// <summary>The tank's turret: the tower on the hull, the muzzle the gun links to, and the gun (its weapon the turret builds).</summary>
+		private static void Turret(GameObject go)
+		{
+			var tower = Host.Build.Go("Tower", go.transform);
+			tower.transform.localPosition = new Vector3(0, 1.5f, 0);
+			var muzzle = Host.Build.Go("FirePivot", tower.transform);
+			muzzle.transform.localPosition = new Vector3(0, 0.5f, 3f);
+			var gun = Host.Build.Go("TankGun", tower.transform);
+			var view = Host.Build.Add<ViewGun>(gun);
+			Host.Build.Set(view, "AS", Host.Build.Add<AudioSource>(gun));
+			var turret = Host.Build.Add<PrilaVan.MoveTowerTank>(go);
+			Host.Build.Set(turret, "m_Tower", tower.transform);
+			Host.Build.Set(turret, "m_TowerPivot", go.transform);
+			Host.Build.Set(turret, "m_FirePivot", muzzle.transform);
+			Host.Build.Set(turret, "m_Weapon", Host.Build.Add<PropertiesWeapon>(gun));
+			Host.Build.Set(turret, "m_VI", go.GetComponent<CarInfo>());
 		}
 
 		/// <summary>A wreck: the burnt hull, a body and a collider.</summary>

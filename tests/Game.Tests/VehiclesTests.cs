@@ -262,6 +262,15 @@ namespace Game.Tests
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
 		}
 
+		/// <summary>A touch (down or up) on the vehicle panel's attack button.</summary>
+		private static void Attack(bool down)
+		{
+			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
+			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
+			if (down) ((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
+			else ((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+		}
+
 		[Fact]
 		public void TheAttackButtonSwitchesTheFireEnginesWaterCannonOnAndOff()
 		{
@@ -273,16 +282,38 @@ namespace Game.Tests
 			var jet = car.GetComponentInChildren<WaterJetParticles>();
 			Assert.False(jet.IsActive);
 
-			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
-			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
-			((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
-			((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+			Attack(true);
+			Attack(false);
 			Frames(1);
 			Assert.True(jet.IsActive);
 
 			PlayerArea.Controller.VehicleControl.GetOutOfVehicle();
 			Frames(30);
 			Assert.False(jet.IsActive);
+		}
+
+		[Fact]
+		public void TheAttackButtonFiresTheTanksGunWhileHeld()
+		{
+			var player = LoadGame();
+			var tank = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.Tank, player.position + new Vector3(3, 0, 0));
+			// The first-ride hint, which pauses the game, seen before.
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(tank);
+			Frames(2);
+			var shots = new System.Collections.Generic.List<Vector3>();
+			PlayerArea.Projectiles.CreatedProjectile += p => shots.Add(Assert.IsType<RocketTank>(p).transform.position);
+
+			Attack(true);
+			Frames(1);
+			Assert.Equal(new[] { tank.transform.Find("Tower/FirePivot").position }, shots);
+			Frames(60);
+			Assert.Equal(2, shots.Count);
+
+			Attack(false);
+			Frames(60);
+			Assert.Equal(2, shots.Count);
 		}
 	}
 }
