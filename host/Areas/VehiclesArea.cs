@@ -175,6 +175,10 @@ namespace Host
 				s_Cars[name] = Host.Build.Prefab("Vehicles/Cars/Game/" + name, go => { Car(go, kind, 700); if (kind == CarsKinds.FireEngine) WaterCannon(go); if (kind == CarsKinds.Tank) Turret(go); });
 				Host.Build.Prefab("Vehicles/Cars/Wrecked/W_" + name, go => Wreck(go));
 			}
+			// A bike, its wreck too.
+			var bike = StaticDataObjects.Moto.GetInfo<MotoStatsInfo>((int)MotoKinds.AngryAndy).Name;
+			Host.Build.Prefab("Vehicles/Bikes/Game/" + bike, go => Bike(go, MotoKinds.AngryAndy));
+			Host.Build.Prefab("Vehicles/Bikes/Wrecked/W_" + bike, go => Wreck(go));
 			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
 		}
@@ -299,6 +303,54 @@ namespace Host
 			Host.Build.Set(turret, "m_FirePivot", muzzle.transform);
 			Host.Build.Set(turret, "m_Weapon", Host.Build.Add<PropertiesWeapon>(gun));
 			Host.Build.Set(turret, "m_VI", go.GetComponent<CarInfo>());
+		}
+
+		/// <summary>A bike as its prefab holds it: body, model, the grips, seats and IK points the riders take, life, traffic AI and the bike controller.</summary>
+		private static void Bike(GameObject go, MotoKinds kind)
+		{
+			var t = go.transform;
+			var rb = Host.Build.Add<Rigidbody>(go);
+			rb.mass = 200f;
+			var box = Host.Build.Add<BoxCollider>(Host.Build.Go("Body", t));
+			box.center = new Vector3(0, 0.6f, 0);
+			box.size = new Vector3(0.6f, 1.2f, 2f);
+			var colliders = Host.Build.Add<ColliderControl>(go);
+			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
+			var model = Host.Build.Go("Model", t);
+			Host.Build.Add<MeshFilter>(model).sharedMesh = Box();
+			var renderer = Host.Build.Add<MeshRenderer>(model);
+			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+
+			var info = Host.Build.Add<MotoInfo>(go);
+			info.VehicleType = CategoryVehicle.MOTORCYCLE;
+			info.Kind = kind;
+			var details = Host.Build.Add<MotoDetails>(go);
+			details.Seats = 2;
+			details.ModelRenderer = renderer;
+			details.RootDoors = Host.Build.Go("Doors", t).transform;
+			details.Doors = new[] { Door("DoorLeft", details.RootDoors, -0.8f), Door("DoorRight", details.RootDoors, 0.8f) };
+			details.SeatF = Point("SeatF", t, new Vector3(0, 0.9f, 0));
+			details.SeatR = Point("SeatR", t, new Vector3(0, 0.95f, -0.5f));
+			details.SteerL = Point("SteerL", t, new Vector3(-0.35f, 1.1f, 0.6f));
+			details.SteerR = Point("SteerR", t, new Vector3(0.35f, 1.1f, 0.6f));
+			details.IKPointRearL = Point("IKPointRearL", t, new Vector3(-0.2f, 1f, -0.2f));
+			details.IKPointRearR = Point("IKPointRearR", t, new Vector3(0.2f, 1f, -0.2f));
+			details.IKPointLeg = Point("IKPointLeg", t, new Vector3(-0.3f, 0f, 0));
+
+			var life = Host.Build.Add<VehicleLifeControl>(go);
+			Host.Build.Set(life, "m_Health", new FloatValue { Value = 300, Min = 0f, Max = 300 });
+			Host.Build.Set(life, "VisualEngineEffect", Point("Engine", t, new Vector3(0, 0.5f, 0.3f)));
+			Host.Build.Add<VehicleEffectReceiver>(go);
+			Host.Build.Add<TSTrafficAI>(go).enabled = false;
+			Host.Build.Add<TSNavigation>(go).enabled = false;
+			Host.Build.Set(Host.Build.Add<RMCRealisticMotorcycleController>(go), "chassis", model);
+		}
+
+		private static Transform Point(string name, Transform parent, Vector3 pos)
+		{
+			var point = Host.Build.Go(name, parent).transform;
+			point.localPosition = pos;
+			return point;
 		}
 
 		/// <summary>A wreck: the burnt hull, a body and a collider.</summary>

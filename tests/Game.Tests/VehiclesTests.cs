@@ -315,5 +315,31 @@ namespace Game.Tests
 			Frames(60);
 			Assert.Equal(2, shots.Count);
 		}
+
+		[Fact]
+		public void ThePlayerRidesABikeOnTheDrivingButtonsAndGetsOff()
+		{
+			var player = LoadGame();
+			var bike = Create<MotoInfo>(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.AngryAndy, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			mover.ForceSeatInVehicle(bike);
+			Frames(2);
+			Assert.Equal(PlayerArea.Player, bike.Details.GetDriver());
+			Assert.Equal(bike.GetComponent<MotoDetails>().SeatF, PlayerArea.Info.TF.parent);
+
+			var start = bike.TF.position;
+			Press(0, true);
+			Frames(30);
+			Press(0, false);
+			Assert.True(bike.Controller.Speed > 10f);
+			Assert.True(bike.TF.position.z > start.z + 2f);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.False(bike.Details.IsAnyPassenger());
+			Assert.Null(PlayerArea.Info.TF.parent);
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
 	}
 }
