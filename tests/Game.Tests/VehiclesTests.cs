@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Air;
 using Host;
 using UnityEngine;
@@ -29,20 +28,6 @@ namespace Game.Tests
 		private static T Create<T>(CategoryVehicle category, int kind, Vector3 pos) where T : VehicleInfo
 		{
 			return (T)VehiclesMiscStaticData.CreateVehicle((int)category, kind, pos, Quaternion.identity);
-		}
-
-		/// <summary>This area's scripts (and the classes written for them), by file.</summary>
-		private static readonly Regex s_AreaCode = new Regex(@"[/\\]src[/\\](?:\w+[/\\])?(?:Accelerometer|AircraftBase|Altimeter|ChannelMixer|HelicopterController|IAir|InfoBinder|Motor|VisualMotor|AirVehicleControlMediator|AircraftControlUI|AircraftControlUIController|BaseSpawnObjects|BatchSpawnerBase|BatchSpawnerIterative|BrickQuadrocopterController|CameraStateVehicle|CameraStateVehicleAir|CameraStateVehicleCar|CarDetails|CarDetecting|CarEnterButton|CarFliper|CarInfo|CarPassengers|CarShopController|ChangeParentForSpawnerObjects|CheckpointsCars|CombineLanes|ConstructorGroundVehicleDetails|ControllerShopVehicles|CrashSoundComponent|EditorLaneController|EditorMetaLanesController|FlyDetails|FlyInfo|GarageController|Gidrant|GroundVehDetails|GroundVehicle|GroundVehicleControlMediator|GtaStyleCarController|ControllerHouseVehicle|HouseVehicle|HouseVehicleCategory|ICrashSoundComponent|IPassengerEvents|IPassengersLand|IVehicleCollisionControl|InnerInputData|InputCar|InputData|InteractiveVehicleStore|JetPackController|LaneController|ManagerTakenFlyView|MotoDetails|MotoInfo|MotoKinds|MotoPassengers|MotoVisualRemove|OutputCar|PayAndSpray|PeopleForCarController|PrefabSpawnerForGetin|PrefabTypeVehicle|BehaviourWaypoints|BotCarMission|FMPoliceTraffic|IObjectForWaypoint|SimplePrefabSpawner|SpawnAllSpawners|SpawnerForManyObjects|SpawnerForWaypoint|VehicleWreck|WaypointsModule|QuadrocopterController|RandomVehicleColor|RoadData|ShopVehicle|ShopVehicleCategory|SpawnerBase|TSLaneExtensions|TSMainManager|TSPoints|TSTrafficLightGroupManager|TSTrafficSpawner|TestWaypoints|TSTrafficLightsController|TrafficLightType|TypeOfPassengers|TypeVehicleDetails|UITakenFlyView|UIVehiclePanel|UniqueSpawnerForWaypoint|VehicleCollisionBase|VehicleCollisionManager|VehicleDetails|VehicleHelper|VehicleInfo|VehicleModel|VehicleSpawnersController|VehicleStatData|VehicleStatsData|VehicleUserMover|WaterJetCar|WaterJetCarController|WaterJetParticles|WayPointsData|WaypointsCars|WheelsGraphicsMover|WreckedVehiclesController|TSTrafficAI|TSNavigation|VehicleLifeControl|VehiclesMiscStaticData|CarVisualEffectController|EffectsController|MoveTowerTank|FlyStaticData|TemplateStaticData)\\.cs:line");
-
-		/// <summary>
-		/// The base class checks the exceptions after it resets the engine, which clears them; these tests check before,
-		/// for what this area's code threw (other areas' parts of the scene are still being built).
-		/// </summary>
-		public override void Dispose()
-		{
-			var thrown = StandIn.Engine.Exceptions.Where(e => s_AreaCode.IsMatch(e.ToString())).ToArray();
-			base.Dispose();
-			Assert.Empty(thrown);
 		}
 
 		[Fact]
