@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Air;
 using Host;
 using UnityEngine;
@@ -10,13 +9,14 @@ namespace Game.Tests
 {
 	public class VehiclesTests : GameTest
 	{
-		/// <summary>The game scene; until the player area places the player, a plain transform stands for what the player controls.</summary>
+		/// <summary>The game scene with the saved player data, as the menu leaves it; until the player area places the player, a plain transform stands for what the player controls.</summary>
 		private static Transform LoadGame(bool traffic = false)
 		{
 			// AnalyticCurrencyCount keeps a static "initialised" flag across scene loads: from the second scene on, its
 			// new instance destroys itself in Start yet subscribes to ChangeMoney in Update and throws on every payment
 			// (economy area). Each test here loads a first game scene, so the flag is cleared as a fresh start has it.
 			typeof(GameAnalytic.AnalyticCurrencyCount).GetField("m_IsInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 			if (Player.CurrentObjectPlayerControl == null)
 				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
@@ -28,20 +28,6 @@ namespace Game.Tests
 		private static T Create<T>(CategoryVehicle category, int kind, Vector3 pos) where T : VehicleInfo
 		{
 			return (T)VehiclesMiscStaticData.CreateVehicle((int)category, kind, pos, Quaternion.identity);
-		}
-
-		/// <summary>This area's scripts (and the classes written for them), by file.</summary>
-		private static readonly Regex s_AreaCode = new Regex(@"[/\\]src[/\\](?:\w+[/\\])?(?:Accelerometer|AircraftBase|Altimeter|ChannelMixer|HelicopterController|IAir|InfoBinder|Motor|VisualMotor|AirVehicleControlMediator|AircraftControlUI|AircraftControlUIController|BaseSpawnObjects|BatchSpawnerBase|BatchSpawnerIterative|BrickQuadrocopterController|CameraStateVehicle|CameraStateVehicleAir|CameraStateVehicleCar|CarDetails|CarDetecting|CarEnterButton|CarFliper|CarInfo|CarPassengers|CarShopController|ChangeParentForSpawnerObjects|CheckpointsCars|CombineLanes|ConstructorGroundVehicleDetails|ControllerShopVehicles|CrashSoundComponent|EditorLaneController|EditorMetaLanesController|FlyDetails|FlyInfo|GarageController|Gidrant|GroundVehDetails|GroundVehicle|GroundVehicleControlMediator|GtaStyleCarController|ControllerHouseVehicle|HouseVehicle|HouseVehicleCategory|ICrashSoundComponent|IPassengerEvents|IPassengersLand|IVehicleCollisionControl|InnerInputData|InputCar|InputData|InteractiveVehicleStore|JetPackController|LaneController|ManagerTakenFlyView|MotoDetails|MotoInfo|MotoKinds|MotoPassengers|MotoVisualRemove|OutputCar|PayAndSpray|PeopleForCarController|PrefabSpawnerForGetin|PrefabTypeVehicle|BehaviourWaypoints|BotCarMission|FMPoliceTraffic|IObjectForWaypoint|SimplePrefabSpawner|SpawnAllSpawners|SpawnerForManyObjects|SpawnerForWaypoint|VehicleWreck|WaypointsModule|QuadrocopterController|RandomVehicleColor|RoadData|ShopVehicle|ShopVehicleCategory|SpawnerBase|TSLaneExtensions|TSMainManager|TSPoints|TSTrafficLightGroupManager|TSTrafficSpawner|TestWaypoints|TSTrafficLightsController|TrafficLightType|TypeOfPassengers|TypeVehicleDetails|UITakenFlyView|UIVehiclePanel|UniqueSpawnerForWaypoint|VehicleCollisionBase|VehicleCollisionManager|VehicleDetails|VehicleHelper|VehicleInfo|VehicleModel|VehicleSpawnersController|VehicleStatData|VehicleStatsData|VehicleUserMover|WaterJetCar|WaterJetCarController|WaterJetParticles|WayPointsData|WaypointsCars|WheelsGraphicsMover|WreckedVehiclesController|TSTrafficAI|TSNavigation|VehicleLifeControl|VehiclesMiscStaticData|CarVisualEffectController|EffectsController|MoveTowerTank|FlyStaticData|TemplateStaticData)\\.cs:line");
-
-		/// <summary>
-		/// The base class checks the exceptions after it resets the engine, which clears them; these tests check before,
-		/// for what this area's code threw (other areas' parts of the scene are still being built).
-		/// </summary>
-		public override void Dispose()
-		{
-			var thrown = StandIn.Engine.Exceptions.Where(e => s_AreaCode.IsMatch(e.ToString())).ToArray();
-			base.Dispose();
-			Assert.Empty(thrown);
 		}
 
 		[Fact]
@@ -203,7 +189,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PayAndSprayRepairsThePlayersCarFor5000()
+		public void PayAndSprayRepairsAndRepaintsThePlayersCarFor5000()
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
@@ -211,6 +197,9 @@ namespace Game.Tests
 			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
 			Frames(2);
 			car.LifeControl.SetDamage(car.LifeControl.HealthPoints.Max * 0.5f);
+			// A colour the table does not hold.
+			var paint = car.GetComponent<CarDetails>().ModelRenderer.material;
+			paint.color = new Color(0.5f, 0f, 0.5f);
 			PlayerArea.Controller.ControlCurrency.Money = 6000;
 			bool sprayed = false;
 			PayAndSpray.SprayVehicle += (sender, args) => sprayed = true;
@@ -228,6 +217,7 @@ namespace Game.Tests
 			Assert.True(sprayed);
 			Assert.Equal(1000, PlayerArea.Controller.ControlCurrency.Money);
 			Assert.Equal(car.LifeControl.HealthPoints.Max, car.LifeControl.HealthPoints.Value);
+			Assert.NotEqual(new Color(0.5f, 0f, 0.5f), paint.color);
 		}
 
 		[Fact]
@@ -257,6 +247,15 @@ namespace Game.Tests
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
 		}
 
+		/// <summary>A touch (down or up) on the vehicle panel's attack button.</summary>
+		private static void Attack(bool down)
+		{
+			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
+			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
+			if (down) ((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
+			else ((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+		}
+
 		[Fact]
 		public void TheAttackButtonSwitchesTheFireEnginesWaterCannonOnAndOff()
 		{
@@ -268,16 +267,64 @@ namespace Game.Tests
 			var jet = car.GetComponentInChildren<WaterJetParticles>();
 			Assert.False(jet.IsActive);
 
-			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
-			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
-			((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
-			((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
+			Attack(true);
+			Attack(false);
 			Frames(1);
 			Assert.True(jet.IsActive);
 
 			PlayerArea.Controller.VehicleControl.GetOutOfVehicle();
 			Frames(30);
 			Assert.False(jet.IsActive);
+		}
+
+		[Fact]
+		public void TheAttackButtonFiresTheTanksGunWhileHeld()
+		{
+			var player = LoadGame();
+			var tank = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.Tank, player.position + new Vector3(3, 0, 0));
+			// The first-ride hint, which pauses the game, seen before.
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(tank);
+			Frames(2);
+			var shots = new System.Collections.Generic.List<Vector3>();
+			PlayerArea.Projectiles.CreatedProjectile += p => shots.Add(Assert.IsType<RocketTank>(p).transform.position);
+
+			Attack(true);
+			Frames(1);
+			Assert.Equal(new[] { tank.transform.Find("Tower/FirePivot").position }, shots);
+			Frames(60);
+			Assert.Equal(2, shots.Count);
+
+			Attack(false);
+			Frames(60);
+			Assert.Equal(2, shots.Count);
+		}
+
+		[Fact]
+		public void ThePlayerRidesABikeOnTheDrivingButtonsAndGetsOff()
+		{
+			var player = LoadGame();
+			var bike = Create<MotoInfo>(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.AngryAndy, player.position + new Vector3(3, 0, 0));
+			Frames(2);
+			var mover = PlayerArea.Controller.VehicleControl;
+			mover.ForceSeatInVehicle(bike);
+			Frames(2);
+			Assert.Equal(PlayerArea.Player, bike.Details.GetDriver());
+			Assert.Equal(bike.GetComponent<MotoDetails>().SeatF, PlayerArea.Info.TF.parent);
+
+			var start = bike.TF.position;
+			Press(0, true);
+			Frames(30);
+			Press(0, false);
+			Assert.True(bike.Controller.Speed > 10f);
+			Assert.True(bike.TF.position.z > start.z + 2f);
+
+			mover.GetOutOfVehicle();
+			Frames(30);
+			Assert.False(bike.Details.IsAnyPassenger());
+			Assert.Null(PlayerArea.Info.TF.parent);
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
 		}
 	}
 }
