@@ -260,6 +260,8 @@ namespace StandIn
 			foreach (var c in ActiveComponents())
 			{
 				if (c.m_Started || !(c is MonoBehaviour)) continue;
+				// A script switched off by an earlier Start in this loop waits until it is on again.
+				if (c.m_Destroyed || !c.m_GameObject.activeInHierarchy || !((Behaviour)c).enabled) continue;
 				c.m_Started = true;
 				var routine = CallMessage(c, "Start", null) as IEnumerator;
 				if (routine != null) StartCoroutine((MonoBehaviour)c, routine, "Start");
