@@ -107,8 +107,10 @@ namespace Host
 		{
 			var root = Host.Build.Go("PlayerControllers");
 
-			var aim = Host.Build.Go("FakeAimTarget", root.transform);
-			var fireStart = Host.Build.Go("FakeFireStartPos", root.transform);
+			// the shots aim along the camera's view: its ray start and a point far ahead ride on the camera
+			var fireStart = Host.Build.Go("FakeFireStartPos", world.Camera.transform);
+			var aim = Host.Build.Go("FakeAimTarget", world.Camera.transform);
+			aim.transform.localPosition = new Vector3(0f, 0f, 100f);
 			var targetInfo = Host.Build.Add<ControllerTargetInfo>("ControllerTargetInfo", root.transform);
 			var targetUi = GameScenes.Ui<UITargetInfo>("TargetInfo", world.Canvas);
 			targetUi.InfoBar = GameScenes.Ui<UITargetInfoBar>("InfoBar", targetUi.transform);

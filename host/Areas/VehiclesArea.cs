@@ -164,8 +164,9 @@ namespace Host
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
 			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/CarEngineFire", "Vehicles/Cars/VisualEffects/CarEngineSmoke", "Vehicles/Cars/VisualEffects/WreckVehicleEngineFire" })
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
-			foreach (var path in new[] { "Game/VisualEffects/Explosion", "Game/VisualEffects/RocketExplosion" })
-				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
+			Host.Build.Prefab("Game/VisualEffects/Explosion", go => Host.Build.Add<ParticleSystem>(go));
+			// a rocket's damage is its explosion's: Rocket.SetHit hands it to the pooled explosion's ExplosionDamage
+			Host.Build.Prefab("Game/VisualEffects/RocketExplosion", go => { Host.Build.Add<ParticleSystem>(go); Host.Build.Add<ExplosionDamage>(go); });
 
 			// The cars of the traffic (names as the car catalogue gives them) and the tank.
 			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank, CarsKinds.FireEngine };

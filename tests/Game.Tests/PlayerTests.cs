@@ -39,18 +39,24 @@ namespace Game.Tests
 			Assert.Equal((int)WeaponsKinds.Decider, PlayerArea.Info.CombatControl.CurrentTypeWeapon);
 		}
 
-		[Fact]
-		public void FiringTheLauncherLaunchesARocketAndReloadRefillsTheClip()
+		/// <summary>The game scene with the launcher in the player's hands and no traffic car driving into its line of fire; gives the attack button.</summary>
+		private static UIPointerDownUpElements TakeTheLauncher()
 		{
 			LoadGame();
+			VehiclesArea.Traffic.enabled = false;
 			Frames(3);
 			Weapons.AddWeaponAmmo(WeaponsKinds.Decider, 5);
 			Weapons.SetCurrentWeapon(WeaponsKinds.Decider);
 			Frames(5);
-			var attack = HudArea.GamePanel.CharacterPanel.ButtonAttack;
+			return (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(HudArea.GamePanel.CharacterPanel.ButtonAttack);
+		}
+
+		[Fact]
+		public void FiringTheLauncherLaunchesARocketAndReloadRefillsTheClip()
+		{
+			var buttons = TakeTheLauncher();
 			var launched = 0;
 			PlayerArea.Projectiles.CreatedProjectile += p => launched++;
-			var buttons = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(attack);
 			buttons.Click(ButtonAttack.Char, true);
 			Frames(30);
 			buttons.Click(ButtonAttack.Char, false);
@@ -60,7 +66,28 @@ namespace Game.Tests
 			Frames(120);
 			Assert.Equal(1, Weapons.GetAmmoInfo(WeaponsKinds.Decider).CurCountAmmoInCage);
 		}
-	
+
+		[Fact]
+		public void ARocketHittingAPedestrianKillsItOnce()
+		{
+			var buttons = TakeTheLauncher();
+			Press(HudArea.GamePanel.CharacterPanel.ControlButtons, 0);
+			Frames(2);
+			// a pedestrian in the crosshair, out of the blast's reach of the player
+			var cam = Camera.main.transform;
+			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
+			var at = cam.position + cam.forward * 18f;
+			npc.transform.position = new Vector3(at.x, 0f, at.z);
+			int deaths = 0;
+			npc.AfterDeath += (s, a) => deaths++;
+			buttons.Click(ButtonAttack.Char, true);
+			Frames(30);
+			buttons.Click(ButtonAttack.Char, false);
+			Assert.Equal(0f, npc.CurrentHealth);
+			Assert.False(npc.Lived);
+			Assert.Equal(1, deaths);
+			Assert.Equal(PlayerArea.Info.LifeControl.MaxHealth, PlayerArea.Info.LifeControl.CurrentHealth);
+		}
 
 		[Fact]
 		public void TheMoveJoystickWalksThePlayerAlongTheCameraForward()
@@ -183,7 +210,7 @@ namespace Game.Tests
 	
 
 		[Fact]
-		public void MoneyAndKitPickupsAreTakenOnEnterAndAKitHeals()
+		public void MoneyKitAndWeaponPickupsAreTakenOnEnterAndAKitHeals()
 		{
 			LoadGame();
 			Frames(3);
@@ -193,11 +220,18 @@ namespace Game.Tests
 			cash.transform.position = at;
 			var kit = PickupObjectManager.CreateKitPickup(TypeKit.FirstAid, 2);
 			kit.transform.position = at;
+			var gun = PickupObjectManager.CreateWeaponPickup(WeaponsKinds.Decider, 2);
+			gun.transform.position = at;
+			// ammo for a gun the player lacks gives nothing
+			var ammo = PickupObjectManager.CreateWeaponPickup(WeaponsKinds.F_1, 2, true);
+			ammo.transform.position = at;
 			Frames(3);
 			Assert.Equal(money + 100, StaticData.PD.Money);
 			Assert.Equal(kits + 2, KitControl.I.FirstAidKitCount);
-			Assert.True(cash == null);
-			Assert.True(kit == null);
+			Assert.True(cash == null && kit == null && gun == null && ammo == null);
+			Assert.True(Weapons.CheckAvailable(WeaponsKinds.Decider));
+			Assert.Equal(2, Weapons.GetAmmoInfo(WeaponsKinds.Decider).FullAmmo);
+			Assert.False(Weapons.CheckAvailable(WeaponsKinds.F_1));
 
 			var life = PlayerArea.Info.LifeControl;
 			Assert.False(KitControl.I.CanUseFirstAidKit);
