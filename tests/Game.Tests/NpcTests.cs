@@ -35,8 +35,10 @@ namespace Game.Tests
 			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
 		}
 
+		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void Game()
 		{
+			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 			Frames(2);
 		}
