@@ -19,9 +19,10 @@ namespace Host
 
 		public const string TownspersonPath = "Prefab/AIUnit";
 		public const string CopPath = "NPC/Prefabs/Cop";
+		public const string PoliceCarPath = "Vehicles/Cars/Game/Police Retro";
 
 		/// <summary>The parts of the last built scene.</summary>
-		public static GameObject Townsperson, Cop;
+		public static GameObject Townsperson, Cop, PoliceCar;
 		public static WalkerMetaController Walkers;
 		public static ShootsController Shoots;
 		public static MetaLanesController Lanes;
@@ -30,6 +31,7 @@ namespace Host
 		public static SoundPolice Siren;
 		public static ControllerUIPolice PoliceUI;
 		public static FMPoliceController Cops;
+		public static FMPoliceTraffic PoliceCars;
 		public static GroupAI Squad;
 
 		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
@@ -68,6 +70,14 @@ namespace Host
 			Host.Build.Set(Cops, "m_PoliceController", Police);
 			Host.Build.Set(Cops, "m_CountPolicemanFromStars", new[] { 0, 2, 3, 4, 5, 6 });
 
+			// Police cars on the roads (the vehicles area's lanes), each with a cop from the foot patrol's pool.
+			PoliceCar = Host.Build.Prefab(PoliceCarPath, BuildPoliceCar);
+			PoliceCars = Host.Build.Add<FMPoliceTraffic>("FMPoliceTraffic", null);
+			Host.Build.Set(PoliceCars, "m_PolicePrefabs", new List<GameObject> { PoliceCar });
+			Host.Build.Set(PoliceCars, "m_CountPoliceFromStars", new[] { 0, 0, 1, 1, 2, 2 });
+			Host.Build.Set(PoliceCars, "m_PoliceController", Police);
+			Host.Build.Set(PoliceCars, "m_Passangers", Cops);
+
 			Squad = BuildSquad(Center + new Vector3(-60f, 0f, -60f), 3);
 		}
 
@@ -77,6 +87,20 @@ namespace Host
 			var go = StandIn.Engine.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
 			StandIn.Engine.Load(() => build(go));
 			return go;
+		}
+
+		/// <summary>A police car: a car as the vehicles area builds it, marked as police, with the siren.</summary>
+		private static void BuildPoliceCar(GameObject go)
+		{
+			typeof(VehiclesArea).GetMethod("Car", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(null, new object[] { go, CarsKinds.PoliceRetro, 700f });
+			var details = go.GetComponent<GroundVehDetails>();
+			details.Police = true;
+			var siren = Host.Build.Add<AudioSource>(Host.Build.Go("Siren", go.transform));
+			siren.playOnAwake = false;
+			siren.loop = true;
+			siren.clip = Art<AudioClip>("Siren");
+			details.PoliceFlasher = new Flasher { Source = siren };
 		}
 
 		/// <summary>A grid of straight pedestrian lanes (along x and along z), linked end to end to the lane beside them.</summary>
