@@ -207,6 +207,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AResprayAndThePlayersDeathClearTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var car = VehiclesMiscStaticData.CreateVehicle((int)CategoryVehicle.CAR, (int)CarsKinds.SUV, PlayerPos + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
+			PlayerArea.Controller.ControlCurrency.Money = 5000;
+			police.Stars = 2;
+			car.TF.position = VehiclesArea.SprayPosition;
+			Frames(10);
+			Assert.Equal(2, police.Stars);
+			// The dialog offers the paint for 5000 (its first button).
+			var buttons = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy).GetComponentInChildren<UIPointerDownUpElements>();
+			buttons.Click(0, true);
+			buttons.Click(0, false);
+			Frames(2);
+			Assert.Equal(0, PlayerArea.Controller.ControlCurrency.Money);
+			Assert.Equal(0, police.Stars);
+
+			police.Stars = 2;
+			PlayerArea.Info.LifeControl.SetDamage(PlayerArea.Info.LifeControl.MaxHealth * 2f);
+			Frames(1);
+			Assert.Equal(0, police.Stars);
+		}
+
+		[Fact]
 		public void CopsNearThePlayerKeepTheStars()
 		{
 			Game();
