@@ -45,6 +45,8 @@ namespace Game.Tests
 		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void Game()
 		{
+			// The tutorial stops the police cars in a static that outlives its scene; a fresh start has them on.
+			FMPoliceTraffic.StopSpawn(false);
 			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 			Frames(2);
