@@ -28,6 +28,13 @@ namespace Game.Tests
 				.ToList();
 		}
 
+		private static List<GroundVehicle> PoliceCars()
+		{
+			return Object.FindObjectsOfType<GroundVehicle>()
+				.Where(v => v.gameObject.activeInHierarchy && ((GroundVehDetails)v.Details).Police)
+				.ToList();
+		}
+
 		private static float Dist(Component c) { return Vector3.Distance(c.transform.position, PlayerPos); }
 
 		private static void Hurt(Component target, float damage)
@@ -35,8 +42,12 @@ namespace Game.Tests
 			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
 		}
 
+		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void Game()
 		{
+			// The tutorial stops the police cars in a static that outlives its scene; a fresh start has them on.
+			FMPoliceTraffic.StopSpawn(false);
+			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 			Frames(2);
 		}
@@ -140,17 +151,32 @@ namespace Game.Tests
 		public void HurtingACopSetsTwoStarsAndThePoliceComeByTheStars()
 		{
 			Game();
+			// The road (along x at z = 0) clear of civil traffic, the player beside it.
+			VehiclesArea.Traffic.ActiveAllCars(false, true);
+			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			var police = NpcArea.Police;
 			police.Stars = 1;
 			Frames(75);
 			var cops = Cops();
 			Assert.Equal(2, cops.Count);
 			Assert.All(cops, c => Assert.InRange(Dist(c), 29f, 41f));
+			Assert.Empty(PoliceCars());
 
 			Hurt(cops[0], 5f);
 			Assert.Equal(2, police.Stars);
 			Frames(75);
 			Assert.Equal(3, Cops().Count);
+			// From two stars a police car with a cop aboard and the siren on chases the player: it steers left, to him.
+			var car = PoliceCars().Single();
+			Assert.True(car.Details.IsAnyPassenger());
+			Assert.Equal(TSTrafficAI.AIMode.Chaser, car.AI.Mode);
+			Assert.True(((GroundVehDetails)car.Details).PoliceFlasher.IsActive);
+			Assert.True(car.AI.CarIOData.steerInput < 0f);
+
+			police.Stars = 0;
+			Frames(35);
+			Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
+			Assert.False(((GroundVehDetails)car.Details).PoliceFlasher.IsActive);
 		}
 
 		[Fact]
@@ -179,6 +205,33 @@ namespace Game.Tests
 			Frames(30 * 4);
 			Assert.Equal(1, police.Stars);
 			Frames(30 * 7);
+			Assert.Equal(0, police.Stars);
+		}
+
+		[Fact]
+		public void AResprayAndThePlayersDeathClearTheStars()
+		{
+			Game();
+			var police = NpcArea.Police;
+			var car = VehiclesMiscStaticData.CreateVehicle((int)CategoryVehicle.CAR, (int)CarsKinds.SUV, PlayerPos + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			Frames(2);
+			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
+			PlayerArea.Controller.ControlCurrency.Money = 5000;
+			police.Stars = 2;
+			car.TF.position = VehiclesArea.SprayPosition;
+			Frames(10);
+			Assert.Equal(2, police.Stars);
+			// The dialog offers the paint for 5000 (its first button).
+			var buttons = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy).GetComponentInChildren<UIPointerDownUpElements>();
+			buttons.Click(0, true);
+			buttons.Click(0, false);
+			Frames(2);
+			Assert.Equal(0, PlayerArea.Controller.ControlCurrency.Money);
+			Assert.Equal(0, police.Stars);
+
+			police.Stars = 2;
+			PlayerArea.Info.LifeControl.SetDamage(PlayerArea.Info.LifeControl.MaxHealth * 2f);
+			Frames(1);
 			Assert.Equal(0, police.Stars);
 		}
 
