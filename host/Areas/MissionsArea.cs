@@ -223,8 +223,8 @@ namespace Host
 
 		/// <summary>
 		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is a waypoint
-		/// mission led by a bot (the partner, a human with squad AI spawned with the mission): reach a point, then
-		/// kill a target. The mission's dialogs are MissionsDialogs mission 'index'.
+		/// mission led by a bot (the partner, a human with MissionAI spawned with the mission): reach a point, get in
+		/// the car spawned with the mission, then kill a target. The mission's dialogs are MissionsDialogs mission 'index'.
 		/// </summary>
 		private static void MissionPrefab(GameObject root, int index)
 		{
@@ -241,12 +241,17 @@ namespace Host
 			Host.Build.Set(mission, "m_PrefabCharacter", bot);
 			var point = Host.Build.Add<Destination>("Point", missionGo.transform);
 			point.transform.position = new Vector3(20f + 10f * index, 0f, 30f);
+			var car = Host.Build.Add<SpawnerForWaypoint>("Car", missionGo.transform);
+			car.transform.position = new Vector3(25f + 10f * index, 0f, 35f);
+			Host.Build.Set(car, "m_Prefab", Resources.Load("Vehicles/Cars/Game/SUV") as GameObject);
+			var getIn = Host.Build.Add<GetInWithSpawner>("GetInCar", missionGo.transform);
+			Host.Build.Set(getIn, "m_Spawner", car);
 			var targetGo = Host.Build.Go("Target", missionGo.transform);
 			targetGo.transform.position = new Vector3(40f, 0f, 40f);
 			Host.Build.Add<LifeControl>(targetGo);
 			var kill = Host.Build.Add<Kill>("KillTarget", missionGo.transform);
 			kill.SetTarget(targetGo.transform);
-			Host.Build.Set(mission, "m_Tasks", new List<SimpleWaypoint> { point, kill });
+			Host.Build.Set(mission, "m_Tasks", new List<SimpleWaypoint> { point, getIn, kill });
 			part.Mission = mission;
 
 			Host.Build.Set(spawner, "m_SubMissions", new[] { part });
@@ -258,7 +263,7 @@ namespace Host
 
 		private static GameObject s_Bot;
 
-		/// <summary>The mission partner: a human built as the NPC area builds them, with squad AI.</summary>
+		/// <summary>The mission partner: a human built as the NPC area builds them, with MissionAI (which KillBehaviour has shoot).</summary>
 		private static GameObject BotPrefab()
 		{
 			if (s_Bot != null) return s_Bot;
@@ -266,7 +271,7 @@ namespace Host
 			StandIn.Engine.Load(() =>
 			{
 				NpcArea.Human(s_Bot, false, false);
-				Host.Build.Add<MasterAI.MemberAI>(s_Bot);
+				Host.Build.Add<MissionAI>(s_Bot);
 			});
 			return s_Bot;
 		}

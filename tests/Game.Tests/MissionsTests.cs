@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Host;
 using PrilaVan;
 using SOLTAZO;
@@ -33,6 +34,27 @@ namespace Game.Tests
 			StaticData.LoadPlayerData();
 			Load(MissionsScene);
 			Frames(1);
+		}
+
+		/// <summary>The game scene as the menu loads it.</summary>
+		private static void LoadGame()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
+			Frames(5);
+		}
+
+		/// <summary>A walker put where its AI walks it to (the engine stand-in moves no body by its velocity).</summary>
+		private static void Walk(GameObject walker)
+		{
+			walker.transform.position = walker.GetComponent<ImprovedAICharacterControl>().Agent.destination;
+			Frames(2);
+		}
+
+		private static Transform ArrowTarget()
+		{
+			var targets = (System.Collections.IList)typeof(CheckPointArrow).GetField("targets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CheckPointArrow.I);
+			return targets.Count == 0 ? null : (Transform)targets[0].GetType().GetField("Target").GetValue(targets[0]);
 		}
 
 		[Fact]
@@ -164,6 +186,66 @@ namespace Game.Tests
 			SOLTAZOQuestGiverControl.Enter(MissionsArea.QuestGiver);
 			Assert.True(GameObject.Find("NotAvailable").activeSelf);
 			Assert.StartsWith("09:", MissionsArea.QuestGiverUI.TimerWait.text);
+		}
+
+		[Fact]
+		public void AWaypointMissionStepsThroughItsTasksWithTheArrowAndCompletingItSavesItAndStartsTheNext()
+		{
+			LoadGame();
+			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
+			var mission = Find<IBotMission>();
+			var partner = GameObject.Find("Partner(Clone)");
+			var point = mission.GetCurrentTarget();
+			Assert.IsType<Destination>(point);
+			Assert.Same(point.Target(), ArrowTarget());
+			Assert.Equal(point.Target().position, partner.GetComponent<ImprovedAICharacterControl>().Agent.destination);
+			Walk(partner);
+
+			var getIn = mission.GetCurrentTarget();
+			Assert.IsType<GetInWithSpawner>(getIn);
+			Assert.Same(getIn.Target(), ArrowTarget());
+			Walk(partner);
+			Assert.Same(getIn.Target().GetComponent<VehicleInfo>(), partner.GetComponent<CharacterInfo>().VehicleControl.GetCurrentVehicle());
+
+			var kill = mission.GetCurrentTarget();
+			Assert.IsType<Kill>(kill);
+			Assert.Same(kill.Target(), ArrowTarget());
+			int money = PlayerController.I.ControlCurrency.Money;
+			kill.Target().GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			Frames(2);
+			Assert.True(MissionsArea.CompletedPanel.IsActive);
+			Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
+			Assert.Null(ArrowTarget());
+			Frames(30);
+			Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSIONM1"));
+			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
+		}
+
+		[Fact]
+		public void AStoryMissionFailedByDeathShowsTheFailPanelAndStartsAgainOnceThePlayerIsBack()
+		{
+			PlayerPrefs.SetString("COMPLETE_MISSIONM1", "1");
+			LoadGame();
+			var first = Find<WholeMissionControllerSpawner>();
+			Assert.Equal("Mission_2(Clone)", first.name);
+			var life = PlayerArea.Info.LifeControl;
+			life.SetDamage(life.MaxHealth * 2f);
+			Frames(2);
+			Assert.True(MissionsArea.FailedPanel.IsActive);
+			Assert.Equal("Mission failed", MissionsArea.FailedPanel.FailedText.text);
+			Frames(30);
+			Assert.True(first == null);
+			Assert.False(MissionsArea.Story.HaveMission);
+
+			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudArea.Messages);
+			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
+			var respawn = dialog.GetComponentInChildren<UIPointerDownUpElements>(true);
+			respawn.Click(0, true);
+			respawn.Click(0, false);
+			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
+			Frames(31);
+			Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSIONM2"));
+			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
 		}
 
 		[Fact]
