@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Host;
 using PrilaVan;
 using SOLTAZO;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -246,6 +248,60 @@ namespace Game.Tests
 			Frames(31);
 			Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSIONM2"));
 			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
+		}
+
+		private static void Press(UIPointerDownUpElements button)
+		{
+			button.Click(0, true);
+			button.Click(0, false);
+		}
+
+		/// <summary>
+		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
+		/// popup, press attack in the fire popup, shoot both targets, tap the gift, get in the tank (the ad check
+		/// throws the player out again) and walk out of the hangar. A walk is a move of the player (the engine
+		/// stand-in moves no body by its velocity), a shot is the player's damage, the tap on the gift is the call
+		/// the tap leads to (the stand-in has no touches).
+		/// </summary>
+		[Fact]
+		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Tutorial);
+			Frames(35);
+			var tutorial = MissionsArea.Tutorial.transform;
+			var weapons = PlayerController.I.ControlWeapon;
+			Assert.False(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
+			Press(Find<SplashTutorial>().transform.Find("Close").GetComponent<UIPointerDownUpElements>());
+			PlayerArea.Player.transform.position = tutorial.Find("Task_TakeWeapon/Zone").position;
+			Frames(3);
+			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
+			Frames(40);
+			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, true);
+			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, false);
+			foreach (var target in tutorial.GetComponentsInChildren<LifeControl>())
+				target.SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			Frames(30);
+			GiftBoxController.Static_OpenGiftBox(tutorial.GetComponentInChildren<GiftBoxContainer>());
+			Frames(2);
+			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
+			Frames(10);
+			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
+			Frames(3);
+
+			var steps = UserAnalytics.SentMessages.Where(m => m.StartsWith("<Tutor>")).Select(m => m.Substring(8).Split(new[] { " через", " (", ">" }, StringSplitOptions.None)[0]);
+			Assert.Equal(new[]
+			{
+				"Миссия началась", "Тутор передвижения включился", "Подобрал оружие", "Начал стрелять",
+				"Начал стрелять по первой цели", "Уничтожил первую цель", "Начал стрелять по второй цели", "Уничтожил вторую цель",
+				"Открыл подарок", "Попытка сесть в танк", "Покинул ангар пешком", "Миссия завершилась"
+			}, steps);
+			Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+			Assert.True(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
+
+			Load((int)Scenes.Menu);
+			for (int i = 0; i < 100 && SceneManager.GetActiveScene().buildIndex == (int)Scenes.Menu; i++) Frames(1);
+			Assert.Equal(GameScenes.Game, SceneManager.GetActiveScene().buildIndex);
 		}
 
 		[Fact]
