@@ -65,11 +65,7 @@ namespace Host
 			MacroDialog.Icon = macroIcon;
 			MacroDialog.SkipButton = skip;
 
-			var miniGo = Host.Build.Ui("MiniDialog", world.Canvas);
-			var miniText = GameScenes.Ui<Text>("Text", miniGo.transform);
-			miniGo.SetActive(false);
-			MiniDialog = Host.Build.Add<UIPanelMiniDialog>(miniGo);
-			MiniDialog.Text = miniText;
+			MiniDialog = TextPanel<UIPanelMiniDialog>("MiniDialog", world.Canvas, (panel, text) => panel.Text = text);
 
 			var go = Host.Build.Go("DialogViewer");
 			go.SetActive(false);
@@ -165,11 +161,18 @@ namespace Host
 			CompletedPanel.RewardAmmoText = ammo;
 			CompletedPanel.RewardAmmoImage = ammoImage;
 
-			var fail = Host.Build.Ui("MissionFailed", world.Canvas);
-			var failText = GameScenes.Ui<Text>("Text", fail.transform);
-			fail.SetActive(false);
-			FailedPanel = Host.Build.Add<UIMissionFailedInfo>(fail);
-			FailedPanel.FailedText = failText;
+			FailedPanel = TextPanel<UIMissionFailedInfo>("MissionFailed", world.Canvas, (panel, text) => panel.FailedText = text);
+		}
+
+		/// <summary>A hidden panel under the canvas with its line of text ("Text"), which setText hands to the panel.</summary>
+		private static T TextPanel<T>(string name, Transform canvas, Action<T, Text> setText) where T : Component
+		{
+			var go = Host.Build.Ui(name, canvas);
+			var text = GameScenes.Ui<Text>("Text", go.transform);
+			go.SetActive(false);
+			var panel = Host.Build.Add<T>(go);
+			setText(panel, text);
+			return panel;
 		}
 
 		/// <summary>CheckPointArrow with its pool of arrows (the prefab "Prefab/CheckPointArrow": an arrow with its distance text).</summary>
