@@ -225,48 +225,58 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is a waypoint
-		/// mission led by a bot (the partner, a human with MissionAI spawned with the mission): reach a point, get in
-		/// the car spawned with the mission, then kill a target. The mission's dialogs are MissionsDialogs mission 'index'.
+		/// A story mission: WholeMissionControllerSpawner with two parts (SubMission), each a waypoint mission led by
+		/// a bot (the partner, a human with MissionAI spawned with the part): first reach a point, then, from there,
+		/// get in the car spawned with the second part and kill a target. The mission's dialogs are MissionsDialogs
+		/// mission 'index'.
 		/// </summary>
 		private static void MissionPrefab(GameObject root, int index)
 		{
 			var spawner = Host.Build.Add<WholeMissionControllerSpawner>(root);
+			var pointAt = new Vector3(20f + 10f * index, 0f, 30f);
 
-			var part = Host.Build.Add<SubMission>("Part_1", root.transform);
-			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
+			var reach = Part(root, "Part_1", new Vector3(5f, 0f, 5f));
+			var point = Host.Build.Add<Destination>("Point", reach.transform);
+			point.transform.position = pointAt;
+			Host.Build.Set(reach, "m_Tasks", new List<SimpleWaypoint> { point });
 
-			var missionGo = Host.Build.Go("Mission", part.transform);
-			var mission = Host.Build.Add<IBotMission>(missionGo);
-			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", missionGo.transform);
-			bot.transform.position = new Vector3(5f, 0f, 5f);
-			Host.Build.Set(bot, "m_Prefab", BotPrefab());
-			Host.Build.Set(mission, "m_PrefabCharacter", bot);
-			var point = Host.Build.Add<Destination>("Point", missionGo.transform);
-			point.transform.position = new Vector3(20f + 10f * index, 0f, 30f);
-			var car = Host.Build.Add<SpawnerForWaypoint>("Car", missionGo.transform);
-			car.transform.position = new Vector3(25f + 10f * index, 0f, 35f);
+			var ride = Part(root, "Part_2", pointAt);
+			var car = Host.Build.Add<SpawnerForWaypoint>("Car", ride.transform);
+			car.transform.position = pointAt + new Vector3(5f, 0f, 5f);
 			Host.Build.Set(car, "m_Prefab", Resources.Load("Vehicles/Cars/Game/SUV") as GameObject);
-			var getIn = Host.Build.Add<GetInWithSpawner>("GetInCar", missionGo.transform);
+			var getIn = Host.Build.Add<GetInWithSpawner>("GetInCar", ride.transform);
 			Host.Build.Set(getIn, "m_Spawner", car);
-			var targetGo = Host.Build.Go("Target", missionGo.transform);
+			var targetGo = Host.Build.Go("Target", ride.transform);
 			targetGo.transform.position = new Vector3(40f, 0f, 40f);
 			Host.Build.Add<LifeControl>(targetGo);
-			var kill = Host.Build.Add<Kill>("KillTarget", missionGo.transform);
+			var kill = Host.Build.Add<Kill>("KillTarget", ride.transform);
 			kill.SetTarget(targetGo.transform);
-			Host.Build.Set(mission, "m_Tasks", new List<SimpleWaypoint> { point, getIn, kill });
-			part.Mission = mission;
+			Host.Build.Set(ride, "m_Tasks", new List<SimpleWaypoint> { getIn, kill });
 
-			Host.Build.Set(spawner, "m_SubMissions", new[] { part });
+			Host.Build.Set(spawner, "m_SubMissions", root.GetComponentsInChildren<SubMission>(true));
 			Host.Build.Set(spawner, "m_DialogMission", index);
 			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
 			Host.Build.Set(spawner, "m_FailText", "Mission failed");
 			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
 		}
 
+		/// <summary>A part of a story mission: its waypoint mission with the partner spawned at the place given.</summary>
+		private static IBotMission Part(GameObject root, string name, Vector3 partnerAt)
+		{
+			var part = Host.Build.Add<SubMission>(name, root.transform);
+			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
+			var mission = Host.Build.Add<IBotMission>(Host.Build.Go("Mission", part.transform));
+			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", mission.transform);
+			bot.transform.position = partnerAt;
+			Host.Build.Set(bot, "m_Prefab", BotPrefab());
+			Host.Build.Set(mission, "m_PrefabCharacter", bot);
+			part.Mission = mission;
+			return mission;
+		}
+
 		private static GameObject s_Bot;
 
-		/// <summary>The mission partner: a human built as the NPC area builds them, with MissionAI (which KillBehaviour has shoot).</summary>
+		/// <summary>The mission partner: a human built as the NPC area builds them, with MissionAI, whose Shoot and StopShhot KillBehaviour calls.</summary>
 		private static GameObject BotPrefab()
 		{
 			if (s_Bot != null) return s_Bot;
@@ -409,14 +419,6 @@ namespace Host
 				Host.Build.Set(turret, "m_Weapon", Host.Build.Add<PropertiesWeapon>(fire.gameObject));
 			});
 			return tank;
-		}
-
-		private static string WeaponName(WeaponsKinds kind)
-		{
-			foreach (WeaponData data in WeaponDataInit.Get())
-				foreach (var item in data.Items)
-					if (item.ID == (int)kind) return ((FullWeaponInfo)item).Info.Name;
-			return kind.ToString();
 		}
 
 		/// <summary>A task done when the player enters its trigger zone.</summary>

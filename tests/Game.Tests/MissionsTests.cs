@@ -49,6 +49,7 @@ namespace Game.Tests
 		/// <summary>A walker put where its AI walks it to (the engine stand-in moves no body by its velocity).</summary>
 		private static void Walk(GameObject walker)
 		{
+			Frames(2);
 			walker.transform.position = walker.GetComponent<ImprovedAICharacterControl>().Agent.destination;
 			Frames(2);
 		}
@@ -195,14 +196,16 @@ namespace Game.Tests
 		{
 			LoadGame();
 			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
-			var mission = Find<IBotMission>();
 			var partner = GameObject.Find("Partner(Clone)");
-			var point = mission.GetCurrentTarget();
+			var point = Find<IBotMission>().GetCurrentTarget();
 			Assert.IsType<Destination>(point);
 			Assert.Same(point.Target(), ArrowTarget());
 			Assert.Equal(point.Target().position, partner.GetComponent<ImprovedAICharacterControl>().Agent.destination);
 			Walk(partner);
 
+			var mission = Find<IBotMission>();
+			partner = GameObject.Find("Partner(Clone)");
+			Assert.Equal("Part_2(Clone)", mission.transform.parent.name);
 			var getIn = mission.GetCurrentTarget();
 			Assert.IsType<GetInWithSpawner>(getIn);
 			Assert.Same(getIn.Target(), ArrowTarget());
