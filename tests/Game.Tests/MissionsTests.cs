@@ -54,6 +54,12 @@ namespace Game.Tests
 			Frames(2);
 		}
 
+		private static void Press(UIPointerDownUpElements button)
+		{
+			button.Click(0, true);
+			button.Click(0, false);
+		}
+
 		private static Transform ArrowTarget()
 		{
 			var targets = (System.Collections.IList)typeof(CheckPointArrow).GetField("targets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CheckPointArrow.I);
@@ -244,19 +250,11 @@ namespace Game.Tests
 
 			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudArea.Messages);
 			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
-			var respawn = dialog.GetComponentInChildren<UIPointerDownUpElements>(true);
-			respawn.Click(0, true);
-			respawn.Click(0, false);
+			Press(dialog.GetComponentInChildren<UIPointerDownUpElements>(true));
 			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
 			Frames(31);
 			Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSIONM2"));
 			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
-		}
-
-		private static void Press(UIPointerDownUpElements button)
-		{
-			button.Click(0, true);
-			button.Click(0, false);
 		}
 
 		/// <summary>
