@@ -65,11 +65,7 @@ namespace Host
 			MacroDialog.Icon = macroIcon;
 			MacroDialog.SkipButton = skip;
 
-			var miniGo = Host.Build.Ui("MiniDialog", world.Canvas);
-			var miniText = GameScenes.Ui<Text>("Text", miniGo.transform);
-			miniGo.SetActive(false);
-			MiniDialog = Host.Build.Add<UIPanelMiniDialog>(miniGo);
-			MiniDialog.Text = miniText;
+			MiniDialog = TextPanel<UIPanelMiniDialog>("MiniDialog", world.Canvas, (panel, text) => panel.Text = text);
 
 			var go = Host.Build.Go("DialogViewer");
 			go.SetActive(false);
@@ -165,11 +161,18 @@ namespace Host
 			CompletedPanel.RewardAmmoText = ammo;
 			CompletedPanel.RewardAmmoImage = ammoImage;
 
-			var fail = Host.Build.Ui("MissionFailed", world.Canvas);
-			var failText = GameScenes.Ui<Text>("Text", fail.transform);
-			fail.SetActive(false);
-			FailedPanel = Host.Build.Add<UIMissionFailedInfo>(fail);
-			FailedPanel.FailedText = failText;
+			FailedPanel = TextPanel<UIMissionFailedInfo>("MissionFailed", world.Canvas, (panel, text) => panel.FailedText = text);
+		}
+
+		/// <summary>A hidden panel under the canvas with its line of text ("Text"), which setText hands to the panel.</summary>
+		private static T TextPanel<T>(string name, Transform canvas, Action<T, Text> setText) where T : Component
+		{
+			var go = Host.Build.Ui(name, canvas);
+			var text = GameScenes.Ui<Text>("Text", go.transform);
+			go.SetActive(false);
+			var panel = Host.Build.Add<T>(go);
+			setText(panel, text);
+			return panel;
 		}
 
 		/// <summary>CheckPointArrow with its pool of arrows (the prefab "Prefab/CheckPointArrow": an arrow with its distance text).</summary>
@@ -222,43 +225,58 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A story mission: WholeMissionControllerSpawner with one part (SubMission) whose mission is a waypoint
-		/// mission led by a bot (the partner, a human with squad AI spawned with the mission): reach a point, then
-		/// kill a target. The mission's dialogs are MissionsDialogs mission 'index'.
+		/// A story mission: WholeMissionControllerSpawner with two parts (SubMission), each a waypoint mission led by
+		/// a bot (the partner, a human with MissionAI spawned with the part): first reach a point, then, from there,
+		/// get in the car spawned with the second part and kill a target. The mission's dialogs are MissionsDialogs
+		/// mission 'index'.
 		/// </summary>
 		private static void MissionPrefab(GameObject root, int index)
 		{
 			var spawner = Host.Build.Add<WholeMissionControllerSpawner>(root);
+			var pointAt = new Vector3(20f + 10f * index, 0f, 30f);
 
-			var part = Host.Build.Add<SubMission>("Part_1", root.transform);
-			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
+			var reach = Part(root, "Part_1", new Vector3(5f, 0f, 5f));
+			var point = Host.Build.Add<Destination>("Point", reach.transform);
+			point.transform.position = pointAt;
+			Host.Build.Set(reach, "m_Tasks", new List<SimpleWaypoint> { point });
 
-			var missionGo = Host.Build.Go("Mission", part.transform);
-			var mission = Host.Build.Add<IBotMission>(missionGo);
-			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", missionGo.transform);
-			bot.transform.position = new Vector3(5f, 0f, 5f);
-			Host.Build.Set(bot, "m_Prefab", BotPrefab());
-			Host.Build.Set(mission, "m_PrefabCharacter", bot);
-			var point = Host.Build.Add<Destination>("Point", missionGo.transform);
-			point.transform.position = new Vector3(20f + 10f * index, 0f, 30f);
-			var targetGo = Host.Build.Go("Target", missionGo.transform);
+			var ride = Part(root, "Part_2", pointAt);
+			var car = Host.Build.Add<SpawnerForWaypoint>("Car", ride.transform);
+			car.transform.position = pointAt + new Vector3(5f, 0f, 5f);
+			Host.Build.Set(car, "m_Prefab", Resources.Load("Vehicles/Cars/Game/SUV") as GameObject);
+			var getIn = Host.Build.Add<GetInWithSpawner>("GetInCar", ride.transform);
+			Host.Build.Set(getIn, "m_Spawner", car);
+			var targetGo = Host.Build.Go("Target", ride.transform);
 			targetGo.transform.position = new Vector3(40f, 0f, 40f);
 			Host.Build.Add<LifeControl>(targetGo);
-			var kill = Host.Build.Add<Kill>("KillTarget", missionGo.transform);
+			var kill = Host.Build.Add<Kill>("KillTarget", ride.transform);
 			kill.SetTarget(targetGo.transform);
-			Host.Build.Set(mission, "m_Tasks", new List<SimpleWaypoint> { point, kill });
-			part.Mission = mission;
+			Host.Build.Set(ride, "m_Tasks", new List<SimpleWaypoint> { getIn, kill });
 
-			Host.Build.Set(spawner, "m_SubMissions", new[] { part });
+			Host.Build.Set(spawner, "m_SubMissions", root.GetComponentsInChildren<SubMission>(true));
 			Host.Build.Set(spawner, "m_DialogMission", index);
 			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
 			Host.Build.Set(spawner, "m_FailText", "Mission failed");
 			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
 		}
 
+		/// <summary>A part of a story mission: its waypoint mission with the partner spawned at the place given.</summary>
+		private static IBotMission Part(GameObject root, string name, Vector3 partnerAt)
+		{
+			var part = Host.Build.Add<SubMission>(name, root.transform);
+			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
+			var mission = Host.Build.Add<IBotMission>(Host.Build.Go("Mission", part.transform));
+			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", mission.transform);
+			bot.transform.position = partnerAt;
+			Host.Build.Set(bot, "m_Prefab", BotPrefab());
+			Host.Build.Set(mission, "m_PrefabCharacter", bot);
+			part.Mission = mission;
+			return mission;
+		}
+
 		private static GameObject s_Bot;
 
-		/// <summary>The mission partner: a human built as the NPC area builds them, with squad AI.</summary>
+		/// <summary>The mission partner: a human built as the NPC area builds them, with MissionAI, whose Shoot and StopShhot KillBehaviour calls.</summary>
 		private static GameObject BotPrefab()
 		{
 			if (s_Bot != null) return s_Bot;
@@ -266,7 +284,7 @@ namespace Host
 			StandIn.Engine.Load(() =>
 			{
 				NpcArea.Human(s_Bot, false, false);
-				Host.Build.Add<MasterAI.MemberAI>(s_Bot);
+				Host.Build.Add<MissionAI>(s_Bot);
 			});
 			return s_Bot;
 		}
@@ -357,7 +375,7 @@ namespace Host
 
 			var tank = Host.Build.Add<SpawnerForWaypoint>("TankSpawner", root.transform);
 			tank.transform.localPosition = new Vector3(10f, 0f, 35f);
-			Host.Build.Set(tank, "m_Prefab", Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject);
+			Host.Build.Set(tank, "m_Prefab", Turret(Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject));
 
 			var takeWeapon = ZoneTask("Task_TakeWeapon", root.transform, weaponPivot.localPosition, Tutorial.WeaponTZ_OnActivation);
 			var destroyTargets = TriggerTask("Task_DestroyTargets", root, "DestroyTargets_Condition", Tutorial.DestroyAllTargets_OnActivation);
@@ -375,15 +393,32 @@ namespace Host
 			Host.Build.Set(Tutorial, "m_TargetsArrow", arrows);
 			Host.Build.Set(Tutorial, "m_TimeAnalyticForBeginFire", Host.Build.Add<ComponentPeriods>(root));
 			Host.Build.Set(Tutorial, "m_Tasks", new List<SimpleWaypoint> { takeWeapon, destroyTargets, openGift, getIn, leave });
+
+			// The tutorial hides the money label of the HUD's info bar while the player takes the weapon.
+			var bar = HudArea.GamePanel.InfoBar;
+			if (bar.MoneyLabel == null)
+			{
+				bar.MoneyLabel = GameScenes.Ui<UILabelWithIncrementEffect>("MoneyLabel", bar.transform);
+				bar.MoneyLabel.Label = GameScenes.Ui<Text>("Text", bar.MoneyLabel.transform);
+			}
 			return Tutorial;
 		}
 
-		private static string WeaponName(WeaponsKinds kind)
+		/// <summary>The tank's turret (MoveTowerTank with its gun), which the tutorial's gift arms, on this scene's tank prefab.</summary>
+		private static GameObject Turret(GameObject tank)
 		{
-			foreach (WeaponData data in WeaponDataInit.Get())
-				foreach (var item in data.Items)
-					if (item.ID == (int)kind) return ((FullWeaponInfo)item).Info.Name;
-			return kind.ToString();
+			StandIn.Engine.Load(() =>
+			{
+				var tower = Host.Build.Go("Tower", tank.transform).transform;
+				var fire = Host.Build.Go("FirePivot", tower).transform;
+				var turret = Host.Build.Add<MoveTowerTank>(tank);
+				Host.Build.Set(turret, "m_Tower", tower);
+				Host.Build.Set(turret, "m_TowerPivot", tank.transform);
+				Host.Build.Set(turret, "m_FirePivot", fire);
+				Host.Build.Set(turret, "m_VI", tank.GetComponent<VehicleInfo>());
+				Host.Build.Set(turret, "m_Weapon", Host.Build.Add<PropertiesWeapon>(fire.gameObject));
+			});
+			return tank;
 		}
 
 		/// <summary>A task done when the player enters its trigger zone.</summary>

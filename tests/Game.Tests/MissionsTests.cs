@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Host;
 using PrilaVan;
 using SOLTAZO;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -33,6 +36,34 @@ namespace Game.Tests
 			StaticData.LoadPlayerData();
 			Load(MissionsScene);
 			Frames(1);
+		}
+
+		/// <summary>The game scene as the menu loads it.</summary>
+		private static void LoadGame()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
+			Frames(5);
+		}
+
+		/// <summary>A walker put where its AI walks it to (the engine stand-in moves no body by its velocity).</summary>
+		private static void Walk(GameObject walker)
+		{
+			Frames(2);
+			walker.transform.position = walker.GetComponent<ImprovedAICharacterControl>().Agent.destination;
+			Frames(2);
+		}
+
+		private static void Press(UIPointerDownUpElements button)
+		{
+			button.Click(0, true);
+			button.Click(0, false);
+		}
+
+		private static Transform ArrowTarget()
+		{
+			var targets = (System.Collections.IList)typeof(CheckPointArrow).GetField("targets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CheckPointArrow.I);
+			return targets.Count == 0 ? null : (Transform)targets[0].GetType().GetField("Target").GetValue(targets[0]);
 		}
 
 		[Fact]
@@ -164,6 +195,114 @@ namespace Game.Tests
 			SOLTAZOQuestGiverControl.Enter(MissionsArea.QuestGiver);
 			Assert.True(GameObject.Find("NotAvailable").activeSelf);
 			Assert.StartsWith("09:", MissionsArea.QuestGiverUI.TimerWait.text);
+		}
+
+		[Fact]
+		public void AWaypointMissionStepsThroughItsTasksWithTheArrowAndCompletingItSavesItAndStartsTheNext()
+		{
+			LoadGame();
+			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
+			var partner = GameObject.Find("Partner(Clone)");
+			var point = Find<IBotMission>().GetCurrentTarget();
+			Assert.IsType<Destination>(point);
+			Assert.Same(point.Target(), ArrowTarget());
+			Assert.Equal(point.Target().position, partner.GetComponent<ImprovedAICharacterControl>().Agent.destination);
+			Walk(partner);
+
+			var mission = Find<IBotMission>();
+			partner = GameObject.Find("Partner(Clone)");
+			Assert.Equal("Part_2(Clone)", mission.transform.parent.name);
+			var getIn = mission.GetCurrentTarget();
+			Assert.IsType<GetInWithSpawner>(getIn);
+			Assert.Same(getIn.Target(), ArrowTarget());
+			Walk(partner);
+			Assert.Same(getIn.Target().GetComponent<VehicleInfo>(), partner.GetComponent<CharacterInfo>().VehicleControl.GetCurrentVehicle());
+
+			var kill = mission.GetCurrentTarget();
+			Assert.IsType<Kill>(kill);
+			Assert.Same(kill.Target(), ArrowTarget());
+			int money = PlayerController.I.ControlCurrency.Money;
+			kill.Target().GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			Frames(2);
+			Assert.True(MissionsArea.CompletedPanel.IsActive);
+			Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
+			Assert.Null(ArrowTarget());
+			Frames(30);
+			Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSIONM1"));
+			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
+		}
+
+		[Fact]
+		public void AStoryMissionFailedByDeathShowsTheFailPanelAndStartsAgainOnceThePlayerIsBack()
+		{
+			PlayerPrefs.SetString("COMPLETE_MISSIONM1", "1");
+			LoadGame();
+			var first = Find<WholeMissionControllerSpawner>();
+			Assert.Equal("Mission_2(Clone)", first.name);
+			var life = PlayerArea.Info.LifeControl;
+			life.SetDamage(life.MaxHealth * 2f);
+			Frames(2);
+			Assert.True(MissionsArea.FailedPanel.IsActive);
+			Assert.Equal("Mission failed", MissionsArea.FailedPanel.FailedText.text);
+			Frames(30);
+			Assert.True(first == null);
+			Assert.False(MissionsArea.Story.HaveMission);
+
+			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudArea.Messages);
+			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
+			Press(dialog.GetComponentInChildren<UIPointerDownUpElements>(true));
+			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
+			Frames(31);
+			Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSIONM2"));
+			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
+		}
+
+		/// <summary>
+		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
+		/// popup, press attack in the fire popup, shoot both targets, tap the gift, get in the tank (the ad check
+		/// throws the player out again) and walk out of the hangar. A walk is a move of the player (the engine
+		/// stand-in moves no body by its velocity), a shot is the player's damage, the tap on the gift is the call
+		/// the tap leads to (the stand-in has no touches).
+		/// </summary>
+		[Fact]
+		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Tutorial);
+			Frames(35);
+			var tutorial = MissionsArea.Tutorial.transform;
+			var weapons = PlayerController.I.ControlWeapon;
+			Assert.False(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
+			Press(Find<SplashTutorial>().transform.Find("Close").GetComponent<UIPointerDownUpElements>());
+			PlayerArea.Player.transform.position = tutorial.Find("Task_TakeWeapon/Zone").position;
+			Frames(3);
+			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
+			Frames(40);
+			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, true);
+			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, false);
+			foreach (var target in tutorial.GetComponentsInChildren<LifeControl>())
+				target.SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			Frames(30);
+			GiftBoxController.Static_OpenGiftBox(tutorial.GetComponentInChildren<GiftBoxContainer>());
+			Frames(2);
+			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
+			Frames(10);
+			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
+			Frames(3);
+
+			var steps = UserAnalytics.SentMessages.Where(m => m.StartsWith("<Tutor>")).Select(m => m.Substring(8).Split(new[] { " через", " (", ">" }, StringSplitOptions.None)[0]);
+			Assert.Equal(new[]
+			{
+				"Миссия началась", "Тутор передвижения включился", "Подобрал оружие", "Начал стрелять",
+				"Начал стрелять по первой цели", "Уничтожил первую цель", "Начал стрелять по второй цели", "Уничтожил вторую цель",
+				"Открыл подарок", "Попытка сесть в танк", "Покинул ангар пешком", "Миссия завершилась"
+			}, steps);
+			Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+			Assert.True(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
+
+			Load((int)Scenes.Menu);
+			for (int i = 0; i < 100 && SceneManager.GetActiveScene().buildIndex == (int)Scenes.Menu; i++) Frames(1);
+			Assert.Equal(GameScenes.Game, SceneManager.GetActiveScene().buildIndex);
 		}
 
 		[Fact]
