@@ -375,7 +375,7 @@ namespace Host
 
 			var tank = Host.Build.Add<SpawnerForWaypoint>("TankSpawner", root.transform);
 			tank.transform.localPosition = new Vector3(10f, 0f, 35f);
-			Host.Build.Set(tank, "m_Prefab", Turret(Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject));
+			Host.Build.Set(tank, "m_Prefab", Resources.Load("Vehicles/Cars/Game/" + StaticDataObjects.Cars.GetInfo<CarStatsInfo>((int)CarsKinds.Tank).Name) as GameObject);
 
 			var takeWeapon = ZoneTask("Task_TakeWeapon", root.transform, weaponPivot.localPosition, Tutorial.WeaponTZ_OnActivation);
 			var destroyTargets = TriggerTask("Task_DestroyTargets", root, "DestroyTargets_Condition", Tutorial.DestroyAllTargets_OnActivation);
@@ -394,31 +394,7 @@ namespace Host
 			Host.Build.Set(Tutorial, "m_TimeAnalyticForBeginFire", Host.Build.Add<ComponentPeriods>(root));
 			Host.Build.Set(Tutorial, "m_Tasks", new List<SimpleWaypoint> { takeWeapon, destroyTargets, openGift, getIn, leave });
 
-			// The tutorial hides the money label of the HUD's info bar while the player takes the weapon.
-			var bar = HudArea.GamePanel.InfoBar;
-			if (bar.MoneyLabel == null)
-			{
-				bar.MoneyLabel = GameScenes.Ui<UILabelWithIncrementEffect>("MoneyLabel", bar.transform);
-				bar.MoneyLabel.Label = GameScenes.Ui<Text>("Text", bar.MoneyLabel.transform);
-			}
 			return Tutorial;
-		}
-
-		/// <summary>The tank's turret (MoveTowerTank with its gun), which the tutorial's gift arms, on this scene's tank prefab.</summary>
-		private static GameObject Turret(GameObject tank)
-		{
-			StandIn.Engine.Load(() =>
-			{
-				var tower = Host.Build.Go("Tower", tank.transform).transform;
-				var fire = Host.Build.Go("FirePivot", tower).transform;
-				var turret = Host.Build.Add<MoveTowerTank>(tank);
-				Host.Build.Set(turret, "m_Tower", tower);
-				Host.Build.Set(turret, "m_TowerPivot", tank.transform);
-				Host.Build.Set(turret, "m_FirePivot", fire);
-				Host.Build.Set(turret, "m_VI", tank.GetComponent<VehicleInfo>());
-				Host.Build.Set(turret, "m_Weapon", Host.Build.Add<PropertiesWeapon>(fire.gameObject));
-			});
-			return tank;
 		}
 
 		/// <summary>A task done when the player enters its trigger zone.</summary>

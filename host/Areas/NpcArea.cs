@@ -92,8 +92,7 @@ namespace Host
 		/// <summary>A police car: a car as the vehicles area builds it, marked as police, with the siren.</summary>
 		private static void BuildPoliceCar(GameObject go)
 		{
-			typeof(VehiclesArea).GetMethod("Car", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(null, new object[] { go, CarsKinds.PoliceRetro, 700f });
+			VehiclesArea.Car(go, CarsKinds.PoliceRetro, 700f);
 			var details = go.GetComponent<GroundVehDetails>();
 			details.Police = true;
 			var siren = Host.Build.Add<AudioSource>(Host.Build.Go("Siren", go.transform));

@@ -192,7 +192,7 @@ namespace Host
 		}
 
 		/// <summary>A car as its prefab holds it: body, model, doors, four wheels, life, traffic AI and the controller.</summary>
-		private static void Car(GameObject go, CarsKinds kind, float health)
+		internal static void Car(GameObject go, CarsKinds kind, float health)
 		{
 			var t = go.transform;
 			var rb = Host.Build.Add<Rigidbody>(go);

@@ -282,11 +282,9 @@ namespace Game.Tests
 			{
 				Frames(5);
 				var life = player.PlayerTarget.LifeControl;
-				// With a kit in hand the offer comes as a hint (the full-screen offer window is not in the scene).
-				KitControl.I.AddKit(TypeKit.FirstAid, 1);
 				life.SetValueHealth(life.HealthPoints.Max * 0.3f);
-				var hint = (UserMessages.UIUserDialogMessage)Field(HudArea.Messages, "m_UIUserHintMessagePanel");
-				TapButton((UIPointerDownUpElements)Field(hint, "Buttons"), 1);
+				var offer = (UserMessages.UIUserOfferMessage)Field(HudArea.Messages, "m_UIUserOfferMessagePanel");
+				TapButton(offer.transform.Find("OfferFillHealth/Buttons").GetComponent<UIPointerDownUpElements>(), 1);
 				Frames(2);
 				Assert.Equal(life.HealthPoints.Max * 0.3f, life.HealthPoints.Value);
 				Appodeal.RewardedVideoListener.onRewardedVideoFinished(1, "reward");
