@@ -91,7 +91,7 @@ namespace Game.Tests
 			LoadGame();
 			var player = PlayerForCurrency();
 			Frames(2);
-			int before = UserAnalytics.SentMessages.Count;
+			var before = Mark();
 			player.ControlCurrency.Money = 6000;
 			player.ControlCurrency.Money = 100;
 			player.ControlCurrency.Money = 7000;
@@ -107,7 +107,7 @@ namespace Game.Tests
 		{
 			LoadGame();
 			var player = PlayerForCurrency();
-			int mark = UserAnalytics.SentMessages.Count;
+			var mark = Mark();
 			OpenBonusPanel();
 			player.ControlCurrency.Money = 500;
 
@@ -131,7 +131,7 @@ namespace Game.Tests
 			var player = PlayerForCurrency();
 			OpenBonusPanel();
 			player.ControlCurrency.Money = 1000;
-			int mark = UserAnalytics.SentMessages.Count;
+			var mark = Mark();
 			ChooseBonus(BonusTypes.Shotgun);
 			TapButton(BuyWindowButtons(), 1);
 			Assert.Equal(200, player.ControlCurrency.Money);
@@ -328,7 +328,7 @@ namespace Game.Tests
 		{
 			LoadGame();
 			PlayerForCurrency();
-			int mark = UserAnalytics.SentMessages.Count;
+			var mark = Mark();
 			OpenBonusPanel();
 			Assert.True(EconomyArea.BonusPanelUI.IsActive);
 			Assert.Contains("<BonusPanel><Main><Open>", SentSince(mark));
@@ -378,12 +378,18 @@ namespace Game.Tests
 			((IPointerUpHandler)buttons).OnPointerUp(data);
 		}
 
-		static System.Collections.Generic.List<string> SentSince(int mark)
+		/// <summary>A line sent to mark this point: the channel keeps only its last lines, earlier tests' too.</summary>
+		static string Mark()
 		{
-			var all = UserAnalytics.SentMessages;
-			var list = new System.Collections.Generic.List<string>();
-			for (int i = mark; i < all.Count; i++) list.Add(all[i]);
-			return list;
+			var mark = "<Test><Mark><" + Guid.NewGuid() + ">";
+			UserAnalytics.PushMessageSent(mark);
+			return mark;
+		}
+
+		static System.Collections.Generic.List<string> SentSince(string mark)
+		{
+			var all = new System.Collections.Generic.List<string>(UserAnalytics.SentMessages);
+			return all.GetRange(all.IndexOf(mark) + 1, all.Count - all.IndexOf(mark) - 1);
 		}
 
 		static object Field(object owner, string name)

@@ -290,13 +290,15 @@ namespace Game.Tests
 			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
 			Frames(3);
 
-			var steps = UserAnalytics.SentMessages.Where(m => m.StartsWith("<Tutor>")).Select(m => m.Substring(8).Split(new[] { " через", " (", ">" }, StringSplitOptions.None)[0]);
-			Assert.Equal(new[]
+			var lines = UserAnalytics.SentMessages.Where(m => m.StartsWith("<Tutor>")).Select(m => m.Substring(8).Split(new[] { " через", " (", ">" }, StringSplitOptions.None)[0]).ToList();
+			var expected = new[]
 			{
 				"Миссия началась", "Тутор передвижения включился", "Подобрал оружие", "Начал стрелять",
 				"Начал стрелять по первой цели", "Уничтожил первую цель", "Начал стрелять по второй цели", "Уничтожил вторую цель",
 				"Открыл подарок", "Попытка сесть в танк", "Покинул ангар пешком", "Миссия завершилась"
-			}, steps);
+			};
+			// The channel keeps the lines of earlier tests too: this run's lines begin at the last start.
+			Assert.Equal(expected, lines.Skip(lines.LastIndexOf(expected[0])));
 			Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
 			Assert.True(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
 
