@@ -193,6 +193,8 @@ namespace Host
 			var hits = Host.Build.Add<ManagerHits>("ManagerHits", root.transform);
 			var projectiles = Host.Build.Add<ManagerProjectile>("ManagerProjectile", root.transform);
 			var prefabs = new Projectile[System.Enum.GetValues(typeof(ProjectileType)).Length];
+			prefabs[(int)ProjectileType.Bullet] = ProjectilePrefab<Bullet>("Bullet");
+			prefabs[(int)ProjectileType.Shotgun] = ProjectilePrefab<Bullet>("Shotgun");
 			prefabs[(int)ProjectileType.Rocket] = ProjectilePrefab<Rocket>("Rocket");
 			prefabs[(int)ProjectileType.RocketTank] = ProjectilePrefab<RocketTank>("RocketTank");
 			prefabs[(int)ProjectileType.Grenade_lemon] = ProjectilePrefab<Grenade>("Grenade_lemon");

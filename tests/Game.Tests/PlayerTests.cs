@@ -39,14 +39,14 @@ namespace Game.Tests
 			Assert.Equal((int)WeaponsKinds.Decider, PlayerArea.Info.CombatControl.CurrentTypeWeapon);
 		}
 
-		/// <summary>The game scene with the launcher in the player's hands and no traffic car driving into its line of fire; gives the attack button.</summary>
-		private static UIPointerDownUpElements TakeTheLauncher()
+		/// <summary>The game scene with the gun (the launcher unless told) and 5 rounds in the player's hands and no traffic car driving into its line of fire; gives the attack button.</summary>
+		private static UIPointerDownUpElements TakeAGun(WeaponsKinds gun = WeaponsKinds.Decider)
 		{
 			LoadGame();
 			VehiclesArea.Traffic.enabled = false;
 			Frames(3);
-			Weapons.AddWeaponAmmo(WeaponsKinds.Decider, 5);
-			Weapons.SetCurrentWeapon(WeaponsKinds.Decider);
+			Weapons.AddWeaponAmmo(gun, 5);
+			Weapons.SetCurrentWeapon(gun);
 			Frames(5);
 			return (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(HudArea.GamePanel.CharacterPanel.ButtonAttack);
 		}
@@ -54,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void FiringTheLauncherLaunchesARocketAndReloadRefillsTheClip()
 		{
-			var buttons = TakeTheLauncher();
+			var buttons = TakeAGun();
 			var launched = 0;
 			PlayerArea.Projectiles.CreatedProjectile += p => launched++;
 			buttons.Click(ButtonAttack.Char, true);
@@ -67,10 +67,12 @@ namespace Game.Tests
 			Assert.Equal(1, Weapons.GetAmmoInfo(WeaponsKinds.Decider).CurCountAmmoInCage);
 		}
 
-		[Fact]
-		public void ARocketHittingAPedestrianKillsItOnce()
+		[Theory]
+		[InlineData(WeaponsKinds.G_17, 91f, 4)] // a bullet: the pistol's 9 damage
+		[InlineData(WeaponsKinds.Decider, 0f, 0)] // a rocket's blast kills it
+		public void AShotHittingAPedestrianLowersItsHealthAndKillsItOnce(WeaponsKinds gun, float health, int clipLeft)
 		{
-			var buttons = TakeTheLauncher();
+			var buttons = TakeAGun(gun);
 			Press(HudArea.GamePanel.CharacterPanel.ControlButtons, 0);
 			Frames(2);
 			// a pedestrian in the crosshair, out of the blast's reach of the player
@@ -83,9 +85,9 @@ namespace Game.Tests
 			buttons.Click(ButtonAttack.Char, true);
 			Frames(30);
 			buttons.Click(ButtonAttack.Char, false);
-			Assert.Equal(0f, npc.CurrentHealth);
-			Assert.False(npc.Lived);
-			Assert.Equal(1, deaths);
+			Assert.Equal(clipLeft, Weapons.GetAmmoInfo(gun).CurCountAmmoInCage);
+			Assert.Equal(health, npc.CurrentHealth);
+			Assert.Equal(health <= 0f ? 1 : 0, deaths);
 			Assert.Equal(PlayerArea.Info.LifeControl.MaxHealth, PlayerArea.Info.LifeControl.CurrentHealth);
 		}
 
