@@ -191,23 +191,32 @@ namespace Host
 			return mesh;
 		}
 
+		/// <summary>A vehicle's body: its rigidbody and its box collider under ColliderControl.</summary>
+		private static void Body(GameObject go, float mass, Vector3 center, Vector3 size)
+		{
+			Host.Build.Add<Rigidbody>(go).mass = mass;
+			var box = Host.Build.Add<BoxCollider>(Host.Build.Go("Body", go.transform));
+			box.center = center;
+			box.size = size;
+			Host.Build.Set(Host.Build.Add<ColliderControl>(go), "m_Components", new List<Collider> { box });
+		}
+
+		/// <summary>A vehicle's model: a box mesh and its renderer.</summary>
+		private static MeshRenderer Model(Transform parent)
+		{
+			var model = Host.Build.Go("Model", parent);
+			Host.Build.Add<MeshFilter>(model).sharedMesh = Box();
+			var renderer = Host.Build.Add<MeshRenderer>(model);
+			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+			return renderer;
+		}
+
 		/// <summary>A car as its prefab holds it: body, model, doors, four wheels, life, traffic AI and the controller.</summary>
 		internal static void Car(GameObject go, CarsKinds kind, float health)
 		{
 			var t = go.transform;
-			var rb = Host.Build.Add<Rigidbody>(go);
-			rb.mass = 1200f;
-			var body = Host.Build.Go("Body", t);
-			var box = Host.Build.Add<BoxCollider>(body);
-			box.center = new Vector3(0, 0.75f, 0);
-			box.size = new Vector3(2f, 1.5f, 4f);
-			var colliders = Host.Build.Add<ColliderControl>(go);
-			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
-
-			var model = Host.Build.Go("Model", t);
-			Host.Build.Add<MeshFilter>(model).sharedMesh = Box();
-			var renderer = Host.Build.Add<MeshRenderer>(model);
-			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+			Body(go, 1200f, new Vector3(0, 0.75f, 0), new Vector3(2f, 1.5f, 4f));
+			var renderer = Model(t);
 
 			// Its measured size: spawners and free-spot searches read it from the prefab.
 			var bounds = Host.Build.Add<TotalBounds>(go);
@@ -310,17 +319,8 @@ namespace Host
 		private static void Bike(GameObject go, MotoKinds kind)
 		{
 			var t = go.transform;
-			var rb = Host.Build.Add<Rigidbody>(go);
-			rb.mass = 200f;
-			var box = Host.Build.Add<BoxCollider>(Host.Build.Go("Body", t));
-			box.center = new Vector3(0, 0.6f, 0);
-			box.size = new Vector3(0.6f, 1.2f, 2f);
-			var colliders = Host.Build.Add<ColliderControl>(go);
-			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
-			var model = Host.Build.Go("Model", t);
-			Host.Build.Add<MeshFilter>(model).sharedMesh = Box();
-			var renderer = Host.Build.Add<MeshRenderer>(model);
-			renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+			Body(go, 200f, new Vector3(0, 0.6f, 0), new Vector3(0.6f, 1.2f, 2f));
+			var renderer = Model(t);
 
 			var info = Host.Build.Add<MotoInfo>(go);
 			info.VehicleType = CategoryVehicle.MOTORCYCLE;
@@ -344,7 +344,7 @@ namespace Host
 			Host.Build.Add<VehicleEffectReceiver>(go);
 			Host.Build.Add<TSTrafficAI>(go).enabled = false;
 			Host.Build.Add<TSNavigation>(go).enabled = false;
-			Host.Build.Set(Host.Build.Add<RMCRealisticMotorcycleController>(go), "chassis", model);
+			Host.Build.Set(Host.Build.Add<RMCRealisticMotorcycleController>(go), "chassis", renderer.gameObject);
 		}
 
 		private static Transform Point(string name, Transform parent, Vector3 pos)
@@ -366,12 +366,7 @@ namespace Host
 		private static void Helicopter(GameObject go, FlyKinds kind)
 		{
 			var t = go.transform;
-			var rb = Host.Build.Add<Rigidbody>(go);
-			rb.mass = 1000f;
-			var box = Host.Build.Add<BoxCollider>(Host.Build.Go("Body", t));
-			box.size = new Vector3(2f, 2f, 6f);
-			var colliders = Host.Build.Add<ColliderControl>(go);
-			Host.Build.Set(colliders, "m_Components", new List<Collider> { box });
+			Body(go, 1000f, Vector3.zero, new Vector3(2f, 2f, 6f));
 
 			var info = Host.Build.Add<FlyInfo>(go);
 			info.VehicleType = CategoryVehicle.FLY;
@@ -393,7 +388,7 @@ namespace Host
 			Host.Build.Set(motor, "m_ThrustKg", 2000f);
 			var sound = Host.Build.Add<AudioSource>(go);
 			var heli = Host.Build.Add<HelicopterController>(go);
-			Host.Build.Set(heli, "m_Rb", rb);
+			Host.Build.Set(heli, "m_Rb", go.GetComponent<Rigidbody>());
 			Host.Build.Set(heli, "sens", new float[] { 1, 1, 1, 1 });
 			Host.Build.Set(heli, "m_MainMotor", motor);
 			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
