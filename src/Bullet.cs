@@ -36,16 +36,6 @@ public class Bullet : Projectile {
 		}
 	}
 
-	public override bool CheckHit() {
-		m_CastData.Distance = this.Data.Instantly ? this.Data.MaxDistance : this.Data.Speed * TimeManager.TimeDeltaTime;
-		Cast();
-
-		bool result = this.hitsInfo.Count > 0;
-		if (result)
-			this.CallRegistryHit();
-		return result;
-	}
-
 	#region Pool
 	protected override void OnSet() {
 		m_Damage.Damage = this.Data.Damage;

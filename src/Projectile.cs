@@ -80,7 +80,19 @@ public abstract class Projectile : MonoBehaviour, IProjectile, IEffectDealer, IM
 
     public abstract MyEffect[] Effects { get; }
 
-    public abstract bool CheckHit();
+    /// <summary>
+    /// Каст на путь за кадр (на всю дальность у мгновенного выстрела); попадания регистрируются.
+    /// </summary>
+    public virtual bool CheckHit()
+    {
+        m_CastData.Distance = Data.Instantly ? Data.MaxDistance : Data.Speed * TimeManager.TimeDeltaTime;
+        Cast();
+
+        bool result = hitsInfo.Count > 0;
+        if (result)
+            CallRegistryHit();
+        return result;
+    }
 
     public abstract void Move();
 
