@@ -52,7 +52,8 @@ namespace Game.Tests
 			var wreck = GameObject.Find("W_SUV(Clone)");
 			Assert.NotNull(wreck);
 			Assert.True(wreck.activeSelf);
-			Assert.Equal(new Vector3(10, 0, 10), wreck.transform.position);
+			// The wreck is placed where the car stood, then thrown up by the blast.
+			Assert.Equal(new Vector2(10, 10), new Vector2(wreck.transform.position.x, wreck.transform.position.z));
 		}
 
 		[Fact]

@@ -4,8 +4,10 @@ using System;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A body's values kept as state: no motion is integrated. Forces change the velocity as one fixed step
-	/// would (by force / mass), MovePosition and MoveRotation place the transform at once.
+	/// A body's values kept as state. In each fixed step a body that is not kinematic moves by its velocity and
+	/// turns by its angular velocity (frozen axes kept); no gravity, drag or collision response acts on it.
+	/// Forces change the velocity as one fixed step would (by force / mass), MovePosition and MoveRotation
+	/// place the transform at once.
 	/// </summary>
 	public class Rigidbody : Component
 	{
@@ -200,6 +202,18 @@ namespace UnityEngine
 		public Vector3 GetPointVelocity(Vector3 worldPoint)
 		{
 			return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
+		}
+
+		/// <summary>The engine's integration of one fixed step: position by velocity, rotation by angular velocity.</summary>
+		internal override void EngineFixedUpdate()
+		{
+			if (m_IsKinematic || m_Sleeping) return;
+			float dt = Time.fixedDeltaTime;
+			Vector3 v = Freeze(m_Velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
+			if (v.sqrMagnitude > 0f) transform.position += v * dt;
+			Vector3 w = Freeze(m_AngularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
+			float angle = w.magnitude * dt * Mathf.Rad2Deg;
+			if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, w.normalized) * transform.rotation;
 		}
 	}
 }
