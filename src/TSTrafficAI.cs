@@ -100,11 +100,12 @@ public class TSTrafficAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Включить/выключить ИИ и навигацию машины
+    /// Включить/выключить машину, её ИИ и навигацию (выключенная машина ждёт в пуле)
     /// </summary>
     public void Enable(bool enable)
     {
         enabled = enable;
+        gameObject.SetActive(enable);
         if (NavigateToWaypoints != null)
         {
             NavigateToWaypoints.enabled = enable;
