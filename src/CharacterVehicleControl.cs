@@ -334,7 +334,7 @@ public class CharacterVehicleControl : MonoBehaviour, CharacterVehicleEvents {
      int seatN,
      bool force = false
      ) {
-
+        if (!force) {veh.Details.AddPassengerAfterAnimation(characterInfo);}
     }
 
     public void VisualRemoveOnMoto
