@@ -137,6 +137,7 @@ namespace PrilaVan
             if (veh == m_VI)
             {
                  m_IsActivate = true;
+                m_Camera = Camera.main.transform;
                 // Removing before adding keeps a single subscription when the player enters more
                 // than once.
                 UserInterfaceCallback.ClickAttack -= OnClickAttack;
@@ -213,7 +214,7 @@ namespace PrilaVan
         private void RotationTower()
         {
             Vector3 tankTowerAngle = m_Tower.rotation.eulerAngles;
-            Vector3 camRot = Vector3.zero;
+            Vector3 camRot = m_Camera.rotation.eulerAngles;
             Vector3 TowerBaseAngle = m_TowerPivot.rotation.eulerAngles;
 
             if (camRot.y < 180f) m_Tower.rotation = Quaternion.Euler(new Vector3(-TowerBaseAngle.x, 0f, -TowerBaseAngle.z)) * Quaternion.Euler(Vector3.Lerp(new Vector3(0, camRot.y + 180f, 0), new Vector3(0, tankTowerAngle.y, 0), Time.deltaTime));
@@ -228,6 +229,7 @@ namespace PrilaVan
                 attack = false;
                 return;
             }
+            RotationTower();
             if (attack)
                 Fire();
         }
