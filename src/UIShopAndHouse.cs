@@ -761,7 +761,8 @@ public class UIShopAndHouse : IPanelElementUI
     {
         bool state = houseModel.Select(houseModel.GetStatus() == StatusModelHouse.CanUse);
 
-        if (state)
+        // взятая из гаража машина закрывает окно: обновлять нечего
+        if (state && IsActive)
         {
             SetHouseItem();
         }
