@@ -15,8 +15,6 @@ namespace Host
 	{
 		public const string HangarId = "Hangar";
 
-		/// <summary>The garage's car door (GarageController.carDoor takes it).</summary>
-		public static DoorLerped GarageDoor;
 		/// <summary>The static city blocks whose renderers DisableRenderOnDistance switches by distance.</summary>
 		public static Renderer[] CityBlocks;
 		/// <summary>The foot of the hill tile of the mesh terrain.</summary>
@@ -39,7 +37,7 @@ namespace Host
 			if (PlayerArea.Controller != null) Ambience(PlayerArea.Controller.transform.parent);
 		}
 
-		/// <summary>WorldDoorController, the hangar gate (one leaf that slides up 4 m, with a blocking collider) and the garage door.</summary>
+		/// <summary>WorldDoorController, the hangar gate (one leaf that slides up 4 m, with a blocking collider).</summary>
 		public static void Doors()
 		{
 			Host.Build.Add<WorldDoorController>("WorldDoorController", null);
@@ -62,20 +60,6 @@ namespace Host
 			var doors = Array.CreateInstance(doorType, 1);
 			doors.SetValue(door, 0);
 			Host.Build.Set(gate, "m_Doors", doors);
-
-			var garage = Host.Build.Go("GarageDoor");
-			garage.transform.position = new Vector3(60f, 0f, -20f);
-			var obstacle = Host.Build.Add<NavMeshObstacle>(garage);
-			var closed = Host.Build.Go("Closed", garage.transform);
-			var opened = Host.Build.Go("Opened", garage.transform);
-			opened.transform.localPosition = new Vector3(0f, 3f, 0f);
-			opened.transform.localScale = new Vector3(1f, 0.1f, 1f);
-			var leafObj = Host.Build.Go("Door", garage.transform);
-			GarageDoor = Host.Build.Add<DoorLerped>(garage);
-			Host.Build.Set(GarageDoor, "obstacle", obstacle);
-			Host.Build.Set(GarageDoor, "doorObj", leafObj.transform);
-			Host.Build.Set(GarageDoor, "doorClosed", closed.transform);
-			Host.Build.Set(GarageDoor, "doorOpened", opened.transform);
 		}
 
 		/// <summary>ControllerTerrain over the mesh terrain: the city is flat at y = 0, with one hill tile (its top at y = 3) out of town.</summary>

@@ -53,32 +53,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheGarageDoorOpensOverItsTimeAndTurnsBackFromHalfway()
-		{
-			Scene();
-			var door = MiscArea.GarageDoor;
-			var leaf = door.transform.Find("Door");
-			var obstacle = door.GetComponent<UnityEngine.AI.NavMeshObstacle>();
-			door.OpenDoor();
-			Assert.False(obstacle.enabled);
-			Frames(5 * 30 + 2);
-			Assert.True(door.isOpen);
-			Assert.Equal(3f, leaf.localPosition.y, 3);
-			Assert.Equal(0.1f, leaf.localScale.y, 3);
-
-			door.CloseDoor();
-			Assert.True(obstacle.enabled);
-			Frames(75);
-			Assert.InRange(leaf.localPosition.y, 1.3f, 1.7f);
-			door.OpenDoor();
-			Frames(40);
-			Assert.False(door.isOpen);
-			Frames(38);
-			Assert.True(door.isOpen);
-			Assert.Equal(3f, leaf.localPosition.y, 3);
-		}
-
-		[Fact]
 		public void TeleportOnTheSurfaceLandsOnTheGroundTheHillOrARoof()
 		{
 			Scene();
