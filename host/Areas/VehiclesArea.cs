@@ -1,5 +1,6 @@
 // The start: traffic, vehicles, garage and Pay'n'Spray (issue 5), built in the game scene.
 using System.Collections.Generic;
+using TrafficLightSpace;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,6 +37,7 @@ namespace Host
 			Traffic.manager = Roads;
 			Traffic.MaxObjects = 2;
 			Traffic.SpawnTime = 1f;
+			Crossing();
 
 			Wrecks = Host.Build.Add<WreckedVehiclesController>("WreckedVehicles", null);
 
@@ -45,7 +47,7 @@ namespace Host
 			Host.Build.Go("Point1", parking.transform).transform.localPosition = new Vector3(5, 0, 0);
 			ParkedSpawner = Host.Build.Add<VehicleSpawnersController>(parking);
 			Host.Build.Set(ParkedSpawner, "carPrefabs", new[] { s_Cars["SUV"].GetComponent<CarInfo>() });
-			Host.Build.Set(ParkedSpawner, "motoPrefabs", new MotoInfo[0]);
+			Host.Build.Set(ParkedSpawner, "motoPrefabs", new[] { s_Bike.GetComponent<MotoInfo>() });
 			Host.Build.Set(ParkedSpawner, "spawnChancePercent", 100);
 
 			AirUI = AircraftUI(world.Canvas);
@@ -108,6 +110,7 @@ namespace Host
 		public static PayAndSpray Spray;
 
 		private static readonly Dictionary<string, GameObject> s_Cars = new Dictionary<string, GameObject>();
+		private static GameObject s_Bike;
 
 		public static TSLaneInfo Lane(Vector3 from, Vector3 to, float step)
 		{
@@ -120,6 +123,32 @@ namespace Host
 				CA = from, CB = to, Ps = points, Cs = new TSLaneConnector[0],
 				VT = TSLaneInfo.VehicleType.Light, MS = 50f, TDy = 1f
 			};
+		}
+
+		/// <summary>A crossing at x = -70: a lane along +Z crosses the road, each with a light at its stop line, red while the other is green.</summary>
+		private static void Crossing()
+		{
+			var lanes = new List<TSLaneInfo>(Roads.lanes);
+			lanes.Add(Lane(new Vector3(-70, 0, -100), new Vector3(-70, 0, 100), 5f));
+			Roads.lanes = lanes.ToArray();
+			Host.Build.Add<TSTrafficLightController>("TrafficLights", Roads.transform);
+			TrafficLight(0, 5, new Vector3(-75, 0, -3), TrafficLightType.Red, TrafficLightType.Green, TrafficLightType.Yellow);
+			TrafficLight(lanes.Count - 1, 19, new Vector3(-67, 0, -5), TrafficLightType.Green, TrafficLightType.Yellow, TrafficLightType.Red);
+		}
+
+		/// <summary>A light over a lane's point: its phases (red 12 s, green 10 s, yellow 2 s) in the given order, its lamp a renderer.</summary>
+		private static void TrafficLight(int lane, int point, Vector3 position, params TrafficLightType[] phases)
+		{
+			var go = Host.Build.Go("TrafficLight", Roads.transform);
+			go.SetActive(false);
+			go.transform.position = position;
+			Host.Build.Add<MeshRenderer>(go).sharedMaterial = new Material(Shader.Find("Standard"));
+			var light = Host.Build.Add<TSTrafficLight>(go);
+			light.info = new TrafficLightInfo();
+			foreach (var phase in phases)
+				light.lights.Add(new TSLight { lightType = phase, lightTime = phase == TrafficLightType.Red ? 12f : phase == TrafficLightType.Green ? 10f : 2f });
+			light.pointsNormalLight.Add(new TSPointReference { lane = lane, connector = -1, isConnector = -1, point = point });
+			go.SetActive(true);
 		}
 
 		/// <summary>The aircraft controls: two joysticks for four channels, a slider and two joysticks for three.</summary>
@@ -160,13 +189,17 @@ namespace Host
 		private static void Prefabs()
 		{
 			s_Cars.Clear();
-			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/WheelSlipAsphalt", "Game/VisualEffects/Sparks", "Game/VisualEffects/Contact Sparkles" })
+			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/WheelSlipAsphalt", "Game/VisualEffects/Contact Sparkles" })
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
-			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/CarEngineFire", "Vehicles/Cars/VisualEffects/CarEngineSmoke", "Vehicles/Cars/VisualEffects/WreckVehicleEngineFire" })
+			foreach (var path in new[] { "Vehicles/Cars/VisualEffects/CarEngineSmoke", "Vehicles/Cars/VisualEffects/WreckVehicleEngineFire" })
 				Host.Build.Prefab(path, go => Host.Build.Add<ParticleSystem>(go));
-			Host.Build.Prefab("Game/VisualEffects/Explosion", go => Host.Build.Add<ParticleSystem>(go));
+			// One-shots: the pooled explosions switch themselves off for the pool to reuse; sparks and the engine fire (its
+			// 6 s cover a burn from 15% at 2.5% a second) are made anew each time and go away.
+			Host.Build.Prefab("Game/VisualEffects/Sparks", go => OneShot(go, 0.5f, false));
+			Host.Build.Prefab("Vehicles/Cars/VisualEffects/CarEngineFire", go => OneShot(go, 6f, false));
+			Host.Build.Prefab("Game/VisualEffects/Explosion", go => OneShot(go, 2f, true));
 			// a rocket's damage is its explosion's: Rocket.SetHit hands it to the pooled explosion's ExplosionDamage
-			Host.Build.Prefab("Game/VisualEffects/RocketExplosion", go => { Host.Build.Add<ParticleSystem>(go); Host.Build.Add<ExplosionDamage>(go); });
+			Host.Build.Prefab("Game/VisualEffects/RocketExplosion", go => { OneShot(go, 2f, true); Host.Build.Add<ExplosionDamage>(go); });
 
 			// The cars of the traffic (names as the car catalogue gives them) and the tank.
 			var cars = new[] { CarsKinds.VanDeliver, CarsKinds.SUV, CarsKinds.Passied, CarsKinds.NotPolice, CarsKinds.Lolvo, CarsKinds.Lingo, CarsKinds.HotRod, CarsKinds.Tank, CarsKinds.FireEngine };
@@ -178,10 +211,18 @@ namespace Host
 			}
 			// A bike, its wreck too.
 			var bike = StaticDataObjects.Moto.GetInfo<MotoStatsInfo>((int)MotoKinds.AngryAndy).Name;
-			Host.Build.Prefab("Vehicles/Bikes/Game/" + bike, go => Bike(go, MotoKinds.AngryAndy));
+			s_Bike = Host.Build.Prefab("Vehicles/Bikes/Game/" + bike, go => Bike(go, MotoKinds.AngryAndy));
 			Host.Build.Prefab("Vehicles/Bikes/Wrecked/W_" + bike, go => Wreck(go));
 			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
+		}
+
+		private static void OneShot(GameObject go, float duration, bool pooled)
+		{
+			var main = Host.Build.Add<ParticleSystem>(go).main;
+			main.loop = false;
+			main.duration = duration;
+			Host.Build.Add<AutoDeactiveOrDestroyParticleSystem>(go).OnlyDeactivate = pooled;
 		}
 
 		private static Mesh Box()
@@ -303,7 +344,9 @@ namespace Host
 			var tower = Host.Build.Go("Tower", go.transform);
 			tower.transform.localPosition = new Vector3(0, 1.5f, 0);
 			var muzzle = Host.Build.Go("FirePivot", tower.transform);
-			muzzle.transform.localPosition = new Vector3(0, 0.5f, 3f);
+			// The tower's gun points along its back (-Z): RotationTower turns it to the camera's look + 180.
+			muzzle.transform.localPosition = new Vector3(0, 0.5f, -3f);
+			muzzle.transform.localRotation = Quaternion.Euler(0, 180, 0);
 			var gun = Host.Build.Go("TankGun", tower.transform);
 			var view = Host.Build.Add<ViewGun>(gun);
 			Host.Build.Set(view, "AS", Host.Build.Add<AudioSource>(gun));
@@ -367,6 +410,8 @@ namespace Host
 		{
 			var t = go.transform;
 			Body(go, 1000f, Vector3.zero, new Vector3(2f, 2f, 6f));
+			// On a vehicle layer, where the player's scan for a vehicle to enter looks.
+			t.Find("Body").gameObject.layer = 30;
 
 			var info = Host.Build.Add<FlyInfo>(go);
 			info.VehicleType = CategoryVehicle.FLY;
@@ -389,6 +434,7 @@ namespace Host
 			var sound = Host.Build.Add<AudioSource>(go);
 			var heli = Host.Build.Add<HelicopterController>(go);
 			Host.Build.Set(heli, "m_Rb", go.GetComponent<Rigidbody>());
+			Host.Build.Set(heli, "m_ControlType", Air.AirControlType.FourChannels);
 			Host.Build.Set(heli, "sens", new float[] { 1, 1, 1, 1 });
 			Host.Build.Set(heli, "m_MainMotor", motor);
 			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
