@@ -10,7 +10,7 @@ namespace Game.Tests
 	public class VehiclesTests : GameTest
 	{
 		/// <summary>The game scene with the saved player data, as the menu leaves it; until the player area places the player, a plain transform stands for what the player controls.</summary>
-		private static Transform LoadGame(bool traffic = false)
+		private static Transform LoadGame()
 		{
 			// AnalyticCurrencyCount keeps a static "initialised" flag across scene loads: from the second scene on, its
 			// new instance destroys itself in Start yet subscribes to ChangeMoney in Update and throws on every payment
@@ -20,8 +20,6 @@ namespace Game.Tests
 			Load(GameScenes.Game);
 			if (Player.CurrentObjectPlayerControl == null)
 				Player.CurrentObjectPlayerControl = new GameObject("PlayerStandIn").transform;
-			// Traffic seats walkers (the NPC area's) in its cars; tests of other jobs run without it.
-			if (!traffic) VehiclesArea.Traffic.ActiveAllCars(false, true);
 			return Player.CurrentObjectPlayerControl;
 		}
 
@@ -87,7 +85,7 @@ namespace Game.Tests
 		{
 			var player = LoadGame();
 			Frames(2);
-			var parked = Object.FindObjectsOfType<CarInfo>().Where(c => c.gameObject.activeSelf).ToArray();
+			var parked = Object.FindObjectsOfType<VehicleInfo>().Where(c => c.gameObject.activeSelf && Vector3.Distance(c.transform.position, VehiclesArea.ParkingPosition) < 6f).ToArray();
 			Assert.Equal(2, parked.Length);
 			Assert.Contains(parked, c => c.transform.position == VehiclesArea.ParkingPosition + new Vector3(5, 0, 0));
 			Assert.Contains(parked, c => c.transform.position == VehiclesArea.ParkingPosition + new Vector3(-5, 0, 0));
@@ -100,7 +98,7 @@ namespace Game.Tests
 		[Fact]
 		public void TrafficCarsSpawnOnFreeLanePointsNearThePlayerAndDespawnFarAway()
 		{
-			var player = LoadGame(traffic: true);
+			var player = LoadGame();
 			player.position = Vector3.zero;
 			Frames(30);
 			var cars = VehiclesArea.Traffic.AllVehs.Where(v => v.AI.enabled).ToArray();
@@ -113,12 +111,14 @@ namespace Game.Tests
 				Assert.True(car.Details.IsAnyPassenger());
 				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
 			}
+			// The pool's other cars wait switched off, none of them idle at the start.
+			Assert.All(VehiclesArea.Traffic.AllVehs.Except(cars), c => Assert.False(c.gameObject.activeSelf));
 
 			player.position = new Vector3(0, 0, 500);
 			Frames(60);
 			foreach (var car in cars)
 			{
-				Assert.False(car.AI.enabled);
+				Assert.False(car.gameObject.activeSelf);
 				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
 			}
 		}
@@ -226,24 +226,27 @@ namespace Game.Tests
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.HotRod, player.position + new Vector3(3, 0, 0));
-			Frames(2);
-			var mover = PlayerArea.Controller.VehicleControl;
-			mover.ForceSeatInVehicle(car);
-			Frames(2);
-			var garage = VehiclesArea.GarageCtrl;
-			int slot = -1;
-			garage.VehicleActionWithGarage += (id, s, stored) => { if (stored) slot = s; };
+			// The first-ride hint, which pauses the game, seen before.
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
 
-			Assert.True(garage.TryPackVehicle(car));
+			// Driven into the garage: its door opens, and the welcome accepted stores the car and opens the house's garage.
+			Assert.Same(car, PlayerArea.Controller.VehicleControl.GetVehicle());
+			car.TF.position = VehiclesArea.GaragePosition;
+			Frames(2);
+			Assert.False(VehiclesArea.GarageCtrl.carDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled);
+			var dialog = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy);
+			Tap(dialog.transform.Find("Buttons").GetComponent<UIPointerDownUpElements>(), 1);
 			Frames(2);
 			Assert.True(car == null);
-			Assert.Null(mover.GetVehicle());
-			Assert.True(slot >= 0);
+			Assert.Null(PlayerArea.Controller.VehicleControl.GetVehicle());
 
-			garage.UnpackVehicle(slot);
+			// "Get" gives it back, the player in it.
+			Tap(EconomyArea.ShopUI.ButtonsHouse.ButtonTrigger);
 			Frames(2);
-			var back = mover.GetVehicle() as CarInfo;
-			Assert.NotNull(back);
+			var back = Assert.IsType<CarInfo>(PlayerArea.Controller.VehicleControl.GetVehicle());
 			Assert.Equal(CarsKinds.HotRod, back.Kind);
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
 		}
@@ -326,6 +329,98 @@ namespace Game.Tests
 			Assert.False(bike.Details.IsAnyPassenger());
 			Assert.Null(PlayerArea.Info.TF.parent);
 			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
+
+		/// <summary>A tap on the button with this id of a group (the HUD's enter/exit vehicle button is the CarEnterButton's 0).</summary>
+		private static void Tap(UIPointerDownUpElements buttons, int id = 0)
+		{
+			var touch = new PointerEventData { position = buttons.GetButtonInfo(id).TriggerTarget.rectTransform.position };
+			((IPointerDownHandler)buttons).OnPointerDown(touch);
+			((IPointerUpHandler)buttons).OnPointerUp(touch);
+		}
+
+		[Fact]
+		public void ATrafficCarStopsAtTheRedLightOfTheCrossingAndGoesOnGreen()
+		{
+			var player = LoadGame();
+			// 35 m before the lane's first free points: the one spawn point is two points before the crossing's light.
+			player.position = new Vector3(-120, 0, 0);
+			Frames(45);
+			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf);
+			Assert.True(car.Navigation.IsBlocked);
+			Assert.Equal(1f, car.AI.CarIOData.brakeInput);
+
+			Frames(30 * 12);
+			Assert.False(car.Navigation.IsBlocked);
+			Assert.Equal(1f, car.AI.CarIOData.gasInput);
+			Assert.Equal(0f, car.AI.CarIOData.brakeInput);
+		}
+
+		[Fact]
+		public void TheParkedSpawnerPlacesABikeAndTheRiderGetsOnByTheEnterButton()
+		{
+			var player = LoadGame();
+			Frames(2);
+			// Each point takes a car or the bike at random: away and back until one holds the bike.
+			for (int i = 0; i < 20 && !Object.FindObjectsOfType<MotoInfo>().Any(m => m.gameObject.activeSelf); i++)
+			{
+				player.position = new Vector3(0, 0, 400);
+				Frames(2);
+				player.position = Vector3.zero;
+				Frames(2);
+			}
+			var bike = Object.FindObjectsOfType<MotoInfo>().First(m => m.gameObject.activeSelf);
+			player.position = bike.TF.position + new Vector3(1.5f, 0, 0);
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
+			Assert.Equal(PlayerArea.Player, bike.Details.GetDriver());
+			Assert.Equal(bike.GetComponent<MotoDetails>().SeatF, PlayerArea.Info.TF.parent);
+
+			Press(0, true);
+			Frames(30);
+			Assert.True(bike.Controller.Speed > 10f);
+		}
+
+		[Fact]
+		public void TheHelicopterIsBoardedByTheEnterButtonAndShowsItsFourChannelSticks()
+		{
+			var player = LoadGame();
+			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)FlyKinds.CivilHelicopter, player.position + new Vector3(2.5f, 0, 0));
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
+			Assert.Same(heli, PlayerArea.Controller.VehicleControl.GetVehicle());
+			Assert.Equal(AirControlType.FourChannels, heli.GetComponent<AircraftBase>().ControlType);
+			Assert.True(VehiclesArea.LeftJoyF.transform.GetChild(0).gameObject.activeInHierarchy);
+			Assert.False(VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void TheTanksTurretFollowsTheCamerasLook()
+		{
+			var player = LoadGame();
+			var tank = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.Tank, player.position + new Vector3(3, 0, 0));
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
+			Assert.Same(tank, PlayerArea.Controller.VehicleControl.GetVehicle());
+			var muzzle = tank.transform.Find("Tower/FirePivot");
+			var look = Camera.main.transform.forward;
+			Assert.True(Vector3.Angle(new Vector3(look.x, 0, look.z), new Vector3(muzzle.forward.x, 0, muzzle.forward.z)) < 5f);
+		}
+
+		[Fact]
+		public void AnExplosionSwitchesItselfOffAndItsNextUseReusesIt()
+		{
+			LoadGame();
+			var first = VisualEffectController.AddExplosion(new DefaultParameters(new Vector3(0, 0, 20), Quaternion.identity), new IncomeDamageInfo());
+			Frames(30 * 3);
+			Assert.False(first.activeSelf);
+			var next = VisualEffectController.AddExplosion(new DefaultParameters(new Vector3(0, 0, 30), Quaternion.identity), new IncomeDamageInfo());
+			Assert.Same(first, next);
+			Assert.True(next.activeSelf);
 		}
 	}
 }
