@@ -400,7 +400,9 @@ namespace Game.Tests
 		public void TheTanksTurretFollowsTheCamerasLook()
 		{
 			var player = LoadGame();
+			// Parked across the camera's look: the turret turns from the hull's forward to where the camera looks.
 			var tank = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.Tank, player.position + new Vector3(3, 0, 0));
+			tank.TF.rotation = Quaternion.Euler(0, 90, 0);
 			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
 			Frames(30);
 			Tap(HudArea.GamePanel.CEB.Button);
