@@ -343,7 +343,7 @@ namespace Game.Tests
 		public void ATrafficCarStopsAtTheRedLightOfTheCrossingAndGoesOnGreen()
 		{
 			var player = LoadGame();
-			// 35 m before the lane's first free points: the one spawn point is two points before the crossing's light.
+			// Off the road's west end: the one lane point in spawn reach (x = -85) lies two points before the crossing's light (x = -75).
 			player.position = new Vector3(-120, 0, 0);
 			Frames(45);
 			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf);
