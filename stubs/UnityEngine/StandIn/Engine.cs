@@ -502,7 +502,8 @@ namespace StandIn
 
 		// ---- scenes ----
 
-		internal static AsyncOperation RequestSceneLoad(int buildIndex)
+		/// <summary>LoadScene switches at the end of this frame; LoadSceneAsync steps its progress over two frames first.</summary>
+		internal static AsyncOperation RequestSceneLoad(int buildIndex, bool async = false)
 		{
 			if (!s_SceneBuilders.ContainsKey(buildIndex))
 			{
@@ -511,6 +512,7 @@ namespace StandIn
 			}
 			s_PendingScene = buildIndex;
 			s_PendingSceneOperation = new AsyncOperation();
+			if (!async) s_PendingSceneOperation.SetProgress(0.9f);
 			return s_PendingSceneOperation;
 		}
 
@@ -518,7 +520,7 @@ namespace StandIn
 		{
 			if (s_PendingScene < 0) return;
 			var op = s_PendingSceneOperation;
-			if (!op.allowSceneActivation) { op.SetProgress(0.9f); return; }
+			if (!op.allowSceneActivation || op.progress < 0.9f) { op.SetProgress(Mathf.Min(op.progress + 0.45f, 0.9f)); return; }
 			int index = s_PendingScene;
 			s_PendingScene = -1;
 			s_PendingSceneOperation = null;
