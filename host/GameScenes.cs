@@ -40,6 +40,7 @@ namespace Host
 			menu.MenuPanel = Build.Ui("MenuPanel", canvas);
 			menu.LoadingPanel = LoadingPanel(Build.Ui("LoadingPanel", canvas));
 			CoreArea.BuildSensitivity(null);
+			EconomyArea.BuildPromo();
 		}
 
 		public static void BuildGame()

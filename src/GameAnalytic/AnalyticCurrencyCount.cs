@@ -95,6 +95,10 @@ namespace GameAnalytic {
             m_IsInit = true;
         }
 
+        private void OnDestroy() {
+            if (m_CurrencyRanges != null) m_IsInit = false;
+        }
+
         private void Update() {
             if (m_CurrencyRanges != null && MonoSingleton<PlayerController>.Can) {
 

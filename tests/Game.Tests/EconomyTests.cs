@@ -43,8 +43,9 @@ namespace Game.Tests
 			Assert.Equal(AdStateResult.Error, result);
 		}
 
+		/// <summary>A first start: the menu's PromoSDK reads the JSON served here while the first scene loads, and the game's start opens the page.</summary>
 		[Fact]
-		public void PromoPageReadsItsJsonFromTheUrlSet()
+		public void PromoPageOpensOnAFirstStartFromTheJsonServedHere()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
@@ -66,17 +67,18 @@ namespace Game.Tests
 			});
 			try
 			{
-				Load(GameScenes.Game);
+				Load((int)Scenes.Menu);
 				Build.Set(EconomyArea.Promo, "m_JsonUrlTag", "http://127.0.0.1:" + port + "/json/");
-				for (int i = 0; i < 200 && !PromoSDK.IsCanOpen; i++)
-				{
-					Frames(1);
-					Thread.Sleep(10);
-				}
+				Frames(1);
 				Assert.True(server.Wait(5000));
+				for (int i = 0; i < 100 && !PromoSDK.IsOneShot; i++)
+				{
+					Thread.Sleep(10);
+					Frames(1);
+				}
 				Assert.StartsWith("/json/" + Application.identifier + ".json?v=", requested);
-				Assert.True(PromoSDK.IsReceive);
-				Assert.True(PromoSDK.IsCanOpen);
+				Assert.Equal(GameScenes.Tutorial, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+				Assert.Contains("Begin Loading: Open Browser", UserAnalytics.SentMessages);
 			}
 			finally
 			{
@@ -85,12 +87,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EachMoneyRangeReachedIsSentOnce()
+		public void AfterARestartEachMoneyRangeReachedIsSentOnce()
 		{
-			ResetStatic(typeof(AnalyticCurrencyCount), "m_IsInit");
 			LoadGame();
-			var player = PlayerForCurrency();
 			Frames(2);
+			var first = PlayerForCurrency();
+			GameController.Instance.RESTART();
+			for (int i = 0; i < 30 && PlayerController.I == first; i++) Frames(1);
+			Frames(2);
+			var player = PlayerForCurrency();
 			var before = Mark();
 			player.ControlCurrency.Money = 6000;
 			player.ControlCurrency.Money = 100;
@@ -137,41 +142,48 @@ namespace Game.Tests
 			Assert.Equal(200, player.ControlCurrency.Money);
 			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
 			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><Shotgun><Money><Yes>"));
+
+			EconomyArea.BonusPanelUI.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+			Assert.False(EconomyArea.BonusPanelUI.IsActive);
+			Assert.False(HudArea.PausePanel.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
 		}
 
+		/// <summary>Through the door: the shop's camera, then the window's buttons (the pistol for money, refused without, the shotgun for gems); the exits close both windows and give back the main camera.</summary>
 		[Fact]
-		public void WeaponShopSellsForMoneyOrGemsAndRefusesWithoutEnough()
+		public void WeaponShopBehindItsDoorSwitchesToItsCameraAndSellsForMoneyOrGems()
 		{
-			StaticData.LoadPlayerData();
 			LoadGame();
 			var player = PlayerForCurrency();
 			Frames(5);
-			bool entered = false;
-			EconomyArea.WeaponShop.Enter += id => entered = true;
-			ControllerEnterToBuilding.I.EnterToInteractiveImmediate(ObjectType.WEAPON_SHOP, 0);
-			Assert.True(entered);
-			IStore store = EconomyArea.WeaponShop;
-			int shotguns = (int)WeaponsSubTypes.SHOTGUN;
-			var shotgun = store.GetShopModel(StaticDataObjects.Weapons.GetData<IdentifierClass>(shotguns).ID, (int)WeaponsKinds.Stack_1798, 0);
-
-			player.ControlCurrency.Money = 1000;
-			player.ControlCurrency.Gems = 10;
-			Assert.Equal(StatusModelShop.NoCanBuyForCurrency, shotgun.GetStatus(CurrencyType.MONEY));
-			Assert.False(shotgun.Buy(CurrencyType.MONEY));
-			Assert.False(shotgun.Buy(CurrencyType.GEMS));
-			Assert.Equal(1000, player.ControlCurrency.Money);
-			Assert.Equal(10, player.ControlCurrency.Gems);
-			Assert.False(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
-
+			player.ControlCurrency.Money = 100;
 			player.ControlCurrency.Gems = 20;
-			Assert.True(shotgun.Buy(CurrencyType.GEMS));
+			player.PlayerTarget.transform.position = EconomyArea.WeaponShopPosition;
+			Frames(3);
+			var dialog = (UserMessages.UIUserDialogMessage)Field(HudArea.Messages, "m_UIUserDialogMessagePanel");
+			TapButton((UIPointerDownUpElements)Field(dialog, "Buttons"), 1);
+			Assert.IsType<WeaponShopCamera>(CameraUtillity.GetManageActiveCamera());
+			Assert.True(CameraUtillity.GetActiveCamera().enabled);
+			var ui = EconomyArea.ShopUI;
+			Assert.Equal("G-17", ui.Items.InfoItems.Name.text);
+
+			TapButton(ui.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.MONEY);
+			Assert.Equal(100, player.ControlCurrency.Money);
+			player.ControlCurrency.Money = 1000;
+			TapButton(ui.Categories.CategoryButtons, 0);
+			TapButton(ui.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.MONEY);
+			Assert.Equal(700, player.ControlCurrency.Money);
+
+			TapButton(ui.Categories.CategoryButtons, 1);
+			TapButton(ui.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.GEMS);
 			Assert.Equal(5, player.ControlCurrency.Gems);
-			Assert.Equal(1000, player.ControlCurrency.Money);
+			Assert.Equal(700, player.ControlCurrency.Money);
 			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
 
-			player.ControlCurrency.Money = 2000;
-			Assert.True(shotgun.Buy(CurrencyType.MONEY));
-			Assert.Equal(500, player.ControlCurrency.Money);
+			ui.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+			Assert.False(ui.IsActive);
+			TapButton((UIPointerDownUpElements)Field(Field(Field(EconomyArea.WeaponShop, "m_AnotherUI"), "m_Other"), "m_ExitButton"), 0);
+			Assert.IsType<MainCameraWrapper>(CameraUtillity.GetManageActiveCamera());
 		}
 
 		[Fact]
@@ -335,12 +347,31 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("PlusScaling"));
 		}
 
-		/// <summary>The pause panel Inits its panel elements (played here while the bonus panel is not yet under it); then the "+" button is tapped.</summary>
+		[Fact]
+		public void RateButtonOnThePausePanelOpensTheStorePage()
+		{
+			LoadGame();
+			Frames(2);
+			TapButton(HudArea.GamePanel.UIMiniMap.Button, 0);
+			var console = Console.Out;
+			var log = new System.IO.StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				HudArea.InfoGame.GetComponentInChildren<RateButton>().GetComponent<Button>().OnPointerClick(new PointerEventData());
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.app", log.ToString());
+		}
+
+		/// <summary>The HUD's "+" button is tapped.</summary>
 		static void OpenBonusPanel()
 		{
-			if (EconomyArea.BonusPanelUI.GetComponentInParent<UIPausePanel>() == null) EconomyArea.BonusPanelUI.SetPanelElement(0, false);
 			Frames(5);
-			TapButton(EconomyArea.PlusButton.Button, 0);
+			TapButton(HudArea.GamePanel.PlusButton.Button, 0);
 			Frames(1);
 		}
 
@@ -406,11 +437,6 @@ namespace Game.Tests
 		static PlayerController PlayerForCurrency()
 		{
 			return PlayerController.I;
-		}
-
-		static void ResetStatic(Type type, string field)
-		{
-			type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		}
 	}
 }
