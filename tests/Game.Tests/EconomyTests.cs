@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using AppodealAds.Unity.Api;
 using Bonuses;
-using GameAnalytic;
 using Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -73,7 +72,7 @@ namespace Game.Tests
 				Assert.True(server.Wait(5000));
 				for (int i = 0; i < 100 && !PromoSDK.IsOneShot; i++)
 				{
-					Thread.Sleep(10);
+					Thread.Sleep(50);
 					Frames(1);
 				}
 				Assert.StartsWith("/json/" + Application.identifier + ".json?v=", requested);
