@@ -98,6 +98,7 @@ namespace Game.Tests
 			Frames(3);
 			var joy = JoysticksManager.CharacterMoveJoystick;
 			var touch = new UnityEngine.EventSystems.PointerEventData() { pointerId = 1, position = new Vector2(200f, 200f) };
+			var start = PlayerArea.Player.transform.position;
 			joy.OnPointerDown(touch);
 			touch.position = new Vector2(200f, 400f);
 			joy.OnDrag(touch);
@@ -112,6 +113,8 @@ namespace Game.Tests
 			Assert.True(Vector3.Angle(velocity, expected) < 10f, "velocity " + velocity + " expected " + expected);
 			Assert.Equal(4f, velocity.magnitude, 1);
 			Assert.True(Vector3.Angle(PlayerArea.Player.transform.forward, expected) < 10f);
+			var walked = PlayerArea.Player.transform.position - start;
+			Assert.True(walked.magnitude > 0.5f && Vector3.Angle(walked, expected) < 10f, "walked " + walked);
 			joy.OnPointerUp(touch);
 		}
 

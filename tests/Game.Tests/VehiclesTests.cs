@@ -129,14 +129,15 @@ namespace Game.Tests
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
 			car.AI.enabled = car.Navigation.enabled = true;
-			Frames(2);
+			Frames(30);
 			var mover = PlayerArea.Controller.VehicleControl;
 			VehicleInfo entered = null, left = null;
 			mover.InVeh += v => entered = v;
 			mover.OutVeh += v => left = v;
 
-			mover.ForceSeatInVehicle(car);
-			Frames(2);
+			// The car button, once the player has drawn the pistol (which blocks getting in): the player walks to the door and gets in.
+			TapCarButton();
+			Frames(30);
 			Assert.Same(car, entered);
 			Assert.Same(car, mover.GetVehicle());
 			Assert.Equal(PlayerArea.Player, car.Details.GetDriver());
@@ -145,11 +146,20 @@ namespace Game.Tests
 			Assert.Equal("Player", car.gameObject.tag);
 			Assert.Equal(car.TF, Player.CurrentObjectPlayerControl);
 
-			mover.GetOutOfVehicle();
+			TapCarButton();
 			Frames(30);
 			Assert.Same(car, left);
 			Assert.False(car.Details.IsAnyPassenger());
 			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
+		}
+
+		/// <summary>A touch on the HUD's button that gets in the nearby vehicle or out of the one the player is in.</summary>
+		private static void TapCarButton()
+		{
+			var button = HudArea.GamePanel.CEB.Button;
+			var touch = new PointerEventData { position = button.transform.Find("Button0").position };
+			((IPointerDownHandler)button).OnPointerDown(touch);
+			((IPointerUpHandler)button).OnPointerUp(touch);
 		}
 
 		/// <summary>A touch on the vehicle panel's control button with this id (0 forward, 1 back, 2 left, 3 right).</summary>
