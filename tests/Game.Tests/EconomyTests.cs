@@ -243,7 +243,13 @@ namespace Game.Tests
 			var box = GiftBoxController.Static_CreateGiftBox(gift);
 			Assert.Equal(1, box.Type.OtherID);
 			Assert.True(box.gameObject.activeSelf);
-			GiftBoxController.Static_OpenGiftBox(box);
+			// A tap on the box, set in sight of the camera beside the player.
+			var cam = Camera.main.transform;
+			box.transform.position = cam.position + cam.forward * 6f + cam.right * 4f;
+			StandIn.Engine.PressTouch(0, Camera.main.WorldToScreenPoint(box.Collider.bounds.center));
+			Frames(1);
+			StandIn.Engine.ReleaseTouch(0);
+			Frames(1);
 			Assert.True(activated);
 			Assert.False(box.Collider.enabled);
 			Frames((int)(EconomyArea.GiftBoxWaitAfterOpen * 30) + 5);

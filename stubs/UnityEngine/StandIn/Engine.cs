@@ -61,6 +61,7 @@ namespace StandIn
 			Physics.queriesHitTriggers = true;
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;
+			Input.Reset();
 			PlayerPrefs.Reload();
 			SceneManager.ResetScenes();
 		}
@@ -127,6 +128,7 @@ namespace StandIn
 		public static void Frame(float dt)
 		{
 			Time.Advance(dt);
+			Input.NextFrame();
 			RunStarts();
 			s_FixedAccumulator += Time.deltaTime;
 			int steps = 0;
@@ -157,6 +159,12 @@ namespace StandIn
 			ProcessDestroys();
 			ProcessSceneLoad();
 		}
+
+		/// <summary>A finger touches the screen at this point (pixels), or the finger already down moves there; Input reports it from the next frame.</summary>
+		public static void PressTouch(int fingerId, Vector2 position) { Input.Press(fingerId, position); }
+
+		/// <summary>The finger leaves the screen: Input reports it Ended in the next frame, then no more.</summary>
+		public static void ReleaseTouch(int fingerId) { Input.Release(fingerId); }
 
 		/// <summary>Runs frames until the given unscaled time has passed.</summary>
 		public static void Run(float seconds, float dt = 1f / 30f)
