@@ -12,7 +12,11 @@ namespace Game.Tests
 		{
 			PlayerPrefs.SetString("Money", "1234");
 			Load((int)Scenes.Menu);
-			Frames(5);
+			// The scene loads over a few frames, and the loading panel shows how far it is.
+			Frames(3);
+			Assert.Equal((int)Scenes.Menu, SceneManager.GetActiveScene().buildIndex);
+			Assert.InRange(Find<MenuScript>().LoadingPanel.LoadSlider.value, 0.1f, 0.9f);
+			Frames(2);
 			Assert.Equal(GameScenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
 			Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
 			Assert.Equal(1234, StaticData.PD.Money);

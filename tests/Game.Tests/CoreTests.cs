@@ -18,7 +18,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.SetInt("Tutorial", 1);
 			Load((int)Scenes.Menu);
-			Frames(5);
+			Frames(9);
 			Assert.Equal(GameScenes.Game, SceneManager.GetActiveScene().buildIndex);
 		}
 

@@ -28,8 +28,8 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(int sceneBuildIndex) { Engine.RequestSceneLoad(sceneBuildIndex); }
 		public static void LoadScene(string sceneName) { Engine.RequestSceneLoad(Engine.SceneIndex(sceneName)); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.RequestSceneLoad(sceneBuildIndex); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestSceneLoad(Engine.SceneIndex(sceneName)); }
+		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.RequestSceneLoad(sceneBuildIndex, true); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestSceneLoad(Engine.SceneIndex(sceneName), true); }
 
 		internal static void SetActive(int index)
 		{

@@ -26,6 +26,10 @@ namespace StandIn
 		private static float s_FixedAccumulator;
 		private static int s_PendingScene = -1;
 		private static AsyncOperation s_PendingSceneOperation;
+		private static int s_PendingSceneFrames;
+
+		/// <summary>Frames an async scene load takes before its switch, its progress stepping up to 0.9.</summary>
+		private const int SceneLoadFrames = 4;
 
 		/// <summary>Exceptions thrown by game code during callbacks, logged as the engine logs them.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -510,7 +514,7 @@ namespace StandIn
 
 		// ---- scenes ----
 
-		internal static AsyncOperation RequestSceneLoad(int buildIndex)
+		internal static AsyncOperation RequestSceneLoad(int buildIndex, bool async = false)
 		{
 			if (!s_SceneBuilders.ContainsKey(buildIndex))
 			{
@@ -519,6 +523,7 @@ namespace StandIn
 			}
 			s_PendingScene = buildIndex;
 			s_PendingSceneOperation = new AsyncOperation();
+			s_PendingSceneFrames = async ? SceneLoadFrames : 0;
 			return s_PendingSceneOperation;
 		}
 
@@ -526,6 +531,12 @@ namespace StandIn
 		{
 			if (s_PendingScene < 0) return;
 			var op = s_PendingSceneOperation;
+			if (s_PendingSceneFrames > 0)
+			{
+				s_PendingSceneFrames--;
+				op.SetProgress(0.9f * (SceneLoadFrames - s_PendingSceneFrames) / SceneLoadFrames);
+				return;
+			}
 			if (!op.allowSceneActivation) { op.SetProgress(0.9f); return; }
 			int index = s_PendingScene;
 			s_PendingScene = -1;
