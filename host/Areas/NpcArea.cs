@@ -135,7 +135,7 @@ namespace Host
 			go.tag = "Untagged";
 			var anim = Host.Build.Add<Animator>(go);
 			anim.avatar = new Avatar();
-			anim.runtimeAnimatorController = new AnimatorOverrideController();
+			anim.runtimeAnimatorController = new AnimatorOverrideController(PlayerArea.CharacterAnimatorController());
 			var rb = Host.Build.Add<Rigidbody>(go);
 			rb.isKinematic = false;
 			var cld = Host.Build.Add<CapsuleCollider>(go);

@@ -38,7 +38,7 @@ namespace Host
 			Info = Host.Build.Add<CharacterInfo>(go);
 			var anim = Host.Build.Add<Animator>(go);
 			anim.avatar = new Avatar();
-			anim.runtimeAnimatorController = new AnimatorOverrideController();
+			anim.runtimeAnimatorController = new AnimatorOverrideController(CharacterAnimatorController());
 			Host.Build.Add<Rigidbody>(go);
 			var cld = Host.Build.Add<CapsuleCollider>(go);
 			cld.height = 1.8f;
@@ -64,6 +64,28 @@ namespace Host
 			Host.Build.Add<CharacterEffectReceiver>(go);
 			Host.Build.Add<global::Player>(go);
 			Player = go;
+		}
+
+		/// <summary>The characters' animator controller (player and NPCs): the state events on the fall, get-up, attack and reload states, sent at the end of their clip.</summary>
+		public static RuntimeAnimatorController CharacterAnimatorController()
+		{
+			var controller = new RuntimeAnimatorController();
+			var ends = new[]
+			{
+				new { State = "Fall", Type = CharacterEventAnimator.FallState },
+				new { State = CharAnimHashes.FallBack, Type = CharacterEventAnimator.FallState },
+				new { State = CharAnimHashes.GetUp, Type = CharacterEventAnimator.GetUp },
+				new { State = "Attack", Type = CharacterEventAnimator.Attack },
+				new { State = "Reload", Type = CharacterEventAnimator.Reload },
+			};
+			foreach (var end in ends)
+			{
+				var events = controller.AddStateBehaviour<AnimatorStateEvents>(end.State);
+				events.End = true;
+				events.Type = (int)end.Type;
+				events.NormalTime = 1f;
+			}
+			return controller;
 		}
 
 		/// <summary>The humanoid bones the game asks the animator for, with the hit limbs on them.</summary>

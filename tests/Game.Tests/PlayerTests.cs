@@ -142,11 +142,8 @@ namespace Game.Tests
 			Assert.True(move.IsFallState);
 			Assert.True(PlayerController.I.CheckFallState());
 			Assert.Equal(1, falls);
-			// the fall clip ends, then the get-up clip: the animator's state events
-			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.FallState, default(AnimatorStateInfo), 0);
-			Frames(2);
-			PlayerArea.Info.AW.AnimationEnd((int)CharacterEventAnimator.GetUp, default(AnimatorStateInfo), 0);
-			Frames(2);
+			// the fall clip ends, then the get-up clip (1 s each): the animator's state events get the player up
+			Frames(70);
 			Assert.False(move.IsFallState);
 			Assert.Equal(1, getUps);
 		}

@@ -8,11 +8,13 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Keeps what the game tells the animator: parameters, the state last played per layer, layer
-	/// weights, IK and look-at targets. No state machine runs: no clip moves a bone, no transition is
-	/// taken, no trigger is consumed, no animation event or state behaviour fires. Each frame the played
-	/// state's time advances by Time.deltaTime × speed, so normalizedTime grows by 1 per clip length
-	/// (the controller's clip named as the state, else 1 s). Parameters are known once set; disabling
-	/// the animator resets them to their defaults and forgets the states, unless
+	/// weights, IK and look-at targets. No clip moves a bone, no transition is taken, no trigger is
+	/// consumed, no animation event fires. Each frame the played state's time advances by
+	/// Time.deltaTime × speed, so normalizedTime grows by 1 per clip length (the controller's clip
+	/// named as the state, else 1 s), and the state behaviours the controller holds on the played
+	/// state (this animator's own copies) get OnStateEnter on the first frame, OnStateUpdate on the
+	/// next ones and OnStateExit when another state is played on the layer. Parameters are known once
+	/// set; disabling the animator resets them to their defaults and forgets the states, unless
 	/// keepAnimatorControllerStateOnDisable is set.
 	/// </summary>
 	public class Animator : Behaviour
@@ -52,6 +54,8 @@ namespace UnityEngine
 
 		[NonSerialized] private readonly List<Param> m_Params = new List<Param>();
 		[NonSerialized] private readonly Dictionary<int, LayerState> m_States = new Dictionary<int, LayerState>();
+		[NonSerialized] private readonly Dictionary<int, LayerState> m_Entered = new Dictionary<int, LayerState>();
+		[NonSerialized] private readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> m_Behaviours = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
 		[NonSerialized] private readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
 		[NonSerialized] private int m_LayerCount = 1;
 		[NonSerialized] private readonly Vector3[] m_IKPosition = new Vector3[4];
@@ -290,6 +294,11 @@ namespace UnityEngine
 		{
 			LayerState s;
 			if (!m_States.TryGetValue(layerIndex, out s)) return default(AnimatorStateInfo);
+			return Info(s);
+		}
+
+		private static AnimatorStateInfo Info(LayerState s)
+		{
 			return new AnimatorStateInfo
 			{
 				m_FullPathHash = s.FullHash,
@@ -305,10 +314,46 @@ namespace UnityEngine
 
 		public bool IsInTransition(int layerIndex) { return false; }
 
-		/// <summary>Advances the played states by deltaTime × speed.</summary>
-		public void Update(float deltaTime) { Advance(deltaTime * m_Speed); }
+		/// <summary>Advances the played states by deltaTime × speed and calls their behaviours.</summary>
+		public void Update(float deltaTime)
+		{
+			Advance(deltaTime * m_Speed);
+			RunBehaviours();
+		}
 
-		internal override void EngineUpdate() { Advance(Time.deltaTime * m_Speed); }
+		internal override void EngineUpdate() { Update(Time.deltaTime); }
+
+		/// <summary>Enter for a state played since the last update (after Exit for the one it replaced), else Update.</summary>
+		private void RunBehaviours()
+		{
+			foreach (var kv in m_States.ToArray())
+			{
+				LayerState entered;
+				m_Entered.TryGetValue(kv.Key, out entered);
+				if (entered == kv.Value)
+				{
+					foreach (var b in Behaviours(entered)) b.OnStateUpdate(this, Info(entered), kv.Key);
+					continue;
+				}
+				m_Entered[kv.Key] = kv.Value;
+				if (entered != null) foreach (var b in Behaviours(entered)) b.OnStateExit(this, Info(entered), kv.Key);
+				foreach (var b in Behaviours(kv.Value)) b.OnStateEnter(this, Info(kv.Value), kv.Key);
+			}
+		}
+
+		/// <summary>This animator's copies of the behaviours the controller holds on the state, as the engine makes one set per animator.</summary>
+		private List<StateMachineBehaviour> Behaviours(LayerState s)
+		{
+			var list = new List<StateMachineBehaviour>();
+			if (m_Controller == null) return list;
+			foreach (var b in m_Controller.StateBehaviours(s.ShortHash))
+			{
+				StateMachineBehaviour own;
+				if (!m_Behaviours.TryGetValue(b, out own)) m_Behaviours[b] = own = Instantiate(b);
+				list.Add(own);
+			}
+			return list;
+		}
 
 		private void Advance(float dt)
 		{
@@ -331,6 +376,7 @@ namespace UnityEngine
 				p.Velocity = 0f;
 			}
 			m_States.Clear();
+			m_Entered.Clear();
 			m_LayerWeights.Clear();
 		}
 

@@ -5,10 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>An animator controller asset: only the clips it uses (no states or transitions).</summary>
+	/// <summary>An animator controller asset: only the clips it uses and the behaviours on its states (no transitions).</summary>
 	public class RuntimeAnimatorController : Object
 	{
 		[SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+		[NonSerialized] private readonly List<KeyValuePair<int, StateMachineBehaviour>> m_StateBehaviours = new List<KeyValuePair<int, StateMachineBehaviour>>();
 
 		/// <summary>Stand-in: an empty controller the host fills (Unity builds controllers in the editor).</summary>
 		public RuntimeAnimatorController() { }
@@ -21,6 +22,20 @@ namespace UnityEngine
 		}
 
 		internal virtual AnimationClip[] GetClips() { return (AnimationClip[])m_AnimationClips.Clone(); }
+
+		/// <summary>Stand-in: puts a behaviour on the state so named (in any layer), as the editor does on the asset; the host builds its controllers so.</summary>
+		public T AddStateBehaviour<T>(string stateName) where T : StateMachineBehaviour
+		{
+			var b = ScriptableObject.CreateInstance<T>();
+			m_StateBehaviours.Add(new KeyValuePair<int, StateMachineBehaviour>(Animator.StringToHash(stateName), b));
+			return b;
+		}
+
+		/// <summary>The behaviours on the state with this short name hash; an override controller's are its base's.</summary>
+		internal virtual IEnumerable<StateMachineBehaviour> StateBehaviours(int shortNameHash)
+		{
+			return m_StateBehaviours.Where(kv => kv.Key == shortNameHash).Select(kv => kv.Value);
+		}
 
 		/// <summary>The clips the states play, with their names as the states' source clips (overrides replace only the played clip).</summary>
 		internal virtual IEnumerable<KeyValuePair<AnimationClip, AnimationClip>> EffectiveClips()
@@ -115,6 +130,11 @@ namespace UnityEngine
 		{
 			if (overrides == null) throw new ArgumentNullException("overrides");
 			foreach (var kv in overrides) SetOverride(kv.Key, kv.Value);
+		}
+
+		internal override IEnumerable<StateMachineBehaviour> StateBehaviours(int shortNameHash)
+		{
+			return m_Controller == null ? Enumerable.Empty<StateMachineBehaviour>() : m_Controller.StateBehaviours(shortNameHash);
 		}
 
 		internal override AnimationClip[] GetClips()

@@ -2,8 +2,8 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// Script on an animator state. The stand-in Animator runs no state machine, so these callbacks are
-	/// only called by whoever drives them.
+	/// Script on an animator state (RuntimeAnimatorController.AddStateBehaviour). Each Animator calls its
+	/// own copy when the state it plays is entered, updated and left.
 	/// </summary>
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
