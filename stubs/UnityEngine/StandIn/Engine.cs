@@ -26,6 +26,10 @@ namespace StandIn
 		private static float s_FixedAccumulator;
 		private static int s_PendingScene = -1;
 		private static AsyncOperation s_PendingSceneOperation;
+		private static int s_PendingSceneFrames;
+
+		/// <summary>Frames an async scene load takes before its switch, its progress stepping up to 0.9.</summary>
+		private const int SceneLoadFrames = 4;
 
 		/// <summary>Exceptions thrown by game code during callbacks, logged as the engine logs them.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -61,6 +65,7 @@ namespace StandIn
 			Physics.queriesHitTriggers = true;
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;
+			Input.Reset();
 			PlayerPrefs.Reload();
 			SceneManager.ResetScenes();
 		}
@@ -127,6 +132,7 @@ namespace StandIn
 		public static void Frame(float dt)
 		{
 			Time.Advance(dt);
+			Input.NextFrame();
 			RunStarts();
 			s_FixedAccumulator += Time.deltaTime;
 			int steps = 0;
@@ -157,6 +163,12 @@ namespace StandIn
 			ProcessDestroys();
 			ProcessSceneLoad();
 		}
+
+		/// <summary>A finger touches the screen at this point (pixels), or the finger already down moves there; Input reports it from the next frame.</summary>
+		public static void PressTouch(int fingerId, Vector2 position) { Input.Press(fingerId, position); }
+
+		/// <summary>The finger leaves the screen: Input reports it Ended in the next frame, then no more.</summary>
+		public static void ReleaseTouch(int fingerId) { Input.Release(fingerId); }
 
 		/// <summary>Runs frames until the given unscaled time has passed.</summary>
 		public static void Run(float seconds, float dt = 1f / 30f)
@@ -502,7 +514,6 @@ namespace StandIn
 
 		// ---- scenes ----
 
-		/// <summary>LoadScene switches at the end of this frame; LoadSceneAsync steps its progress over two frames first.</summary>
 		internal static AsyncOperation RequestSceneLoad(int buildIndex, bool async = false)
 		{
 			if (!s_SceneBuilders.ContainsKey(buildIndex))
@@ -512,7 +523,7 @@ namespace StandIn
 			}
 			s_PendingScene = buildIndex;
 			s_PendingSceneOperation = new AsyncOperation();
-			if (!async) s_PendingSceneOperation.SetProgress(0.9f);
+			s_PendingSceneFrames = async ? SceneLoadFrames : 0;
 			return s_PendingSceneOperation;
 		}
 
@@ -520,7 +531,13 @@ namespace StandIn
 		{
 			if (s_PendingScene < 0) return;
 			var op = s_PendingSceneOperation;
-			if (!op.allowSceneActivation || op.progress < 0.9f) { op.SetProgress(Mathf.Min(op.progress + 0.45f, 0.9f)); return; }
+			if (s_PendingSceneFrames > 0)
+			{
+				s_PendingSceneFrames--;
+				op.SetProgress(0.9f * (SceneLoadFrames - s_PendingSceneFrames) / SceneLoadFrames);
+				return;
+			}
+			if (!op.allowSceneActivation) { op.SetProgress(0.9f); return; }
 			int index = s_PendingScene;
 			s_PendingScene = -1;
 			s_PendingSceneOperation = null;
