@@ -41,8 +41,6 @@ namespace Game.Tests
 		public void EnteringACarSwitchesTheCameraAndTheHudToTheVehicleAndLeavingSwitchesBack()
 		{
 			LoadGame();
-			// The traffic's idle cars wait where the player stands; the car button would find them first.
-			VehiclesArea.Traffic.ActiveAllCars(false, true);
 			var car = VehiclesMiscStaticData.CreateVehicle((int)CategoryVehicle.CAR, (int)CarsKinds.SUV, PlayerArea.Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity);
 			Frames(2);
 			var mover = PlayerArea.Controller.VehicleControl;
