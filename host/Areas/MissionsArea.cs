@@ -162,6 +162,16 @@ namespace Host
 			CompletedPanel.RewardAmmoImage = ammoImage;
 
 			FailedPanel = TextPanel<UIMissionFailedInfo>("MissionFailed", world.Canvas, (panel, text) => panel.FailedText = text);
+			UiButton("Close", done.transform, () => CompletedPanel.Active(false));
+			UiButton("Close", FailedPanel.transform, () => FailedPanel.Active(false));
+		}
+
+		/// <summary>A button whose click runs the action, as a listener set in the scene's OnClick list.</summary>
+		private static Button UiButton(string name, Transform parent, UnityAction onClick)
+		{
+			var button = GameScenes.Ui<Button>(name, parent);
+			button.onClick.AddListener(onClick);
+			return button;
 		}
 
 		/// <summary>A hidden panel under the canvas with its line of text ("Text"), which setText hands to the panel.</summary>
@@ -248,6 +258,7 @@ namespace Host
 			Host.Build.Set(getIn, "m_Spawner", car);
 			var targetGo = Host.Build.Go("Target", ride.transform);
 			targetGo.transform.position = new Vector3(40f, 0f, 40f);
+			Host.Build.Add<BoxCollider>(targetGo).size = new Vector3(1f, 2f, 1f);
 			Host.Build.Add<LifeControl>(targetGo);
 			var kill = Host.Build.Add<Kill>("KillTarget", ride.transform);
 			kill.SetTarget(targetGo.transform);
@@ -299,7 +310,10 @@ namespace Host
 			Host.Build.Add<SOLTAZOQuestGiverControl>("SOLTAZOQuestGiverControl", null);
 			var handlers = Host.Build.Go("SOLTAZOHandlers");
 			Host.Build.Add<SOLTAZOAnalytics>(handlers);
-			Host.Build.Add<SOLTAZO_AD>(handlers);
+			var ad = new PriorityADForTaskStates();
+			// NONE and ABANDONED show no ad; start, complete, cancel and fail an interstitial first (AdGenerator's what 0).
+			Host.Build.Set(ad, "m_Priorities", new[] { -1, 0, 0, 0, 0, -1 });
+			Host.Build.Set(Host.Build.Add<SOLTAZO_AD>(handlers), "ad", ad);
 
 			var ui = Host.Build.Ui("QuestGiverPanel", world.Canvas);
 			var panel = Host.Build.Ui("Panel", ui.transform);
@@ -319,6 +333,8 @@ namespace Host
 			QuestGiverUI.RewardText = new[] { GameScenes.Ui<Text>("Reward0", available.transform), GameScenes.Ui<Text>("Reward1", available.transform) };
 			QuestGiverUI.MissionIcon2 = GameScenes.Ui<Image>("Icon2", notAvailable.transform);
 			QuestGiverUI.TimerWait = GameScenes.Ui<Text>("TimerWait", notAvailable.transform);
+			UiButton("Accept", available.transform, QuestGiverUI.AcceptMission);
+			UiButton("Cancel", panel.transform, QuestGiverUI.CancelMission);
 			available.SetActive(false);
 			notAvailable.SetActive(false);
 			panel.SetActive(false);
@@ -335,9 +351,39 @@ namespace Host
 				ID = 0,
 				SecondsDelay = 600f,
 				State = SOLTAZOQuestGiverState.Init,
-				SOLTAZOMiniMissionList = new[] { SOLTAZOTypeMission.Survival }
+				SOLTAZOMiniMissionList = (SOLTAZOTypeMission[])Enum.GetValues(typeof(SOLTAZOTypeMission))
 			});
 			return QuestGiver;
+		}
+
+		/// <summary>
+		/// The pause panel's tasks tab (its panel given): TasksPanelUI with the running job's MissionTaskPanel (texts, icon,
+		/// progress and timer sliders, the timer panel, two reward elements, the skip and restart buttons) and the
+		/// NotAvailableMission panel shown while no job runs.
+		/// </summary>
+		public static TasksPanelUI BuildTasksPanel(GameObject tab)
+		{
+			var taskGo = Host.Build.Ui("MissionTaskPanel", tab.transform);
+			var task = Host.Build.Add<MissionTaskPanel>(taskGo);
+			task.Name = GameScenes.Ui<Text>("Name", taskGo.transform);
+			task.Description = GameScenes.Ui<Text>("Description", taskGo.transform);
+			task.PercentProgress = GameScenes.Ui<Text>("PercentProgress", taskGo.transform);
+			task.Giver = GameScenes.Ui<Text>("Giver", taskGo.transform);
+			task.MissionIcon = GameScenes.Ui<Image>("Icon", taskGo.transform);
+			task.ProgressCount = GameScenes.Ui<Slider>("ProgressCount", taskGo.transform);
+			task.TimerPanel = Host.Build.Ui("TimerPanel", taskGo.transform);
+			task.Timer = GameScenes.Ui<Text>("Timer", task.TimerPanel.transform);
+			task.ProgressTimer = GameScenes.Ui<Slider>("ProgressTimer", task.TimerPanel.transform);
+			task.RewardElements = new[] { Host.Build.Ui("Reward0", taskGo.transform), Host.Build.Ui("Reward1", taskGo.transform) };
+			task.RewardText = Array.ConvertAll(task.RewardElements, e => GameScenes.Ui<Text>("Text", e.transform));
+			var notAvailable = Host.Build.Ui("NotAvailableMission", tab.transform);
+			GameScenes.Ui<Text>("Text", notAvailable.transform);
+			var tasks = Host.Build.Add<TasksPanelUI>(tab);
+			tasks.MissionTaskPanel = task;
+			Host.Build.Set(tasks, "NotAvailableMission", notAvailable);
+			UiButton("Skip", taskGo.transform, task.Skip);
+			UiButton("Restart", taskGo.transform, tasks.ClickRestartButton);
+			return tasks;
 		}
 
 		/// <summary>

@@ -1,10 +1,11 @@
 /*
  * Runs the one side job (SOLTAZO mission) that a quest giver hands out. GetNewMission builds a job
  * of one of the giver's types; StartMission runs it: kills, wrecked cars, stolen cars and course
- * checkpoints (CheckpointsCars) count towards TargetCount, a per-second TimerController tick counts
- * the time down. Reaching the count (or outliving the timer in Survival) completes the job and pays
- * the reward; the timer running out or the player's death fails it. Every outcome is raised as an
- * event for the givers and passed to the ITaskEventsHandler components in the scene (analytics, ads).
+ * checkpoints (CheckpointsCars) count towards TargetCount, a TimerController tick (at most a second
+ * apart) counts the time left from the time passed. Reaching the count (or outliving the timer in
+ * Survival) completes the job and pays the reward; the timer running out or the player's death fails
+ * it. Every outcome is raised as an event for the givers and passed to the ITaskEventsHandler
+ * components in the scene (analytics, ads).
  */
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace SOLTAZO
         private static int m_TimerID = TimerController.NULL_ID;
         private static TriggerZone m_CheckPoint;
         private static readonly HashSet<VehicleInfo> m_StolenCars = new HashSet<VehicleInfo>();
-        private static readonly TimeSpan m_Second = TimeSpan.FromSeconds(1);
+        private static float m_StartTime;
 
         /// <summary>
         /// Идёт задание
@@ -137,6 +138,7 @@ namespace SOLTAZO
             m_Info.CurrentTimer = m_Info.TargetTimer;
             m_StolenCars.Clear();
             m_IsTask = true;
+            m_StartTime = Time.time;
 
             UnitStaticEvents.Death += OnDeath;
             GlobalEventInGame.PlayerIsDeath += OnPlayerDeath;
@@ -244,10 +246,10 @@ namespace SOLTAZO
             if (!m_IsTask)
                 return;
 
-            m_Info.CurrentTimer -= m_Second;
+            m_Info.CurrentTimer = m_Info.TargetTimer - TimeSpan.FromSeconds(Time.time - m_StartTime);
             if (m_Info.CurrentTimer > TimeSpan.Zero)
             {
-                m_TimerID = TimerController.StaticAddTimer(1f, Tick);
+                m_TimerID = TimerController.StaticAddTimer(Mathf.Min(1f, (float)m_Info.CurrentTimer.TotalSeconds), Tick);
                 return;
             }
 

@@ -4,8 +4,11 @@ using System.Reflection;
 using Host;
 using PrilaVan;
 using SOLTAZO;
+using Advertising;
+using AppodealAds.Unity.Api;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -18,7 +21,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The parts of this area that stand on their own, in a scene of their own (the whole game scene needs
-		/// the player and the HUD of other areas; the pause panel stands in for the HUD's here).
+		/// the player and the HUD of other areas; the pause panel stands in for the HUD's here, for the arrow).
 		/// </summary>
 		private static void LoadParts(bool story = false)
 		{
@@ -30,7 +33,6 @@ namespace Game.Tests
 				MissionsArea.BuildDialogs(world);
 				MissionsArea.BuildMissionPanels(world);
 				MissionsArea.BuildCheckPointArrow(world);
-				MissionsArea.BuildQuestGiver(world);
 				if (story) MissionsArea.BuildStory();
 			});
 			StaticData.LoadPlayerData();
@@ -58,6 +60,32 @@ namespace Game.Tests
 		{
 			button.Click(0, true);
 			button.Click(0, false);
+		}
+
+		/// <summary>A click on the button at the path under the object.</summary>
+		private static void Click(Component parent, string path)
+		{
+			parent.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		}
+
+		/// <summary>The player walks into the quest giver's zone and out again (a walk is a move of the player).</summary>
+		private static void VisitGiver()
+		{
+			var player = PlayerArea.Player.transform;
+			var from = player.position;
+			player.position = MissionsArea.QuestGiver.transform.position;
+			Frames(2);
+			player.position = from;
+			Frames(2);
+		}
+
+		/// <summary>The game scene with the job the giver offers taken by its accept button.</summary>
+		private static SOLTAZOQuestGiver AcceptJob()
+		{
+			LoadGame();
+			VisitGiver();
+			Click(MissionsArea.QuestGiverUI, "Panel/Available/Accept");
+			return MissionsArea.QuestGiver;
 		}
 
 		private static Transform ArrowTarget()
@@ -163,44 +191,127 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void QuestGiverOffersASideJobRunsItAndKeepsItsCooldownAcrossASave()
+		public void TheQuestGiversOfferIsCancelledAndAcceptedByItsButtons()
 		{
-			LoadParts();
+			LoadGame();
+			var ui = MissionsArea.QuestGiverUI;
+			var panel = ui.transform.Find("Panel").gameObject;
 			var giver = MissionsArea.QuestGiver;
 			Assert.Equal(SOLTAZOQuestGiverState.Ready, giver.Info.State);
+			VisitGiver();
+			Assert.True(panel.activeSelf);
+			Assert.Equal(giver.Info.MissionInfo.Name, ui.Name.text);
+			Click(ui, "Panel/Cancel");
+			Assert.False(panel.activeSelf);
+			Assert.False(SOLTAZOMissionControl.CheckIsTask);
 
-			SOLTAZOQuestGiverControl.Enter(giver);
-			var ui = MissionsArea.QuestGiverUI;
-			Assert.True(ui.IsActive);
-			Assert.Equal("Survival", ui.Name.text);
-			Assert.Equal(giver.Info.MissionInfo.TargetTimer.ToString(), ui.Timer.text);
-
-			ui.AcceptMission();
+			VisitGiver();
+			Assert.True(panel.activeSelf);
+			Click(ui, "Panel/Available/Accept");
+			Assert.False(panel.activeSelf);
 			Assert.True(SOLTAZOMissionControl.CheckIsTask);
 			Assert.Equal(SOLTAZOQuestGiverState.MissionStart, giver.Info.State);
-			Assert.Contains("SOLTAZO:{ Survival " + TaskParams.GetStateString(TaskDefStates.START) + " }", UserAnalytics.SentMessages);
+			Assert.Contains("SOLTAZO:{ " + giver.Info.MissionInfo.TypeMission + " " + TaskParams.GetStateString(TaskDefStates.START) + " }", UserAnalytics.SentMessages);
+		}
 
-			Frames(30 * 125);
+		[Fact]
+		public void TheRunningJobIsShownInThePausePanelsTasksTabAndSkippedThere()
+		{
+			var giver = AcceptJob();
+			Press(HudArea.GamePanel.UIMiniMap.Button);
+			var tab = HudArea.InfoGame.TabButtons[1];
+			tab.OnPointerClick(new PointerEventData());
+			var tasks = tab.Panel.GetComponent<TasksPanelUI>();
+			Assert.True(tasks.MissionTaskPanel.gameObject.activeInHierarchy);
+			Assert.Equal(giver.Info.MissionInfo.Name, tasks.MissionTaskPanel.Name.text);
+			Assert.Equal("+" + giver.Info.MissionInfo.Reward.Rewards.Values.First(), tasks.MissionTaskPanel.RewardText[0].text);
+
+			Click(tasks, "MissionTaskPanel/Skip");
 			Assert.False(SOLTAZOMissionControl.CheckIsTask);
+			Assert.False(tasks.MissionTaskPanel.gameObject.activeSelf);
+			Assert.True(tasks.transform.Find("NotAvailableMission").gameObject.activeSelf);
+			Assert.Equal(SOLTAZOQuestGiverState.Ready, giver.Info.State);
+			HudArea.InfoGame.Active(false);
+			Frames(30);
+		}
+
+		/// <summary>Any job the giver offers ends when its time is up (the time runs 10 times faster here, a third of a second a frame).</summary>
+		[Fact]
+		public void ASideJobEndsWhenItsTimeIsUpWithinAFrame()
+		{
+			var giver = AcceptJob();
+			double time = giver.Info.MissionInfo.TargetTimer.TotalSeconds;
+			float start = Time.time;
+			Time.timeScale = 10f;
+			while (SOLTAZOMissionControl.CheckIsTask && Time.time - start < time * 2) Frames(1);
+			// The last tick fires on the frame after the time is up.
+			Assert.InRange(Time.time - start, time, time + 2 * Time.deltaTime);
+		}
+
+		/// <summary>
+		/// A course job (the courier's, or a race) offered by the giver, taken, walked through its checkpoints (the
+		/// engine stand-in does not move a car by its wheels' torque) and paid; the giver's cooldown then holds across a save.
+		/// </summary>
+		[Fact]
+		public void ACourseJobIsOfferedGoneThroughItsCheckpointsAndPaidAndItsCooldownIsKeptAcrossASave()
+		{
+			var courses = new[] { SOLTAZOTypeMission.Courier, SOLTAZOTypeMission.AutoRace, SOLTAZOTypeMission.MotoRace };
+			LoadGame();
+			for (int i = 0; i < 50 && !courses.Contains(MissionsArea.QuestGiver.Info.MissionInfo.TypeMission); i++) LoadGame();
+			var giver = MissionsArea.QuestGiver;
+			int money = PlayerController.I.ControlCurrency.Money;
+			int reward = giver.Info.MissionInfo.Reward.Rewards.Values.First();
+			VisitGiver();
+			Click(MissionsArea.QuestGiverUI, "Panel/Available/Accept");
+			var player = PlayerArea.Player.transform;
+			for (int i = 0; i < 20 && SOLTAZOMissionControl.CheckIsTask; i++)
+			{
+				Assert.Same(CheckpointsCars.I.MainCheckPoint.transform, ArrowTarget());
+				player.position = CheckpointsCars.I.MainCheckPoint.transform.position;
+				Frames(2);
+			}
 			Assert.Equal(SOLTAZOQuestGiverState.Wait, giver.Info.State);
-			Assert.Contains("SOLTAZO:{ Survival " + TaskParams.GetStateString(TaskDefStates.COMPLETE) + " }", UserAnalytics.SentMessages);
+			Assert.Equal(money + reward, PlayerController.I.ControlCurrency.Money);
 			long done = StaticData.PD.QuestGiverTimers[0];
 			Assert.True(done > 0);
 
 			StaticData.PD.QuestGiverTimers[0] = 0;
-			StaticData.LoadPlayerData();
+			LoadGame();
 			Assert.Equal(done, StaticData.PD.QuestGiverTimers[0]);
-			LoadParts();
 			Assert.Equal(SOLTAZOQuestGiverState.Wait, MissionsArea.QuestGiver.Info.State);
-			SOLTAZOQuestGiverControl.Enter(MissionsArea.QuestGiver);
-			Assert.True(GameObject.Find("NotAvailable").activeSelf);
+			VisitGiver();
+			Assert.True(MissionsArea.QuestGiverUI.transform.Find("Panel/NotAvailable").gameObject.activeSelf);
 			Assert.StartsWith("09:", MissionsArea.QuestGiverUI.TimerWait.text);
 		}
 
+		/// <summary>The test plays the SDK's part: both ad types are loaded, and the job's start asks for an interstitial first (its priority 0).</summary>
 		[Fact]
-		public void AWaypointMissionStepsThroughItsTasksWithTheArrowAndCompletingItSavesItAndStartsTheNext()
+		public void ASideJobsStartAsksTheAdServiceByItsPriority()
 		{
-			LoadGame();
+			Appodeal.LoadedTypes = Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO;
+			try
+			{
+				LoadGame();
+				var shown = AdType.NONE;
+				((IAdvertCernel)EconomyArea.AdBackEnd).ChangeState += s => { if (s.StateAdvert == StateAdvert.Begin) shown = s.AdvertType; };
+				VisitGiver();
+				Click(MissionsArea.QuestGiverUI, "Panel/Available/Accept");
+				Assert.Equal(AdType.INTERSTITIAL, shown);
+			}
+			finally
+			{
+				Appodeal.LoadedTypes = 0;
+			}
+		}
+
+		[Fact]
+		public void AWaypointMissionLeadsToItsTargetShotWithTheAttackButtonItsPanelClosesByItsButtonAndTheNextStarts()
+		{
+			// No traffic car (their pool stands at the player's start) in the line of fire.
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
+			VehiclesArea.Traffic.enabled = false;
+			Frames(5);
 			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
 			var partner = GameObject.Find("Partner(Clone)");
 			var point = Find<IBotMission>().GetCurrentTarget();
@@ -222,11 +333,24 @@ namespace Game.Tests
 			Assert.IsType<Kill>(kill);
 			Assert.Same(kill.Target(), ArrowTarget());
 			int money = PlayerController.I.ControlCurrency.Money;
-			kill.Target().GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			// The player shoots the target with the launcher: aim, the target in the crosshair, the attack button.
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.Decider, 5);
+			PlayerController.I.ControlWeapon.SetCurrentWeapon(WeaponsKinds.Decider);
+			Frames(5);
+			Press(HudArea.GamePanel.CharacterPanel.ControlButtons);
 			Frames(2);
+			var cam = Camera.main.transform;
+			kill.Target().position = cam.position + cam.forward * 18f;
+			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudArea.GamePanel.CharacterPanel.ButtonAttack);
+			attack.Click(ButtonAttack.Char, true);
+			Frames(30);
+			attack.Click(ButtonAttack.Char, false);
+			Assert.False(kill.Target().GetComponent<LifeControl>().Lived);
 			Assert.True(MissionsArea.CompletedPanel.IsActive);
 			Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
 			Assert.Null(ArrowTarget());
+			Click(MissionsArea.CompletedPanel, "Close");
+			Assert.False(MissionsArea.CompletedPanel.gameObject.activeSelf);
 			Frames(30);
 			Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSIONM1"));
 			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
