@@ -307,10 +307,8 @@ namespace Game.Tests
 		[Fact]
 		public void AWaypointMissionLeadsToItsTargetShotWithTheAttackButtonItsPanelClosesByItsButtonAndTheNextStarts()
 		{
-			// No traffic car (their pool stands at the player's start) in the line of fire.
 			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
-			VehiclesArea.Traffic.enabled = false;
 			Frames(5);
 			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
 			var partner = GameObject.Find("Partner(Clone)");
