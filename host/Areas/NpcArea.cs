@@ -145,7 +145,8 @@ namespace Host
 			Transform spine, chest;
 			Skeleton(go.transform, out spine, out chest);
 			var body = Host.Build.Add<SkinnedMeshRenderer>("Body", go.transform);
-			body.sharedMesh = new Mesh();
+			// the body's box, the size of the collider, as the model's mesh gives it
+			body.sharedMesh = new Mesh { bounds = new Bounds(cld.center, new Vector3(0.6f, 1.8f, 0.6f)) };
 			body.sharedMaterial = new Material((Shader)null);
 			Host.Build.Add<NavMeshAgent>(go);
 			Host.Build.Add<CharacterInfo>(go);

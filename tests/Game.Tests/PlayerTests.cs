@@ -92,6 +92,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AutoAimTakesThePedestrianAheadAndTheShotHitsIt()
+		{
+			var buttons = TakeAGun(WeaponsKinds.G_17);
+			// one pedestrian, 1.2 m off the crosshair: a straight shot passes it by
+			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
+			foreach (var other in Object.FindObjectsOfType<WalkerController>())
+				if (other.gameObject != npc.gameObject) other.gameObject.SetActive(false);
+			var cam = Camera.main.transform;
+			var at = cam.position + cam.forward * 15f + cam.right * 1.2f;
+			npc.transform.position = new Vector3(at.x, 0f, at.z);
+			buttons.Click(ButtonAttack.Char, true);
+			Frames(2);
+			Assert.Same(npc.transform, PlayerArea.Info.CombatControl.Target);
+			Frames(30);
+			buttons.Click(ButtonAttack.Char, false);
+			Assert.True(npc.CurrentHealth < npc.MaxHealth);
+		}
+
+		[Fact]
 		public void TheMoveJoystickWalksThePlayerAlongTheCameraForward()
 		{
 			LoadGame();
