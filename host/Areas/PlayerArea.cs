@@ -144,7 +144,7 @@ namespace Host
 
 			var choose = Host.Build.Add<ChooseWeaponController>(Host.Build.Go("ChooseWeaponController", root.transform));
 			var inGame = GameScenes.Ui<UIPanelChooseWeaponInGame>("ChooseWeaponInGame", world.Canvas);
-			inGame.ButtonsChooseWeapon = GameScenes.Ui<UIPointerDownUpElements>("ButtonsChooseWeapon", inGame.transform);
+			inGame.ButtonsChooseWeapon = HudArea.Buttons("ButtonsChooseWeapon", inGame.transform, inGame.Left, inGame.Right, inGame.Center);
 			inGame.LabelCountAmmoInGame = GameScenes.Ui<Text>("LabelCountAmmo", inGame.transform);
 			var inPauseGo = Host.Build.Ui("ChooseWeaponInPause", world.Canvas);
 			inPauseGo.SetActive(false);

@@ -39,6 +39,17 @@ namespace Game.Tests
 			Assert.Equal((int)WeaponsKinds.Decider, PlayerArea.Info.CombatControl.CurrentTypeWeapon);
 		}
 
+		[Fact]
+		public void TheChooserButtonsSwitchToTheNextAndThePreviousWeapon()
+		{
+			TakeAGun();
+			var chooser = HudArea.GamePanel.ChooseWeaponPanel;
+			Press(chooser.ButtonsChooseWeapon, chooser.Left);
+			Assert.Equal((int)WeaponsKinds.G_17, Weapons.CurrentWeapon.TYPE);
+			Press(chooser.ButtonsChooseWeapon, chooser.Right);
+			Assert.Equal((int)WeaponsKinds.Decider, Weapons.CurrentWeapon.TYPE);
+		}
+
 		/// <summary>The game scene with the gun (the launcher unless told) and 5 rounds in the player's hands and no traffic car driving into its line of fire; gives the attack button.</summary>
 		private static UIPointerDownUpElements TakeAGun(WeaponsKinds gun = WeaponsKinds.Decider)
 		{
