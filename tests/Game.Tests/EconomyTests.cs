@@ -121,6 +121,9 @@ namespace Game.Tests
 			Assert.Equal(0, info.WatchedCount);
 			Assert.Equal(500, player.ControlCurrency.Money);
 			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><JetPack><Ads><NoLoad><No>"));
+			var message = (UIMessageForUser)Field(ControllerMessageForUser.I, "UIMessagePanel");
+			Assert.True(message.gameObject.activeSelf);
+			Assert.Contains("ADVERTISING IS NOT LOADED", ((Text)Field(Field(message, "m_AttentionWindow"), "m_Text")).text);
 		}
 
 		[Fact]
