@@ -27,6 +27,17 @@ namespace Game.Tests
 			GameObject.Find(name).GetComponent<Button>().OnPointerClick(new PointerEventData());
 		}
 
+		/// <summary>The pause's tab panel by the minimap's button, then its settings by the settings button.</summary>
+		private static void OpenSettings()
+		{
+			var minimap = HudArea.GamePanel.UIMiniMap.Button;
+			var data = new PointerEventData { position = minimap.GetButtonInfo(0).TriggerTarget.rectTransform.position };
+			((IPointerDownHandler)minimap).OnPointerDown(data);
+			((IPointerUpHandler)minimap).OnPointerUp(data);
+			Click("SettingsButton");
+			Frames(1);
+		}
+
 		private static bool Active(string name)
 		{
 			var settings = Find<SettingsPanel>().transform;
@@ -37,6 +48,7 @@ namespace Game.Tests
 		public void SoundAndMusicSwitchesReachAudioControllerAndAreSaved()
 		{
 			StartGame();
+			OpenSettings();
 
 			Click("SoundOnButton");
 			Click("MusicOnButton");
@@ -60,6 +72,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.SetString("Sound", "0");
 			StartGame();
+			OpenSettings();
 
 			Assert.Equal(0f, AudioController.SoundVolume);
 			Assert.Equal(1f, AudioController.MusicVolume);
@@ -74,6 +87,7 @@ namespace Game.Tests
 			Load(GameScenes.Game);
 			StaticData.LoadPlayerData();
 			Frames(1);
+			OpenSettings();
 			var settings = Find<SettingsPanel>().transform;
 			var look = settings.Find("LookSlider").GetComponent<Slider>();
 			var attack = settings.Find("LookAttackSlider").GetComponent<Slider>();

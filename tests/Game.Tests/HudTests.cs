@@ -115,10 +115,37 @@ namespace Game.Tests
 			Assert.True(HudArea.InfoGame.TabButtons[0].Panel.activeSelf);
 			Assert.False(HudArea.GamePanel.gameObject.activeSelf);
 			Assert.Equal(0f, Time.timeScale);
-			HudArea.InfoGame.Active(false);
+			Click(HudArea.InfoGame.transform, "CloseButton");
 			Assert.False(HudArea.PausePanel.gameObject.activeSelf);
 			Assert.True(HudArea.GamePanel.gameObject.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
+		}
+
+		private static void Click(Transform parent, string button)
+		{
+			parent.Find(button).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData());
+		}
+
+		[Fact]
+		public void ThePausePanelsMenuButtonSavesAndGoesBackToTheMenuAndItsSettingsButtonOpensTheSettings()
+		{
+			PlayerPrefs.SetInt("Tutorial", 1);
+			LoadGame();
+			Frames(2);
+			Touch(HudArea.GamePanel.UIMiniMap.Button, 0);
+			Assert.False(CoreArea.Settings.gameObject.activeInHierarchy);
+			Click(HudArea.Right.transform, "SettingsButton");
+			Assert.True(CoreArea.Settings.gameObject.activeInHierarchy);
+			Click(CoreArea.Settings.transform, "CloseButton");
+			Assert.False(CoreArea.Settings.gameObject.activeInHierarchy);
+
+			PlayerController.I.ControlCurrency.Money = 4321;
+			Click(HudArea.Right.transform, "MenuButton");
+			Frames(1);
+			Assert.Equal((int)Scenes.Menu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+			Frames(10);
+			Assert.Equal(GameScenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal(4321, PlayerController.I.ControlCurrency.Money);
 		}
 
 		[Theory]
