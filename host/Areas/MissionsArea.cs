@@ -238,6 +238,8 @@ namespace Host
 			var reach = Part(root, "Part_1", new Vector3(5f, 0f, 5f));
 			var point = Host.Build.Add<Destination>("Point", reach.transform);
 			point.transform.position = pointAt;
+			HudArea.Mapped(point.gameObject, "MissionPoint", Maps.PriorityMapIcon.Mission);
+			Host.Build.Add<MapMissionObject>(point.gameObject);
 			Host.Build.Set(reach, "m_Tasks", new List<SimpleWaypoint> { point });
 
 			var ride = Part(root, "Part_2", pointAt);

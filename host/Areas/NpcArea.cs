@@ -99,7 +99,10 @@ namespace Host
 			siren.playOnAwake = false;
 			siren.loop = true;
 			siren.clip = Art<AudioClip>("Siren");
-			details.PoliceFlasher = new Flasher { Source = siren };
+			// the siren's map icon, shown while the siren is on
+			var mapped = HudArea.Mapped(go, "PoliceCar", Maps.PriorityMapIcon.High);
+			mapped.enabled = false;
+			details.PoliceFlasher = new Flasher { Source = siren, MapObj = mapped };
 		}
 
 		/// <summary>A grid of straight pedestrian lanes (along x and along z), linked end to end to the lane beside them.</summary>
@@ -164,7 +167,9 @@ namespace Host
 			Host.Build.Add<CharacterCombat>(go);
 			Host.Build.Add<CharacterInventory>(go);
 			Host.Build.Add<CharacterEffectReceiver>(go);
-			Host.Build.Add<Character>(go);
+			var character = Host.Build.Add<Character>(go);
+			// a cop's map icon (Character shows it while the police hunt the player)
+			if (cop) Host.Build.Set(character, "MapObj", HudArea.Mapped(go, "Cop", Maps.PriorityMapIcon.High));
 			var audio = Host.Build.Add<AudioSource>(go);
 			audio.playOnAwake = false;
 			Host.Build.Add<CharacterSoundControl>(go);

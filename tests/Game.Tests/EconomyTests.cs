@@ -143,6 +143,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheTankBonusMarksItsTankOnTheMinimap()
+		{
+			LoadGame();
+			OpenBonusPanel();
+			PlayerForCurrency().ControlCurrency.Money = 100000;
+			ChooseBonus(BonusTypes.Tank);
+			TapButton(BuyWindowButtons(), 1);
+			Frames(2);
+			var mark = Array.Find(HudArea.GamePanel.UIMiniMap.MinimapIconsRoot.GetComponentsInChildren<Maps.MiniMapIcon>(), i => i.Icon.sprite.name == "MarkCAR");
+			Assert.True(mark != null && mark.ActiveSelf);
+		}
+
+		[Fact]
 		public void WeaponShopSellsForMoneyOrGemsAndRefusesWithoutEnough()
 		{
 			StaticData.LoadPlayerData();

@@ -201,6 +201,23 @@ namespace Game.Tests
 			Assert.False(Icon(near).ActiveSelf);
 		}
 
+		[Fact]
+		public void TheMinimapShowsACopsIconAndThePoliceCarsWhileItsSirenIsOn()
+		{
+			LoadGame();
+			VehiclesArea.Traffic.ActiveAllCars(false, true);
+			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
+			NpcArea.Police.Stars = 2;
+			Frames(150);
+			var cop = Array.Find(UnityEngine.Object.FindObjectsOfType<NPC_HumanAI_Townspeople>(), c => c.IsCop);
+			Assert.True(Icon(cop.GetComponent<MappedObject>()).ActiveSelf);
+			var car = Array.Find(UnityEngine.Object.FindObjectsOfType<GroundVehDetails>(), d => d.Police);
+			Assert.True(Icon(car.PoliceFlasher.MapObj).ActiveSelf);
+			NpcArea.Police.Stars = 0;
+			Frames(35);
+			Assert.False(Icon(car.PoliceFlasher.MapObj).ActiveSelf);
+		}
+
 		private static MappedObject Mapped(string name, Vector3 position, PriorityMapIcon priority)
 		{
 			var go = new GameObject(name);

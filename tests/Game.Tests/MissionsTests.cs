@@ -287,6 +287,11 @@ namespace Game.Tests
 			Frames(2);
 			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
 			Frames(10);
+			// the unloaded ad's message pauses the game until its OK is tapped
+			var ok = Find<UIMessageForUser>().Button;
+			ok.Click(2, true);
+			ok.Click(2, false);
+			Frames(10);
 			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
 			Frames(3);
 
