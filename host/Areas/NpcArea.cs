@@ -152,7 +152,7 @@ namespace Host
 			body.sharedMesh = new Mesh { bounds = new Bounds(cld.center, new Vector3(0.6f, 1.8f, 0.6f)) };
 			body.sharedMaterial = new Material((Shader)null);
 			Host.Build.Add<NavMeshAgent>(go);
-			Host.Build.Add<CharacterInfo>(go);
+			Host.Build.Set(Host.Build.Add<CharacterInfo>(go), "m_CanTargetable", TargetableOptions.TargetableWithHPBar);
 			Host.Build.Add<LifeControl>(go);
 			Host.Build.Add<ThirdPersonCharacter>(go);
 			var ik = Host.Build.Add<IKController>(go);

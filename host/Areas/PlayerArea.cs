@@ -114,15 +114,21 @@ namespace Host
 			var targetInfo = Host.Build.Add<ControllerTargetInfo>("ControllerTargetInfo", root.transform);
 			var targetUi = GameScenes.Ui<UITargetInfo>("TargetInfo", world.Canvas);
 			targetUi.InfoBar = GameScenes.Ui<UITargetInfoBar>("InfoBar", targetUi.transform);
-			Host.Build.Set(targetUi.InfoBar, "Slider", GameScenes.Ui<UISlider>("Slider", targetUi.InfoBar.transform));
+			var health = GameScenes.Ui<UISlider>("Slider", targetUi.InfoBar.transform);
+			health.Slider = GameScenes.Ui<Slider>("Bar", health.transform);
+			Host.Build.Set(targetUi.InfoBar, "Slider", health);
 			targetUi.AimBar = GameScenes.Ui<UIAimPanel>("AimBar", targetUi.transform);
 			Host.Build.Set(targetUi.AimBar, "m_Aim1", AimScaling("Aim1", targetUi.AimBar.transform));
 			Host.Build.Set(targetUi.AimBar, "m_Aim2", AimScaling("Aim2", targetUi.AimBar.transform));
 			Host.Build.Set(targetUi.AimBar, "m_Aim3", Host.Build.Ui("Aim3", targetUi.AimBar.transform));
 			Host.Build.Set(targetUi.AimBar, "m_AutoAimZone", Host.Build.Ui("AutoAimZone", targetUi.AimBar.transform).GetComponent<RectTransform>());
 			targetInfo.UI = targetUi;
-			var getTarget = Host.Build.Add<GetTarget>("GetTarget", root.transform);
+			Host.Build.Set(targetInfo, "m_HpBarInit", true);
+			// the target under the crosshair: a ray along the view, taking a target by its hit limbs (triggers)
+			var getTarget = Host.Build.Add<UserGetAimTarget>("GetTarget", root.transform);
 			Host.Build.Set(getTarget, "target", fireStart.transform);
+			Host.Build.Set(getTarget, "m_TargetInfo", targetInfo);
+			Host.Build.Set(getTarget, "m_AimCastOptions", new PhysicsCastData { TypeCast = PhysicsCast.Ray, Trigger = QueryTriggerInteraction.Collide });
 
 			var controller = Host.Build.Add<PlayerController>(Host.Build.Go("PlayerController", root.transform));
 			controller.PlayerTarget = Info;

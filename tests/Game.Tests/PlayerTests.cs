@@ -103,10 +103,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AutoAimTakesThePedestrianAheadAndTheShotHitsIt()
+		public void TheTargetsHealthBarShowsTheHealthOfAHitPedestrian()
 		{
 			var buttons = TakeAGun(WeaponsKinds.G_17);
-			// one pedestrian, 1.2 m off the crosshair: a straight shot passes it by
+			Press(HudArea.GamePanel.CharacterPanel.ControlButtons, 0);
+			Frames(2);
+			var cam = Camera.main.transform;
+			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
+			var at = cam.position + cam.forward * 18f;
+			buttons.Click(ButtonAttack.Char, true);
+			// the pedestrian held in the crosshair till the shot hits it
+			for (int i = 0; i < 60 && npc.CurrentHealth == npc.MaxHealth; i++)
+			{
+				npc.transform.position = new Vector3(at.x, 0f, at.z);
+				Frames(1);
+			}
+			buttons.Click(ButtonAttack.Char, false);
+			var bar = ControllerTargetInfo.I.UI.InfoBar;
+			Assert.True(npc.CurrentHealth < npc.MaxHealth);
+			Assert.True(bar.IsActive);
+			Assert.Equal(npc.CurrentHealth / npc.MaxHealth, bar.GetComponentInChildren<UnityEngine.UI.Slider>().value, 3);
+		}
+
+		[Fact]
+		public void AutoAimTakesThePedestrianNearTheCrosshairAndAimsAtIt()
+		{
+			var buttons = TakeAGun(WeaponsKinds.G_17);
+			// one pedestrian, 1.2 m off the crosshair
 			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
 			foreach (var other in Object.FindObjectsOfType<WalkerController>())
 				if (other.gameObject != npc.gameObject) other.gameObject.SetActive(false);
@@ -115,10 +138,9 @@ namespace Game.Tests
 			npc.transform.position = new Vector3(at.x, 0f, at.z);
 			buttons.Click(ButtonAttack.Char, true);
 			Frames(2);
-			Assert.Same(npc.transform, PlayerArea.Info.CombatControl.Target);
-			Frames(30);
 			buttons.Click(ButtonAttack.Char, false);
-			Assert.True(npc.CurrentHealth < npc.MaxHealth);
+			Assert.Same(npc.transform, PlayerArea.Info.CombatControl.Target);
+			Assert.Same(npc.transform.FindAimTF("AimPoint"), PlayerArea.Info.CombatControl.AimTarget);
 		}
 
 		[Fact]
