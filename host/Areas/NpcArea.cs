@@ -99,7 +99,10 @@ namespace Host
 			siren.playOnAwake = false;
 			siren.loop = true;
 			siren.clip = Art<AudioClip>("Siren");
-			details.PoliceFlasher = new Flasher { Source = siren };
+			// the siren's map icon, shown while the siren is on
+			var mapped = HudArea.Mapped(go, "PoliceCar", Maps.PriorityMapIcon.High);
+			mapped.enabled = false;
+			details.PoliceFlasher = new Flasher { Source = siren, MapObj = mapped };
 		}
 
 		/// <summary>A grid of straight pedestrian lanes (along x and along z), linked end to end to the lane beside them.</summary>
@@ -145,10 +148,11 @@ namespace Host
 			Transform spine, chest;
 			Skeleton(go.transform, out spine, out chest);
 			var body = Host.Build.Add<SkinnedMeshRenderer>("Body", go.transform);
-			body.sharedMesh = new Mesh();
+			// the body's box, the size of the collider, as the model's mesh gives it
+			body.sharedMesh = new Mesh { bounds = new Bounds(cld.center, new Vector3(0.6f, 1.8f, 0.6f)) };
 			body.sharedMaterial = new Material((Shader)null);
 			Host.Build.Add<NavMeshAgent>(go);
-			Host.Build.Add<CharacterInfo>(go);
+			Host.Build.Set(Host.Build.Add<CharacterInfo>(go), "m_CanTargetable", TargetableOptions.TargetableWithHPBar);
 			Host.Build.Add<LifeControl>(go);
 			Host.Build.Add<ThirdPersonCharacter>(go);
 			var ik = Host.Build.Add<IKController>(go);
@@ -163,7 +167,9 @@ namespace Host
 			Host.Build.Add<CharacterCombat>(go);
 			Host.Build.Add<CharacterInventory>(go);
 			Host.Build.Add<CharacterEffectReceiver>(go);
-			Host.Build.Add<Character>(go);
+			var character = Host.Build.Add<Character>(go);
+			// a cop's map icon (Character shows it while the police hunt the player)
+			if (cop) Host.Build.Set(character, "MapObj", HudArea.Mapped(go, "Cop", Maps.PriorityMapIcon.High));
 			var audio = Host.Build.Add<AudioSource>(go);
 			audio.playOnAwake = false;
 			Host.Build.Add<CharacterSoundControl>(go);

@@ -125,6 +125,9 @@ namespace Game.Tests
 			Assert.Equal(0, info.WatchedCount);
 			Assert.Equal(500, player.ControlCurrency.Money);
 			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><JetPack><Ads><NoLoad><No>"));
+			var message = (UIMessageForUser)Field(ControllerMessageForUser.I, "UIMessagePanel");
+			Assert.True(message.gameObject.activeSelf);
+			Assert.Contains("ADVERTISING IS NOT LOADED", ((Text)Field(Field(message, "m_AttentionWindow"), "m_Text")).text);
 		}
 
 		[Fact]
@@ -146,6 +149,20 @@ namespace Game.Tests
 			Assert.False(EconomyArea.BonusPanelUI.IsActive);
 			Assert.False(HudArea.PausePanel.gameObject.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void TheTankBonusMarksItsTankOnTheMinimap()
+		{
+			LoadGame();
+			OpenBonusPanel();
+			PlayerForCurrency().ControlCurrency.Money = 100000;
+			ChooseBonus(BonusTypes.Tank);
+			TapButton(BuyWindowButtons(), 1);
+			EconomyArea.BonusPanelUI.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+			Frames(2);
+			var mark = Array.Find(HudArea.GamePanel.UIMiniMap.MinimapIconsRoot.GetComponentsInChildren<Maps.MiniMapIcon>(), i => i.Icon.sprite.name == "MarkCAR");
+			Assert.True(mark != null && mark.ActiveSelf);
 		}
 
 		/// <summary>Through the door: the shop's camera, then the window's buttons (the pistol for money, refused without, the shotgun for gems); the exits close both windows and give back the main camera.</summary>

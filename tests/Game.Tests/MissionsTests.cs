@@ -79,12 +79,21 @@ namespace Game.Tests
 			Frames(2);
 		}
 
+		/// <summary>The OK of the message for the user (an unloaded ad's message pauses the game until it is tapped).</summary>
+		private static void TapMessageOk()
+		{
+			var ok = Find<UIMessageForUser>().Button;
+			ok.Click(2, true);
+			ok.Click(2, false);
+		}
+
 		/// <summary>The game scene with the job the giver offers taken by its accept button.</summary>
 		private static SOLTAZOQuestGiver AcceptJob()
 		{
 			LoadGame();
 			VisitGiver();
 			Click(MissionsArea.QuestGiverUI, "Panel/Available/Accept");
+			TapMessageOk();
 			return MissionsArea.QuestGiver;
 		}
 
@@ -231,7 +240,9 @@ namespace Game.Tests
 			Assert.False(tasks.MissionTaskPanel.gameObject.activeSelf);
 			Assert.True(tasks.transform.Find("NotAvailableMission").gameObject.activeSelf);
 			Assert.Equal(SOLTAZOQuestGiverState.Ready, giver.Info.State);
-			HudArea.InfoGame.Active(false);
+			TapMessageOk();
+			Click(HudArea.InfoGame, "CloseButton");
+			Assert.False(GameController.Paused);
 			Frames(30);
 		}
 
@@ -263,6 +274,7 @@ namespace Game.Tests
 			int reward = giver.Info.MissionInfo.Reward.Rewards.Values.First();
 			VisitGiver();
 			Click(MissionsArea.QuestGiverUI, "Panel/Available/Accept");
+			TapMessageOk();
 			var player = PlayerArea.Player.transform;
 			for (int i = 0; i < 20 && SOLTAZOMissionControl.CheckIsTask; i++)
 			{
@@ -408,6 +420,8 @@ namespace Game.Tests
 			GiftBoxController.Static_OpenGiftBox(tutorial.GetComponentInChildren<GiftBoxContainer>());
 			Frames(2);
 			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
+			Frames(10);
+			TapMessageOk();
 			Frames(10);
 			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
 			Frames(3);

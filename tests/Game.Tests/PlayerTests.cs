@@ -39,6 +39,17 @@ namespace Game.Tests
 			Assert.Equal((int)WeaponsKinds.Decider, PlayerArea.Info.CombatControl.CurrentTypeWeapon);
 		}
 
+		[Fact]
+		public void TheChooserButtonsSwitchToTheNextAndThePreviousWeapon()
+		{
+			TakeAGun();
+			var chooser = HudArea.GamePanel.ChooseWeaponPanel;
+			Press(chooser.ButtonsChooseWeapon, chooser.Left);
+			Assert.Equal((int)WeaponsKinds.G_17, Weapons.CurrentWeapon.TYPE);
+			Press(chooser.ButtonsChooseWeapon, chooser.Right);
+			Assert.Equal((int)WeaponsKinds.Decider, Weapons.CurrentWeapon.TYPE);
+		}
+
 		/// <summary>The game scene with the gun (the launcher unless told) and 5 rounds in the player's hands and no traffic car driving into its line of fire; gives the attack button.</summary>
 		private static UIPointerDownUpElements TakeAGun(WeaponsKinds gun = WeaponsKinds.Decider)
 		{
@@ -89,6 +100,47 @@ namespace Game.Tests
 			Assert.Equal(health, npc.CurrentHealth);
 			Assert.Equal(health <= 0f ? 1 : 0, deaths);
 			Assert.Equal(PlayerArea.Info.LifeControl.MaxHealth, PlayerArea.Info.LifeControl.CurrentHealth);
+		}
+
+		[Fact]
+		public void TheTargetsHealthBarShowsTheHealthOfAHitPedestrian()
+		{
+			var buttons = TakeAGun(WeaponsKinds.G_17);
+			Press(HudArea.GamePanel.CharacterPanel.ControlButtons, 0);
+			Frames(2);
+			var cam = Camera.main.transform;
+			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
+			var at = cam.position + cam.forward * 18f;
+			buttons.Click(ButtonAttack.Char, true);
+			// the pedestrian held in the crosshair till the shot hits it
+			for (int i = 0; i < 60 && npc.CurrentHealth == npc.MaxHealth; i++)
+			{
+				npc.transform.position = new Vector3(at.x, 0f, at.z);
+				Frames(1);
+			}
+			buttons.Click(ButtonAttack.Char, false);
+			var bar = ControllerTargetInfo.I.UI.InfoBar;
+			Assert.True(npc.CurrentHealth < npc.MaxHealth);
+			Assert.True(bar.IsActive);
+			Assert.Equal(npc.CurrentHealth / npc.MaxHealth, bar.GetComponentInChildren<UnityEngine.UI.Slider>().value, 3);
+		}
+
+		[Fact]
+		public void AutoAimTakesThePedestrianNearTheCrosshairAndAimsAtIt()
+		{
+			var buttons = TakeAGun(WeaponsKinds.G_17);
+			// one pedestrian, 1.2 m off the crosshair
+			var npc = Object.FindObjectOfType<WalkerController>().GetComponent<LifeControl>();
+			foreach (var other in Object.FindObjectsOfType<WalkerController>())
+				if (other.gameObject != npc.gameObject) other.gameObject.SetActive(false);
+			var cam = Camera.main.transform;
+			var at = cam.position + cam.forward * 15f + cam.right * 1.2f;
+			npc.transform.position = new Vector3(at.x, 0f, at.z);
+			buttons.Click(ButtonAttack.Char, true);
+			Frames(2);
+			buttons.Click(ButtonAttack.Char, false);
+			Assert.Same(npc.transform, PlayerArea.Info.CombatControl.Target);
+			Assert.Same(npc.transform.FindAimTF("AimPoint"), PlayerArea.Info.CombatControl.AimTarget);
 		}
 
 		[Fact]
