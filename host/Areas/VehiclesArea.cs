@@ -215,6 +215,9 @@ namespace Host
 			Host.Build.Prefab("Vehicles/Bikes/Wrecked/W_" + bike, go => Wreck(go));
 			StandIn.Engine.RegisterResource("Audio/Repaint", new AudioClip { name = "Repaint" });
 			Host.Build.Prefab("Vehicles/Fly/Game/CivilHelicopter", go => Helicopter(go, FlyKinds.CivilHelicopter));
+			Host.Build.Prefab("Vehicles/Fly/Game/Apache", go => Helicopter(go, FlyKinds.Apache));
+			Host.Build.Prefab("Vehicles/Fly/Game/JetPack", go => JetPack(go));
+			Host.Build.Prefab("Vehicles/Fly/Game/QuadroBath", go => Bath(go));
 		}
 
 		private static void OneShot(GameObject go, float duration, bool pooled)
@@ -405,13 +408,46 @@ namespace Host
 			Host.Build.Add<MeshFilter>(Host.Build.Go("Hull", go.transform)).sharedMesh = Box();
 		}
 
-		/// <summary>A helicopter: a body, the main rotor pointing up, its sound and the flying info.</summary>
+		/// <summary>A helicopter: an aircraft with four-channel control, the main rotor pointing up and its sound.</summary>
 		private static void Helicopter(GameObject go, FlyKinds kind)
 		{
+			var heli = Aircraft<HelicopterController>(go, kind, new Vector3(2f, 2f, 6f), Air.AirControlType.FourChannels);
+			Host.Build.Set(heli, "m_MainMotor", Motor("MainRotor", go.transform, new Vector3(0, 2, 0), -90, 2000f));
+			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
+			Host.Build.Set(heli, "m_HeliSound", Host.Build.Add<AudioSource>(go));
+		}
+
+		/// <summary>The jetpack: an aircraft with three-channel control (its gas sets the height to hold), motors to the side, forward and up, and the tilting model.</summary>
+		private static void JetPack(GameObject go)
+		{
+			var jet = Aircraft<JetPackController>(go, FlyKinds.Jetpack, new Vector3(1f, 2f, 1f), Air.AirControlType.ThreeChannels);
+			Host.Build.Set(jet, "m_LeftRightMotor", Motor("LeftRight", go.transform, Vector3.up, 0, 100f, 90));
+			Host.Build.Set(jet, "m_ForwardBackwardMotor", Motor("ForwardBackward", go.transform, Vector3.up, 0, 100f));
+			Host.Build.Set(jet, "m_UpDownMotor", Motor("UpDown", go.transform, Vector3.up, -90, 2000f));
+			Host.Build.Set(jet, "m_VisualTr", Model(go.transform).transform);
+		}
+
+		/// <summary>The quadrocopter bath: an aircraft with four-channel control, four motors pointing up and the bath's sound.</summary>
+		private static void Bath(GameObject go)
+		{
+			var bath = Aircraft<QuadrocopterController>(go, FlyKinds.Bath, new Vector3(2f, 1f, 3f), Air.AirControlType.FourChannels);
+			foreach (var motor in new[] { "m_FrontLeftMotor", "m_FrontRightMotor", "m_RearLeftMotor", "m_RearRightMotor" })
+				Host.Build.Set(bath, motor, Motor(motor.Substring(2), go.transform, new Vector3(motor.Contains("Left") ? -1 : 1, 1, motor.Contains("Front") ? 1.5f : -1.5f), -90, 500f));
+			Host.Build.Set(bath, "m_VisualMotors", new Air.VisualMotor[0]);
+			Host.Build.Set(bath, "m_BathSound", Host.Build.Add<AudioSource>(go));
+		}
+
+		/// <summary>An aircraft: a body on a vehicle layer, its measured size, the flying info, seats, life and its controller with its control type.</summary>
+		private static T Aircraft<T>(GameObject go, FlyKinds kind, Vector3 size, Air.AirControlType control) where T : Air.AircraftBase
+		{
 			var t = go.transform;
-			Body(go, 1000f, Vector3.zero, new Vector3(2f, 2f, 6f));
+			Body(go, 1000f, Vector3.zero, size);
 			// On a vehicle layer, where the player's scan for a vehicle to enter looks.
 			t.Find("Body").gameObject.layer = 30;
+			// Its measured size: the bonuses' free-spot search reads it from the prefab.
+			var bounds = Host.Build.Add<TotalBounds>(go);
+			foreach (var node in new[] { "m_Visual", "m_Physics", "m_Total" })
+				Host.Build.Set(typeof(TotalBounds).GetField(node, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bounds), "Target", go);
 
 			var info = Host.Build.Add<FlyInfo>(go);
 			info.VehicleType = CategoryVehicle.FLY;
@@ -425,20 +461,22 @@ namespace Host
 			Host.Build.Set(life, "VisualEngineEffect", t);
 			Host.Build.Add<VehicleEffectReceiver>(go);
 
-			var rotor = Host.Build.Go("MainRotor", t);
-			rotor.transform.localPosition = new Vector3(0, 2, 0);
-			rotor.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+			var aircraft = Host.Build.Add<T>(go);
+			Host.Build.Set(aircraft, "m_Rb", go.GetComponent<Rigidbody>());
+			Host.Build.Set(aircraft, "m_ControlType", control);
+			Host.Build.Set(aircraft, "sens", new float[] { 1, 1, 1, 1 });
+			return aircraft;
+		}
+
+		/// <summary>A motor pushing along its point's forward (turned by the pitch, then the yaw, in degrees) with this thrust in kilograms.</summary>
+		private static Air.Motor Motor(string name, Transform parent, Vector3 pos, float pitch, float thrustKg, float yaw = 0)
+		{
+			var point = Point(name, parent, pos);
+			point.localRotation = Quaternion.Euler(pitch, yaw, 0);
 			var motor = new Air.Motor();
-			Host.Build.Set(motor, "m_Point", rotor.transform);
-			Host.Build.Set(motor, "m_ThrustKg", 2000f);
-			var sound = Host.Build.Add<AudioSource>(go);
-			var heli = Host.Build.Add<HelicopterController>(go);
-			Host.Build.Set(heli, "m_Rb", go.GetComponent<Rigidbody>());
-			Host.Build.Set(heli, "m_ControlType", Air.AirControlType.FourChannels);
-			Host.Build.Set(heli, "sens", new float[] { 1, 1, 1, 1 });
-			Host.Build.Set(heli, "m_MainMotor", motor);
-			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
-			Host.Build.Set(heli, "m_HeliSound", sound);
+			Host.Build.Set(motor, "m_Point", point);
+			Host.Build.Set(motor, "m_ThrustKg", thrustKg);
+			return motor;
 		}
 	}
 }
