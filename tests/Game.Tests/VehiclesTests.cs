@@ -382,11 +382,13 @@ namespace Game.Tests
 			Assert.True(bike.Controller.Speed > 10f);
 		}
 
-		[Fact]
-		public void TheHelicopterIsBoardedByTheEnterButtonAndShowsItsFourChannelSticks()
+		[Theory]
+		[InlineData(FlyKinds.CivilHelicopter)]
+		[InlineData(FlyKinds.Apache)]
+		public void TheHelicopterIsBoardedByTheEnterButtonAndShowsItsFourChannelSticks(FlyKinds kind)
 		{
 			var player = LoadGame();
-			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)FlyKinds.CivilHelicopter, player.position + new Vector3(2.5f, 0, 0));
+			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)kind, player.position + new Vector3(2.5f, 0, 0));
 			Frames(30);
 			Tap(HudArea.GamePanel.CEB.Button);
 			Frames(60);
