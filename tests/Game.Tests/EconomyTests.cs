@@ -336,7 +336,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The pause panel Inits its panel elements (played here while the bonus panel is not yet under it); then the "+" button is tapped.</summary>
-		static void OpenBonusPanel()
+		internal static void OpenBonusPanel()
 		{
 			if (EconomyArea.BonusPanelUI.GetComponentInParent<UIPausePanel>() == null) EconomyArea.BonusPanelUI.SetPanelElement(0, false);
 			Frames(5);
@@ -345,7 +345,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Taps the bonus's element on the panel (placed apart, as the panel's layout would) and returns what the panel holds for it.</summary>
-		static UIContainerBonusInfoWithSavedParameters ChooseBonus(BonusTypes type)
+		internal static UIContainerBonusInfoWithSavedParameters ChooseBonus(BonusTypes type)
 		{
 			var elements = EconomyArea.BonusPanelUI.GetComponentsInChildren<BonusUIElement>(true);
 			int index = Array.FindIndex(BonusStaticData.Bonuses, b => b.Type == type);
@@ -359,12 +359,12 @@ namespace Game.Tests
 			return null;
 		}
 
-		static UIPointerDownUpElements BuyWindowButtons()
+		internal static UIPointerDownUpElements BuyWindowButtons()
 		{
 			return (UIPointerDownUpElements)Field(Field(EconomyArea.BonusPanelUI, "m_BuyWindow"), "m_Buttons");
 		}
 
-		static void TapButton(UIPointerDownUpElements buttons, int id)
+		internal static void TapButton(UIPointerDownUpElements buttons, int id)
 		{
 			Tap(buttons, buttons.GetButtonInfo(id).TriggerTarget);
 		}

@@ -398,6 +398,26 @@ namespace Game.Tests
 			Assert.False(VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
 		}
 
+		[Theory]
+		[InlineData(BonusTypes.JetPack, FlyKinds.Jetpack, AirControlType.ThreeChannels)]
+		[InlineData(BonusTypes.QuadroBath, FlyKinds.Bath, AirControlType.FourChannels)]
+		public void ABonusAircraftIsBoardedByTheEnterButtonAndShowsItsOwnSticks(BonusTypes bonus, FlyKinds kind, AirControlType control)
+		{
+			var player = LoadGame();
+			EconomyTests.OpenBonusPanel();
+			PlayerController.I.ControlCurrency.Money = 5000;
+			EconomyTests.ChooseBonus(bonus);
+			EconomyTests.TapButton(EconomyTests.BuyWindowButtons(), 1);
+			var aircraft = Object.FindObjectsOfType<FlyInfo>().Single(f => f.Kind == kind);
+			player.position = aircraft.TF.position + new Vector3(2.5f, 0, 0);
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
+			Assert.Same(aircraft, PlayerArea.Controller.VehicleControl.GetVehicle());
+			Assert.Equal(control == AirControlType.FourChannels, VehiclesArea.LeftJoyF.transform.GetChild(0).gameObject.activeInHierarchy);
+			Assert.Equal(control == AirControlType.ThreeChannels, VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
+		}
+
 		[Fact]
 		public void TheTanksTurretFollowsTheCamerasLook()
 		{
