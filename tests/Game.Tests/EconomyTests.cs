@@ -145,7 +145,7 @@ namespace Game.Tests
 			Assert.True(player.ControlWeapon.CheckAvailable(WeaponsKinds.Stack_1798, 0));
 			Assert.Contains(SentSince(mark), m => m.Contains("<Bonus><Buy><Shotgun><Money><Yes>"));
 
-			EconomyArea.BonusPanelUI.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+			CloseBonusPanel();
 			Assert.False(EconomyArea.BonusPanelUI.IsActive);
 			Assert.False(HudArea.PausePanel.gameObject.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
@@ -159,7 +159,7 @@ namespace Game.Tests
 			PlayerForCurrency().ControlCurrency.Money = 100000;
 			ChooseBonus(BonusTypes.Tank);
 			TapButton(BuyWindowButtons(), 1);
-			EconomyArea.BonusPanelUI.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+			CloseBonusPanel();
 			Frames(2);
 			var mark = Array.Find(HudArea.GamePanel.UIMiniMap.MinimapIconsRoot.GetComponentsInChildren<Maps.MiniMapIcon>(), i => i.Icon.sprite.name == "MarkCAR");
 			Assert.True(mark != null && mark.ActiveSelf);
@@ -390,7 +390,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The HUD's "+" button is tapped.</summary>
-		static void OpenBonusPanel()
+		internal static void OpenBonusPanel()
 		{
 			Frames(5);
 			TapButton(HudArea.GamePanel.PlusButton.Button, 0);
@@ -398,7 +398,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>Taps the bonus's element on the panel (placed apart, as the panel's layout would) and returns what the panel holds for it.</summary>
-		static UIContainerBonusInfoWithSavedParameters ChooseBonus(BonusTypes type)
+		/// <summary>The bonus panel's close button is tapped.</summary>
+		internal static void CloseBonusPanel()
+		{
+			EconomyArea.BonusPanelUI.transform.Find("Close").GetComponent<Button>().OnPointerClick(new PointerEventData());
+		}
+
+		internal static UIContainerBonusInfoWithSavedParameters ChooseBonus(BonusTypes type)
 		{
 			var elements = EconomyArea.BonusPanelUI.GetComponentsInChildren<BonusUIElement>(true);
 			int index = Array.FindIndex(BonusStaticData.Bonuses, b => b.Type == type);
@@ -412,12 +418,12 @@ namespace Game.Tests
 			return null;
 		}
 
-		static UIPointerDownUpElements BuyWindowButtons()
+		internal static UIPointerDownUpElements BuyWindowButtons()
 		{
 			return (UIPointerDownUpElements)Field(Field(EconomyArea.BonusPanelUI, "m_BuyWindow"), "m_Buttons");
 		}
 
-		static void TapButton(UIPointerDownUpElements buttons, int id)
+		internal static void TapButton(UIPointerDownUpElements buttons, int id)
 		{
 			Tap(buttons, buttons.GetButtonInfo(id).TriggerTarget);
 		}

@@ -392,11 +392,13 @@ namespace Game.Tests
 			Assert.True(bike.Controller.Speed > 10f);
 		}
 
-		[Fact]
-		public void TheHelicopterIsBoardedByTheEnterButtonAndShowsItsFourChannelSticks()
+		[Theory]
+		[InlineData(FlyKinds.CivilHelicopter)]
+		[InlineData(FlyKinds.Apache)]
+		public void TheHelicopterIsBoardedByTheEnterButtonAndShowsItsFourChannelSticks(FlyKinds kind)
 		{
 			var player = LoadGame();
-			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)FlyKinds.CivilHelicopter, player.position + new Vector3(2.5f, 0, 0));
+			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)kind, player.position + new Vector3(2.5f, 0, 0));
 			Frames(30);
 			Tap(HudArea.GamePanel.CEB.Button);
 			Frames(60);
@@ -404,6 +406,27 @@ namespace Game.Tests
 			Assert.Equal(AirControlType.FourChannels, heli.GetComponent<AircraftBase>().ControlType);
 			Assert.True(VehiclesArea.LeftJoyF.transform.GetChild(0).gameObject.activeInHierarchy);
 			Assert.False(VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
+		}
+
+		[Theory]
+		[InlineData(BonusTypes.JetPack, FlyKinds.Jetpack, AirControlType.ThreeChannels)]
+		[InlineData(BonusTypes.QuadroBath, FlyKinds.Bath, AirControlType.FourChannels)]
+		public void ABonusAircraftIsBoardedByTheEnterButtonAndShowsItsOwnSticks(BonusTypes bonus, FlyKinds kind, AirControlType control)
+		{
+			var player = LoadGame();
+			EconomyTests.OpenBonusPanel();
+			PlayerController.I.ControlCurrency.Money = 5000;
+			EconomyTests.ChooseBonus(bonus);
+			EconomyTests.TapButton(EconomyTests.BuyWindowButtons(), 1);
+			EconomyTests.CloseBonusPanel();
+			var aircraft = Object.FindObjectsOfType<FlyInfo>().Single(f => f.Kind == kind);
+			player.position = aircraft.TF.position + new Vector3(2.5f, 0, 0);
+			Frames(30);
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(60);
+			Assert.Same(aircraft, PlayerArea.Controller.VehicleControl.GetVehicle());
+			Assert.Equal(control == AirControlType.FourChannels, VehiclesArea.LeftJoyF.transform.GetChild(0).gameObject.activeInHierarchy);
+			Assert.Equal(control == AirControlType.ThreeChannels, VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
 		}
 
 		[Fact]
