@@ -63,7 +63,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; hasChanged = true; Invalidate(); }
+			set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; Invalidate(); }
 		}
 
 		public Vector3 localScale
