@@ -175,7 +175,8 @@ namespace Host
 			main.npc_AI_RandomVoiceOnStart = true;
 			main.npc_AudioSource = audio;
 			main.AI_Created = true;
-			Host.Build.Add<NPC_HumanAI_Controller>(go);
+			var ctrl = Host.Build.Add<NPC_HumanAI_Controller>(go);
+			if (cop) ctrl.fearPoints = AI_NPC_FearPoints.Fear_Never;
 			Host.Build.Add<WalkerController>(go);
 			Host.Build.Add<NPC_HumanAI_Townspeople>(go);
 			return go;

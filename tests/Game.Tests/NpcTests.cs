@@ -42,6 +42,20 @@ namespace Game.Tests
 			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
 		}
 
+		/// <summary>Fires the pistol (given a clip) with the HUD's attack button held for the given frames, along the camera's view.</summary>
+		private static void Shoot(int frames)
+		{
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.G_17, 5);
+			var panel = HudArea.GamePanel.CharacterPanel;
+			panel.ControlButtons.Click(0, true);
+			panel.ControlButtons.Click(0, false);
+			Frames(2);
+			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(panel.ButtonAttack);
+			attack.Click(ButtonAttack.Char, true);
+			Frames(frames);
+			attack.Click(ButtonAttack.Char, false);
+		}
+
 		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void Game()
 		{
@@ -180,13 +194,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CopsChaseThePlayerWhileThereAreStars()
+		public void CopsAtOneStarFightThroughThePlayersShotsAndCalmAfterHisDeath()
 		{
 			Game();
 			NpcArea.Police.Stars = 1;
 			Frames(120);
-			var cop = Cops()[0];
-			Assert.Equal(AI_NPC_States.FightingState, cop.Character.NPC_AI.currState);
+			var cops = Cops();
+			Shoot(5);
+			Frames(30);
+			Assert.All(cops, c => Assert.Equal(AI_NPC_States.FightingState, c.Character.NPC_AI.currState));
+
+			PlayerArea.Info.LifeControl.SetDamage(PlayerArea.Info.LifeControl.MaxHealth * 2f);
+			Frames(60);
+			Assert.All(cops, c => Assert.Null(c.Character.CombatControl.Target));
+			Assert.All(cops, c => Assert.Equal(AI_NPC_States.FreedomState, c.Character.NPC_AI.currState));
 		}
 
 		[Fact]
