@@ -7,7 +7,7 @@ namespace Host
 {
 	public static class VehiclesArea
 	{
-		/// <summary>The road: one straight lane along +X at z = 0, a point every 5 m from x = -100 to 100.</summary>
+		/// <summary>The road: a lane along +X at z = 0 and one back along -X at z = -4, a point every 5 m from x = -100 to 100.</summary>
 		public static TSMainManager Roads;
 		public static TSTrafficSpawner Traffic;
 		public static VehicleSpawnersController ParkedSpawner;
@@ -31,7 +31,7 @@ namespace Host
 
 			var roads = Host.Build.Go("Roads");
 			Roads = Host.Build.Add<TSMainManager>(roads);
-			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f) };
+			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f), Lane(new Vector3(100, 0, -4), new Vector3(-100, 0, -4), 5f) };
 			Traffic = Host.Build.Add<TSTrafficSpawner>(roads);
 			Traffic.manager = Roads;
 			Traffic.MaxObjects = 2;

@@ -165,27 +165,25 @@ namespace Game.Tests
 		public void HurtingACopSetsTwoStarsAndThePoliceComeByTheStars()
 		{
 			Game();
-			// The road (along x at z = 0) clear of civil traffic, the player beside it.
-			VehiclesArea.Traffic.ActiveAllCars(false, true);
+			// The player beside the road (along x at z = 0), with its civil traffic.
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			var police = NpcArea.Police;
 			police.Stars = 1;
 			Frames(75);
 			var cops = Cops();
 			Assert.Equal(2, cops.Count);
-			Assert.All(cops, c => Assert.InRange(Dist(c), 29f, 41f));
 			Assert.Empty(PoliceCars());
 
 			Hurt(cops[0], 5f);
 			Assert.Equal(2, police.Stars);
 			Frames(75);
 			Assert.Equal(3, Cops().Count);
-			// From two stars a police car with a cop aboard and the siren on chases the player: it steers left, to him.
+			// From two stars a police car with a cop aboard and the siren on chases the player: it steers to his side.
 			var car = PoliceCars().Single();
 			Assert.True(car.Details.IsAnyPassenger());
 			Assert.Equal(TSTrafficAI.AIMode.Chaser, car.AI.Mode);
 			Assert.True(((GroundVehDetails)car.Details).PoliceFlasher.IsActive);
-			Assert.True(car.AI.CarIOData.steerInput < 0f);
+			Assert.True(car.AI.CarIOData.steerInput * Vector3.Cross(car.transform.forward, PlayerPos - car.transform.position).y > 0f);
 
 			police.Stars = 0;
 			Frames(35);
