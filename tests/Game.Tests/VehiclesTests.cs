@@ -111,7 +111,7 @@ namespace Game.Tests
 				Assert.InRange(distance, 28f, 42f);
 				Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
 				Assert.True(car.Details.IsAnyPassenger());
-				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+				Assert.Contains(VehiclesArea.Roads.lanes.SelectMany(l => l.Ps), p => p.reservationID == car.Navigation.myID);
 			}
 
 			player.position = new Vector3(0, 0, 500);
@@ -119,7 +119,7 @@ namespace Game.Tests
 			foreach (var car in cars)
 			{
 				Assert.False(car.AI.enabled);
-				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+				Assert.DoesNotContain(VehiclesArea.Roads.lanes.SelectMany(l => l.Ps), p => p.reservationID == car.Navigation.myID);
 			}
 		}
 
