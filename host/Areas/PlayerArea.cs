@@ -63,6 +63,7 @@ namespace Host
 			Host.Build.Add<CharacterInventory>(go);
 			Host.Build.Add<CharacterEffectReceiver>(go);
 			Host.Build.Add<global::Player>(go);
+			Host.Build.Add<PrilaVan.GroupInterestingLevel>(go);
 			Player = go;
 		}
 

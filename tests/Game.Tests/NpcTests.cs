@@ -354,5 +354,20 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Same(members[1].GetComponent<CharacterInfo>(), members[2].Commander);
 		}
+
+		[Fact]
+		public void AHurtSquadMembersGroupTakesThePlayerForItsTargetAndShootsHim()
+		{
+			Game();
+			var members = NpcArea.Squad.GetComponentsInChildren<MemberAI>().OrderBy(m => m.Rank).ToArray();
+			PlayerArea.Player.transform.position = members[2].transform.position + new Vector3(0f, 0f, -15f);
+			Shoot(1);
+			// Each hit raises the player's interest for the group by 5; over 15 its members take him for their target.
+			for (int i = 0; i < 4; i++) Hurt(members[2], 5f);
+			Frames(30);
+			Assert.All(members, m => Assert.Same(PlayerArea.Player.transform, m.FightTarget));
+			Frames(30);
+			Assert.True(PlayerArea.Info.LifeControl.CurrentHealth < PlayerArea.Info.LifeControl.MaxHealth);
+		}
 	}
 }
