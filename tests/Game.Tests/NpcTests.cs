@@ -42,14 +42,17 @@ namespace Game.Tests
 			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
 		}
 
-		/// <summary>Fires the pistol (given a clip) with the HUD's attack button held for the given frames, along the camera's view.</summary>
-		private static void Shoot(int frames)
+		/// <summary>Fires the pistol (given a clip) with the HUD's attack button held for the given frames, along the camera's view (at the target, set 18 m ahead).</summary>
+		private static void Shoot(int frames, Component target = null)
 		{
 			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.G_17, 5);
 			var panel = HudArea.GamePanel.CharacterPanel;
 			panel.ControlButtons.Click(0, true);
 			panel.ControlButtons.Click(0, false);
 			Frames(2);
+			var cam = Camera.main.transform;
+			var at = cam.position + cam.forward * 18f;
+			if (target != null) target.transform.position = new Vector3(at.x, 0f, at.z);
 			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(panel.ButtonAttack);
 			attack.Click(ButtonAttack.Char, true);
 			Frames(frames);
@@ -98,6 +101,28 @@ namespace Game.Tests
 			Hurt(walker, 80f);
 			Frames(1);
 			Assert.Contains(walker.Character.NPC_AI.currState, new[] { AI_NPC_States.FearState, AI_NPC_States.FightingState });
+		}
+
+		[Fact]
+		public void AnAggressivePedestrianHitByThePlayerShootsHim()
+		{
+			// Behaviour and arms are rolled at random: starts until one is armed and aggressive and the hit makes it
+			// fight (the shot's panic makes it flee in some), with no traffic car driving into the line of fire.
+			WalkerController npc;
+			do
+			{
+				StaticData.LoadPlayerData();
+				Load(GameScenes.Game);
+				VehiclesArea.Traffic.enabled = false;
+				Frames(3);
+				npc = Pedestrians().FirstOrDefault(w => w.Character.NPC_AI.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Aggresive && w.Character.NPC_AI.haveWeapon);
+				if (npc == null) continue;
+				Shoot(30, npc);
+			}
+			while (npc == null || npc.Character.NPC_AI.currState != AI_NPC_States.FightingState);
+			Frames(90);
+			Assert.Same(PlayerArea.Player.transform, npc.Character.CombatControl.Target);
+			Assert.True(PlayerArea.Info.LifeControl.CurrentHealth < PlayerArea.Info.LifeControl.MaxHealth);
 		}
 
 		[Fact]
