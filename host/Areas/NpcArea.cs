@@ -179,6 +179,14 @@ namespace Host
 			if (cop) ctrl.fearPoints = AI_NPC_FearPoints.Fear_Never;
 			Host.Build.Add<WalkerController>(go);
 			Host.Build.Add<NPC_HumanAI_Townspeople>(go);
+			if (cop) return go;
+			// A pedestrian's loot: 10 to 29 money, dropped once on death, laid back on its revival.
+			var drop = Host.Build.Add<CharacterDropOnDeath>(go);
+			Host.Build.Set(drop, "canDrop", true);
+			Host.Build.Set(drop, "clearAfterDrop", true);
+			Host.Build.Set(drop, "dropOnDeath", true);
+			Host.Build.Set(drop, "defaultOnResurrect", true);
+			Host.Build.Set(drop, "defaultDrop", new[] { new CharacterDropInfo(CharacterDropType.Money, 10, 20) });
 			return go;
 		}
 

@@ -335,6 +335,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AKilledPedestrianDropsMoneyThatThePlayerPicksUp()
+		{
+			Game();
+			Frames(1);
+			var dead = Pedestrians()[0];
+			Hurt(dead, 1000f);
+			Frames(2);
+			var money = Object.FindObjectsOfType<TriggerZone>().Single(z => z.gameObject.activeInHierarchy && z.name.StartsWith("DefaultPickup"));
+			Assert.InRange(Vector3.Distance(money.transform.position, dead.transform.position), 0f, 2.1f);
+			PlayerArea.Player.transform.position = money.transform.position;
+			Frames(2);
+			Assert.InRange(PlayerArea.Controller.ControlCurrency.Money, 10, 29);
+			Assert.False(money.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void TheHudStarsAndTheSirenFollowTheLevel()
 		{
 			Game();
