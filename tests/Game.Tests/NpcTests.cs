@@ -287,6 +287,8 @@ namespace Game.Tests
 			police.Stars = 1;
 			Frames(30 * 3);
 			foreach (var cop in Cops()) cop.transform.position = PlayerPos + new Vector3(10f, 0f, 0f);
+			// The cops shoot him: he stays alive (as a mission keeps him) so that his death does not clear the stars.
+			PlayerArea.Info.LifeControl.Immortal = true;
 			Frames(30 * 20);
 			Assert.False(police.IsMissTarget);
 			Assert.Equal(1, police.Stars);
