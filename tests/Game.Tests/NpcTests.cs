@@ -223,8 +223,8 @@ namespace Game.Tests
 			NpcArea.Police.Stars = 1;
 			Frames(120);
 			var cops = Cops();
-			Shoot(5);
-			Frames(30);
+			// Each cop hears the shots: a fearing one would panic in about every second run.
+			Shoot(30);
 			Assert.All(cops, c => Assert.Equal(AI_NPC_States.FightingState, c.Character.NPC_AI.currState));
 
 			PlayerArea.Info.LifeControl.SetDamage(PlayerArea.Info.LifeControl.MaxHealth * 2f);
