@@ -181,9 +181,18 @@ namespace Host
 			main.npc_AI_RandomVoiceOnStart = true;
 			main.npc_AudioSource = audio;
 			main.AI_Created = true;
-			Host.Build.Add<NPC_HumanAI_Controller>(go);
+			var ctrl = Host.Build.Add<NPC_HumanAI_Controller>(go);
+			if (cop) ctrl.fearPoints = AI_NPC_FearPoints.Fear_Never;
 			Host.Build.Add<WalkerController>(go);
 			Host.Build.Add<NPC_HumanAI_Townspeople>(go);
+			if (cop) return go;
+			// A pedestrian's loot: 10 to 29 money, dropped once on death, laid back on its revival.
+			var drop = Host.Build.Add<CharacterDropOnDeath>(go);
+			Host.Build.Set(drop, "canDrop", true);
+			Host.Build.Set(drop, "clearAfterDrop", true);
+			Host.Build.Set(drop, "dropOnDeath", true);
+			Host.Build.Set(drop, "defaultOnResurrect", true);
+			Host.Build.Set(drop, "defaultDrop", new[] { new CharacterDropInfo(CharacterDropType.Money, 10, 20) });
 			return go;
 		}
 

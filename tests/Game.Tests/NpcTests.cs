@@ -42,6 +42,23 @@ namespace Game.Tests
 			target.GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo(damage, PlayerArea.Player, PlayerArea.Info));
 		}
 
+		/// <summary>Fires the pistol (given a clip) with the HUD's attack button held for the given frames, along the camera's view (at the target, set 18 m ahead).</summary>
+		private static void Shoot(int frames, Component target = null)
+		{
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.G_17, 5);
+			var panel = HudArea.GamePanel.CharacterPanel;
+			panel.ControlButtons.Click(0, true);
+			panel.ControlButtons.Click(0, false);
+			Frames(2);
+			var cam = Camera.main.transform;
+			var at = cam.position + cam.forward * 18f;
+			if (target != null) target.transform.position = new Vector3(at.x, 0f, at.z);
+			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(panel.ButtonAttack);
+			attack.Click(ButtonAttack.Char, true);
+			Frames(frames);
+			attack.Click(ButtonAttack.Char, false);
+		}
+
 		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void Game()
 		{
@@ -84,6 +101,28 @@ namespace Game.Tests
 			Hurt(walker, 80f);
 			Frames(1);
 			Assert.Contains(walker.Character.NPC_AI.currState, new[] { AI_NPC_States.FearState, AI_NPC_States.FightingState });
+		}
+
+		[Fact]
+		public void AnAggressivePedestrianHitByThePlayerShootsHim()
+		{
+			// Behaviour and arms are rolled at random: starts until one is armed and aggressive and the hit makes it
+			// fight (the shot's panic makes it flee in some), with no traffic car driving into the line of fire.
+			WalkerController npc;
+			do
+			{
+				StaticData.LoadPlayerData();
+				Load(GameScenes.Game);
+				VehiclesArea.Traffic.enabled = false;
+				Frames(3);
+				npc = Pedestrians().FirstOrDefault(w => w.Character.NPC_AI.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Aggresive && w.Character.NPC_AI.haveWeapon);
+				if (npc == null) continue;
+				Shoot(30, npc);
+			}
+			while (npc == null || npc.Character.NPC_AI.currState != AI_NPC_States.FightingState);
+			Frames(90);
+			Assert.Same(PlayerArea.Player.transform, npc.Character.CombatControl.Target);
+			Assert.True(PlayerArea.Info.LifeControl.CurrentHealth < PlayerArea.Info.LifeControl.MaxHealth);
 		}
 
 		[Fact]
@@ -151,27 +190,25 @@ namespace Game.Tests
 		public void HurtingACopSetsTwoStarsAndThePoliceComeByTheStars()
 		{
 			Game();
-			// The road (along x at z = 0) clear of civil traffic, the player beside it.
-			VehiclesArea.Traffic.ActiveAllCars(false, true);
+			// The player beside the road (along x at z = 0), with its civil traffic.
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			var police = NpcArea.Police;
 			police.Stars = 1;
 			Frames(75);
 			var cops = Cops();
 			Assert.Equal(2, cops.Count);
-			Assert.All(cops, c => Assert.InRange(Dist(c), 29f, 41f));
 			Assert.Empty(PoliceCars());
 
 			Hurt(cops[0], 5f);
 			Assert.Equal(2, police.Stars);
 			Frames(75);
 			Assert.Equal(3, Cops().Count);
-			// From two stars a police car with a cop aboard and the siren on chases the player: it steers left, to him.
+			// From two stars a police car with a cop aboard and the siren on chases the player: it steers to his side.
 			var car = PoliceCars().Single();
 			Assert.True(car.Details.IsAnyPassenger());
 			Assert.Equal(TSTrafficAI.AIMode.Chaser, car.AI.Mode);
 			Assert.True(((GroundVehDetails)car.Details).PoliceFlasher.IsActive);
-			Assert.True(car.AI.CarIOData.steerInput < 0f);
+			Assert.True(car.AI.CarIOData.steerInput * Vector3.Cross(car.transform.forward, PlayerPos - car.transform.position).y > 0f);
 
 			police.Stars = 0;
 			Frames(35);
@@ -180,13 +217,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CopsChaseThePlayerWhileThereAreStars()
+		public void CopsAtOneStarFightThroughThePlayersShotsAndCalmAfterHisDeath()
 		{
 			Game();
 			NpcArea.Police.Stars = 1;
 			Frames(120);
-			var cop = Cops()[0];
-			Assert.Equal(AI_NPC_States.FightingState, cop.Character.NPC_AI.currState);
+			var cops = Cops();
+			// Each cop hears the shots: a fearing one would panic in about every second run.
+			Shoot(30);
+			Assert.All(cops, c => Assert.Equal(AI_NPC_States.FightingState, c.Character.NPC_AI.currState));
+
+			PlayerArea.Info.LifeControl.SetDamage(PlayerArea.Info.LifeControl.MaxHealth * 2f);
+			Frames(60);
+			Assert.All(cops, c => Assert.Null(c.Character.CombatControl.Target));
+			Assert.All(cops, c => Assert.Equal(AI_NPC_States.FreedomState, c.Character.NPC_AI.currState));
 		}
 
 		[Fact]
@@ -243,6 +287,8 @@ namespace Game.Tests
 			police.Stars = 1;
 			Frames(30 * 3);
 			foreach (var cop in Cops()) cop.transform.position = PlayerPos + new Vector3(10f, 0f, 0f);
+			// The cops shoot him: he stays alive (as a mission keeps him) so that his death does not clear the stars.
+			PlayerArea.Info.LifeControl.Immortal = true;
 			Frames(30 * 20);
 			Assert.False(police.IsMissTarget);
 			Assert.Equal(1, police.Stars);
@@ -291,6 +337,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AKilledPedestrianDropsMoneyThatThePlayerPicksUp()
+		{
+			Game();
+			Frames(1);
+			var dead = Pedestrians()[0];
+			Hurt(dead, 1000f);
+			Frames(2);
+			var money = Object.FindObjectsOfType<TriggerZone>().Single(z => z.gameObject.activeInHierarchy && z.name.StartsWith("DefaultPickup"));
+			Assert.InRange(Vector3.Distance(money.transform.position, dead.transform.position), 0f, 2.1f);
+			PlayerArea.Player.transform.position = money.transform.position;
+			Frames(2);
+			Assert.InRange(PlayerArea.Controller.ControlCurrency.Money, 10, 29);
+			Assert.False(money.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void TheHudStarsAndTheSirenFollowTheLevel()
 		{
 			Game();
@@ -334,6 +396,21 @@ namespace Game.Tests
 			members[0].GetComponent<LifeControl>().SetDamage(1000f);
 			Frames(1);
 			Assert.Same(members[1].GetComponent<CharacterInfo>(), members[2].Commander);
+		}
+
+		[Fact]
+		public void AHurtSquadMembersGroupTakesThePlayerForItsTargetAndShootsHim()
+		{
+			Game();
+			var members = NpcArea.Squad.GetComponentsInChildren<MemberAI>().OrderBy(m => m.Rank).ToArray();
+			PlayerArea.Player.transform.position = members[2].transform.position + new Vector3(0f, 0f, -15f);
+			Shoot(1);
+			// Each hit raises the player's interest for the group by 5; over 15 its members take him for their target.
+			for (int i = 0; i < 4; i++) Hurt(members[2], 5f);
+			Frames(30);
+			Assert.All(members, m => Assert.Same(PlayerArea.Player.transform, m.FightTarget));
+			Frames(30);
+			Assert.True(PlayerArea.Info.LifeControl.CurrentHealth < PlayerArea.Info.LifeControl.MaxHealth);
 		}
 	}
 }

@@ -109,7 +109,7 @@ namespace Game.Tests
 				Assert.InRange(distance, 28f, 42f);
 				Assert.Equal(TSTrafficAI.AIMode.Traffic, car.AI.Mode);
 				Assert.True(car.Details.IsAnyPassenger());
-				Assert.Contains(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+				Assert.Contains(VehiclesArea.Roads.lanes.SelectMany(l => l.Ps), p => p.reservationID == car.Navigation.myID);
 			}
 			// The pool's other cars wait switched off, none of them idle at the start.
 			Assert.All(VehiclesArea.Traffic.AllVehs.Except(cars), c => Assert.False(c.gameObject.activeSelf));
@@ -119,7 +119,7 @@ namespace Game.Tests
 			foreach (var car in cars)
 			{
 				Assert.False(car.gameObject.activeSelf);
-				Assert.DoesNotContain(VehiclesArea.Roads.lanes[0].Ps, p => p.reservationID == car.Navigation.myID);
+				Assert.DoesNotContain(VehiclesArea.Roads.lanes.SelectMany(l => l.Ps), p => p.reservationID == car.Navigation.myID);
 			}
 		}
 
@@ -353,10 +353,10 @@ namespace Game.Tests
 		public void ATrafficCarStopsAtTheRedLightOfTheCrossingAndGoesOnGreen()
 		{
 			var player = LoadGame();
-			// Off the road's west end: the one lane point in spawn reach (x = -85) lies two points before the crossing's light (x = -75).
+			// Off the road's west end: the first lane's one point in spawn reach (x = -85) lies two points before the crossing's light (x = -75).
 			player.position = new Vector3(-120, 0, 0);
 			Frames(45);
-			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf);
+			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf && v.TF.position.z > -1f);
 			Assert.True(car.Navigation.IsBlocked);
 			Assert.Equal(1f, car.AI.CarIOData.brakeInput);
 
