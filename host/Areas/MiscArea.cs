@@ -80,10 +80,21 @@ namespace Host
 			go.SetActive(true);
 		}
 
-		/// <summary>FindFreeArea, with no roof targets.</summary>
+		/// <summary>FindFreeArea, with one roof target: a station on the roof of the city's first block (30, 0, 30) and the trigger box that tells it is free.</summary>
 		public static FindFreeArea FreeArea()
 		{
-			return Host.Build.Add<FindFreeArea>("FindFreeArea", null);
+			var area = Host.Build.Add<FindFreeArea>("FindFreeArea", null);
+			var station = Host.Build.Go("RoofStation", area.transform);
+			station.transform.position = new Vector3(30f, 20f, 30f);
+			var check = Host.Build.Add<BoxCollider>(station);
+			check.isTrigger = true;
+			check.size = new Vector3(12f, 4f, 12f);
+			var target = Activator.CreateInstance(typeof(FindFreeArea).GetNestedType("BoxTarget", BindingFlags.NonPublic));
+			Host.Build.Set(target, "Station", station.transform);
+			Host.Build.Set(target, "TriggerCheck", check);
+			var targets = Array.CreateInstance(target.GetType(), 1);
+			targets.SetValue(target, 0);
+			return Host.Build.Set(area, "m_RoofBuildingTargets", targets);
 		}
 
 		/// <summary>DisableRenderOnDistance with the city blocks baked into its list (what the level's bake leaves in objs).</summary>

@@ -140,7 +140,7 @@ namespace Game.Tests
 			Quaternion rot;
 			Assert.False(FindFreeArea.Static_GetArea(Vector3.zero, new GameObject("NoBounds"), out pos, out rot));
 			Assert.False(FindFreeArea.Static_GetArea(Vector3.zero, GiftCar(), out pos, out rot));
-			Assert.False(FindFreeArea.Static_GetAreaOnRoofBuilding(Vector3.zero, out pos, out rot));
+			Assert.True(FindFreeArea.Static_GetAreaOnRoofBuilding(Vector3.zero, out pos, out rot));
 		}
 
 		[Fact]

@@ -429,6 +429,21 @@ namespace Game.Tests
 			Assert.Equal(control == AirControlType.ThreeChannels, VehiclesArea.LeftJoyS.transform.GetChild(0).gameObject.activeInHierarchy);
 		}
 
+		[Theory]
+		[InlineData(BonusTypes.Apache, FlyKinds.Apache)]
+		[InlineData(BonusTypes.Helicopter, FlyKinds.CivilHelicopter)]
+		public void ABonusHelicopterIsPutOnTheRoofWithThePlayerSeatedInIt(BonusTypes bonus, FlyKinds kind)
+		{
+			LoadGame();
+			EconomyTests.OpenBonusPanel();
+			PlayerController.I.ControlCurrency.Money = 5000;
+			EconomyTests.ChooseBonus(bonus);
+			EconomyTests.TapButton(EconomyTests.BuyWindowButtons(), 1);
+			var helicopter = Object.FindObjectsOfType<FlyInfo>().Single(f => f.Kind == kind);
+			Assert.Equal(GameObject.Find("RoofStation").transform.position, helicopter.TF.position);
+			Assert.Same(helicopter, PlayerArea.Controller.VehicleControl.GetVehicle());
+		}
+
 		[Fact]
 		public void TheTanksTurretFollowsTheCamerasLook()
 		{
