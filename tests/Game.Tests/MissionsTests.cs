@@ -68,7 +68,10 @@ namespace Game.Tests
 			parent.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
-		/// <summary>The player walks into the quest giver's zone and out again (a walk is a move of the player).</summary>
+		/// <summary>
+		/// The player walks into the quest giver's zone and back (a walk is a move of the player); the giver's panel
+		/// stops the time, so the zone sees the player leave once a button of the panel has shut it.
+		/// </summary>
 		private static void VisitGiver()
 		{
 			var player = PlayerArea.Player.transform;
@@ -76,7 +79,6 @@ namespace Game.Tests
 			player.position = MissionsArea.QuestGiver.transform.position;
 			Frames(2);
 			player.position = from;
-			Frames(2);
 		}
 
 		/// <summary>The game scene with the job the giver offers taken by its accept button.</summary>
@@ -204,6 +206,8 @@ namespace Game.Tests
 			Click(ui, "Panel/Cancel");
 			Assert.False(panel.activeSelf);
 			Assert.False(SOLTAZOMissionControl.CheckIsTask);
+			Assert.Equal(1f, Time.timeScale);
+			Frames(2);
 
 			VisitGiver();
 			Assert.True(panel.activeSelf);
@@ -212,6 +216,34 @@ namespace Game.Tests
 			Assert.True(SOLTAZOMissionControl.CheckIsTask);
 			Assert.Equal(SOLTAZOQuestGiverState.MissionStart, giver.Info.State);
 			Assert.Contains("SOLTAZO:{ " + giver.Info.MissionInfo.TypeMission + " " + TaskParams.GetStateString(TaskDefStates.START) + " }", UserAnalytics.SentMessages);
+		}
+
+		/// <summary>
+		/// Into a car by the HUD's car button; its popup stops the time and hides the HUD; closed, the car runs a
+		/// townsperson over: the giver's panel stays shut all the while (no giver near) and the time runs again.
+		/// </summary>
+		[Fact]
+		public void AKillByThePlayersCarLeavesTheQuestGiversPanelShut()
+		{
+			LoadGame();
+			var car = UnityEngine.Object.Instantiate((GameObject)Resources.Load("Vehicles/Cars/Game/SUV"), PlayerArea.Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity);
+			Frames(30);
+			var button = HudArea.GamePanel.CEB.Button;
+			var touch = new PointerEventData { position = button.transform.Find("Button0").position };
+			((IPointerDownHandler)button).OnPointerDown(touch);
+			((IPointerUpHandler)button).OnPointerUp(touch);
+			Frames(75);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(MissionsArea.QuestGiverUI.gameObject.activeInHierarchy);
+			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
+			var man = UnityEngine.Object.Instantiate(NpcArea.Townsperson, car.transform.position + car.transform.forward * 3f, Quaternion.identity);
+			car.GetComponent<Rigidbody>().velocity = car.transform.forward * 12f;
+			Frames(2);
+			man.SendMessage("OnCollisionEnter", new Collision(car.GetComponentInChildren<Collider>(), car.GetComponent<Rigidbody>().velocity, Vector3.zero));
+			Frames(30);
+			Assert.False(man.GetComponent<CharacterInfo>().LifeControl.Lived);
+			Assert.False(MissionsArea.QuestGiverUI.gameObject.activeInHierarchy);
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]
