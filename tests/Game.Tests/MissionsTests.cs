@@ -413,10 +413,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
-		/// popup, press attack in the fire popup, shoot both targets, tap the gift, get in the tank (the ad check
-		/// throws the player out again) and walk out of the hangar. A walk is a move of the player (the engine
-		/// stand-in moves no body by its velocity), a shot is the player's damage, the tap on the gift is the call
-		/// the tap leads to (the stand-in has no touches).
+		/// popup, press attack in the fire popup, shoot both targets, tap the gift (a touch), get in the tank (the ad
+		/// check throws the player out again) and walk out of the hangar. A walk is a move of the player, a shot is
+		/// the player's damage, and the player is seated in the tank: the HUD's car button stays hidden beside it.
 		/// </summary>
 		[Fact]
 		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
@@ -437,7 +436,10 @@ namespace Game.Tests
 			foreach (var target in tutorial.GetComponentsInChildren<LifeControl>())
 				target.SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
 			Frames(30);
-			GiftBoxController.Static_OpenGiftBox(tutorial.GetComponentInChildren<GiftBoxContainer>());
+			var box = tutorial.GetComponentInChildren<GiftBoxContainer>();
+			Engine.PressTouch(0, Camera.main.WorldToScreenPoint(box.Collider.bounds.center));
+			Frames(1);
+			Engine.ReleaseTouch(0);
 			Frames(2);
 			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
 			Frames(10);
