@@ -414,8 +414,8 @@ namespace Game.Tests
 		/// <summary>
 		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
 		/// popup, press attack in the fire popup, shoot both targets, tap the gift (a touch), get in the tank (the ad
-		/// check throws the player out again) and walk out of the hangar. A walk is a move of the player, a shot is
-		/// the player's damage, and the player is seated in the tank: the HUD's car button stays hidden beside it.
+		/// check throws the player out again) by the car button and walk out of the hangar. A walk is a move of the
+		/// player, a shot is the player's damage.
 		/// </summary>
 		[Fact]
 		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
@@ -441,8 +441,19 @@ namespace Game.Tests
 			Frames(1);
 			Engine.ReleaseTouch(0);
 			Frames(2);
-			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
+			// Beside the tank, the car button: the first tap lowers the aimed pistol (aiming blocks getting in), the
+			// second walks the player to the door.
+			var tank = tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>();
+			PlayerArea.Player.transform.position = tank.transform.position + new Vector3(2f, 0f, 0f);
 			Frames(10);
+			var carButton = HudArea.GamePanel.CEB.Button;
+			var touch = new PointerEventData { position = carButton.transform.Find("Button0").position };
+			for (int i = 0; i < 2; i++)
+			{
+				((IPointerDownHandler)carButton).OnPointerDown(touch);
+				((IPointerUpHandler)carButton).OnPointerUp(touch);
+				Frames(30);
+			}
 			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
 			Frames(3);
 
