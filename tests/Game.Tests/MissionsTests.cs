@@ -68,7 +68,10 @@ namespace Game.Tests
 			parent.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
-		/// <summary>The player walks into the quest giver's zone and out again (a walk is a move of the player).</summary>
+		/// <summary>
+		/// The player walks into the quest giver's zone and back (a walk is a move of the player); the giver's panel
+		/// stops the time, so the zone sees the player leave once a button of the panel has shut it.
+		/// </summary>
 		private static void VisitGiver()
 		{
 			var player = PlayerArea.Player.transform;
@@ -76,7 +79,6 @@ namespace Game.Tests
 			player.position = MissionsArea.QuestGiver.transform.position;
 			Frames(2);
 			player.position = from;
-			Frames(2);
 		}
 
 		/// <summary>The OK of the message for the user (an unloaded ad's message pauses the game until it is tapped).</summary>
@@ -213,6 +215,8 @@ namespace Game.Tests
 			Click(ui, "Panel/Cancel");
 			Assert.False(panel.activeSelf);
 			Assert.False(SOLTAZOMissionControl.CheckIsTask);
+			Assert.Equal(1f, Time.timeScale);
+			Frames(2);
 
 			VisitGiver();
 			Assert.True(panel.activeSelf);
@@ -221,6 +225,34 @@ namespace Game.Tests
 			Assert.True(SOLTAZOMissionControl.CheckIsTask);
 			Assert.Equal(SOLTAZOQuestGiverState.MissionStart, giver.Info.State);
 			Assert.Contains("SOLTAZO:{ " + giver.Info.MissionInfo.TypeMission + " " + TaskParams.GetStateString(TaskDefStates.START) + " }", UserAnalytics.SentMessages);
+		}
+
+		/// <summary>
+		/// Into a car by the HUD's car button; its popup stops the time and hides the HUD; closed, the car runs a
+		/// townsperson over: the giver's panel stays shut all the while (no giver near) and the time runs again.
+		/// </summary>
+		[Fact]
+		public void AKillByThePlayersCarLeavesTheQuestGiversPanelShut()
+		{
+			LoadGame();
+			var car = UnityEngine.Object.Instantiate((GameObject)Resources.Load("Vehicles/Cars/Game/SUV"), PlayerArea.Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity);
+			Frames(30);
+			var button = HudArea.GamePanel.CEB.Button;
+			var touch = new PointerEventData { position = button.transform.Find("Button0").position };
+			((IPointerDownHandler)button).OnPointerDown(touch);
+			((IPointerUpHandler)button).OnPointerUp(touch);
+			Frames(75);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(MissionsArea.QuestGiverUI.gameObject.activeInHierarchy);
+			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
+			var man = UnityEngine.Object.Instantiate(NpcArea.Townsperson, car.transform.position + car.transform.forward * 3f, Quaternion.identity);
+			car.GetComponent<Rigidbody>().velocity = car.transform.forward * 12f;
+			Frames(2);
+			man.SendMessage("OnCollisionEnter", new Collision(car.GetComponentInChildren<Collider>(), car.GetComponent<Rigidbody>().velocity, Vector3.zero));
+			Frames(30);
+			Assert.False(man.GetComponent<CharacterInfo>().LifeControl.Lived);
+			Assert.False(MissionsArea.QuestGiverUI.gameObject.activeInHierarchy);
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]
@@ -393,10 +425,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
-		/// popup, press attack in the fire popup, shoot both targets, tap the gift, get in the tank (the ad check
-		/// throws the player out again) and walk out of the hangar. A walk is a move of the player (the engine
-		/// stand-in moves no body by its velocity), a shot is the player's damage, the tap on the gift is the call
-		/// the tap leads to (the stand-in has no touches).
+		/// popup, press attack in the fire popup, shoot both targets, tap the gift (a touch), get in the tank (the ad
+		/// check throws the player out again) by the car button and walk out of the hangar. A walk is a move of the
+		/// player, a shot is the player's damage.
 		/// </summary>
 		[Fact]
 		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
@@ -417,10 +448,24 @@ namespace Game.Tests
 			foreach (var target in tutorial.GetComponentsInChildren<LifeControl>())
 				target.SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
 			Frames(30);
-			GiftBoxController.Static_OpenGiftBox(tutorial.GetComponentInChildren<GiftBoxContainer>());
+			var box = tutorial.GetComponentInChildren<GiftBoxContainer>();
+			Engine.PressTouch(0, Camera.main.WorldToScreenPoint(box.Collider.bounds.center));
+			Frames(1);
+			Engine.ReleaseTouch(0);
 			Frames(2);
-			PlayerArea.Info.VehicleControl.ForceSeatInVehicle(tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>());
+			// Beside the tank, the car button: the first tap lowers the aimed pistol (aiming blocks getting in), the
+			// second walks the player to the door.
+			var tank = tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>();
+			PlayerArea.Player.transform.position = tank.transform.position + new Vector3(2f, 0f, 0f);
 			Frames(10);
+			var carButton = HudArea.GamePanel.CEB.Button;
+			var touch = new PointerEventData { position = carButton.transform.Find("Button0").position };
+			for (int i = 0; i < 2; i++)
+			{
+				((IPointerDownHandler)carButton).OnPointerDown(touch);
+				((IPointerUpHandler)carButton).OnPointerUp(touch);
+				Frames(30);
+			}
 			TapMessageOk();
 			Frames(10);
 			PlayerArea.Player.transform.position = tutorial.Find("Task_LeaveHangar/Zone").position;
