@@ -138,9 +138,13 @@ namespace Game.Tests
 			npc.transform.position = new Vector3(at.x, 0f, at.z);
 			buttons.Click(ButtonAttack.Char, true);
 			Frames(2);
-			buttons.Click(ButtonAttack.Char, false);
 			Assert.Same(npc.transform, PlayerArea.Info.CombatControl.Target);
 			Assert.Same(npc.transform.FindAimTF("AimPoint"), PlayerArea.Info.CombatControl.AimTarget);
+			// the camera turns to the pedestrian, level, and the pistol's shots along it hit
+			for (int i = 0; i < 60 && npc.CurrentHealth == npc.MaxHealth; i++) Frames(1);
+			buttons.Click(ButtonAttack.Char, false);
+			Assert.True(npc.CurrentHealth < npc.MaxHealth);
+			Assert.True(Vector3.Angle(cam.forward, npc.transform.FindAimTF("AimPoint").position - cam.position) < 2f);
 		}
 
 		[Fact]
