@@ -91,7 +91,8 @@ namespace Game.Tests
 			LoadGame();
 			Frames(2);
 			var first = PlayerForCurrency();
-			GameController.Instance.RESTART();
+			TapButton(HudArea.GamePanel.UIMiniMap.Button, 0);
+			HudArea.InfoGame.transform.Find("ReloadButton").GetComponent<Button>().OnPointerClick(new PointerEventData());
 			for (int i = 0; i < 30 && PlayerController.I == first; i++) Frames(1);
 			Frames(2);
 			var player = PlayerForCurrency();
