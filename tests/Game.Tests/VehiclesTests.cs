@@ -315,32 +315,6 @@ namespace Game.Tests
 			Assert.Equal(2, shots.Count);
 		}
 
-		[Fact]
-		public void ThePlayerRidesABikeOnTheDrivingButtonsAndGetsOff()
-		{
-			var player = LoadGame();
-			var bike = Create<MotoInfo>(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.AngryAndy, player.position + new Vector3(3, 0, 0));
-			Frames(2);
-			var mover = PlayerArea.Controller.VehicleControl;
-			mover.ForceSeatInVehicle(bike);
-			Frames(2);
-			Assert.Equal(PlayerArea.Player, bike.Details.GetDriver());
-			Assert.Equal(bike.GetComponent<MotoDetails>().SeatF, PlayerArea.Info.TF.parent);
-
-			var start = bike.TF.position;
-			Press(0, true);
-			Frames(30);
-			Press(0, false);
-			Assert.True(bike.Controller.Speed > 10f);
-			Assert.True(bike.TF.position.z > start.z + 2f);
-
-			mover.GetOutOfVehicle();
-			Frames(30);
-			Assert.False(bike.Details.IsAnyPassenger());
-			Assert.Null(PlayerArea.Info.TF.parent);
-			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
-		}
-
 		/// <summary>A tap on the button with this id of a group (the HUD's enter/exit vehicle button is the CarEnterButton's 0).</summary>
 		private static void Tap(UIPointerDownUpElements buttons, int id = 0)
 		{
@@ -367,7 +341,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheParkedSpawnerPlacesABikeAndTheRiderGetsOnByTheEnterButton()
+		public void TheParkedSpawnerPlacesABikeAndTheRiderGetsOnByTheEnterButtonRidesAndGetsOff()
 		{
 			var player = LoadGame();
 			Frames(2);
@@ -387,9 +361,18 @@ namespace Game.Tests
 			Assert.Equal(PlayerArea.Player, bike.Details.GetDriver());
 			Assert.Equal(bike.GetComponent<MotoDetails>().SeatF, PlayerArea.Info.TF.parent);
 
+			var start = bike.TF.position;
 			Press(0, true);
 			Frames(30);
+			Press(0, false);
 			Assert.True(bike.Controller.Speed > 10f);
+			Assert.True((bike.TF.position - start).magnitude > 2f);
+
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(30);
+			Assert.False(bike.Details.IsAnyPassenger());
+			Assert.Null(PlayerArea.Info.TF.parent);
+			Assert.Equal(PlayerArea.Info.TF, Player.CurrentObjectPlayerControl);
 		}
 
 		[Theory]
