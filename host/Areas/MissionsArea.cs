@@ -398,9 +398,8 @@ namespace Host
 			Host.Build.Prefab("3DArrowTarget", p => Host.Build.Add<MeshRenderer>(p));
 			var targetPrefab = Host.Build.Prefab("Tutorial/Target", p =>
 			{
-				var box = Host.Build.Add<BoxCollider>(p);
-				box.size = new Vector3(1f, 2f, 1f);
-				Host.Build.Add<LifeControl>(p);
+				// a parked car's kind, with 100 health: twenty shots of the tutorial's rifle (a vehicle takes half a bullet's damage)
+				VehiclesArea.Car(p, CarsKinds.SUV, 100f);
 				Host.Build.Go("AimPoint", p.transform).transform.localPosition = new Vector3(0f, 1.5f, 0f);
 			});
 

@@ -425,9 +425,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
-		/// popup, press attack in the fire popup, shoot both targets, tap the gift (a touch), get in the tank (the ad
-		/// check throws the player out again) by the car button and walk out of the hangar. A walk is a move of the
-		/// player, a shot is the player's damage.
+		/// popup, press attack in the fire popup and hold it on each target till it dies, tap the gift (a touch), get in
+		/// the tank (the ad check throws the player out again) by the car button and walk out of the hangar. A walk is a
+		/// move of the player.
 		/// </summary>
 		[Fact]
 		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
@@ -443,10 +443,16 @@ namespace Game.Tests
 			Frames(3);
 			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
 			Frames(40);
-			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, true);
-			UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, false);
-			foreach (var target in tutorial.GetComponentsInChildren<LifeControl>())
-				target.SetDamage(new IncomeDamageInfo(1000f, PlayerArea.Player, PlayerArea.Info));
+			// The aim popup turned the camera onto the first target's aim point; the second is then put where the first stood.
+			var targets = tutorial.GetComponentsInChildren<VehicleLifeControl>();
+			foreach (var target in targets)
+			{
+				target.transform.position = targets[0].transform.position;
+				UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, true);
+				for (int i = 0; i < 200 && target.Lived; i++) Frames(1);
+				UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, false);
+				Assert.False(target.Lived);
+			}
 			Frames(30);
 			var box = tutorial.GetComponentInChildren<GiftBoxContainer>();
 			Engine.PressTouch(0, Camera.main.WorldToScreenPoint(box.Collider.bounds.center));
@@ -457,7 +463,7 @@ namespace Game.Tests
 			// second walks the player to the door.
 			var tank = tutorial.Find("TankSpawner").GetComponentInChildren<VehicleInfo>();
 			PlayerArea.Player.transform.position = tank.transform.position + new Vector3(2f, 0f, 0f);
-			Frames(10);
+			Frames(20);
 			var carButton = HudArea.GamePanel.CEB.Button;
 			var touch = new PointerEventData { position = carButton.transform.Find("Button0").position };
 			for (int i = 0; i < 2; i++)

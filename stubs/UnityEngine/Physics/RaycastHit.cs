@@ -37,7 +37,8 @@ namespace UnityEngine
 			set { m_Distance = value; }
 		}
 
-		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
+		// the hit body's transform when the collider has one, else the collider's
+		public Transform transform { get { return m_Collider == null ? null : m_Collider.attachedRigidbody != null ? m_Collider.attachedRigidbody.transform : m_Collider.transform; } }
 
 		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
 	}
