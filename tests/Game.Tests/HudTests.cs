@@ -205,7 +205,6 @@ namespace Game.Tests
 		public void TheMinimapShowsACopsIconAndThePoliceCarsWhileItsSirenIsOn()
 		{
 			LoadGame();
-			VehiclesArea.Traffic.ActiveAllCars(false, true);
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			NpcArea.Police.Stars = 2;
 			Frames(150);
