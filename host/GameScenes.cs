@@ -45,21 +45,27 @@ namespace Host
 
 		public static void BuildGame()
 		{
+			BuildAreas(true);
+		}
+
+		/// <summary>The game scene's areas without the story chain (its first mission would start over the tutorial), and the tutorial's own objects.</summary>
+		public static void BuildTutorial()
+		{
+			BuildAreas(false);
+			MissionsArea.BuildTutorial(s_World);
+		}
+
+		private static void BuildAreas(bool story)
+		{
 			var world = s_World = new GameWorld { Camera = Camera("Main Camera"), Canvas = Canvas("Canvas") };
 			CoreArea.Build(world);
 			PlayerArea.Build(world);
 			MiscArea.Build(world);
 			VehiclesArea.Build(world);
 			NpcArea.Build(world);
-			MissionsArea.Build(world);
+			MissionsArea.Build(world, story);
 			EconomyArea.Build(world);
 			HudArea.Build(world);
-		}
-
-		public static void BuildTutorial()
-		{
-			BuildGame();
-			MissionsArea.BuildTutorial(s_World);
 		}
 
 		public static Camera Camera(string name)

@@ -248,7 +248,8 @@ public class TutorialGameScene : IMission
 
     private IEnumerator SetFists()
     {
-        while (Time.frameCount < 3)
+        var frame = Time.frameCount + 3;
+        while (Time.frameCount < frame)
         {
             yield return null;
         }

@@ -32,14 +32,18 @@ namespace Host
 		/// <summary>The weapon the tutorial hands over at its pickup point (the pistol G_17 comes at its end).</summary>
 		public const WeaponsKinds TutorialWeapon = WeaponsKinds.M_2004;
 
-		/// <summary>Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too).</summary>
-		public static void Build(GameWorld world)
+		/// <summary>
+		/// Builds this area's part of the game scene (scene 2; the tutorial scene 3 holds it too, with a story controller
+		/// that has no missions: the phone asks it whether a mission runs).
+		/// </summary>
+		public static void Build(GameWorld world, bool story = true)
 		{
 			BuildTimers();
 			BuildDialogs(world);
 			BuildMissionPanels(world);
 			BuildCheckPointArrow(world);
-			BuildStory();
+			if (story) BuildStory();
+			else Story = Host.Build.Add<MiniKostilMissionController>("MiniKostilMissionController", null);
 			BuildQuestGiver(world);
 			BuildTutorialHelpers(world);
 		}

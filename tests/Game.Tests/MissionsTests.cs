@@ -424,7 +424,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The tutorial scene played as a player plays it: close the moving splash, walk to the weapon, tap the aim
+		/// The tutorial scene played as a player plays it, from the first run's menu: fists in hand, close the moving
+		/// splash and read the instruction (no story mission's dialog over it), walk to the weapon, tap the aim
 		/// popup, press attack in the fire popup and hold it on each target till it dies, tap the gift (a touch), get in
 		/// the tank (the ad check throws the player out again) by the car button and walk out of the hangar. A walk is a
 		/// move of the player.
@@ -432,13 +433,14 @@ namespace Game.Tests
 		[Fact]
 		public void TheTutorialWalksItsStepsAndHandsThePistolAndTheNextStartGoesToTheGame()
 		{
-			StaticData.LoadPlayerData();
-			Load(GameScenes.Tutorial);
-			Frames(35);
+			Load((int)Scenes.Menu);
+			Frames(40);
 			var tutorial = MissionsArea.Tutorial.transform;
 			var weapons = PlayerController.I.ControlWeapon;
+			Assert.Equal(WeaponsKinds.Fists, weapons.CurrentTypeWeapon);
 			Assert.False(weapons.GetAmmoInfo(WeaponsKinds.G_17).UnlimitAmmo);
 			Press(Find<SplashTutorial>().transform.Find("Close").GetComponent<UIPointerDownUpElements>());
+			Assert.Equal("GO AND TAKE  THE WEAPON", ScreenMessage.GetMessage());
 			PlayerArea.Player.transform.position = tutorial.Find("Task_TakeWeapon/Zone").position;
 			Frames(3);
 			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
