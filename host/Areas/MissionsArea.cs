@@ -237,8 +237,9 @@ namespace Host
 		/// <summary>
 		/// A story mission: WholeMissionControllerSpawner with two parts (SubMission), each a waypoint mission led by
 		/// a bot (the partner, a human with MissionAI spawned with the part): first reach a point, then, from there,
-		/// get in the car spawned with the second part and kill a target. The mission's dialogs are MissionsDialogs
-		/// mission 'index'.
+		/// get in the car spawned with the second part and kill a target, a man standing on the ground. The mission's
+		/// dialogs are MissionsDialogs mission 'index': the first mission's in the subtitle line, with a cut-scene
+		/// before its second part; the second mission's in the big dialog.
 		/// </summary>
 		private static void MissionPrefab(GameObject root, int index)
 		{
@@ -260,31 +261,65 @@ namespace Host
 			Host.Build.Set(getIn, "m_Spawner", car);
 			var targetGo = Host.Build.Go("Target", ride.transform);
 			targetGo.transform.position = new Vector3(40f, 0f, 40f);
-			Host.Build.Add<BoxCollider>(targetGo).size = new Vector3(1f, 2f, 1f);
-			Host.Build.Add<LifeControl>(targetGo);
+			// a character, as the NPC area builds people, so that the game's bullets hurt him (ManagerEffects hands damage to an IReceiver)
+			NpcArea.Human(targetGo, false, false);
 			var kill = Host.Build.Add<Kill>("KillTarget", ride.transform);
 			kill.SetTarget(targetGo.transform);
 			Host.Build.Set(ride, "m_Tasks", new List<SimpleWaypoint> { getIn, kill });
+			if (index == 0) ride.transform.parent.GetComponent<SubMission>().Before = CutScene(ride.transform.parent, car.transform, targetGo.transform);
 
 			Host.Build.Set(spawner, "m_SubMissions", root.GetComponentsInChildren<SubMission>(true));
 			Host.Build.Set(spawner, "m_DialogMission", index);
 			Host.Build.Set(spawner, "m_BeginDialogs", new[] { 0 });
+			Host.Build.Set(spawner, "m_MacroDialogs", index == 1);
 			Host.Build.Set(spawner, "m_FailText", "Mission failed");
 			Host.Build.Set(spawner, "m_RewardCoins", 100 * (index + 1));
 		}
 
-		/// <summary>A part of a story mission: its waypoint mission with the partner spawned at the place given.</summary>
+		/// <summary>
+		/// A part of a story mission: its waypoint mission with the partner spawned at the place given, hidden till the
+		/// part turns it on (after its cut-scene, if it has one).
+		/// </summary>
 		private static IBotMission Part(GameObject root, string name, Vector3 partnerAt)
 		{
 			var part = Host.Build.Add<SubMission>(name, root.transform);
 			part.MissionRespawnPoint = Host.Build.Go("RespawnPoint", part.transform).transform;
-			var mission = Host.Build.Add<IBotMission>(Host.Build.Go("Mission", part.transform));
+			var missionGo = Host.Build.Go("Mission", part.transform);
+			missionGo.SetActive(false);
+			var mission = Host.Build.Add<IBotMission>(missionGo);
 			var bot = Host.Build.Add<SpawnerForWaypoint>("Partner", mission.transform);
 			bot.transform.position = partnerAt;
 			Host.Build.Set(bot, "m_Prefab", BotPrefab());
 			Host.Build.Set(mission, "m_PrefabCharacter", bot);
 			part.Mission = mission;
 			return mission;
+		}
+
+		/// <summary>
+		/// A cut-scene played before a part (hidden till the part starts it): the cut-scene camera flies to a point
+		/// that looks at the first target, then to one that looks at the second, a second each. Its cameras are the
+		/// scene's main and cut-scene cameras, which it finds at its start (a prefab holds no scene object).
+		/// </summary>
+		private static CameraEffectCutScene CutScene(Transform part, Transform first, Transform second)
+		{
+			var go = Host.Build.Go("CutScene", part);
+			go.SetActive(false);
+			var cutScene = Host.Build.Add<CameraEffectCutScene>(go);
+			Host.Build.Set(cutScene, "m_ControlPoints", new List<CameraControlPoint>
+			{
+				ControlPoint(go.transform, "ShowCar", first, new Vector3(-6f, 4f, -6f)),
+				ControlPoint(go.transform, "ShowTarget", second, new Vector3(-8f, 5f, -8f))
+			});
+			return cutScene;
+		}
+
+		/// <summary>A cut-scene's point: the camera is put at the offset from the target, looking at it, for a second.</summary>
+		private static CameraControlPoint ControlPoint(Transform cutScene, string name, Transform target, Vector3 offset)
+		{
+			var position = Host.Build.Go(name, cutScene).transform;
+			position.position = target.position + offset;
+			position.LookAt(target.position);
+			return new CameraControlPoint { Name = name, Position = position, Target = target, Commit = 1f, Speed = 1f, Precisely = true, OnEnd = new UnityEvent() };
 		}
 
 		private static GameObject s_Bot;

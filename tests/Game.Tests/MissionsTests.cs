@@ -163,22 +163,27 @@ namespace Game.Tests
 			Assert.False(MissionsArea.MiniDialog.gameObject.activeSelf);
 		}
 
+		/// <summary>The second story mission begins with the big dialog: its lines go on in unscaled time, not while deep paused, and its skip button shuts it.</summary>
 		[Fact]
-		public void MacroDialogRunsInUnscaledTimeAndHoldsItsLineWhileDeepPaused()
+		public void TheSecondMissionBeginsWithTheMacroDialogThatRunsInUnscaledTimeHoldsWhileDeepPausedAndIsSkippedByItsButton()
 		{
-			LoadParts();
+			PlayerPrefs.SetString("COMPLETE_MISSIONM1", "1");
 			StaticData.RUL = false;
-			MissionsDialogs.PlayDialog(0, 2, null, true);
+			LoadGame();
+			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
 			var line = MissionsArea.MacroDialog.Text;
 			Assert.True(MissionsArea.MacroDialog.IsActive);
 			Assert.False(MissionsArea.MiniDialog.gameObject.activeSelf);
 			Time.timeScale = 0f;
 			DialogViewer.I.DeepPaused = true;
 			Frames(90);
-			Assert.Equal("Sam: Let's get out of here! We have no time.", line.text);
+			Assert.Equal("Sam: It's time to catch up. I wait for you near the house.", line.text);
 			DialogViewer.I.DeepPaused = false;
-			Frames(90);
-			Assert.Equal("Sam: There is a car on the parking lot. We can drop out on it.", line.text);
+			Frames(60);
+			Assert.Equal("Michael: I'll be here soon.", line.text);
+			Press(MissionsArea.MacroDialog.SkipButton);
+			Assert.False(MissionsArea.MacroDialog.IsActive);
+			Assert.False(DialogViewer.I.IsDialogShow);
 		}
 
 		[Fact]
@@ -360,7 +365,17 @@ namespace Game.Tests
 			Assert.IsType<Destination>(point);
 			Assert.Same(point.Target(), ArrowTarget());
 			Assert.Equal(point.Target().position, partner.GetComponent<ImprovedAICharacterControl>().Agent.destination);
+			var main = Camera.main;
 			Walk(partner);
+
+			// The second part's cut-scene: the cut-scene camera takes over from the main one, then hands it back.
+			var cutScene = GameObject.Find("CutSceneCamera").GetComponent<Camera>();
+			Assert.True(cutScene.enabled);
+			Assert.False(main.enabled);
+			for (int i = 0; i < 100 && cutScene.enabled; i++) Frames(1);
+			Assert.False(cutScene.enabled);
+			Assert.Same(main, Camera.main);
+			Frames(2);
 
 			var mission = Find<IBotMission>();
 			partner = GameObject.Find("Partner(Clone)");
@@ -374,20 +389,23 @@ namespace Game.Tests
 			var kill = mission.GetCurrentTarget();
 			Assert.IsType<Kill>(kill);
 			Assert.Same(kill.Target(), ArrowTarget());
+			Assert.Equal(0f, kill.Target().GetComponent<Collider>().bounds.min.y, 2);
+			var life = kill.Target().GetComponent<LifeControl>();
 			int money = PlayerController.I.ControlCurrency.Money;
-			// The player shoots the target with the launcher: aim, the target in the crosshair, the attack button.
-			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.Decider, 5);
-			PlayerController.I.ControlWeapon.SetCurrentWeapon(WeaponsKinds.Decider);
+			// The player shoots the target with the pistol: aim, the target in the crosshair on the ground, the attack button.
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.G_17, 20);
+			PlayerController.I.ControlWeapon.SetCurrentWeapon(WeaponsKinds.G_17);
 			Frames(5);
 			Press(HudArea.GamePanel.CharacterPanel.ControlButtons);
 			Frames(2);
 			var cam = Camera.main.transform;
-			kill.Target().position = cam.position + cam.forward * 18f;
+			var at = cam.position + cam.forward * 18f;
+			kill.Target().position = new Vector3(at.x, 0f, at.z);
 			var attack = (UIPointerDownUpElements)typeof(ButtonAttack).GetField("Button", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HudArea.GamePanel.CharacterPanel.ButtonAttack);
 			attack.Click(ButtonAttack.Char, true);
-			Frames(30);
+			for (int i = 0; i < 300 && life.Lived; i++) Frames(1);
 			attack.Click(ButtonAttack.Char, false);
-			Assert.False(kill.Target().GetComponent<LifeControl>().Lived);
+			Assert.False(life.Lived);
 			Assert.True(MissionsArea.CompletedPanel.IsActive);
 			Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
 			Assert.Null(ArrowTarget());
