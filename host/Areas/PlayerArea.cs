@@ -226,6 +226,10 @@ namespace Host
 			prefabs[(int)ProjectileType.Shotgun] = ProjectilePrefab<Bullet>("Shotgun");
 			prefabs[(int)ProjectileType.Rocket] = ProjectilePrefab<Rocket>("Rocket");
 			prefabs[(int)ProjectileType.RocketTank] = ProjectilePrefab<RocketTank>("RocketTank");
+			// The tank's shell casts a capsule between its two points (1 m above and below the shell, 2 m up at the
+			// muzzle): 0.5 to 3.5 m above the ground, it meets a car, a bike or a man before the gun.
+			Host.Build.Set(prefabs[(int)ProjectileType.RocketTank], "heightHit", 1f);
+			Host.Build.Set(prefabs[(int)ProjectileType.RocketTank], "m_CastData", new PhysicsCastData { TypeCast = PhysicsCast.Capsule });
 			prefabs[(int)ProjectileType.Grenade_lemon] = ProjectilePrefab<Grenade>("Grenade_lemon");
 			prefabs[(int)ProjectileType.Grenade_holy] = ProjectilePrefab<Grenade>("Grenade_holy");
 			Host.Build.Set(projectiles, "m_Prefabs", prefabs);

@@ -8,7 +8,7 @@ namespace Host
 {
 	public static class VehiclesArea
 	{
-		/// <summary>The road: a lane along +X at z = 0 and one back along -X at z = -4, a point every 5 m from x = -100 to 100.</summary>
+		/// <summary>The road: a lane along +X at z = 0 and one back along -X at z = 4 (bought vehicles are put on the other side, at z = -3.75), a point every 5 m from x = -100 to 100.</summary>
 		public static TSMainManager Roads;
 		public static TSTrafficSpawner Traffic;
 		public static VehicleSpawnersController ParkedSpawner;
@@ -32,7 +32,7 @@ namespace Host
 
 			var roads = Host.Build.Go("Roads");
 			Roads = Host.Build.Add<TSMainManager>(roads);
-			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f), Lane(new Vector3(100, 0, -4), new Vector3(-100, 0, -4), 5f) };
+			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f), Lane(new Vector3(100, 0, 4), new Vector3(-100, 0, 4), 5f) };
 			Traffic = Host.Build.Add<TSTrafficSpawner>(roads);
 			Traffic.manager = Roads;
 			Traffic.MaxObjects = 2;
@@ -197,8 +197,9 @@ namespace Host
 			// 6 s cover a burn from 15% at 2.5% a second) are made anew each time and go away.
 			Host.Build.Prefab("Game/VisualEffects/Sparks", go => OneShot(go, 0.5f, false));
 			Host.Build.Prefab("Vehicles/Cars/VisualEffects/CarEngineFire", go => OneShot(go, 6f, false));
-			Host.Build.Prefab("Game/VisualEffects/Explosion", go => OneShot(go, 2f, true));
-			// a rocket's damage is its explosion's: Rocket.SetHit hands it to the pooled explosion's ExplosionDamage
+			// a rocket's damage is its explosion's, as a wrecked vehicle's is: Rocket.SetHit and VehicleLifeControl.OnDestroyed
+			// hand it to the pooled explosion's ExplosionDamage
+			Host.Build.Prefab("Game/VisualEffects/Explosion", go => { OneShot(go, 2f, true); Host.Build.Add<ExplosionDamage>(go); });
 			Host.Build.Prefab("Game/VisualEffects/RocketExplosion", go => { OneShot(go, 2f, true); Host.Build.Add<ExplosionDamage>(go); });
 
 			// The cars of the traffic (names as the car catalogue gives them) and the tank.

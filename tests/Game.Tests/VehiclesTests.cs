@@ -36,7 +36,10 @@ namespace Game.Tests
 			var life = (VehicleLifeControl)car.LifeControl;
 			bool burning = false;
 			life.Burning += () => burning = true;
+			// A man 2 m beside the car: its blast hurts him.
+			var man = Object.Instantiate(NpcArea.Townsperson, new Vector3(13, 0, 10), Quaternion.identity).GetComponent<LifeControl>();
 			Frames(1);
+			var before = man.CurrentHealth;
 
 			life.SetDamage(life.MaxHealth * 0.75f);
 			Assert.True(life.IsGraySmoke);
@@ -47,6 +50,7 @@ namespace Game.Tests
 			Frames(30 * 6);
 			Assert.False(life.Lived);
 			Assert.False(car.gameObject.activeSelf);
+			Assert.True(man.CurrentHealth < before);
 			var wreck = GameObject.Find("W_SUV(Clone)");
 			Assert.NotNull(wreck);
 			Assert.True(wreck.activeSelf);
@@ -303,12 +307,18 @@ namespace Game.Tests
 			Frames(2);
 			var shots = new System.Collections.Generic.List<Vector3>();
 			PlayerArea.Projectiles.CreatedProjectile += p => shots.Add(Assert.IsType<RocketTank>(p).transform.position);
+			// A car on the ground 15 m before the muzzle, lower than the gun: the shell meets its body.
+			var muzzle = tank.transform.Find("Tower/FirePivot");
+			var at = muzzle.position + muzzle.forward * 15f;
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(at.x, 0, at.z));
+			var health = car.LifeControl.HealthPoints.Value;
 
 			Attack(true);
 			Frames(1);
-			Assert.Equal(new[] { tank.transform.Find("Tower/FirePivot").position }, shots);
+			Assert.Equal(new[] { muzzle.position }, shots);
 			Frames(60);
 			Assert.Equal(2, shots.Count);
+			Assert.True(car.LifeControl.HealthPoints.Value < health);
 
 			Attack(false);
 			Frames(60);
@@ -330,7 +340,7 @@ namespace Game.Tests
 			// Off the road's west end: the first lane's one point in spawn reach (x = -85) lies two points before the crossing's light (x = -75).
 			player.position = new Vector3(-120, 0, 0);
 			Frames(45);
-			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf && v.TF.position.z > -1f);
+			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf && Mathf.Abs(v.TF.position.z) < 1f);
 			Assert.True(car.Navigation.IsBlocked);
 			Assert.Equal(1f, car.AI.CarIOData.brakeInput);
 
