@@ -62,10 +62,13 @@ namespace Host
 			Host.Build.Set(gate, "m_Doors", doors);
 		}
 
-		/// <summary>ControllerTerrain over the mesh terrain: the city is flat at y = 0, with one hill tile (its top at y = 3) out of town.</summary>
+		/// <summary>ControllerTerrain over the mesh terrain: the city's ground tile, flat at y = 0, with one hill tile (its top at y = 3) out of town.</summary>
 		public static void Ground()
 		{
 			var terrain = Host.Build.Go("Terrain");
+			var ground = Host.Build.Add<BoxCollider>(Host.Build.Go("Ground", terrain.transform));
+			ground.size = new Vector3(2000f, 10f, 2000f);
+			ground.center = new Vector3(0f, -5f, 0f);
 			var hill = Host.Build.Go("Hill", terrain.transform);
 			hill.transform.position = HillCenter;
 			var box = Host.Build.Add<BoxCollider>(hill);

@@ -441,7 +441,8 @@ namespace Host
 		private static T Aircraft<T>(GameObject go, FlyKinds kind, Vector3 size, Air.AirControlType control) where T : Air.AircraftBase
 		{
 			var t = go.transform;
-			Body(go, 1000f, Vector3.zero, size);
+			// its pivot on the ground under it, as the car's
+			Body(go, 1000f, new Vector3(0f, size.y * 0.5f, 0f), size);
 			// On a vehicle layer, where the player's scan for a vehicle to enter looks.
 			t.Find("Body").gameObject.layer = 30;
 			// Its measured size: the bonuses' free-spot search reads it from the prefab.

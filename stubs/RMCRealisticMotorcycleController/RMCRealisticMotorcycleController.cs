@@ -65,8 +65,8 @@ public class RMCRealisticMotorcycleController : MonoBehaviour, ILinkToController
         Vector3 move = tf.forward * velocity;
         if (rb != null)
         {
+            // the body moves by its velocity in the engine's step
             rb.velocity = move;
-            rb.MovePosition(tf.position + move * dt);
         }
         else
         {

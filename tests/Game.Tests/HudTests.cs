@@ -207,11 +207,14 @@ namespace Game.Tests
 			LoadGame();
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			NpcArea.Police.Stars = 2;
+			// the police car's icon shows while it drives up (its cops get out near the player, and it goes off)
+			GroundVehDetails car = null;
+			for (int i = 0; i < 150 && car == null; i++, Frames(1)) car = Array.Find(UnityEngine.Object.FindObjectsOfType<GroundVehDetails>(), d => d.Police);
+			Frames(1);
+			Assert.True(Icon(car.PoliceFlasher.MapObj).ActiveSelf);
 			Frames(150);
 			var cop = Array.Find(UnityEngine.Object.FindObjectsOfType<NPC_HumanAI_Townspeople>(), c => c.IsCop);
 			Assert.True(Icon(cop.GetComponent<MappedObject>()).ActiveSelf);
-			var car = Array.Find(UnityEngine.Object.FindObjectsOfType<GroundVehDetails>(), d => d.Police);
-			Assert.True(Icon(car.PoliceFlasher.MapObj).ActiveSelf);
 			NpcArea.Police.Stars = 0;
 			Frames(35);
 			Assert.False(Icon(car.PoliceFlasher.MapObj).ActiveSelf);

@@ -258,7 +258,8 @@ namespace Game.Tests
 			Game();
 			var police = NpcArea.Police;
 			var car = VehiclesMiscStaticData.CreateVehicle((int)CategoryVehicle.CAR, (int)CarsKinds.SUV, PlayerPos + new Vector3(3f, 0f, 0f), Quaternion.identity);
-			Frames(2);
+			// the new car lands before the player takes it
+			Frames(15);
 			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
 			PlayerArea.Controller.ControlCurrency.Money = 5000;
 			police.Stars = 2;

@@ -172,31 +172,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDrivingButtonsGiveGasSteeringAndBrakeToThePlayersCar()
+		public void TheDrivingButtonsDriveThePlayersCarForwardTurnItAndBrakeItToAStop()
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
-			Frames(2);
-			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
-			Frames(2);
+			// a player who has seen the car tutorial's popup
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(30);
+			TapCarButton();
+			Frames(30);
+			Assert.Same(car, PlayerArea.Controller.VehicleControl.GetVehicle());
 			var wheels = car.Controller;
+			Vector3 start = car.TF.position;
 
 			Press(0, true);
+			Frames(60);
+			Assert.True(Vector3.Dot(car.TF.position - start, Vector3.forward) > 5f);
+			Vector3 heading = car.TF.forward;
 			Press(3, true);
-			Frames(10);
-			Assert.True(wheels.p_RearLeft.WC.motorTorque > 1f);
-			Assert.Equal(0f, wheels.p_RearLeft.WC.brakeTorque);
+			Frames(15);
 			Assert.True(wheels.p_FrontLeft.WC.steerAngle > 0f);
+			// turned to the right: more than 5 degrees
+			Assert.True(Vector3.Cross(heading, car.TF.forward).y > 0.08f);
 
-			// Back while rolling forward brakes.
+			// Back while rolling forward brakes, to a stop.
 			Press(0, false);
 			Press(3, false);
-			car.RB.velocity = car.TF.forward * 10f;
 			Press(1, true);
 			Frames(2);
 			Assert.False(wheels.GetOutput().reverseGear);
 			Assert.True(wheels.p_RearLeft.WC.brakeTorque > 0f);
-			Assert.True(wheels.p_RearLeft.WC.motorTorque < 1f);
+			int frames = 0;
+			while (Vector3.Dot(car.RB.velocity, car.TF.forward) > 0.05f && frames++ < 90) Frames(1);
+			Assert.InRange(car.RB.velocity.magnitude, 0f, 0.5f);
 		}
 
 		[Fact]

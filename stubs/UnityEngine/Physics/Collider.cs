@@ -7,8 +7,8 @@ using StandIn;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A collider of the stand-in: no dynamics; queries test its axis-aligned world bounds.
-	/// A trigger collider diffs its overlaps each fixed step and sends OnTriggerEnter/Stay/Exit.
+	/// A collider of the stand-in: queries test its axis-aligned world bounds. A trigger collider diffs its
+	/// overlaps each fixed step and sends OnTriggerEnter/Stay/Exit; a body sends its colliders' OnCollisionEnter.
 	/// </summary>
 	public class Collider : Component
 	{
@@ -163,14 +163,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends the message to the scripts of the collider's object, and of its rigidbody's object when that is another.</summary>
-		private static void Send(Collider receiver, Collider other, string message)
+		private static void Send(Collider receiver, Collider other, string message) { Send(receiver, message, other); }
+
+		internal static void Send(Collider receiver, string message, object argument)
 		{
 			var targets = new List<GameObject> { receiver.m_GameObject };
 			var body = receiver.attachedRigidbody;
 			if (body != null && body.m_GameObject != receiver.m_GameObject) targets.Add(body.m_GameObject);
 			foreach (var go in targets)
 				foreach (var c in go.m_Components.ToArray())
-					if (c is MonoBehaviour && !c.m_Destroyed) Engine.CallMessage(c, message, other);
+					if (c is MonoBehaviour && !c.m_Destroyed) Engine.CallMessage(c, message, argument);
 		}
 	}
 }

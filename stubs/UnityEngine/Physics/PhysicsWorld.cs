@@ -8,7 +8,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The colliders in the world and the tests run on their axis-aligned world bounds: rays and sweeps against
-	/// the boxes (a sweep is its shape's box moved along the ray), overlaps of spheres and oriented boxes.
+	/// the boxes (a sweep is its shape's box moved along the ray), overlaps of spheres and oriented boxes; a body's
+	/// rest on the collider under it and the start of its overlaps with solid colliders (its collisions).
 	/// </summary>
 	internal static class PhysicsWorld
 	{
@@ -98,7 +99,7 @@ namespace UnityEngine
 				Math.Abs(ax.z) * h.x + Math.Abs(ay.z) * h.y + Math.Abs(az.z) * h.z);
 		}
 
-		/// <summary>Separating-axis test of an oriented box against an axis-aligned box.</summary>
+		/// <summary>Separating-axis test of an oriented box against an axis-aligned box; boxes that only touch do not overlap.</summary>
 		internal static bool OrientedBoxIntersects(Vector3 center, Vector3 halfExtents, Quaternion orientation, Bounds box)
 		{
 			var a = new[] { orientation * Vector3.right, orientation * Vector3.up, orientation * Vector3.forward };
@@ -124,7 +125,7 @@ namespace UnityEngine
 					ra += ae[i] * Math.Abs(Vector3.Dot(a[i], axis));
 					rb += be[i] * Math.Abs(Vector3.Dot(b[i], axis));
 				}
-				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb + 1e-5f) return false;
+				if (Math.Abs(Vector3.Dot(d, axis)) >= ra + rb - 1e-5f) return false;
 			}
 			return true;
 		}
@@ -220,6 +221,109 @@ namespace UnityEngine
 			var hits = CastAll(origin, direction, ext, maxDistance, layerMask, q, false, skipBody);
 			hit = hits.Count > 0 ? hits[0] : default(RaycastHit);
 			return hits.Count > 0;
+		}
+
+		// ---- dynamics: support, collisions ----
+
+		/// <summary>A solid (not a trigger) collider with its world box and its body, as read once per fixed step.</summary>
+		internal struct Solid
+		{
+			public Collider Collider;
+			public Bounds Bounds;
+			public Rigidbody Body;
+		}
+
+		private static Solid[] s_Solids = new Solid[0];
+		private static Collider[] s_SolidsOf;
+		private static float s_SolidsTime = float.NaN;
+
+		/// <summary>The solid colliders of the world and their boxes, gathered at the first call of each fixed step.</summary>
+		internal static Solid[] Solids()
+		{
+			var live = LiveColliders();
+			if (!ReferenceEquals(s_SolidsOf, s_Known) || s_SolidsTime != Time.fixedTime)
+			{
+				s_SolidsOf = s_Known;
+				s_SolidsTime = Time.fixedTime;
+				s_Solids = live.Where(c => !c.isTrigger).Select(c => new Solid { Collider = c, Bounds = c.bounds, Body = c.attachedRigidbody }).ToArray();
+			}
+			return s_Solids;
+		}
+
+		/// <summary>The body's own live solid colliders (wheels excepted).</summary>
+		internal static List<Collider> SolidsOf(Rigidbody body)
+		{
+			var own = new List<Collider>();
+			foreach (var c in body.GetComponentsInChildren<Collider>())
+				if (!(c is WheelCollider) && !c.isTrigger && c.IsLive && ReferenceEquals(c.attachedRigidbody, body)) own.Add(c);
+			return own;
+		}
+
+		private static bool OverlapsFlat(Bounds a, Bounds b)
+		{
+			return a.min.x < b.max.x && a.max.x > b.min.x && a.min.z < b.max.z && a.max.z > b.min.z;
+		}
+
+		/// <summary>
+		/// A body that fell into the collider under it (one whose top was below the body's centre before the step)
+		/// is set on its top, and its fall stops.
+		/// </summary>
+		internal static void Rest(Rigidbody body, List<Collider> own, float centerBefore, float heightBefore)
+		{
+			if (own.Count == 0) return;
+			var mine = own[0].bounds;
+			for (int i = 1; i < own.Count; i++) mine.Encapsulate(own[i].bounds);
+			float top = float.NegativeInfinity;
+			foreach (var s in Solids())
+			{
+				if (ReferenceEquals(s.Body, body) || !s.Collider.IsLive) continue;
+				float y = s.Bounds.max.y;
+				if (y <= centerBefore && y > top && OverlapsFlat(mine, s.Bounds)) top = y;
+			}
+			if (mine.min.y >= top) return;
+			var pos = body.transform.position;
+			pos.y += top - mine.min.y;
+			// a body that rests where it stood keeps its height exactly
+			if (Math.Abs(pos.y - heightBefore) < 1e-4f) pos.y = heightBefore;
+			body.transform.position = pos;
+			var v = body.velocity;
+			if (v.y < 0f) body.velocity = new Vector3(v.x, 0f, v.z);
+		}
+
+		/// <summary>
+		/// The solid colliders that the body's own ones overlap now. A pair of two bodies is kept by the body with the
+		/// lower id; a pair in which neither body moves by physics is not a collision.
+		/// </summary>
+		internal static List<KeyValuePair<Collider, Collider>> Contacts(Rigidbody body, List<Collider> own)
+		{
+			var found = new List<KeyValuePair<Collider, Collider>>();
+			foreach (var mine in own)
+			{
+				var box = mine.bounds;
+				foreach (var s in Solids())
+				{
+					if (ReferenceEquals(s.Body, body) || !s.Collider.IsLive) continue;
+					if (s.Body != null && s.Body.GetInstanceID() < body.GetInstanceID()) continue;
+					if (body.isKinematic && (s.Body == null || s.Body.isKinematic)) continue;
+					if (IsIgnored(mine, s.Collider) || !Intersects(box, s.Bounds)) continue;
+					found.Add(new KeyValuePair<Collider, Collider>(mine, s.Collider));
+				}
+			}
+			return found;
+		}
+
+		/// <summary>Both sides of a pair that started to overlap get OnCollisionEnter: the other collider, the relative velocity, one contact.</summary>
+		internal static void SendCollisionEnter(Collider a, Collider b)
+		{
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			Vector3 va = ra == null ? Vector3.zero : ra.velocity, vb = rb == null ? Vector3.zero : rb.velocity;
+			Bounds ba = a.bounds, bb = b.bounds;
+			Vector3 point = bb.ClosestPoint(ba.center);
+			Vector3 normal = ba.center - point;
+			normal = normal.sqrMagnitude > 1e-8f ? normal.normalized : Vector3.up;
+			Collider.Send(a, "OnCollisionEnter", new Collision(b, va - vb, Vector3.zero, new ContactPoint(point, normal, a, b)));
+			if (a.IsLive && b.IsLive)
+				Collider.Send(b, "OnCollisionEnter", new Collision(a, vb - va, Vector3.zero, new ContactPoint(point, -normal, b, a)));
 		}
 
 		internal static int Fill<T>(List<T> found, T[] results)

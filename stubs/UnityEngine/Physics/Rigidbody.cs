@@ -1,11 +1,13 @@
 // Stand-in for the Unity engine (UnityEngine.Rigidbody): own code written from the game's callers.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// A body's values kept as state. In each fixed step a body that is not kinematic moves by its velocity and
-	/// turns by its angular velocity (frozen axes kept); no gravity, drag or collision response acts on it.
+	/// A body. In each fixed step a body that is not kinematic gains gravity (when it uses it), is driven by its
+	/// grounded wheels, is slowed by its drag and angular drag, moves by its velocity and turns by its angular
+	/// velocity (frozen axes kept), and a falling body rests on the collider under it; no bounce or push acts on it.
 	/// Forces change the velocity as one fixed step would (by force / mass), MovePosition and MoveRotation
 	/// place the transform at once.
 	/// </summary>
@@ -22,6 +24,8 @@ namespace UnityEngine
 		[NonSerialized] private Vector3 m_AngularVelocity;
 		[NonSerialized] private Vector3 m_CenterOfMass;
 		[NonSerialized] private bool m_Sleeping;
+		// The pairs (own collider, other) that overlapped at the last step.
+		[NonSerialized] private List<KeyValuePair<Collider, Collider>> m_Touching = new List<KeyValuePair<Collider, Collider>>();
 
 		public Vector3 velocity
 		{
@@ -204,16 +208,34 @@ namespace UnityEngine
 			return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
 		}
 
-		/// <summary>The engine's integration of one fixed step: position by velocity, rotation by angular velocity.</summary>
+		/// <summary>
+		/// The engine's step: gravity, the grounded wheels and drag change the velocities, the body moves by them and
+		/// rests on the collider under it; then the solid colliders it has started to overlap get OnCollisionEnter.
+		/// </summary>
 		internal override void EngineFixedUpdate()
 		{
-			if (m_IsKinematic || m_Sleeping) return;
-			float dt = Time.fixedDeltaTime;
-			Vector3 v = Freeze(m_Velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
-			if (v.sqrMagnitude > 0f) transform.position += v * dt;
-			Vector3 w = Freeze(m_AngularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
-			float angle = w.magnitude * dt * Mathf.Rad2Deg;
-			if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, w.normalized) * transform.rotation;
+			var own = PhysicsWorld.SolidsOf(this);
+			if (!m_IsKinematic && !m_Sleeping)
+			{
+				float dt = Time.fixedDeltaTime;
+				float heightBefore = transform.position.y;
+				float centerBefore = own.Count > 0 ? own[0].bounds.center.y : heightBefore;
+				if (m_UseGravity) m_Velocity += Freeze(Physics.gravity * dt, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
+				WheelCollider.Drive(this, dt);
+				m_Velocity *= Mathf.Clamp01(1f - m_Drag * dt);
+				m_AngularVelocity *= Mathf.Clamp01(1f - m_AngularDrag * dt);
+				Vector3 v = Freeze(m_Velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
+				if (v.sqrMagnitude > 0f) transform.position += v * dt;
+				Vector3 w = Freeze(m_AngularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
+				float angle = w.magnitude * dt * Mathf.Rad2Deg;
+				if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, w.normalized) * transform.rotation;
+				if (m_UseGravity) PhysicsWorld.Rest(this, own, centerBefore, heightBefore);
+			}
+			var now = PhysicsWorld.Contacts(this, own);
+			var before = m_Touching;
+			m_Touching = now;
+			foreach (var pair in now)
+				if (!before.Contains(pair) && pair.Key.IsLive && pair.Value.IsLive) PhysicsWorld.SendCollisionEnter(pair.Key, pair.Value);
 		}
 	}
 }

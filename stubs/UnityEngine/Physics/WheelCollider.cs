@@ -4,8 +4,8 @@ using System;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A wheel: its settings and torques are kept as state (no dynamics). The ground under it is found with a
-	/// ray down the suspension; the pose hangs on the ground or at full suspension travel.
+	/// A wheel: its settings and torques drive its body while it is grounded (Drive, run by the body's step). The
+	/// ground under it is found with a ray down the suspension; the pose hangs on the ground or at full suspension travel.
 	/// </summary>
 	public class WheelCollider : Collider
 	{
@@ -142,6 +142,48 @@ namespace UnityEngine
 			var body = attachedRigidbody;
 			hit.force = body == null ? 0f : body.mass * Physics.gravity.magnitude * 0.25f;
 			return true;
+		}
+
+		/// <summary>
+		/// The grounded wheels of a body drive it along their heading by motor torque / radius, brake it toward a stop
+		/// along their heading, grip so that it goes where it points, and the steered ones turn it at the yaw rate that
+		/// its speed, their steer angle and the distance to the other axle give.
+		/// </summary>
+		internal static void Drive(Rigidbody body, float dt)
+		{
+			var wheels = body.GetComponentsInChildren<WheelCollider>();
+			if (wheels.Length == 0) return;
+			var t = body.transform;
+			Vector3 v = body.velocity, forward = t.forward;
+			bool grounded = false;
+			float yaw = 0f;
+			int steered = 0;
+			foreach (var wheel in wheels)
+			{
+				WheelHit hit;
+				if (wheel.m_Radius <= 0f || !ReferenceEquals(wheel.attachedRigidbody, body) || !wheel.GetGroundHit(out hit)) continue;
+				grounded = true;
+				Vector3 heading = hit.forwardDir;
+				v += heading * (wheel.m_MotorTorque / wheel.m_Radius / body.mass * dt);
+				float along = Vector3.Dot(v, heading);
+				float brake = Math.Min(Math.Abs(along), Math.Abs(wheel.m_BrakeTorque) / wheel.m_Radius / body.mass * dt);
+				v -= heading * (Math.Sign(along) * brake);
+				if (wheel.m_SteerAngle == 0f) continue;
+				// the distance to the other axle: the farthest wheel along the body's heading
+				float axles = 0f;
+				foreach (var other in wheels)
+					axles = Math.Max(axles, Math.Abs(Vector3.Dot(other.transform.position - wheel.transform.position, forward)));
+				if (axles <= 0f) continue;
+				yaw += Mathf.Tan(wheel.m_SteerAngle * Mathf.Deg2Rad) / axles;
+				steered++;
+			}
+			if (!grounded) return;
+			Vector3 side = t.right;
+			v -= side * Vector3.Dot(v, side);
+			body.velocity = v;
+			Vector3 up = t.up, w = body.angularVelocity;
+			float rate = steered > 0 ? Vector3.Dot(v, forward) * yaw / steered : 0f;
+			body.angularVelocity = w - up * Vector3.Dot(w, up) + up * rate;
 		}
 
 		/// <summary>Where the wheel's visual sits: on the ground, or hanging at full suspension travel.</summary>
