@@ -439,7 +439,7 @@ namespace Host
 			{
 				// a parked car's kind, with 100 health: twenty shots of the tutorial's rifle (a vehicle takes half a bullet's damage)
 				VehiclesArea.Car(p, CarsKinds.SUV, 100f);
-				Host.Build.Go("AimPoint", p.transform).transform.localPosition = new Vector3(0f, 1.5f, 0f);
+				Host.Build.Go("AimPoint", p.transform).transform.localPosition = new Vector3(0f, 0.75f, 0f);
 			});
 
 			var root = Host.Build.Go("Tutorial");

@@ -14,6 +14,8 @@ namespace Game.Tests
 		/// <summary>The game scene with the saved player data, as the menu leaves it.</summary>
 		private static void LoadGame()
 		{
+			// The tutorial stops the police cars in a static that outlives its scene; a fresh start has them on.
+			PrilaVan.FMPoliceTraffic.StopSpawn(false);
 			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
 		}

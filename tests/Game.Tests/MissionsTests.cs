@@ -463,11 +463,12 @@ namespace Game.Tests
 			Frames(3);
 			Press(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
 			Frames(40);
-			// The aim popup turned the camera onto the first target's aim point; the second is then put where the first stood.
+			// The aim popup turned the camera onto the first target's aim point; the second is then put in the line of fire, 5 m before the first one's wreck.
 			var targets = tutorial.GetComponentsInChildren<VehicleLifeControl>();
+			Vector3 spot = targets[0].transform.position;
 			foreach (var target in targets)
 			{
-				target.transform.position = targets[0].transform.position;
+				if (target != targets[0]) target.transform.position = spot + new Vector3(0f, 0f, -5f);
 				UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, true);
 				for (int i = 0; i < 200 && target.Lived; i++) Frames(1);
 				UIGamePanel.I.CharacterPanel.ButtonAttack.Click(0, false);
