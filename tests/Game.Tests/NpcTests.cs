@@ -201,14 +201,16 @@ namespace Game.Tests
 
 			Hurt(cops[0], 5f);
 			Assert.Equal(2, police.Stars);
-			Frames(75);
+			// From two stars a police car with a cop aboard and the siren on chases the player: it steers to his side and comes closer.
+			GroundVehicle car = null;
+			for (int i = 0; i < 150 && (car == null || car.AI.Mode != TSTrafficAI.AIMode.Chaser); i++, Frames(1)) car = PoliceCars().SingleOrDefault();
 			Assert.Equal(3, Cops().Count);
-			// From two stars a police car with a cop aboard and the siren on chases the player: it steers to his side.
-			var car = PoliceCars().Single();
 			Assert.True(car.Details.IsAnyPassenger());
-			Assert.Equal(TSTrafficAI.AIMode.Chaser, car.AI.Mode);
 			Assert.True(((GroundVehDetails)car.Details).PoliceFlasher.IsActive);
 			Assert.True(car.AI.CarIOData.steerInput * Vector3.Cross(car.transform.forward, PlayerPos - car.transform.position).y > 0f);
+			float far = Dist(car);
+			Frames(120);
+			Assert.True(Dist(car) < far - 2f);
 
 			police.Stars = 0;
 			Frames(35);

@@ -351,11 +351,18 @@ namespace Game.Tests
 			var car = Assert.Single(VehiclesArea.Traffic.AllVehs, v => v.gameObject.activeSelf && Mathf.Abs(v.TF.position.z) < 1f);
 			Assert.True(car.Navigation.IsBlocked);
 			Assert.Equal(1f, car.AI.CarIOData.brakeInput);
+			Frames(60);
+			// stopped short of the light
+			Assert.InRange(car.TF.position.x, -90f, -75f);
+			Assert.InRange(car.RB.velocity.magnitude, 0f, 0.5f);
 
-			Frames(30 * 12);
+			Frames(30 * 10);
 			Assert.False(car.Navigation.IsBlocked);
 			Assert.Equal(1f, car.AI.CarIOData.gasInput);
 			Assert.Equal(0f, car.AI.CarIOData.brakeInput);
+			Frames(90);
+			// through the crossing at x = -70
+			Assert.True(car.TF.position.x > -65f);
 		}
 
 		[Fact]
