@@ -342,6 +342,37 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>After the offers' period of play the gift offer, first in their order, shows; its accept plays an ad, and a finished ad lays a loot box by the player.</summary>
+		[Fact]
+		public void TimedGiftOfferGivesALootBoxOnceTheAdFinishes()
+		{
+			LoadGame();
+			// The scene's setting of the offers' period (300 s as built), shortened to keep the test short.
+			Build.Set(EconomyArea.Offers, "periodOrderOffer", 10f);
+			Appodeal.LoadedTypes = Appodeal.REWARDED_VIDEO;
+			try
+			{
+				GiftBoxContainer box = null;
+				EconomyArea.GiftBoxes.Events += a => { if (a.IsCreate) box = a.Object; };
+				var offer = (UserMessages.UIUserOfferMessage)Field(HudArea.Messages, "m_UIUserOfferMessagePanel");
+				var gift = offer.transform.Find("OfferGetLootbox");
+				Frames(10 * 30);
+				Assert.False(gift.gameObject.activeInHierarchy);
+				Frames(2 * 30);
+				Assert.True(gift.gameObject.activeInHierarchy);
+				TapButton(gift.Find("Buttons").GetComponent<UIPointerDownUpElements>(), 1);
+				Frames(2);
+				Assert.Null(box);
+				Appodeal.RewardedVideoListener.onRewardedVideoFinished(1, "reward");
+				Frames(2);
+				Assert.NotNull(box);
+			}
+			finally
+			{
+				Appodeal.LoadedTypes = 0;
+			}
+		}
+
 		[Fact]
 		public void LowHealthOfferIsHeldBackWhileNoAdIsLoadedAndShowsWhenForced()
 		{
