@@ -35,6 +35,7 @@ public class SniperRifleUI : MonoBehaviour
 
     void SliderUpdate(float value)
     {
+        SetMultiplierZoom(value);
         if (Change != null)
         {
             Change(value);

@@ -72,10 +72,16 @@ namespace Game.Tests
 			HudArea.CameraManager.SetCharacterMode((int)States.Camera.Character.TypeStates.StateSniperAim);
 			Frames(1);
 			Assert.Equal(60f, camera.fieldOfView, 3);
-			HudArea.GamePanel.CharacterPanel.SniperPanel.Active(true);
-			HudArea.GamePanel.CharacterPanel.SniperPanel.ZoomRifleSlider.value = 3;
+			var sniper = HudArea.GamePanel.CharacterPanel.SniperPanel;
+			sniper.Active(true);
+			sniper.ZoomRifleSlider.value = 2;
 			Frames(1);
-			Assert.Equal(20f, camera.fieldOfView, 3);
+			Assert.Equal(30f, camera.fieldOfView, 3);
+			Assert.Equal("2.0", sniper.ZoomText.text);
+			sniper.ZoomRifleSlider.value = 4;
+			Frames(1);
+			Assert.Equal(15f, camera.fieldOfView, 3);
+			Assert.Equal("4.0", sniper.ZoomText.text);
 			HudArea.CameraManager.SetCharacterMode((int)States.Camera.Character.TypeStates.StateDefault);
 			Assert.Equal(60f, camera.fieldOfView, 3);
 		}
@@ -204,6 +210,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheMinimapShowsACopsIconAndThePoliceCarsWhileItsSirenIsOn()
 		{
+			// A tutorial scene loaded by an earlier test in this process leaves the police traffic's static stop on.
+			PrilaVan.FMPoliceTraffic.StopSpawn(false);
 			LoadGame();
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			NpcArea.Police.Stars = 2;
