@@ -185,10 +185,11 @@ namespace Host
 			RespawnPlace.position = new Vector3(10f, 0f, 10f);
 			var respawn = Host.Build.Add<DefaultRespawnPlayer>(Host.Build.Go("DefaultRespawnPlayer", root.transform));
 			Host.Build.Set(respawn, "m_PlayerRespawnPlace", RespawnPlace);
-			Host.Build.Set(respawn, "m_Main", Text(respawn.transform, "Main", "You are dead"));
-			Host.Build.Set(respawn, "m_Cancel", Text(respawn.transform, "Cancel", "Respawn"));
-			Host.Build.Set(respawn, "m_Accept", Text(respawn.transform, "Accept", "Revive"));
-			Host.Build.Set(respawn, "m_Texts", new TempLocalization(0));
+			var texts = new TempLocalization(3);
+			Host.Build.Set(respawn, "m_Main", Text(respawn.transform, texts, "Main", "ВЫ ПОГИБЛИ", "YOU ARE DEAD"));
+			Host.Build.Set(respawn, "m_Cancel", Text(respawn.transform, texts, "Cancel", "ВОЗРОДИТЬСЯ", "RESPAWN"));
+			Host.Build.Set(respawn, "m_Accept", Text(respawn.transform, texts, "Accept", "ОЖИТЬ", "REVIVE"));
+			Host.Build.Set(respawn, "m_Texts", texts);
 			Host.Build.Set(respawn, "m_VisualDamagePanel", Host.Build.Ui("VisualDamagePanel", world.Canvas));
 			Respawn = respawn;
 			var death = Host.Build.Add<PlayerDeathController>(Host.Build.Go("PlayerDeathController", root.transform));
@@ -207,10 +208,13 @@ namespace Host
 			return aim;
 		}
 
-		private static MonoWrapString Text(Transform parent, string name, string value)
+		/// <summary>A key whose Russian and English strings the localization holds.</summary>
+		private static MonoWrapString Text(Transform parent, TempLocalization texts, string key, string ru, string en)
 		{
-			var text = Host.Build.Add<MonoWrapString>(name, parent);
-			text.SetDefault(value);
+			texts.Add(key, ru, SystemLanguage.Russian);
+			texts.Add(key, en, SystemLanguage.English);
+			var text = Host.Build.Add<MonoWrapString>(key, parent);
+			text.SetDefault(key);
 			return text;
 		}
 

@@ -238,6 +238,8 @@ namespace Game.Tests
 			var dialog = (UserMessages.UIUserDialogMessage)typeof(ManagerUserMessages).GetField("m_UIUserDialogMessagePanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(HudArea.Messages);
 			for (int i = 0; i < 300 && !dialog.gameObject.activeInHierarchy; i++) Frames(1);
 			Assert.True(dialog.gameObject.activeInHierarchy);
+			Assert.Equal("YOU ARE DEAD", dialog.transform.Find("MainMesageOnly").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("RESPAWN", dialog.transform.Find("CancelMessageOnly").GetComponent<UnityEngine.UI.Text>().text);
 			Press(dialog.GetComponentInChildren<UIPointerDownUpElements>(true), 0);
 			for (int i = 0; i < 300 && !life.Lived; i++) Frames(1);
 			Assert.True(life.Lived);
