@@ -212,8 +212,6 @@ namespace Game.Tests
 		[Fact]
 		public void TheMinimapShowsACopsIconAndThePoliceCarsWhileItsSirenIsOn()
 		{
-			// A tutorial scene loaded by an earlier test in this process leaves the police traffic's static stop on.
-			PrilaVan.FMPoliceTraffic.StopSpawn(false);
 			LoadGame();
 			PlayerArea.Player.transform.position = new Vector3(0f, 0f, 15f);
 			NpcArea.Police.Stars = 2;
