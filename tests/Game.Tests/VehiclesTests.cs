@@ -59,29 +59,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheAircraftUiSticksReachTheHelicopter()
+		public void ABoughtHelicopterClimbsOnMoreGasComesDownOnLessAndThePlayerWhoLeavesItInTheAirLands()
 		{
 			LoadGame();
-			var heli = Create<FlyInfo>(CategoryVehicle.FLY, (int)FlyKinds.CivilHelicopter, new Vector3(0, 5, 0));
-			var aircraft = heli.GetComponent<AircraftBase>();
-			Frames(1);
-			var ui = VehiclesArea.AirUI;
-			ui.Bind(aircraft);
-			ui.SetActiveUI(true);
-			ui.SetAirControlType(AirControlType.FourChannels);
-			aircraft.SetActive(true);
+			Frames(2);
+			EconomyTests.OpenBonusPanel();
+			PlayerController.I.ControlCurrency.Money = 5000;
+			EconomyTests.ChooseBonus(BonusTypes.Helicopter);
+			EconomyTests.TapButton(EconomyTests.BuyWindowButtons(), 1);
+			EconomyTests.CloseBonusPanel();
+			// the fly vehicles' tutorial popup, closed once it lets the player
+			Frames(60);
+			Tap(GameMenu.MiscRoot.GetComponentInChildren<UIPointerDownUpElements>());
+			var heli = Object.FindObjectsOfType<FlyInfo>().Single(f => f.Kind == FlyKinds.CivilHelicopter).TF;
 
-			Frames(3);
-			float idle = heli.RB.velocity.y;
-			// The left stick pushed full up: the gas channel.
+			// The left stick: up for more gas, down for less.
 			var center = (Vector2)VehiclesArea.LeftJoyF.transform.GetChild(0).position;
 			var touch = new PointerEventData { position = center };
 			VehiclesArea.LeftJoyF.OnPointerDown(touch);
 			touch.position = center + new Vector2(0, 200);
 			VehiclesArea.LeftJoyF.OnDrag(touch);
-			Frames(3);
-			float climb = heli.RB.velocity.y - idle;
-			Assert.True(climb > idle * 1.5f, "idle " + idle + ", climb " + climb);
+			float y = heli.position.y;
+			Frames(30);
+			Assert.True(heli.position.y > y + 1f);
+			touch.position = center - new Vector2(0, 200);
+			VehiclesArea.LeftJoyF.OnDrag(touch);
+			y = heli.position.y;
+			Frames(75);
+			Assert.True(heli.position.y < y - 1f);
+			VehiclesArea.LeftJoyF.OnPointerUp(touch);
+
+			Tap(HudArea.GamePanel.CEB.Button);
+			Frames(150);
+			Assert.Null(PlayerArea.Info.TF.parent);
+			Assert.Equal(0f, PlayerArea.Player.transform.position.y, 2);
 		}
 
 		[Fact]
@@ -209,6 +220,23 @@ namespace Game.Tests
 			int frames = 0;
 			while (Vector3.Dot(car.RB.velocity, car.TF.forward) > 0.05f && frames++ < 90) Frames(1);
 			Assert.InRange(car.RB.velocity.magnitude, 0f, 0.5f);
+		}
+
+		[Fact]
+		public void ACarDrivenIntoAPedestrianHurtsHim()
+		{
+			var player = LoadGame();
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			Frames(30);
+			TapCarButton();
+			Frames(30);
+			var man = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(p => !p.IsCop).GetComponent<LifeControl>();
+			man.transform.position = car.TF.position + car.TF.forward * 12f;
+			float health = man.CurrentHealth;
+			Press(0, true);
+			for (int i = 0; i < 90 && man.CurrentHealth == health; i++) Frames(1);
+			Assert.True(man.CurrentHealth < health);
 		}
 
 		[Fact]

@@ -2,8 +2,9 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// What OnCollisionEnter/Stay/Exit receive. No dynamics run, so nothing sends these by itself: the host or a
-	/// test builds one (from this object's view: the other collider and the contacts) and sends it.
+	/// What OnCollisionEnter receives, from this object's view: the other collider, the relative velocity and one
+	/// contact. A body's step sends it when its colliders start to overlap another solid collider; no impulse is
+	/// computed (no bounce or push acts).
 	/// </summary>
 	public class Collision
 	{

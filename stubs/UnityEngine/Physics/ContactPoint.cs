@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.ContactPoint): own code written from the game's callers.
 namespace UnityEngine
 {
-	/// <summary>One point of a collision. No dynamics run, so the host or a test builds these for a collision it sends.</summary>
+	/// <summary>One point of a collision: a body's step builds one for each collision it sends.</summary>
 	public struct ContactPoint
 	{
 		private Vector3 m_Point;
