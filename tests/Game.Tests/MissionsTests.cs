@@ -358,6 +358,8 @@ namespace Game.Tests
 		{
 			StaticData.LoadPlayerData();
 			Load(GameScenes.Game);
+			// no traffic car driving through the line of fire over the road
+			VehiclesArea.Traffic.enabled = false;
 			Frames(5);
 			Assert.Equal("Mission_1(Clone)", Find<WholeMissionControllerSpawner>().name);
 			var partner = GameObject.Find("Partner(Clone)");

@@ -301,6 +301,9 @@ namespace Game.Tests
 		public void DeadOrFarCopsAreTakenBackAndCalmedWhenTheStarsAreGone()
 		{
 			Game();
+			// the cops on foot only: no police car drives up and lets its cop out, and the player off the road, so that no car runs a cop over
+			FMPoliceTraffic.StopSpawn();
+			PlayerArea.Player.transform.position = new Vector3(0f, 0f, -25f);
 			var police = NpcArea.Police;
 			police.Stars = 2;
 			Frames(30 * 4);

@@ -259,6 +259,7 @@ namespace Game.Tests
 			Frames(10);
 			// The dialog offers the paint for 5000 (cancel button) or free with an ad, which is not shown here.
 			var dialog = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy);
+			Assert.Equal("5000", dialog.transform.Find("CancelMessage").GetComponent<UnityEngine.UI.Text>().text);
 			var cancel = dialog.transform.Find("Buttons");
 			var touch = new PointerEventData { position = cancel.Find("Button0").position };
 			((IPointerDownHandler)cancel.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
