@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.FixedJoint): own code written from the game's callers.
 namespace UnityEngine
 {
-	/// <summary>A joint's settings kept as state; nothing breaks it by itself (no dynamics).</summary>
+	/// <summary>A joint's settings kept as state; it holds nothing and nothing breaks it by itself.</summary>
 	public class FixedJoint : Component
 	{
 		[SerializeField] private Rigidbody m_ConnectedBody;

@@ -6,8 +6,8 @@ using System.Linq;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Scene queries without dynamics: rays, sweeps and overlaps test the enabled colliders' axis-aligned world
-	/// bounds, filtered by layer mask and trigger interaction.
+	/// Scene queries: rays, sweeps and overlaps test the enabled colliders' axis-aligned world bounds, filtered by
+	/// layer mask and trigger interaction; gravity is what each body's step adds (Rigidbody).
 	/// </summary>
 	public static class Physics
 	{
