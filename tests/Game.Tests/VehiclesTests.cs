@@ -243,10 +243,7 @@ namespace Game.Tests
 		public void PayAndSprayRepairsAndRepaintsThePlayersCarFor5000()
 		{
 			var player = LoadGame();
-			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
-			Frames(2);
-			PlayerArea.Controller.VehicleControl.ForceSeatInVehicle(car);
-			Frames(2);
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, VehiclesArea.SprayPosition - new Vector3(0, 0, 12));
 			car.LifeControl.SetDamage(car.LifeControl.HealthPoints.Max * 0.5f);
 			// A colour the table does not hold.
 			var paint = car.GetComponent<CarDetails>().ModelRenderer.material;
@@ -255,8 +252,8 @@ namespace Game.Tests
 			bool sprayed = false;
 			PayAndSpray.SprayVehicle += (sender, args) => sprayed = true;
 
-			car.TF.position = VehiclesArea.SprayPosition;
-			Frames(10);
+			DriveInto(player, car, VehiclesArea.SprayPosition);
+			Frames(40);
 			// The dialog offers the paint for 5000 (cancel button) or free with an ad, which is not shown here.
 			var dialog = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy);
 			Assert.Equal("5000", dialog.transform.Find("CancelMessage").GetComponent<UnityEngine.UI.Text>().text);
@@ -276,17 +273,11 @@ namespace Game.Tests
 		public void TheGarageStoresThePlayersCarAndGivesItBack()
 		{
 			var player = LoadGame();
-			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.HotRod, player.position + new Vector3(3, 0, 0));
-			// The first-ride hint, which pauses the game, seen before.
-			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
-			Frames(30);
-			Tap(HudArea.GamePanel.CEB.Button);
-			Frames(60);
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.HotRod, VehiclesArea.GaragePosition - new Vector3(0, 0, 12));
 
 			// Driven into the garage: its door opens, and the welcome accepted stores the car and opens the house's garage.
+			DriveInto(player, car, VehiclesArea.GaragePosition);
 			Assert.Same(car, PlayerArea.Controller.VehicleControl.GetVehicle());
-			car.TF.position = VehiclesArea.GaragePosition;
-			Frames(2);
 			Assert.False(VehiclesArea.GarageCtrl.carDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled);
 			var dialog = Object.FindObjectsOfType<UserMessages.UIUserDialogMessage>().First(d => d.gameObject.activeInHierarchy);
 			Tap(dialog.transform.Find("Buttons").GetComponent<UIPointerDownUpElements>(), 1);
@@ -300,6 +291,25 @@ namespace Game.Tests
 			var back = Assert.IsType<CarInfo>(PlayerArea.Controller.VehicleControl.GetVehicle());
 			Assert.Equal(CarsKinds.HotRod, back.Kind);
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
+		}
+
+		/// <summary>
+		/// The player, put beside the car that faces the spot from 12 m before it, gets in by the car button (the first
+		/// ride's hint seen before) and drives it there: gas until 3 m before the spot, then back (the brake) to a stop.
+		/// </summary>
+		private static void DriveInto(Transform player, CarInfo car, Vector3 spot)
+		{
+			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
+			player.position = car.TF.position + new Vector3(-3, 0, 0);
+			Frames(30);
+			TapCarButton();
+			Frames(30);
+			Press(0, true);
+			for (int i = 0; i < 150 && car.TF.position.z < spot.z - 3f; i++) Frames(1);
+			Press(0, false);
+			Press(1, true);
+			for (int i = 0; i < 60 && Vector3.Dot(car.RB.velocity, car.TF.forward) > 0.05f; i++) Frames(1);
+			Press(1, false);
 		}
 
 		/// <summary>A touch (down or up) on the vehicle panel's attack button.</summary>
