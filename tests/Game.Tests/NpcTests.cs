@@ -300,10 +300,12 @@ namespace Game.Tests
 		[Fact]
 		public void DeadOrFarCopsAreTakenBackAndCalmedWhenTheStarsAreGone()
 		{
-			Game();
-			// the cops on foot only: no police car drives up and lets its cop out, and the player off the road, so that no car runs a cop over
+			// the cops on foot only: no police car drives up and lets its cop out, and no civil car runs a cop over
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
 			FMPoliceTraffic.StopSpawn();
-			PlayerArea.Player.transform.position = new Vector3(0f, 0f, -25f);
+			VehiclesArea.Traffic.enabled = false;
+			Frames(2);
 			var police = NpcArea.Police;
 			police.Stars = 2;
 			Frames(30 * 4);
