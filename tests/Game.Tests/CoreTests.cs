@@ -123,6 +123,8 @@ namespace Game.Tests
 		public void AnotherSaveRestartsTheAutosaveCountAndAPauseDoesNotStopIt()
 		{
 			StartGame();
+			// off the road, where no car drops a run-over pedestrian's money at the player's feet
+			PlayerArea.Player.transform.position = new Vector3(0f, 0f, -25f);
 			Frames(5 * 30);
 			SaveDataController.SaveData();
 			StaticData.PD.Money = 4321;

@@ -288,6 +288,8 @@ namespace Game.Tests
 		public void ASideJobEndsWhenItsTimeIsUpWithinAFrame()
 		{
 			var giver = AcceptJob();
+			// off the road, where no car runs the player over in the job's five minutes
+			PlayerArea.Player.transform.position = new Vector3(0f, 0f, -25f);
 			double time = giver.Info.MissionInfo.TargetTimer.TotalSeconds;
 			float start = Time.time;
 			Time.timeScale = 10f;
