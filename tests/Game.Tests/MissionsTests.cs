@@ -299,8 +299,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A course job (the courier's, or a race) offered by the giver, taken, walked through its checkpoints (the
-		/// engine stand-in does not move a car by its wheels' torque) and paid; the giver's cooldown then holds across a save.
+		/// A course job (the courier's, or a race) offered by the giver, taken, gone through its checkpoints (the player
+		/// put at each in turn) and paid; the giver's cooldown then holds across a save.
 		/// </summary>
 		[Fact]
 		public void ACourseJobIsOfferedGoneThroughItsCheckpointsAndPaidAndItsCooldownIsKeptAcrossASave()
