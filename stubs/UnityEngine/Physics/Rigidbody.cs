@@ -24,6 +24,8 @@ namespace UnityEngine
 		[NonSerialized] private Vector3 m_AngularVelocity;
 		[NonSerialized] private Vector3 m_CenterOfMass;
 		[NonSerialized] private bool m_Sleeping;
+		// The wheels under the body, gathered at its first step.
+		[NonSerialized] internal WheelCollider[] m_Wheels;
 		// The pairs (own collider, other) that overlapped at the last step.
 		[NonSerialized] private List<KeyValuePair<Collider, Collider>> m_Touching = new List<KeyValuePair<Collider, Collider>>();
 

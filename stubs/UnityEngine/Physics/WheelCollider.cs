@@ -151,7 +151,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Drive(Rigidbody body, float dt)
 		{
-			var wheels = body.GetComponentsInChildren<WheelCollider>();
+			var wheels = body.m_Wheels ?? (body.m_Wheels = body.GetComponentsInChildren<WheelCollider>(true));
 			if (wheels.Length == 0) return;
 			var t = body.transform;
 			Vector3 v = body.velocity, forward = t.forward;
