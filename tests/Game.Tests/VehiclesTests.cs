@@ -191,11 +191,7 @@ namespace Game.Tests
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
-			// a player who has seen the car tutorial's popup
-			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
-			Frames(30);
-			TapCarButton();
-			Frames(30);
+			GetIn(player, car);
 			Assert.Same(car, PlayerArea.Controller.VehicleControl.GetVehicle());
 			var wheels = car.Controller;
 			Vector3 start = car.TF.position;
@@ -227,10 +223,7 @@ namespace Game.Tests
 		{
 			var player = LoadGame();
 			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, player.position + new Vector3(3, 0, 0));
-			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
-			Frames(30);
-			TapCarButton();
-			Frames(30);
+			GetIn(player, car);
 			var man = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(p => !p.IsCop).GetComponent<LifeControl>();
 			man.transform.position = car.TF.position + car.TF.forward * 12f;
 			float health = man.CurrentHealth;
@@ -293,17 +286,23 @@ namespace Game.Tests
 			Assert.Equal(VehiclesArea.GaragePosition, back.TF.position);
 		}
 
-		/// <summary>
-		/// The player, put beside the car that faces the spot from 12 m before it, gets in by the car button (the first
-		/// ride's hint seen before) and drives it there: gas until 3 m before the spot, then back (the brake) to a stop.
-		/// </summary>
-		private static void DriveInto(Transform player, CarInfo car, Vector3 spot)
+		/// <summary>The player, put 3 m beside the car, gets in by the car button (the first ride's hint seen before).</summary>
+		private static void GetIn(Transform player, CarInfo car)
 		{
 			PlayerPrefs.SetString(TutorialController.TUTOR_GROUND_VEH, "1");
 			player.position = car.TF.position + new Vector3(-3, 0, 0);
 			Frames(30);
 			TapCarButton();
 			Frames(30);
+		}
+
+		/// <summary>
+		/// The player gets in the car that faces the spot from 12 m before it and drives it there: gas until 3 m before
+		/// the spot, then back (the brake) to a stop.
+		/// </summary>
+		private static void DriveInto(Transform player, CarInfo car, Vector3 spot)
+		{
+			GetIn(player, car);
 			Press(0, true);
 			for (int i = 0; i < 150 && car.TF.position.z < spot.z - 3f; i++) Frames(1);
 			Press(0, false);

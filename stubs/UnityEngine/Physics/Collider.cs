@@ -158,13 +158,11 @@ namespace UnityEngine
 
 		private static void SendPair(Collider a, Collider b, string message)
 		{
-			Send(a, b, message);
-			if (a.IsLive && b.IsLive) Send(b, a, message);
+			Send(a, message, b);
+			if (a.IsLive && b.IsLive) Send(b, message, a);
 		}
 
 		/// <summary>Sends the message to the scripts of the collider's object, and of its rigidbody's object when that is another.</summary>
-		private static void Send(Collider receiver, Collider other, string message) { Send(receiver, message, other); }
-
 		internal static void Send(Collider receiver, string message, object argument)
 		{
 			var targets = new List<GameObject> { receiver.m_GameObject };
