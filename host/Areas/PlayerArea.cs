@@ -34,6 +34,8 @@ namespace Host
 		{
 			var go = Host.Build.Go("Player");
 			go.SetActive(false);
+			// off the road: the lanes run at z = 0 and 4, bought vehicles stand at z = -3.75 and 7.75
+			go.transform.position = new Vector3(0f, 0f, -10f);
 			go.tag = "Player";
 			Info = Host.Build.Add<CharacterInfo>(go);
 			var anim = Host.Build.Add<Animator>(go);

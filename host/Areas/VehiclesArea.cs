@@ -33,6 +33,9 @@ namespace Host
 			var roads = Host.Build.Go("Roads");
 			Roads = Host.Build.Add<TSMainManager>(roads);
 			Roads.lanes = new[] { Lane(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), 5f), Lane(new Vector3(100, 0, 4), new Vector3(-100, 0, 4), 5f) };
+			// each end turns round onto the other lane's start
+			Roads.lanes[0].Cs = new[] { Connector(1, new Vector3(106, 0, -4), new Vector3(112, 0, 2), new Vector3(106, 0, 8)) };
+			Roads.lanes[1].Cs = new[] { Connector(0, new Vector3(-106, 0, 8), new Vector3(-112, 0, 2), new Vector3(-106, 0, -4)) };
 			Traffic = Host.Build.Add<TSTrafficSpawner>(roads);
 			Traffic.manager = Roads;
 			Traffic.MaxObjects = 2;
@@ -125,11 +128,22 @@ namespace Host
 			};
 		}
 
+		/// <summary>A connector from a lane's end on to another lane's start, through these points.</summary>
+		private static TSLaneConnector Connector(int lane, params Vector3[] points)
+		{
+			var ps = new TSPoints[points.Length];
+			for (int i = 0; i < ps.Length; i++)
+				ps[i] = new TSPoints { P = points[i], A8 = 5f };
+			return new TSLaneConnector { CA = points[0], CB = points[points.Length - 1], Ps = ps, NL = lane, VT = TSLaneInfo.VehicleType.Light };
+		}
+
 		/// <summary>A crossing at x = -70: a lane along +Z crosses the road, each with a light at its stop line, red while the other is green.</summary>
 		private static void Crossing()
 		{
 			var lanes = new List<TSLaneInfo>(Roads.lanes);
 			lanes.Add(Lane(new Vector3(-70, 0, -100), new Vector3(-70, 0, 100), 5f));
+			// its end turns round, west of it, and comes down on to the +X lane's start
+			lanes[2].Cs = new[] { Connector(0, new Vector3(-76, 0, 106), new Vector3(-82, 0, 100), new Vector3(-112, 0, 10), new Vector3(-106, 0, -4)) };
 			Roads.lanes = lanes.ToArray();
 			Host.Build.Add<TSTrafficLightController>("TrafficLights", Roads.transform);
 			TrafficLight(0, 5, new Vector3(-75, 0, -3), TrafficLightType.Red, TrafficLightType.Green, TrafficLightType.Yellow);

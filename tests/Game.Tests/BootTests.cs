@@ -23,12 +23,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AfterTheTutorialTheGameIsLoaded()
+		public void AfterTheTutorialTheGameIsLoadedAndThePlayerLeftAloneThereStaysUnhurt()
 		{
 			PlayerPrefs.SetInt("Tutorial", 1);
+			// The tutorial stops the police cars in a static that outlives its scene; a fresh start has them on.
+			PrilaVan.FMPoliceTraffic.StopSpawn(false);
 			Load((int)Scenes.Menu);
 			Frames(5);
 			Assert.Equal(GameScenes.Game, SceneManager.GetActiveScene().buildIndex);
+
+			// Off the road, no car runs him over and no offer comes.
+			var offers = new System.Collections.Generic.List<TypeOffer>();
+			ControllerOfferEvents.I.ShowOfferEvent += a => { if (a.Event == ControllerOfferEvents.EventType.Show) offers.Add(a.Type); };
+			Frames(30 * 30);
+			Assert.Equal(100f, PlayerArea.Info.LifeControl.CurrentHealth);
+			Assert.Empty(offers);
 		}
 
 		[Fact]

@@ -404,6 +404,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATrafficCarAtTheRoadsEndTurnsRoundOntoTheLaneBack()
+		{
+			var player = LoadGame();
+			// 36 m off the first lane near its east end (x = 100): its points from x = 70 to 85 lie in spawn reach (30 to 40 m), none of the lane back's.
+			player.position = new Vector3(85, 0, -36);
+			Frames(45);
+			var car = VehiclesArea.Traffic.AllVehs.First(v => v.gameObject.activeSelf && v.Navigation.currentLane == 0);
+			for (int i = 0; i < 30 * 20 && car.Navigation.currentLane == 0; i++) Frames(1);
+			Assert.Equal(1, car.Navigation.currentLane);
+			Frames(30 * 3);
+			// on along the lane back, westward
+			Assert.False(car.Navigation.IsBlocked);
+			Assert.True(car.TF.position.x < 100f);
+			Assert.True(car.RB.velocity.x < -1f);
+		}
+
+		[Fact]
 		public void TheParkedSpawnerPlacesABikeAndTheRiderGetsOnByTheEnterButtonRidesAndGetsOff()
 		{
 			var player = LoadGame();
