@@ -277,10 +277,6 @@ namespace Host
 			Body(go, 1200f, new Vector3(0, 0.75f, 0), new Vector3(2f, 1.5f, 4f));
 			var renderer = Model(t);
 
-			// Its measured size: spawners and free-spot searches read it from the prefab.
-			var bounds = Host.Build.Add<TotalBounds>(go);
-			foreach (var node in new[] { "m_Visual", "m_Physics", "m_Total" })
-				Host.Build.Set(typeof(TotalBounds).GetField(node, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bounds), "Target", go);
 			var info = Host.Build.Add<CarInfo>(go);
 			info.VehicleType = CategoryVehicle.CAR;
 			info.Kind = kind;
@@ -317,6 +313,21 @@ namespace Host
 			Host.Build.Set(car, "RearLeft", Wheel("RearLeft", t, new Vector3(-0.9f, 0.4f, -1.3f), true));
 			Host.Build.Set(car, "RearRight", Wheel("RearRight", t, new Vector3(0.9f, 0.4f, -1.3f), true));
 			car.deformableMeshFilters = new MeshFilter[0];
+			// Its measured size: spawners and free-spot searches read it from the prefab.
+			Measured(go);
+		}
+
+		/// <summary>The prefab's TotalBounds as the editor's CalculateAll leaves it: its nodes measure the renderers and colliders of the whole prefab and keep that box.</summary>
+		private static void Measured(GameObject go)
+		{
+			var bounds = Host.Build.Add<TotalBounds>(go);
+			foreach (var name in new[] { "m_Visual", "m_Physics", "m_Total" })
+			{
+				var node = typeof(TotalBounds).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bounds);
+				Host.Build.Set(node, "IsCache", TypeCache.Editor);
+				if (name != "m_Total") Host.Build.Set(node, "ReceiveTarget", TypeTargetComponents.Childs);
+			}
+			typeof(TotalBounds).GetMethod("CalculateAll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(bounds, null);
 		}
 
 		private static Transform Door(string name, Transform parent, float x)
@@ -430,6 +441,7 @@ namespace Host
 			Host.Build.Set(heli, "m_MainMotor", Motor("MainRotor", go.transform, new Vector3(0, 2, 0), -90, 2000f));
 			Host.Build.Set(heli, "m_VisualMotors", new Air.VisualMotor[0]);
 			Host.Build.Set(heli, "m_HeliSound", Host.Build.Add<AudioSource>(go));
+			Measured(go);
 		}
 
 		/// <summary>The jetpack: an aircraft with three-channel control (its gas sets the height to hold), motors to the side, forward and up, and the tilting model.</summary>
@@ -440,6 +452,7 @@ namespace Host
 			Host.Build.Set(jet, "m_ForwardBackwardMotor", Motor("ForwardBackward", go.transform, Vector3.up, 0, 100f));
 			Host.Build.Set(jet, "m_UpDownMotor", Motor("UpDown", go.transform, Vector3.up, -90, 2000f));
 			Host.Build.Set(jet, "m_VisualTr", Model(go.transform).transform);
+			Measured(go);
 		}
 
 		/// <summary>The quadrocopter bath: an aircraft with four-channel control, four motors pointing up and the bath's sound.</summary>
@@ -450,9 +463,10 @@ namespace Host
 				Host.Build.Set(bath, motor, Motor(motor.Substring(2), go.transform, new Vector3(motor.Contains("Left") ? -1 : 1, 1, motor.Contains("Front") ? 1.5f : -1.5f), -90, 500f));
 			Host.Build.Set(bath, "m_VisualMotors", new Air.VisualMotor[0]);
 			Host.Build.Set(bath, "m_BathSound", Host.Build.Add<AudioSource>(go));
+			Measured(go);
 		}
 
-		/// <summary>An aircraft: a body on a vehicle layer, its measured size, the flying info, seats, life and its controller with its control type.</summary>
+		/// <summary>An aircraft: a body on a vehicle layer, the flying info, seats, life and its controller with its control type.</summary>
 		private static T Aircraft<T>(GameObject go, FlyKinds kind, Vector3 size, Air.AirControlType control) where T : Air.AircraftBase
 		{
 			var t = go.transform;
@@ -460,10 +474,6 @@ namespace Host
 			Body(go, 1000f, new Vector3(0f, size.y * 0.5f, 0f), size);
 			// On a vehicle layer, where the player's scan for a vehicle to enter looks.
 			t.Find("Body").gameObject.layer = 30;
-			// Its measured size: the bonuses' free-spot search reads it from the prefab.
-			var bounds = Host.Build.Add<TotalBounds>(go);
-			foreach (var node in new[] { "m_Visual", "m_Physics", "m_Total" })
-				Host.Build.Set(typeof(TotalBounds).GetField(node, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bounds), "Target", go);
 
 			var info = Host.Build.Add<FlyInfo>(go);
 			info.VehicleType = CategoryVehicle.FLY;

@@ -166,6 +166,25 @@ namespace Game.Tests
 			Assert.True(mark != null && mark.ActiveSelf);
 		}
 
+		/// <summary>The free-spot search reads the prefabs' measured size, so the tank is not put where the fire truck stands.</summary>
+		[Fact]
+		public void TheFireTruckAndTheTankBoughtOneAfterTheOtherStandApart()
+		{
+			LoadGame();
+			OpenBonusPanel();
+			PlayerForCurrency().ControlCurrency.Money = 100000;
+			ChooseBonus(BonusTypes.FireTruck);
+			TapButton(BuyWindowButtons(), 1);
+			ChooseBonus(BonusTypes.Tank);
+			TapButton(BuyWindowButtons(), 1);
+			CloseBonusPanel();
+			Frames(2);
+			var cars = UnityEngine.Object.FindObjectsOfType<CarInfo>();
+			var a = Array.Find(cars, c => c.Kind == CarsKinds.FireEngine).GetComponentInChildren<BoxCollider>().bounds;
+			var b = Array.Find(cars, c => c.Kind == CarsKinds.Tank).GetComponentInChildren<BoxCollider>().bounds;
+			Assert.True(a.max.x <= b.min.x || b.max.x <= a.min.x || a.max.z <= b.min.z || b.max.z <= a.min.z);
+		}
+
 		/// <summary>Through the door: the shop's camera, then the window's buttons (the pistol for money, refused without, the shotgun for gems); the exits close both windows and give back the main camera.</summary>
 		[Fact]
 		public void WeaponShopBehindItsDoorSwitchesToItsCameraAndSellsForMoneyOrGems()
@@ -441,6 +460,8 @@ namespace Game.Tests
 			var elements = EconomyArea.BonusPanelUI.GetComponentsInChildren<BonusUIElement>(true);
 			int index = Array.FindIndex(BonusStaticData.Bonuses, b => b.Type == type);
 			var element = elements[index];
+			// a bonus chosen before is moved off the tap point, to where this one was
+			foreach (var other in elements) if (other.transform.position == new Vector3(1000, 650, 0)) other.transform.position = element.transform.position;
 			element.transform.position = new Vector3(1000, 650, 0);
 			var buttons = (UIPointerDownUpElements)Field(Field(EconomyArea.BonusPanelUI, "m_BonusPanel"), "m_Buttons");
 			Tap(buttons, element.Icon);
