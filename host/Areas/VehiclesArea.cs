@@ -466,7 +466,7 @@ namespace Host
 			Measured(go);
 		}
 
-		/// <summary>An aircraft: a body on a vehicle layer, the flying info, seats, life and its controller with its control type.</summary>
+		/// <summary>An aircraft: a body on a vehicle layer with its drag, the flying info, seats, life and its controller with its control type.</summary>
 		private static T Aircraft<T>(GameObject go, FlyKinds kind, Vector3 size, Air.AirControlType control) where T : Air.AircraftBase
 		{
 			var t = go.transform;
@@ -474,6 +474,8 @@ namespace Host
 			Body(go, 1000f, new Vector3(0f, size.y * 0.5f, 0f), size);
 			// On a vehicle layer, where the player's scan for a vehicle to enter looks.
 			t.Find("Body").gameObject.layer = 30;
+			// Its drag slows a climb or a fall towards a hover once the stick is let go.
+			go.GetComponent<Rigidbody>().drag = 1f;
 
 			var info = Host.Build.Add<FlyInfo>(go);
 			info.VehicleType = CategoryVehicle.FLY;

@@ -82,6 +82,16 @@ namespace Game.Tests
 			float y = heli.position.y;
 			Frames(30);
 			Assert.True(heli.position.y > y + 1f);
+			// let go, its climb slows towards a hover
+			VehiclesArea.LeftJoyF.OnPointerUp(touch);
+			y = heli.position.y;
+			Frames(30);
+			float rise = heli.position.y - y;
+			y = heli.position.y;
+			Frames(30);
+			Assert.True(heli.position.y - y < rise / 2);
+			touch.position = center;
+			VehiclesArea.LeftJoyF.OnPointerDown(touch);
 			touch.position = center - new Vector2(0, 200);
 			VehiclesArea.LeftJoyF.OnDrag(touch);
 			y = heli.position.y;
