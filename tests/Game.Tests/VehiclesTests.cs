@@ -219,6 +219,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACarDrivenIntoAParkedCarDamagesBoth()
+		{
+			var player = LoadGame();
+			// Off the lanes, behind the player's start: the parked car 15 m ahead of the player's.
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(3, 0, -40));
+			var parked = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(3, 0, -25));
+			GetIn(player, car);
+			float mine = car.LifeControl.HealthPoints.Value, its = parked.LifeControl.HealthPoints.Value;
+			Press(0, true);
+			for (int i = 0; i < 90 && parked.LifeControl.HealthPoints.Value == its; i++) Frames(1);
+			Assert.True(car.LifeControl.HealthPoints.Value < mine);
+			Assert.True(parked.LifeControl.HealthPoints.Value < its);
+		}
+
+		[Fact]
 		public void ACarDrivenIntoAPedestrianHurtsHim()
 		{
 			var player = LoadGame();

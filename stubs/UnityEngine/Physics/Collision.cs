@@ -2,9 +2,9 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// What OnCollisionEnter receives, from this object's view: the other collider, the relative velocity and one
-	/// contact. A body's step sends it when its colliders start to overlap another solid collider; no impulse is
-	/// computed (no bounce or push acts).
+	/// What OnCollisionEnter receives, from this object's view: the other collider, the relative velocity, the
+	/// impulse on this side and one contact. A body's step sends it when its colliders start to overlap another solid
+	/// collider; the impulse is reported only (no bounce or push acts).
 	/// </summary>
 	public class Collision
 	{

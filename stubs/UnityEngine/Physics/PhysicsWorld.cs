@@ -312,7 +312,11 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Both sides of a pair that started to overlap get OnCollisionEnter: the other collider, the relative velocity, one contact.</summary>
+		/// <summary>
+		/// Both sides of a pair that started to overlap get OnCollisionEnter: the other collider, the relative velocity,
+		/// one contact, and the impulse that would stop their closing along the contact's normal: that speed times the
+		/// mass of the one body that moves by physics, or the reduced mass m1·m2/(m1+m2) of two (nothing is applied).
+		/// </summary>
 		internal static void SendCollisionEnter(Collider a, Collider b)
 		{
 			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
@@ -321,9 +325,11 @@ namespace UnityEngine
 			Vector3 point = bb.ClosestPoint(ba.center);
 			Vector3 normal = ba.center - point;
 			normal = normal.sqrMagnitude > 1e-8f ? normal.normalized : Vector3.up;
-			Collider.Send(a, "OnCollisionEnter", new Collision(b, va - vb, Vector3.zero, new ContactPoint(point, normal, a, b)));
+			float ma = ra == null || ra.isKinematic ? 0f : ra.mass, mb = rb == null || rb.isKinematic ? 0f : rb.mass;
+			Vector3 impulse = normal * (Math.Max(0f, Vector3.Dot(vb - va, normal)) * (ma > 0f && mb > 0f ? ma * mb / (ma + mb) : ma + mb));
+			Collider.Send(a, "OnCollisionEnter", new Collision(b, va - vb, impulse, new ContactPoint(point, normal, a, b)));
 			if (a.IsLive && b.IsLive)
-				Collider.Send(b, "OnCollisionEnter", new Collision(a, vb - va, Vector3.zero, new ContactPoint(point, -normal, b, a)));
+				Collider.Send(b, "OnCollisionEnter", new Collision(a, vb - va, -impulse, new ContactPoint(point, -normal, b, a)));
 		}
 
 		internal static int Fill<T>(List<T> found, T[] results)
