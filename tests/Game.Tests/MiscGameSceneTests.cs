@@ -39,7 +39,8 @@ namespace Game.Tests
 			var man = Crash(4f, out car);
 			var before = man.LifeControl.CurrentHealth;
 			Hit(man, car);
-			Assert.Equal(before - 20f, man.LifeControl.CurrentHealth, 3);
+			// 5 per m/s of the car's speed at the hit, a little under 4 as the free-rolling car slows
+			Assert.Equal(before - 5f * car.GetComponent<Rigidbody>().velocity.magnitude, man.LifeControl.CurrentHealth, 3);
 		}
 
 		[Fact]

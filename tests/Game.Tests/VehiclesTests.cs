@@ -234,6 +234,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AParkedCarPushedByARocketRollsToAStop()
+		{
+			var player = LoadGame();
+			// Off the lanes, once the camera has followed the player there: the launcher in his hands, the car 18 m ahead in its crosshair.
+			player.position = new Vector3(0, 0, -50);
+			Frames(120);
+			PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.Decider, 5);
+			PlayerController.I.ControlWeapon.SetCurrentWeapon(WeaponsKinds.Decider);
+			Frames(5);
+			var cam = Camera.main.transform;
+			var at = cam.position + cam.forward * 18f;
+			var car = Create<CarInfo>(CategoryVehicle.CAR, (int)CarsKinds.SUV, new Vector3(at.x, 0, at.z));
+			Attack(true, ButtonAttack.Char);
+			Frames(30);
+			Attack(false, ButtonAttack.Char);
+			Frames(15);
+			Assert.True(car.LifeControl.Lived);
+			Assert.True(car.RB.velocity.magnitude > 0.5f);
+
+			for (int i = 0; i < 30 * 30 && car.RB.velocity != Vector3.zero; i++) Frames(1);
+			var rest = car.TF.position;
+			Frames(30);
+			Assert.Equal(rest, car.TF.position);
+		}
+
+		[Fact]
 		public void ACarDrivenIntoAPedestrianHurtsHim()
 		{
 			var player = LoadGame();
@@ -326,11 +352,11 @@ namespace Game.Tests
 			Press(1, false);
 		}
 
-		/// <summary>A touch (down or up) on the vehicle panel's attack button.</summary>
-		private static void Attack(bool down)
+		/// <summary>A touch (down or up) on the vehicle panel's attack button, or the character panel's with this id.</summary>
+		private static void Attack(bool down, int id = ButtonAttack.Vehicle)
 		{
-			var attack = HudArea.GamePanel.VehiclePanel.ButtonAttack.transform.Find("Buttons");
-			var touch = new PointerEventData { position = attack.Find("Button" + ButtonAttack.Vehicle).position };
+			var attack = (id == ButtonAttack.Vehicle ? HudArea.GamePanel.VehiclePanel.ButtonAttack : HudArea.GamePanel.CharacterPanel.ButtonAttack).transform.Find("Buttons");
+			var touch = new PointerEventData { position = attack.Find("Button" + id).position };
 			if (down) ((IPointerDownHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerDown(touch);
 			else ((IPointerUpHandler)attack.GetComponent<UIPointerDownUpElements>()).OnPointerUp(touch);
 		}

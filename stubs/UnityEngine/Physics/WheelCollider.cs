@@ -147,7 +147,8 @@ namespace UnityEngine
 		/// <summary>
 		/// The grounded wheels of a body drive it along their heading by motor torque / radius, brake it toward a stop
 		/// along their heading, grip so that it goes where it points, and the steered ones turn it at the yaw rate that
-		/// its speed, their steer angle and the distance to the other axle give.
+		/// its speed, their steer angle and the distance to the other axle give. While none drives or brakes, its speed
+		/// along its heading decays by their damping rate per second, shared over them, and stops below 0.05 m/s.
 		/// </summary>
 		internal static void Drive(Rigidbody body, float dt)
 		{
@@ -155,14 +156,17 @@ namespace UnityEngine
 			if (wheels.Length == 0) return;
 			var t = body.transform;
 			Vector3 v = body.velocity, forward = t.forward;
-			bool grounded = false;
-			float yaw = 0f;
+			int grounded = 0;
+			bool free = true;
+			float yaw = 0f, damping = 0f;
 			int steered = 0;
 			foreach (var wheel in wheels)
 			{
 				WheelHit hit;
 				if (wheel.m_Radius <= 0f || !ReferenceEquals(wheel.attachedRigidbody, body) || !wheel.GetGroundHit(out hit)) continue;
-				grounded = true;
+				grounded++;
+				damping += wheel.m_WheelDampingRate;
+				free &= wheel.m_MotorTorque == 0f && wheel.m_BrakeTorque == 0f;
 				Vector3 heading = hit.forwardDir;
 				v += heading * (wheel.m_MotorTorque / wheel.m_Radius / body.mass * dt);
 				float along = Vector3.Dot(v, heading);
@@ -177,7 +181,9 @@ namespace UnityEngine
 				yaw += Mathf.Tan(wheel.m_SteerAngle * Mathf.Deg2Rad) / axles;
 				steered++;
 			}
-			if (!grounded) return;
+			if (grounded == 0) return;
+			float roll = Vector3.Dot(v, forward);
+			if (free) v -= forward * (Math.Abs(roll) < 0.05f ? roll : roll * Math.Min(1f, damping / grounded * dt));
 			Vector3 side = t.right;
 			v -= side * Vector3.Dot(v, side);
 			body.velocity = v;
