@@ -21,6 +21,7 @@ public class AI_Ctrl_TasksFreedom
     public void DefaultModule()
     {
         handler.ctrl.StopAllCoroutines();
+        randFight = null;
         InnerExit();
     }
 
