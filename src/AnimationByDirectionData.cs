@@ -61,7 +61,7 @@ public class AnimationByDirectionData
     [SerializeField]
     private List<AnimByDirection> m_Anims;
     private Vector3 m_CacheLastDir;
-    private int m_CacheLastIndex;
+    private int m_CacheLastIndex = -1;
 
     public AnimationByDirectionData(int cap)
     {
@@ -217,11 +217,11 @@ public class AnimationByDirectionData
         var normalized = direction.normalized;
 
         // When the normalized query lies within squared distance 0.00001 of the vector saved at
-        // the last match, the cached index is reused without scanning and without checking diff.
+        // the last match, the cached index is reused without scanning, provided it is within diff.
         if(m_CacheLastIndex != -1)
         {
             float sqrMagnitude = (m_CacheLastDir - normalized).sqrMagnitude;
-            if (sqrMagnitude <= 0.00001f)
+            if (sqrMagnitude <= 0.00001f && (normalized - m_Anims[m_CacheLastIndex].Direction).sqrMagnitude < diff)
             {
                 direction = m_Anims[m_CacheLastIndex].Direction;
                 return m_CacheLastIndex;
