@@ -123,16 +123,16 @@ namespace AnimationIK
 				var q2 = m_Spine.rotation;
 				Quaternion res;
 		
-				res.x = (qd.w * q2.x + qd.x * q2.w + qd.y * q2.z - qd.z * q2.y) * (Weight);
+				res.x = (qd.w * q2.x + qd.x * q2.w + qd.y * q2.z - qd.z * q2.y);
 				
-				res.y = (qd.w * q2.y + qd.y * q2.w + qd.z * q2.x - qd.x * q2.z) *  (Weight);
+				res.y = (qd.w * q2.y + qd.y * q2.w + qd.z * q2.x - qd.x * q2.z);
 				
-				res.z = (qd.w * q2.z + qd.z * q2.w + qd.x * q2.y - qd.y * q2.x) *  (Weight);
+				res.z = (qd.w * q2.z + qd.z * q2.w + qd.x * q2.y - qd.y * q2.x);
 				
-				res.w = (qd.w * q2.w - qd.x * q2.x - qd.y * q2.y - qd.z * q2.z) *  (Weight);
+				res.w = (qd.w * q2.w - qd.x * q2.x - qd.y * q2.y - qd.z * q2.z);
 
 
-                m_Spine.rotation = res;
+                m_Spine.rotation = Quaternion.Slerp(q2, res, Weight);
 
 				vecAim = AimTransform.position;
 				
