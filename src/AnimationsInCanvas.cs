@@ -119,7 +119,7 @@ public class AnimationsInCanvas : MonoBehaviour
 	}
 	protected void OnDisable()
 	{
-		if(IsPlaying)	StopAnim();
+		if(IsPlaying)	{ StopAnim(); if(PlayOnEnableOnlyCallAnim)	PlayOnEnable = true; }
 	}
 
 	public void PlayAnim()
