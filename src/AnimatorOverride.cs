@@ -1,5 +1,5 @@
 /*
- * Animator state behaviours forward enter, end and exit events, each tagged with Type, to an
+ * Animator state behaviours forward enter, end and exit events, each tagged with LocalType, to an
  * AnimatorStateCallback on the animator's object. The end event fires once, when normalized time
  * first reaches NormalTime. AnimationData stores one crossfade request, by hash or by name, and
  * replays it on an Animator.
@@ -35,7 +35,7 @@ public class AnimatorStateEvents : StateMachineBehaviour
         if (m_Anim == null)
             m_Anim = animator.gameObject.GetComponent<AnimatorStateCallback>();
 
-        if (m_Anim != null) m_Anim.AnimationStart(Type, stateInfo, layerIndex);
+        if (m_Anim != null) m_Anim.AnimationStart(LocalType, stateInfo, layerIndex);
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
@@ -49,7 +49,7 @@ public class AnimatorStateEvents : StateMachineBehaviour
             if (m_Anim == null)
                 m_Anim = animator.gameObject.GetComponent<AnimatorStateCallback>();
 
-            if (m_Anim != null) m_Anim.AnimationEnd(Type, stateInfo, layerIndex);
+            if (m_Anim != null) m_Anim.AnimationEnd(LocalType, stateInfo, layerIndex);
         }
     }
 
@@ -62,7 +62,7 @@ public class AnimatorStateEvents : StateMachineBehaviour
         if (m_Anim == null)
             m_Anim = animator.gameObject.GetComponent<AnimatorStateCallback>();
 
-        if (m_Anim != null) m_Anim.AnimationExit(Type, stateInfo, layerIndex);
+        if (m_Anim != null) m_Anim.AnimationExit(LocalType, stateInfo, layerIndex);
     }
 
     private AnimatorStateCallback m_Anim;
