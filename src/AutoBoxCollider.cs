@@ -1,6 +1,6 @@
 /*
  * Copies the box colliders of mainGO onto every object under GO that uses the same shared mesh.
- * Get strips all box colliders from each MeshFilter under GO, inactive ones included, then adds
+ * Get strips all box colliders from each MeshFilter under GO other than mainGO, inactive ones included, then adds
  * one new collider per collider on mainGO, copying its center and size.
  */
 using UnityEngine;
@@ -20,6 +20,7 @@ public class AutoBoxCollider : MonoBehaviour {
 
         for (int i = 0; i < mfs.Length; i++)
         {
+            if (mfs[i].gameObject == mainGO) continue;
             BoxCollider[] box_colliders = mfs[i].GetComponents<BoxCollider>();
 
             for (int k = 0; k < box_colliders.Length; k++)
