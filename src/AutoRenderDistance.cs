@@ -52,16 +52,17 @@ public class AutoRenderDistance : MonoBehaviour {
             }
             
             List<int> listEraseIndex = new List<int>();
-            for (int i = dataSave.Count - 1; i >= 0; i--)
+            for (int i = 0; i < dataSave.Count; i++)
             {
-                for (int j = dataSave.Count - 1; j >= 0; j--)
+                for (int j = i - 1; j >= 0; j--)
                 {
                     if (j != i)
                     {
                         if (dataSave[j].nameMesh == dataSave[i].nameMesh)
                         {
-                            listEraseIndex.Add(j);
+                            listEraseIndex.Add(i);
                             Debug.LogError(this.GetType() + " error: nameMesh=" + dataSave[j].nameMesh + " is dublicat");
+                            break;
                         }
                     }
                 }
@@ -97,9 +98,9 @@ public class AutoRenderDistance : MonoBehaviour {
 
 	public void SaveToJSON()
     {
-        // FileMode.Truncate only opens a file that already exists, and it empties the file before
+        // FileMode.Create creates the file when it is missing, and it empties an existing file before
         // the new JSON is written.
-        using (FileStream fs = new FileStream(Application.dataPath + RootName + "/RenderOnDistance.txt", FileMode.Truncate))
+        using (FileStream fs = new FileStream(Application.dataPath + RootName + "/RenderOnDistance.txt", FileMode.Create))
         {
             wtj.GetDataSave(datas);
             string json = JsonUtility.ToJson(wtj);
@@ -140,6 +141,10 @@ public class AutoRenderDistance : MonoBehaviour {
                     arrayRod = D.list;
                     for (int k = D.count - 1; k >= 0; k--)
                     {
+                        if (arrayRod[k].Rod == null)
+                        {
+                            arrayRod[k].Rod = arrayRod[k].go.AddComponent<RenderOnDistance>();
+                        }
                         if (arrayRod[k].Rod.DontRegister == false)
                         {
                             arrayRod[k].Rod.Dist = distanceGO;
@@ -162,6 +167,10 @@ public class AutoRenderDistance : MonoBehaviour {
         MeshFilter[] mfs = GO.GetComponentsInChildren<MeshFilter>(true);
         for (int i = 0; i < mfs.Length; i++)
         {
+            if (mfs[i].sharedMesh == null)
+            {
+                continue;
+            }
             // The first object seen with a mesh starts the group and gets a distance from the
             // mesh's local bounds: the largest of max.x, max.y, max.z and 100. For max (3, 250, 5)
             // the result is 250, and for (2, 4, 6) it is 100.
