@@ -190,7 +190,7 @@ public class BlackScreen : MonoSingleton<BlackScreen>
 
 	public void ShowAndHide(float time, System.Action action = null, bool unscale = true)
 	{
-		PlayState(1, time, ShowAndHideBlackScreen(), action, unscale);
+		PlayState(time > 0f ? 1 : 2, time, ShowAndHideBlackScreen(), action, unscale);
 	}
 
 	public static void StaticShow(float time = -1f, System.Action action = null, bool unscale = true)
