@@ -510,8 +510,12 @@ public class BonusPanelController : MonoSingleton<BonusPanelController>
                 countAfter = m_CurrentLootboxChoosed.WatchedCount;
                 m_CurrentLootboxChoosed.WatchedCount = 0;
                 TakeBonus(m_CurrentLootboxChoosed);
+                UpdateMainPanelLootBox(m_CurrentLootboxChoosed);
             }
-            UpdateLootBoxPanelUI();
+            else
+            {
+                UpdateLootBoxPanelUI();
+            }
         }
         else if (result != AdStateResult.Skip && result != AdStateResult.NoLoad)
         {
@@ -542,7 +546,10 @@ public class BonusPanelController : MonoSingleton<BonusPanelController>
                 m_CurrentBonusChoosed.WatchedCount = 0;
                 TakeBonus(m_CurrentBonusChoosed);
             }
-            UpdateBonusPanelUI();
+            else
+            {
+                UpdateBonusPanelUI();
+            }
         }
         else if (result != AdStateResult.Skip && result != AdStateResult.NoLoad)
         {
