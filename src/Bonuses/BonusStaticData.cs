@@ -210,9 +210,9 @@ namespace Bonuses
                 CanFunc = () => { return false; },
             };
             InitTexts(data, kName,
-                "Парашют", "Parachute",
+                "Ковёр-самолёт", "Flying Carpet",
                 kDescription,
-                "Небо покориться тебе", "I Believe I Can Fly!");
+                "Волшебный летающий ковёр", "Magic flying carpet");
             list.Add(data);
 
             data = new UIContainerBonusInfo()
