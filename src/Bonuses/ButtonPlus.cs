@@ -46,7 +46,7 @@ namespace Bonuses
 
         void OnClickButton(int id, bool state)
         {
-            if (state == true) return;
+            if (id != m_ButtonID || state == true) return;
             m_TimerPreogress.Timer = 0;
             m_TimerOn.SetTimerToMax();
             Knopka.localScale = Vector3.one;
