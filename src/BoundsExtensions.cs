@@ -62,7 +62,7 @@ public static class BoundsExtensions
       max = tmp;
     }
 
-    bounds.SetMinMax(min, max);
+    bounds.SetMinMax(Vector3.Min(min, max), Vector3.Max(min, max));
 
     return bounds;
   }
