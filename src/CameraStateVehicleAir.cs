@@ -105,13 +105,13 @@ public class CameraStateVehicleAir : CommonStateMono,
 
         void ITimedState.Update(float deltaTime)
         {
-            var speed = -m_Params.InverseTransformDirection.Invoke(m_Rigidbody.velocity);
+            var speed = m_Params.InverseTransformDirection.Invoke(m_Rigidbody.velocity);
             float offset_rot_y = speed.z < speedWhenVehicleMoveToBackAndNeedRotationCamera ? 180 : 0;
             var target_rot_root = Quaternion.Euler(0, m_Params.Target.eulerAngles.y + offset_rot_y, 0);
             
             float time_delta = deltaTime * m_Params.SmoothTurnSpeed;
             
-            bool needSmLook = m_Params.SmoothTurn && time_delta > 0;
+            bool needSmLook = m_Params.SmoothTurn && time_delta < 1;
             
             m_StateComponents.RootStation.localRotation = needSmLook
                 ? Quaternion.Slerp(m_StateComponents.RootStation.localRotation, target_rot_root, time_delta)
