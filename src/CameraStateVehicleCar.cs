@@ -247,7 +247,7 @@ public class CameraStateVehicleCar : CommonStateMono,
                 
                 var euler = root.rotation.eulerAngles;
                 euler.z = is_tilt_smooth ? 
-                    Mathf.Lerp(euler.z, z, deltaTime * p.SpeedSmoothAngleTiltZ) : 
+                    Mathf.LerpAngle(euler.z, z, deltaTime * p.SpeedSmoothAngleTiltZ) : 
                     z;
 
                 var angle_rotation_camera = tt.eulerAngles;
