@@ -28,6 +28,7 @@ public class CameraViewModel : MonoSingleton<CameraViewModel>
 
     Coroutine deferred;
     float m_TextureRatio;
+    RenderTexture m_OwnedTexture;
 
     protected override void OnAwake()
     {
@@ -62,9 +63,12 @@ public class CameraViewModel : MonoSingleton<CameraViewModel>
 
     public void SetRenderTexture(int w, int h, int d = 24, RenderTextureFormat format = RenderTextureFormat.ARGB32, RenderTextureReadWrite render = RenderTextureReadWrite.Default, bool releasePrev = true)
 	{
+		var prev = Cam.targetTexture;
 		if(releasePrev) ReleaseTexture();
 
         Cam.targetTexture = new RenderTexture(w, h, d, format, render);
+		if (releasePrev && prev != null && prev == m_OwnedTexture) Destroy(prev);
+		m_OwnedTexture = Cam.targetTexture;
 		m_TextureRatio = (float)w / (float)h;
     }
 
@@ -77,6 +81,7 @@ public class CameraViewModel : MonoSingleton<CameraViewModel>
     {
         if (releasePrev) ReleaseTexture();
         Cam.targetTexture = newRT;
+        if (newRT != null) m_TextureRatio = (float)newRT.width / (float)newRT.height;
     }
 
     public void RemoveRenderTexture(bool releasePrev = true)
