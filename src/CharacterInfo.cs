@@ -451,6 +451,8 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
 		public BindCharacterVSVehicleControl(CharacterInfo chara)
 		{
 			character = chara;
+			if (character.VehicleControl == null)
+				return;
 			character.VehicleControl.BlockSeat += CheckIsFallState;
 			character.VehicleControl.BlockSeat += CheckIsNotRelaxState;
 			character.VehicleControl.BlockSeat += CheckIsDead;
