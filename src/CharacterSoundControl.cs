@@ -108,7 +108,12 @@ public class CharacterSoundControl : MonoBehaviour
 
     private IEnumerator NowPlaying()
     {
+        int counter = soundCounter;
         yield return new WaitForSeconds(npc_PlayAudioClip == null ? 0.01f : npc_PlayAudioClip.length);
+        if (counter != soundCounter)
+        {
+            yield break;
+        }
         soundNowPlaying = false;
         currentPrioritySound = CharacterConstSounds.countNames;
     }
@@ -201,11 +206,11 @@ public class CharacterSoundControl : MonoBehaviour
         {
             return false;
         }
+        newPrioritySound = (int)priority;
         if (!CheckSoundPriority())
         {
             return false;
         }
-        newPrioritySound = (int)priority;
         npc_PlayAudioClip = GetClip(type);
         PlaySound();
         return true;
