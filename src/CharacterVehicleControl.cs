@@ -205,7 +205,7 @@ public class CharacterVehicleControl : MonoBehaviour, CharacterVehicleEvents {
     }
 
     /// <summary>
-    /// typePass is stored before any check and is reset to NoMatter only by EndSeatInVehicle. A
+    /// typePass is stored once every check passes and is reset to NoMatter only by EndSeatInVehicle. A
     /// true result means the mode really became SeatProcess. TryGetEntrance fills seatTarget, which
     /// ActiveSeatVehicle then hands to the AI as its walk target.
     /// </summary>
@@ -213,19 +213,27 @@ public class CharacterVehicleControl : MonoBehaviour, CharacterVehicleEvents {
          (VehicleInfo veh       = null,
           TypeOfPassengers _type= TypeOfPassengers.NoMatter
           ) {
-        typePass = _type;
         if (m_CharInVeh) {return false;} //НеВойтиПоСписку - есть уже машина
+        VehicleInfo prevVeh = targetVeh;
         if (veh != null) {SetTarget(veh);}
-        if (targetVeh == null) {return false;}
-        if (targetVeh.Details.BlockSeat) {return false;} //Блокировка: никто не входит
+        if (targetVeh == null) {return RefuseSeat(prevVeh);}
+        if (targetVeh.Details.BlockSeat) {return RefuseSeat(prevVeh);} //Блокировка: никто не входит
         if (mode == GetVehicleMode.Seat || targetVeh == null) {return false;} //НеВойтиВремя
         if (!targetVeh.Details.TryGetEntrance(characterInfo.TF, out seatTarget)) //No seat >:(
         {
-            return false;
+            return RefuseSeat(prevVeh);
         }
 
+        typePass = _type;
+        if (mode == GetVehicleMode.SeatProcess) {characterInfo.AI.SetTarget(seatTarget);}
         Mode = GetVehicleMode.SeatProcess;
         return (mode == GetVehicleMode.SeatProcess); //Too seat Ok!
+    }
+
+    private bool RefuseSeat(VehicleInfo prevVeh) 
+    {
+        if (mode == GetVehicleMode.SeatProcess && targetVeh != prevVeh) {SetTarget(prevVeh);}
+        return false;
     }
 
     /// <summary>
