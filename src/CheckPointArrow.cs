@@ -225,6 +225,10 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
 			node = targets[num];
 			if (!node.IsValid)
 			{
+				if (node.Arrow.Obj != null)
+				{
+					pullArrow.Return(node.Arrow.Obj);
+				}
 				targets.RemoveAt(num);
 				continue;
 			}
