@@ -156,6 +156,7 @@ public class ChooseWeaponController : MonoSingleton<ChooseWeaponController>
 
         for (int i = 0; i < CountSubTypes; i++)
         {
+            data = new ChooseWeaponData();
             data.SubType = (WeaponsSubTypes)i;
 
             for (int j = 0; j < cnt; j++)
@@ -193,7 +194,7 @@ public class ChooseWeaponController : MonoSingleton<ChooseWeaponController>
 
         data.SubType = (WeaponsSubTypes)weapon.Info.Type;
 
-        data.Set(weapon, (int)chooseWeaponControl.CurrentTypeWeapon);
+        data.Set(weapon, (int)chooseWeaponControl.CurrentSubTypeWeapon);
 
         return data;
     }
