@@ -32,7 +32,14 @@ public class ColliderXerox : MonoBehaviour
         HumanBodyBones.Head,
         HumanBodyBones.RightShoulder,
         HumanBodyBones.RightUpperArm,
-        HumanBodyBones.RightLowerArm
+        HumanBodyBones.RightLowerArm,
+        HumanBodyBones.RightHand,
+        HumanBodyBones.LeftUpperLeg,
+        HumanBodyBones.LeftLowerLeg,
+        HumanBodyBones.LeftFoot,
+        HumanBodyBones.RightUpperLeg,
+        HumanBodyBones.RightLowerLeg,
+        HumanBodyBones.RightFoot
     };
 
 

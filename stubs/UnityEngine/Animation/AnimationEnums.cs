@@ -5,6 +5,12 @@ namespace UnityEngine
 	public enum HumanBodyBones
 	{
 		Hips = 0,
+		LeftUpperLeg = 1,
+		RightUpperLeg = 2,
+		LeftLowerLeg = 3,
+		RightLowerLeg = 4,
+		LeftFoot = 5,
+		RightFoot = 6,
 		Spine = 7,
 		Chest = 8,
 		Neck = 9,
