@@ -37,7 +37,7 @@ public static class ConstantObjects
         }
 
         GameObject go;
-        if (!cache.TryGetValue(name,out go))
+        if (!cache.TryGetValue(name,out go) || go == null)
         {
             string[] totalParents = name.Split('/');
             go = GameObject.Find(name);
@@ -64,6 +64,8 @@ public static class ConstantObjects
             {
                 go = new GameObject(name);
             }
+
+            cache[name] = go;
         }
         
         return go.transform;
