@@ -83,7 +83,10 @@ public class ControllerFocusApplication : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		ChangeFocus = null;
+		if (I == this)
+		{
+			ChangeFocus = null;
+		}
 	}
 
 	private void OnEnable()
