@@ -582,6 +582,7 @@ public class ControllerOfferEvents : MonoBehaviour
             if (!ShowOffer(type, showType, forceOffer))
             {
                 showType = ShowTypeOffer.Ad;
+                ShowOffer(type, showType, forceOffer);
             }
         }
         else
