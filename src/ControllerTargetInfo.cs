@@ -132,6 +132,19 @@ public class ControllerTargetInfo : MonoSingleton<ControllerTargetInfo>, IAimTar
         m_DirtyIsTarget = true;
         UpdateModules();
     }
+
+    protected override void Destroy()
+    {
+        for (int i = m_Modules.Count - 1; i >= 0; i--)
+        {
+            TargetHpBar hpBar = m_Modules[i] as TargetHpBar;
+            if (hpBar != null)
+                hpBar.Release();
+            TargetAim aim = m_Modules[i] as TargetAim;
+            if (aim != null)
+                aim.Release();
+        }
+    }
     #endregion
 
     private class TargetHpBar : IAimTargetModule
@@ -150,6 +163,11 @@ public class ControllerTargetInfo : MonoSingleton<ControllerTargetInfo>, IAimTar
         }
 
         ~TargetHpBar()
+        {
+            UnitStaticEvents.ChangeHealth -= OnChangeHealth;
+        }
+
+        internal void Release()
         {
             UnitStaticEvents.ChangeHealth -= OnChangeHealth;
         }
@@ -265,6 +283,11 @@ public class ControllerTargetInfo : MonoSingleton<ControllerTargetInfo>, IAimTar
             UnitStaticEvents.Death -= OnDeath;
         }
 
+        internal void Release()
+        {
+            UnitStaticEvents.Death -= OnDeath;
+        }
+
         private void OnDeath(object sender, DeathArgs args)
         {
             ILifeControl lifeControl = sender as ILifeControl;
@@ -288,7 +311,7 @@ public class ControllerTargetInfo : MonoSingleton<ControllerTargetInfo>, IAimTar
         void IAimTargetModule.Set(TargetInfo info)
         {
             m_TargetInfo = info;
-            SetAim(m_TargetInfo.LifeControl.Lived);
+            SetAim(m_TargetInfo.LifeControl != null && m_TargetInfo.LifeControl.Lived);
         }
 
         void IAimTargetModule.Update()
