@@ -68,7 +68,7 @@ public class ControllerTerrain : MonoSingleton<ControllerTerrain>
                 pos.y = item.MaxHeight + 1;
                 ray.origin = pos;
                 RaycastHit info;
-                if (item.Collider.Raycast(ray, out info, 2))
+                if (item.Collider.Raycast(ray, out info, Mathf.Infinity))
                     height = info.point.y;
                 break;
             }
@@ -89,7 +89,7 @@ public class ControllerTerrain : MonoSingleton<ControllerTerrain>
             target.y = terrain.GetPosition().y;
             if (collider.bounds.Contains(target))
             {
-                height = terrain.SampleHeight(pos) - Mathf.Abs(target.y);
+                height = terrain.SampleHeight(pos) + target.y;
                 break;
             }
         }
