@@ -56,7 +56,7 @@ public class ControllerMiscPolice : MonoSingleton<ControllerMiscPolice>
     private ControllerUIPolice m_UI;
 
     /// <summary>
-    /// ControllerUIPolice reads Misc in its Awake, so it gets it here; this must wake first.
+    /// ControllerUIPolice subscribes to Misc when it is set.
     /// </summary>
     protected override void OnAwake()
     {

@@ -1,7 +1,7 @@
 /*
  * Mirrors the police controller's star level in the UI, flashing the stars while the target is
- * missed and showing them steady otherwise. Misc must be assigned before Awake runs, because Awake
- * subscribes to its Change event. A second instance destroys only this component.
+ * missed and showing them steady otherwise. Misc may be assigned before or after Awake runs; its
+ * Change event is subscribed whenever it is set. A second instance destroys only this component.
  */
 using UnityEngine;
 
@@ -24,7 +24,11 @@ public class ControllerUIPolice : MonoBehaviour
 			Destroy(this);
 			return;
 		}
-		misc.Change += OnChangePoliceMisc;
+		if(misc != null)
+		{
+			misc.Change -= OnChangePoliceMisc;
+			misc.Change += OnChangePoliceMisc;
+		}
 		Stars.Activity += OnActivityStars;
 	}
 
@@ -36,7 +40,11 @@ public class ControllerUIPolice : MonoBehaviour
 		}
 		set
 		{
+			if(misc != null)
+				misc.Change -= OnChangePoliceMisc;
 			misc = value;
+			if(misc != null)
+				misc.Change += OnChangePoliceMisc;
 		}
 	}
 
