@@ -54,7 +54,9 @@ public class CopyCollidersToCreateGameObjectsWithOneCollider : MonoBehaviour
 			}
 
 			go.transform.SetParent(parent);
-			go.transform.localPosition = Vector3.zero;
+			go.transform.localPosition = Target.localPosition;
+			go.transform.localRotation = Target.localRotation;
+			go.transform.localScale = Target.localScale;
 			go.layer = gameObject.layer;
 			go.tag = gameObject.tag;
 
