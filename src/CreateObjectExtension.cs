@@ -27,7 +27,10 @@ public static class CreateObjectExtension
             obj = parenTf.FindTF(_name);
 
         if (obj == null)
+        {
             obj = CreateObject(parenTf, _name);
+            obj.localPosition = localPos;
+        }
 
         return obj;
     }
