@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -79,7 +80,7 @@ public class DataParser
                     for (int i = 0; i < count; i++)
                     {
                         temp = default(T2);
-                        if (StrToTemplate(arrT2Str[i], ref temp))
+                        if (StrToTemplateInvariant(arrT2Str[i], ref temp))
                         {
                             mass.Add(temp);
                         }
@@ -114,7 +115,7 @@ public class DataParser
                 massData = innerDict[key];
                 foreach (T2 value in massData)
                 {
-                    str.Append(value);
+                    str.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
                     str.Append(separateBetweenListValues);
                 }
                 if (massData.Count > 0)
@@ -274,6 +275,31 @@ public class DataParser
             return false;
         }
         return false;
+    }
+
+    private static bool StrToTemplateInvariant<T>(string arg0, ref T arg1)
+    {
+        if (typeof(T) == typeof(float))
+        {
+            float temp;
+            if (float.TryParse(arg0, NumberStyles.Float, CultureInfo.InvariantCulture, out temp))
+            {
+                arg1 = (T)(object)temp;
+                return true;
+            }
+            return false;
+        }
+        if (typeof(T) == typeof(double))
+        {
+            double temp;
+            if (double.TryParse(arg0, NumberStyles.Float, CultureInfo.InvariantCulture, out temp))
+            {
+                arg1 = (T)(object)temp;
+                return true;
+            }
+            return false;
+        }
+        return StrToTemplate(arg0, ref arg1);
     }
 
     private static bool AddToDict<T1, T2>
