@@ -105,7 +105,7 @@ public class DmiDrawLine : MonoBehaviour
             currentprefab.transform.SetParent(putPointsHere.transform);
 
             currentprefab.transform.position =
-                lineStartPoint.transform.position + normilize * createPointAfterDistance * (i + 1);
+                lineStartPoint.transform.position + normilize * Mathf.Min(createPointAfterDistance * (i + 1), originDistance);
         }
 
         Debug.Log("LINEDRAW: DONE");
