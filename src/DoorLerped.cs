@@ -87,6 +87,10 @@ public class DoorLerped : MonoBehaviour
         {
             DoorMovement = StartCoroutine(MoveDoor());
         }
+        else
+        {
+            ImmediateCloseDoor();
+        }
     }
 
     [ContextMenu("ImmediateCloseDoor")]
@@ -112,6 +116,10 @@ public class DoorLerped : MonoBehaviour
             StopCoroutine(DoorMovement);
         }
         SetDoorParams(doorClosed.position, doorClosed.rotation, doorClosed.localScale);
+        if (OnCloseEnd != null)
+        {
+            OnCloseEnd();
+        }
     }
 
     IEnumerator MoveDoor()
@@ -134,10 +142,10 @@ public class DoorLerped : MonoBehaviour
                         doorTime*
                         (!open
                             ? Mathf.Min(chPos ? InverseLerp(doorOpened.position, doorClosed.position, doorObj.position) : 1,
-                                1,
+                                chRot ? InverseLerp(doorOpened.rotation, doorClosed.rotation, doorObj.rotation) : 1,
                                 chSca ? InverseLerp(doorOpened.localScale, doorClosed.localScale, doorObj.localScale) : 1, 1)
                             : Mathf.Min(chPos ? InverseLerp(doorClosed.position, doorOpened.position, doorObj.position) : 1,
-                                1,
+                                chRot ? InverseLerp(doorClosed.rotation, doorOpened.rotation, doorObj.rotation) : 1,
                                 chSca ? InverseLerp(doorClosed.localScale, doorOpened.localScale, doorObj.localScale) : 1, 1));
 
         while (timePassed < timeCap)
@@ -161,6 +169,11 @@ public class DoorLerped : MonoBehaviour
         }
         SetDoorParams(enPos, enRot, enSca);
         state = open ? State.Open : State.Close;
+        Action onEnd = open ? OnOpenEnd : OnCloseEnd;
+        if (onEnd != null)
+        {
+            onEnd();
+        }
     }
 
     private void SetDoorParams(Vector3 pos, Quaternion rot, Vector3 scale)
@@ -187,5 +200,15 @@ public class DoorLerped : MonoBehaviour
             return 0; // a and b are identical--so there's no interval between them; safe bet is to return 0
         }
         return (value.x * b.x + value.y * b.y + value.z * b.z) / sqrMagnitude;
+    }
+
+    private float InverseLerp(Quaternion a, Quaternion b, Quaternion value)
+    {
+        float total = Quaternion.Angle(a, b);
+        if (total == 0f)
+        {
+            return 0;
+        }
+        return Quaternion.Angle(a, value) / total;
     }
 }
