@@ -28,10 +28,16 @@ namespace Doors
 
         void InnerChangeState(Door door, int state, bool force)
         {
-            if (door == null || door.CurrentState == state)
+            if (door == null || (door.CurrentState == state && door.UsingCoroutine == null))
                 return;
             if (force)
             {
+                if (door.UsingCoroutine != null)
+                {
+                    StopCoroutine(door.UsingCoroutine);
+                    door.UsingCoroutine = null;
+                }
+
                 if (door.doorTR != null)
                 {
                     if (door.usePos)
