@@ -30,7 +30,9 @@ namespace Doors
             if (door == null)
                 return;
 
-            m_Doors.Remove(door.DoorId);
+            DoorBehaviour registered;
+            if (m_Doors.TryGetValue(door.DoorId, out registered) && registered == door)
+                m_Doors.Remove(door.DoorId);
         }
 
         protected override void Destroy()
