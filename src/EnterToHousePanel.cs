@@ -15,7 +15,7 @@ public class EnterToHousePanel : MonoBehaviour
     private ObjectType Type;
     private int ID;
     
-    private Dictionary<ObjectType, string[]> Translations;
+    private Dictionary<ObjectType, string[]> Translations = new Dictionary<ObjectType, string[]>();
 
 
     public static EnterToHousePanel Instance
@@ -55,9 +55,10 @@ public class EnterToHousePanel : MonoBehaviour
         {
             EnterPanelUI.Active(true);
             
-            if(EnterPanelText)
+            string[] texts;
+            if(EnterPanelText && Translations.TryGetValue(type, out texts))
             {
-                EnterPanelText.text = StaticData.RUL ? Translations[type][0] : Translations[type][1];
+                EnterPanelText.text = StaticData.RUL ? texts[0] : texts[1];
             }
 
             Type = type;
