@@ -245,6 +245,12 @@ public class FindFreeArea : MonoSingleton<FindFreeArea>
             }
 
             exit = CheckArea(pos, right, extents, out outPos, out outRot);
+
+            if (!exit)
+            {
+                prevDist = dist;
+                dist = 2 * dist;
+            }
         }
         
         return exit;
