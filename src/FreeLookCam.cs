@@ -166,6 +166,11 @@ public class FreeLookCam : MonoBehaviour
         m_TargetRot = thisTrans.localRotation;
         m_PivotTargetRot = m_Pivot.localRotation;
         SetMode(CurrentState);
+        if (CurrentState == CameraState.AUTO_CAR)
+        {
+            m_TiltMax = AutoTiltMax;
+            m_TiltMin = AutoTiltMin;
+        }
     }
 
     private void OnEnable()
@@ -235,7 +240,7 @@ public class FreeLookCam : MonoBehaviour
     private Quaternion AutoCar(ref Vector2 motionDir, Transform _target,
         ref Vector3 prevAngles)
     {
-        if (TPad.IsTouch) return Handle(ref motionDir);
+        if (TPad != null && TPad.IsTouch) return Handle(ref motionDir);
         var rig = _target.GetComponent<Rigidbody>();
         var regp = Player.CurrentObjectPlayerControl.InverseTransformDirection(rig.velocity);
         var yAngle = regp.z < speedWhenVehicleMoveToBackAndNeedRotationCamera ? 180 : 0;
