@@ -51,6 +51,7 @@ public class GameController : MonoBehaviour
     private void OnDestroy()
     {
         m_CountPauseStack = 0;
+        PromoSDK.BrowserActive -= OnBrowserActive;
     }
 
     [SerializeField]
@@ -102,10 +103,9 @@ public class GameController : MonoBehaviour
     {
         if (PromoSDK.IsOneShot) return;
 
-        PromoSDK.BrowserActive += OnBrowserActive;
-
         if (PromoSDK.IsCanOpen)
         {
+            PromoSDK.BrowserActive += OnBrowserActive;
             PromoSDK.OpenBrowser("Begin Loading");
         }
     }
