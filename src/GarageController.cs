@@ -371,7 +371,7 @@ public class GarageController : MonoBehaviour
 
     public bool TryPackVehicle(GameObject vehicle)
     {
-        if (vehicle == null) return true;
+        if (vehicle == null) return false;
         return vehicle != null && TryPackVehicle(vehicle.GetComponent<VehicleInfo>());
     }
 
