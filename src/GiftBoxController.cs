@@ -205,8 +205,10 @@ public class GiftBoxController : MonoSingleton<GiftBoxController>
             return;
         }
 
+        m_Actives.Remove(box);
         box.Remove();
         CallEvent(new Args { State = REMOVE_CONST, Object = box });
+        ReturnBox(box);
     }
 
     private GiftBoxContainer InitBox(IGift target)
@@ -337,7 +339,10 @@ public class GiftBoxController : MonoSingleton<GiftBoxController>
 
     void Start()
     {
-        Init();
+        if (!m_IsInit)
+        {
+            Init();
+        }
     }
 
     void Update()
