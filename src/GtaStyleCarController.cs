@@ -471,7 +471,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
         skidSound = NewAudioSource(allAudioSources, selfTrans, "Skid", 5, 50, 0, asphaltSkidClip);
         crashSound = NewAudioSource(allAudioSources, selfTrans, "Crash", 5, 20, maxCrashSoundVolume,
-            crashClips[UnityEngine.Random.Range(0, crashClips.Length)]);
+            crashClips.Length > 0 ? crashClips[UnityEngine.Random.Range(0, crashClips.Length)] : null);
     }
 
     /// <summary>
@@ -760,7 +760,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
             var item = contactSparkeList[i];
             if (item.isPlaying)
             {
-                return;
+                continue;
             }
 
             item.transform.position = contactPoint;
@@ -828,7 +828,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
         if (!AIController)
         {
-            if (!psWheelsPlayer)
+            if (!psWheelsPlayer && particleInit)
             {
                 psWheelsPlayer = true;
                 FrontLeft.emisMod.enabled = FrontRight.emisMod.enabled =
@@ -863,7 +863,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
             SmokeWeedEveryday(this.RearLeft);
             SmokeWeedEveryday(this.RearRight);
         }
-        else
+        else if (particleInit)
         {
             if (FrontLeft.Asphalt.activeSelf == true)
             {
@@ -1087,7 +1087,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
             }
             else
             {
-                curSteerAngle = this.steerAngle + this.deltaSteerAngle * Speed * this.invHighSpeedSteerAngle;
+                curSteerAngle = this.steerAngle + this.deltaSteerAngle * Mathf.InverseLerp(this.minspeedMaxSteerAngle, this.highspeedsteerAngleAtspeed, Speed);
             }
         }
     }
@@ -1185,6 +1185,13 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
     /// </summary>
     public void ResetCar()
     {
+        bool tiltedZ = selfTrans.eulerAngles.z < 300 && selfTrans.eulerAngles.z > 60;
+        bool tiltedX = selfTrans.eulerAngles.x < 300 && selfTrans.eulerAngles.x > 60;
+        if (Speed >= 5 || rb.isKinematic || (!tiltedZ && !tiltedX))
+        {
+            this.resetTime = 0;
+        }
+
         if (Speed < 5 && !rb.isKinematic)
         {
             /* Z  - "ось вперёд - местная" */
@@ -1206,7 +1213,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
             if (selfTrans.eulerAngles.x < 300)
             {
-                if (selfTrans.eulerAngles.x > 60)
+                if (selfTrans.eulerAngles.x > 60 && !tiltedZ)
                 {
                     this.resetTime += this.TimeDeltaTime;
                     if (this.resetTime > 3)

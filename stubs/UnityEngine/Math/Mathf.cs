@@ -84,6 +84,12 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        /// <summary>Where value lies between a and b, as 0..1 (clamped); 0 when a equals b.</summary>
+        public static float InverseLerp(float a, float b, float value)
+        {
+            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
+        }
+
         /// <summary>Like Lerp, but goes the short way around when the angles (degrees) wrap at 360.</summary>
         public static float LerpAngle(float a, float b, float t)
         {
