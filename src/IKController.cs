@@ -116,7 +116,7 @@ public class IKController : MonoBehaviour {
 
 				bool haveObjRot = Bone.forRot != null;
 				if(haveObjRot) {
-					animator.SetIKRotationWeight(goal,Bone.wRot); // weight >0
+					animator.SetIKRotationWeight(goal,Bone.stepRot); // weight >0
 					animator.SetIKRotation(goal, Bone.forRot.rotation);
 				}
 
@@ -147,6 +147,7 @@ public class IKController : MonoBehaviour {
 		public void Reset() {
 			EndMove = false;
 			Bone.stepPos = 0f;
+			Bone.stepRot = 0f;
 		}
 	}
 
