@@ -60,7 +60,7 @@ public abstract class IPanelElementUI : MonoBehaviour
     void OnDisable()
     {
         Disable();
-        if (IsActive)
+        if (IsActive && !gameObject.activeSelf)
         {
             Active(false);
         }
