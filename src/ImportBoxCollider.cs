@@ -89,7 +89,7 @@ public class ImportBoxCollider : MonoBehaviour {
         MeshFilter[] mfs = GO.GetComponentsInChildren<MeshFilter>(true);
         for (int i = 0; i < mfs.Length; i++)
         {
-            if (dict.ContainsKey(mfs[i].sharedMesh) == false)
+            if (mfs[i].sharedMesh != null && dict.ContainsKey(mfs[i].sharedMesh) == false)
             {
                 dict.Add(mfs[i].sharedMesh, new List<GameObject>() { mfs[i].gameObject });
             }
@@ -117,9 +117,9 @@ public class ImportBoxCollider : MonoBehaviour {
 
     public void SaveToJSON()
     {
-        // FileMode.Truncate requires BoxColliderOnGo.txt to already exist, and its contents are
+        // FileMode.Create makes BoxColliderOnGo.txt when it is missing, and its contents are
         // replaced by the new JSON.
-        using (FileStream fs = new FileStream(Application.dataPath + RootName + "/BoxColliderOnGo.txt", FileMode.Truncate))
+        using (FileStream fs = new FileStream(Application.dataPath + RootName + "/BoxColliderOnGo.txt", FileMode.Create))
         {
             wtj.GetDataSave(datas);
             string json = JsonUtility.ToJson(wtj);
