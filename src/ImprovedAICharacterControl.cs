@@ -466,15 +466,16 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour {
                     setTargEmpty = setActive = true;
                 }
                 else {
-				lastTargPos = targPos;
 				targPos = target.position;
 				
 				bool setAIDest = HackToOptimize > 0 ? (targPos.x - lastTargPos.x)*(targPos.x - lastTargPos.x) + 
 					(targPos.y - lastTargPos.y)*(targPos.y - lastTargPos.y) + 
 						(targPos.z - lastTargPos.z)*(targPos.z - lastTargPos.z) > HackToOptimize : true;
 				
-				if(setAIDest && Agent.isOnNavMesh)
+				if(setAIDest && Agent.isOnNavMesh) {
 					Agent.SetDestination(targPos);
+					lastTargPos = targPos;
+				}
                 }
 			}
 
