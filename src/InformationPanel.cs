@@ -32,6 +32,7 @@ public class InformationPanel : MonoBehaviour
 	
     private Vector3 leftStartPosition;
     private Vector3 rightStartPosition;
+    private Vector3 messageStartPosition;
 
 	private const float MAX_SCREEN_WIDTH = 1280f;
 
@@ -45,6 +46,7 @@ public class InformationPanel : MonoBehaviour
 
         leftStartPosition = LeftEdgeRect.localPosition;
         rightStartPosition = RightEdgeRect.localPosition;
+        messageStartPosition = AchievmentMessageRect.localPosition;
 
 		length = Screen.width / 6;
 
@@ -199,6 +201,7 @@ public class InformationPanel : MonoBehaviour
 	{
         RightEdgeRect.localPosition = rightStartPosition;
 		LeftEdgeRect.localPosition = leftStartPosition;
+		AchievmentMessageRect.localPosition = messageStartPosition;
 		state = PanelState.WIDENING;
         
         dx = 0;
