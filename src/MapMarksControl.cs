@@ -35,6 +35,7 @@ public class MapMarksControl : MonoSingleton<MapMarksControl>
 		{
 			public MapObject MapObject;
 			public VehicleInfo Veh;
+			public Transform Target;
 		}
 		private List<Node> m_List;
 		private PlayerVehicleInOutControl m_CharVehEvents;
@@ -64,7 +65,8 @@ public class MapMarksControl : MonoSingleton<MapMarksControl>
 			m_List.Add(new Node()
 			{
 				MapObject = mapObject,
-				Veh = veh
+				Veh = veh,
+				Target = veh_tf
 			});
 			Active(true);
 		}
@@ -94,7 +96,11 @@ public class MapMarksControl : MonoSingleton<MapMarksControl>
 				// Значит убили и он ушёл на пэл
 				if(m_List[i].Veh == null)
 				{
+					MapObjectController.Static_Unregistry(m_List[i].MapObject);
+					CheckPointArrow.Static_Remove(m_List[i].Target);
 					m_List.RemoveAt(i);
+					if(m_List.Count <= 0)
+						Active(false);
 					continue;
 				}
 				// Если нашли
