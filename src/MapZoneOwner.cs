@@ -23,13 +23,18 @@ public class MapZoneOwner : MonoBehaviour
     /// </summary>
     [SerializeField]
     private MapZoneOwner.Owner _owner;
+    private Coroutine changing;
 
     public MapZoneOwner.Owner owner
     {
         get { return _owner; }
-        // Each assignment starts its own coroutine. _owner changes only after the fade-out
+        // Each assignment stops the running change and starts its own coroutine. _owner changes only after the fade-out
         // finishes, so reading owner during a fade still returns the old value.
-        set { StartCoroutine(ChangeOwner(value)); }
+        set
+        {
+            if (changing != null) StopCoroutine(changing);
+            changing = StartCoroutine(ChangeOwner(value));
+        }
     }
     public enum Owner { None, Player, Martinez }
     public MapZoneOwner.Owner chTo;
@@ -53,8 +58,12 @@ public class MapZoneOwner : MonoBehaviour
 
     IEnumerator ChangeOwner(Owner nO)
     {
-        // Setting the current owner again does nothing.
-        if (nO == _owner) yield break;
+        // Setting the current owner again only brings its sprite back to full colour.
+        if (nO == _owner)
+        {
+            if (_owner != Owner.None) zoneRenderer.color = Color.white;
+            yield break;
+        }
 
         if (_owner != Owner.None)
         {
