@@ -62,6 +62,7 @@ namespace MasterAI
             {
                 m_Members.Sort(RankSortPredicate);
                 CharacterInfo commanderInfo = m_Members[0].GetComponent<CharacterInfo>();
+                m_Members[0].SetGlobalFightTarget -= SetPriorityTarget;
                 m_Members[0].SetGlobalFightTarget += SetPriorityTarget;
                 for (int i = 0; i < m_Members.Count; i++)
                 {
@@ -69,8 +70,10 @@ namespace MasterAI
                     m_Members[i].GroupType = m_GroupType;
                     m_Members[i].PositionInFormation = i;
                     ILifeControl lc = m_Members[i].GetComponent<ILifeControl>();
+                    lc.AfterDeath -= Life_AfterDeath;
                     lc.AfterDeath += Life_AfterDeath;
                     LifeControl clc = lc as LifeControl;
+                    clc.PreTakenDamage -= Lc_TakenDamage;
                     clc.PreTakenDamage += Lc_TakenDamage;
                 }
 
