@@ -213,9 +213,7 @@ namespace MasterAI
 			
 			string str = PlayerPrefs.GetString("weights");
 			
-			if (string.IsNullOrEmpty(str) == true)
-			return;
-
+			if (string.IsNullOrEmpty(str) == false)
 			m_AiNet.Load(str);
 
 			float[] a0 = new float[] { 0.1f, 1f, 1f,1f};
@@ -531,6 +529,7 @@ namespace MasterAI
 						m_LifeTransform = ft;
 					}
 				} else {
+					m_Character.CombatControl.Target = null;
 					m_LifeTransform = null;
 				}
 			}
