@@ -80,7 +80,7 @@ public class Network
 				m_Matrix[j][i].Power = 0;
 
 				for (int k = 0; k < m_Matrix[j-1].Length; k++) {
-					m_Matrix[j][i].Power += m_Matrix[j-1][k].Power * m_Weights[j-1].Weights[i*size + k];
+					m_Matrix[j][i].Power += m_Matrix[j-1][k].Power * m_Weights[j-1].Weights[k*size + i];
 				}
 
 				m_Matrix[j][i].Power = (float) System.Math.Sin(m_Matrix[j][i].Power);
@@ -126,13 +126,25 @@ public class Network
 
 		for (int level = 1; level < m_Weights.Length + 1; level++)
 		{			
-			float t = (float) System.Math.Cos( m_Matrix[level][0].Power );
+			float[] t = new float[ m_Weights[level-1].ColumnSize ];
+
+			for (int s = 0; s < m_Weights[level-1].ColumnSize; s++)
+			{
+				float sum = 0f;
+
+				for (int j = 0; j < m_Weights[level-1].RowSize; j++)
+				{
+					sum += m_Matrix[level-1][j].Power * m_Weights[level-1].Weights[ j * m_Weights[level-1].Size + s ];
+				}
+
+				t[s] = (float) System.Math.Cos( sum );
+			}
 
 			for (int j = 0; j < m_Weights[level-1].RowSize; j++)
 			{
 				for (int s = 0; s < m_Weights[level-1].ColumnSize; s++)
 				{
-					m_Weights[level-1].Weights[ j * m_Weights[level-1].Size + s ] = m_Weights[level-1].Weights[ j * m_Weights[level-1].Size + s ] + results[level][s] * m_Matrix[level-1][j].Power * delta * t;
+					m_Weights[level-1].Weights[ j * m_Weights[level-1].Size + s ] = m_Weights[level-1].Weights[ j * m_Weights[level-1].Size + s ] + results[level][s] * m_Matrix[level-1][j].Power * delta * t[s];
 				}
 			}
 
@@ -215,7 +227,7 @@ public class Link
 	{
 		RowSize = row;
 		ColumnSize = column;
-        Size = (RowSize < ColumnSize) ? RowSize : ColumnSize;
+        Size = ColumnSize;
 
 		Weights = new float[RowSize*ColumnSize];
 	}
