@@ -41,7 +41,7 @@ public class MenuScript : MonoBehaviour
     public void BackMenuIfFailLoad()        //Вернуть назад, когда загрузка префабов не удалась
     {
         MenuPanel.SetActive(true);
-        LoadingPanel.Active(true);
+        LoadingPanel.Active(false);
     }
 
     public void OnClickButtonPlay()
@@ -75,7 +75,7 @@ public class MenuScript : MonoBehaviour
 
     public void PlayGameStart(bool tutorial)    //for button
     {
-        playTutorial = PlayerPrefs.GetInt("Tutorial") == 0;
+        playTutorial = tutorial;
 
         PrepareLoading();
         StartCoroutine(StartLoading());
