@@ -60,7 +60,9 @@ namespace Misc {
 
         void OnDestroy()
         {
-            elems.Remove(innerID);
+            AbstractStaticObjectEnvironment env;
+            if (elems.TryGetValue(innerID, out env) && env == this)
+                elems.Remove(innerID);
         }
     }
 }
