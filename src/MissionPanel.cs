@@ -22,6 +22,7 @@ public class MissionPanel : MonoBehaviour
     private float needProgress;
 
     private bool isMissionStarted = false;
+    private Coroutine runTaskRoutine;
     
     private void Start()
     {
@@ -32,7 +33,7 @@ public class MissionPanel : MonoBehaviour
     {
         if(isMissionStarted)
         {                                 
-            StartCoroutine(RunTask());
+            runTaskRoutine = StartCoroutine(RunTask());
         }
     }
 
@@ -40,7 +41,7 @@ public class MissionPanel : MonoBehaviour
     {
         if(isMissionStarted)
         {
-            StopCoroutine(RunTask());
+            if (runTaskRoutine != null) StopCoroutine(runTaskRoutine);
         }
     }
 
@@ -63,7 +64,8 @@ public class MissionPanel : MonoBehaviour
 
         isMissionStarted = true;
 
-        StartCoroutine(RunTask());
+        if (runTaskRoutine != null) StopCoroutine(runTaskRoutine);
+        runTaskRoutine = StartCoroutine(RunTask());
     }
 
 
