@@ -94,14 +94,16 @@ public class MonoCycleLifeControl : MonoBehaviour
             if (item == null)
                 continue;
 
-            // An exception from one listener is swallowed so the remaining listeners are still
-            // notified.
+            // An exception from one listener is logged and caught so the remaining listeners are
+            // still notified.
             try
             {
                 item.SetDisable();
             }
-            catch
-            {}
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 
@@ -117,8 +119,10 @@ public class MonoCycleLifeControl : MonoBehaviour
             {
                 item.SetDestroy();
             }
-            catch
-            {}
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         // Cleared after notifying, so no listener gets SetDestroy twice from this instance.
