@@ -40,14 +40,16 @@ public class NPC_AI_Main : MonoBehaviour {
     }
 
     private void NPC_HumanInit() {
-        gameObject.AddComponent<NPC_HumanAI_Controller>();
-        gameObject.AddComponent<WalkerController>();
-        gameObject.AddComponent<CharacterSoundControl>();
-        npc_AudioSource = gameObject.AddComponent<AudioSource>();
-        gameObject.AddComponent<AI_Debug>();
-        npc_AudioSource.playOnAwake = false;
-        npc_AudioSource.volume = 0.7f;
-        npc_AudioSource.spatialBlend = 1;
+        if (npc_AI_Occupation == NPC_AI_MOccupation.Townspeople) {
+            gameObject.AddComponent<NPC_HumanAI_Controller>();
+            gameObject.AddComponent<WalkerController>();
+            gameObject.AddComponent<CharacterSoundControl>();
+            npc_AudioSource = gameObject.AddComponent<AudioSource>();
+            gameObject.AddComponent<AI_Debug>();
+            npc_AudioSource.playOnAwake = false;
+            npc_AudioSource.volume = 0.7f;
+            npc_AudioSource.spatialBlend = 1;
+        }
 
         switch (npc_AI_Occupation) {
             case (NPC_AI_MOccupation.ItsEmpty):
