@@ -85,7 +85,7 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
         if (!character.LifeControl.Lived || character.MoveControl.IsFallState) {
             return;
         }
-        character.AW.CrossFadeInFixedTime(hash, TransDurat, 0, fixedTime);
+        character.AW.CrossFadeInFixedTime(hash, TransDurat, _layer < 0 ? 0 : _layer, fixedTime);
     }
 
     #region MonoBegaviour
