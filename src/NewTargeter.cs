@@ -45,6 +45,7 @@ public class NewTargeter : MonoBehaviour
         }
         else if (offset_h != 0F || offset_w != 0F) {
             offset_h = offset_w = 0F;
+            capsule = null;
             SetImageAnimation(false);
         }
     }
