@@ -124,7 +124,11 @@ public class ObjectsPoolByKey<TKey, TValue> : IPool<TKey, TValue>, IReturnObject
         if (!elems.TryGetValue(key, out _elems)) { return; }
         int temp = _elems.Count;
         if (count >= temp) {
-            Clear(key);
+            TValue[] removed = _elems.ToArray();
+            _elems.Clear();
+            for (int i = removed.Length - 1; i >= 0; i--) {
+                RemoveCallBack(key, removed[i]);
+            }
             return;
         }
         // From here count means how many stay: with 7 stored and 3 to remove it becomes 4, and
