@@ -50,7 +50,7 @@ namespace OptimizeOnDistance
                 }
                 else
                 {
-                    multiplier = (float)Math.Sqrt(_multiplier);
+                    multiplier = _multiplier * _multiplier;
                 }
             }
             else if (state == 2)
@@ -73,6 +73,7 @@ namespace OptimizeOnDistance
                 currentRod = listRegisters[i];
                 currentRod.CurSqrDist = changeDistanceState == 0 ? currentRod.SqrDistance : changeDistanceState == 1 ? currentRod.SqrDistance * multiplier : multiplier; // Если не нужно менять, то будет оставаться как есть
             }
+            lastTargetPos.x = float.PositiveInfinity;
             Update();
         }
         private void InitDistanceEarlyRegisters()
