@@ -53,6 +53,7 @@ public class PeopleForCarController : MonoBehaviour
             else
             {
                 obj = GetNewObject();
+                if (obj == null) return false;
             }
             // The count grows on reuse too, so it tracks characters currently handed out rather
             // than the number ever spawned.
