@@ -347,6 +347,7 @@ public class PlayerCrosshair : MonoSingleton<PlayerCrosshair> {
 			m_ActualTargets.Sort (AimTargetInfo.ComparerSortDecrease);
 		}
 
+		m_Target = null;
 		{
 			for(int i = m_ActualTargets.Count - 1; i >= 0; i--) {
 				if(!CheckPhysicsVisible (m_ActualTargets[i].Target.transform)) {
