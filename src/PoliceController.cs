@@ -14,7 +14,7 @@ public class PoliceController : MonoBehaviour
     [Serializable]
     class SpawnObjectInfo
     {
-        public SpawnObjectInfo SpawnInfo;
+        public ObjectInfo SpawnInfo;
         public int Chance;
     }
 
