@@ -43,8 +43,8 @@ public class PoliceCrimeRating
         if(m_Rating == 0 && (int)m_Level != 0)
             m_Level.Stars = 0;
             
-        for( int i = ratingLevels.Length-1 ;  i > 0 ;  --i ) {
-            if(m_Rating >= ratingLevels[i]) {
+        for( int i = ratingLevels.Length-1 ;  i >= 0 ;  --i ) {
+            if(i == 0 || m_Rating >= ratingLevels[i]) {
                 if((int)m_Level != i)
                     m_Level.Stars = i;
                 break;
