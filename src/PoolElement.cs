@@ -113,7 +113,8 @@ public class PoolElement<T> : IGetObject<T>, ITryGetObject<T>, IInstanceGetObjec
             if (elements[i] == elem)
             {
                 elements[i] = null;
-                CountElements--;
+                if (i == CountElements - 1)
+                { CountElements--; }
                 return;
             }
         }
