@@ -95,8 +95,12 @@ namespace PrilaVan
     {
         public void DoAction(CharacterInfo m_Character, SimpleWaypoint task)
         {
-            if (m_Character.VehicleControl.CharInVehicle && m_Character.VehicleControl.GetCurrentVehicle() != task.Target())
+            if (m_Character.VehicleControl.CharInVehicle)
             {
+                if (m_Character.VehicleControl.GetCurrentVehicle().transform == task.Target())
+                {
+                    return;
+                }
                 m_Character.VehicleControl.GetCurrentVehicle().Details.ExitPass(m_Character.gameObject, MotoVisualRemove.Force, false);
             }
             m_Character.VehicleControl.SeatInVehicle(task.Target().GetComponent<VehicleInfo>(), TypeOfPassengers.NoMatter);
@@ -184,7 +188,7 @@ namespace PrilaVan
         {
             if (!m_Character.VehicleControl.CharInVehicle)
             {
-                Vector3 pos = (Random.insideUnitSphere - Vector3.one / 2) * 10 + task.Target().position;
+                Vector3 pos = Random.insideUnitSphere * 10 + task.Target().position;
                 Debug.LogError("origin pos " + task.Target().position + "target " + pos);
                 pos.y = 0;
                 m_Character.AI.SetTarget(task.Target());
