@@ -34,6 +34,8 @@ namespace PrilaVan
 
 		private bool m_IsCameraMove;
 
+		private bool m_IsSkipped;
+
 		private Transform m_CameraTF;
 
 		private float shakeSpeed = 15f;
@@ -185,6 +187,10 @@ namespace PrilaVan
 
 		private void OnSetNextPoint()
 		{
+			if (this.m_IsSkipped)
+			{
+				return;
+			}
 			this.m_IsCameraMove = true;
 			this.SetCameraFromPointData(curPoint);
 		}
@@ -237,12 +243,15 @@ namespace PrilaVan
 
 		private void StartCutScene()
 		{
+			this.m_IsSkipped = false;
 			this.CallStart();
 			this.SetNextPoint();
 		}
 
 		public void SkipCutscene()
 		{
+			this.m_IsSkipped = true;
+			this.m_IsCameraMove = false;
 			this.CallSkip();
 			this.CallEnd();
 		}
@@ -327,7 +336,7 @@ namespace PrilaVan
 					num *= TimeManager.TimeDeltaTime * this.m_GeneralSpeedBoost;
 					Vector3 vector = Vector3.Lerp(this.m_CameraTF.position, this.curPoint.Position.position, num);
 					this.m_CameraTF.position = vector;
-					this.m_CameraTF.rotation = Quaternion.Slerp(this.m_CameraTF.rotation, (this.curPoint.Target == null) ? this.curPoint.Position.rotation : Quaternion.LookRotation(vector - this.curPoint.Target.position, this.m_CameraTF.up), num);
+					this.m_CameraTF.rotation = Quaternion.Slerp(this.m_CameraTF.rotation, (this.curPoint.Target == null) ? this.curPoint.Position.rotation : Quaternion.LookRotation(this.curPoint.Target.position - vector, this.m_CameraTF.up), num);
 				}
 				this.m_Timer += timeDelta;
 				if (this.m_Timer >= this.curPoint.Commit)
