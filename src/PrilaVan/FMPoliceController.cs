@@ -186,7 +186,8 @@ namespace PrilaVan
 
         public GameObject GetWalkerGO()
         {
-            return GetWalker().gameObject;
+            WalkerController walker = GetWalker();
+            return walker != null ? walker.gameObject : null;
         }
 
         private WalkerController Spawn()
@@ -292,7 +293,7 @@ namespace PrilaVan
             {
                 WalkerController walker = GetWalker();
                 int pointIndex = Random.Range(0, pointCount);
-                if (pointIndex >= 0 && pointIndex < m_PossiblePoints.Count)
+                if (walker != null && pointIndex >= 0 && pointIndex < m_PossiblePoints.Count)
                 {
                     WalkerDirectionInfo walkerDirectionInfo = m_PossiblePoints[pointIndex];
                     walker.SetOnLane(walkerDirectionInfo);
