@@ -115,6 +115,7 @@ namespace PrilaVan {
 
                 for (var p = 1; p < lane.CountPoints - 3; p++) {
                     point = lane.Ps[p];
+                    var start = p;
                     var isBusy = point.reservationID != 0;
 
                     var i = p;
@@ -143,7 +144,7 @@ namespace PrilaVan {
                             lane2 = lane,
                             point2 = point,
                             lane = l,
-                            point = p
+                            point = start
                         });
                     }
                 }
@@ -253,6 +254,10 @@ namespace PrilaVan {
                 depth += point.A8;
 
                 i++;
+            }
+
+            if (lane.Ps[p + i].reservationID != 0) {
+                return false;
             }
 
             var steerPoint = p + i / 2 + 1;
