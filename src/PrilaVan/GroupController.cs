@@ -9,7 +9,7 @@ namespace PrilaVan
 
 		public static bool RegistrateNewGroup(string group, int rank)
 		{
-			if (!Groups.ContainsKey(group)) 		Groups.Add(group, rank);
+			if (!Groups.ContainsKey(group)) { 		Groups.Add(group, rank); return true; }
 			return false;
 		}
 
