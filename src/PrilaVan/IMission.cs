@@ -141,7 +141,7 @@ namespace PrilaVan
             m_EventMessages.Clear();
         }
 
-        private static List<string> m_EventMessages = new List<string>(10);
+        private List<string> m_EventMessages = new List<string>(10);
 
         private void GetReasonPlayerDeath(DeathArgs args)
         {
