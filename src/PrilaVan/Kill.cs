@@ -604,6 +604,10 @@ namespace PrilaVan {
             m_Spawner.OnSpawn -= OnSpawn;
             SetTarget(go.GetComponent<VehicleInfo>());
         }
+
+        private void OnDestroy() {
+            m_Spawner.OnSpawn -= OnSpawn;
+        }
     }
 
     public class KillEvent : MonoBehaviour {
@@ -640,8 +644,24 @@ namespace PrilaVan {
         private IObjectForWaypoint m_Spawner;
 
         protected override void InitTarget() {
-            SetTarget(m_Spawner.Get().transform);
+            GameObject target = m_Spawner.Get();
+            if (target == null) {
+                m_Spawner.OnSpawn += OnSpawn;
+                return;
+            }
+            SetTarget(target.transform);
             base.InitTarget();
+        }
+
+        private void OnSpawn(GameObject go) {
+            if (go == null) return;
+            m_Spawner.OnSpawn -= OnSpawn;
+            SetTarget(go.transform);
+            base.InitTarget();
+        }
+
+        private void OnDestroy() {
+            m_Spawner.OnSpawn -= OnSpawn;
         }
     }
 
