@@ -71,6 +71,7 @@ namespace PrilaVan
 
             if (go == null)
             {
+                isSpawned = false;
                 return;
             }
 
