@@ -105,14 +105,14 @@ namespace PrilaVan {
                 m_IsAfter = 1;
 
                 After.SetAutomaticStart();
-                After.EndEvent += CompleteSubMission;
+                After.EndEvent += EndAfter;
                 After.gameObject.SetActive(true);
             }
             else {
                 m_IsAfter = 2;
 
                 KickPlayer(After.KickInVehicle);
-                After.EndEvent -= CompleteSubMission;
+                After.EndEvent -= EndAfter;
 
                 if (IsNoEndAll) {
                     After.gameObject.SetActive(false);
