@@ -41,8 +41,13 @@ namespace PrilaVan
 
 			Active(false);
 
-			if (id == 0 && Answer != null)
-				Answer();
+			if (id == 0)
+			{
+				if (Answer != null)
+					Answer();
+			}
+			else if (Reject != null)
+				Reject();
 		}
 
 		public void SetCaller(string _name)
