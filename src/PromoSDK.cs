@@ -86,6 +86,7 @@ public class PromoSDK : MonoBehaviour
     }
     void OnDestroy()
     {
+        if (I != this) return;
         BrowserActive = null;
         isInit = false;
     }
@@ -210,11 +211,12 @@ public class PromoSDK : MonoBehaviour
 
     IEnumerator GetJsonData()
     {
-        WWW www = new WWW(JSON_URL);
+        using (WWW www = new WWW(JSON_URL))
+        {
+            yield return www;
 
-        yield return www;
-
-        data.Init(www.text, platform);
+            data.Init(www.text, platform);
+        }
     }
 
     class PromoSDKData
