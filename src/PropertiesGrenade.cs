@@ -284,6 +284,11 @@ public class PropertiesGrenade : MonoBehaviour, IRangeWeapon, ITracedWeapon
             StopCoroutine(curAction);
             curAction = null;
         }
+        if (m_lateFireCoroutine != null)
+        {
+            StopCoroutine(m_lateFireCoroutine);
+            m_lateFireCoroutine = null;
+        }
         // Stopping any action also resets the spread, so the next shot starts from zero
         // dispersion.
         CurDispersion = 0.0f;
