@@ -67,7 +67,7 @@ public class PropertiesWeaponMinigun : PropertiesWeapon
             currentSpeed = Mathf.Clamp01(m_StillFire ? (currentSpeed + addSpeed) : (currentSpeed - addSpeed));
 
 
-            if (!emptyCage && currentSpeed >= 1)
+            if (!emptyCage && currentSpeed >= 1 && SG != StateGun.Reload)
             {
                 SG = StateGun.Ready;
             }
@@ -96,7 +96,11 @@ public class PropertiesWeaponMinigun : PropertiesWeapon
     {
         base.DisableActionsGun();
 
-        // Dropping the handle lets the next Fire start a fresh coroutine.
+        // Stopping and dropping the handle lets the next Fire start a fresh coroutine.
+        if (m_Rotating != null)
+        {
+            StopCoroutine(m_Rotating);
+        }
         m_Rotating = null;
     }
 
