@@ -12,8 +12,8 @@ public class Rocket : Projectile {
 	private TrailRenderer trail;
 	private bool useTrail;
     /// <summary>
-    /// Reused across pool cycles. OnSet refills damage and owner each time, but only overwrites the
-    /// source when an owner exists.
+    /// Reused across pool cycles. OnSet refills damage, owner and source each time, clearing the
+    /// source when there is no owner.
     /// </summary>
     private IncomeDamageInfo m_DamageInfo = new IncomeDamageInfo();
     #endregion
@@ -79,6 +79,8 @@ public class Rocket : Projectile {
         m_DamageInfo.Owner = this.Data.Owner;
         if (this.Data.Owner != null)
             m_DamageInfo.Source = this.Data.Owner.GameObj;
+        else
+            m_DamageInfo.Source = null;
 
 		if (this.trail != null) {
 			this.trail.gameObject.SetActive(true);
