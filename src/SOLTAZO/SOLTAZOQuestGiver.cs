@@ -194,6 +194,15 @@ namespace SOLTAZO
 			TasksPanelUI.LockZone -= LockZone;
             SOLTAZOMissionControl.MissionRestart -= Restart;
         }
+
+		void OnDestroy() {
+			if (View != null) {
+				View.Enter -= Enter;
+				SOLTAZOQuestGiverControl.OffViewAllQuestGivers -= View.Active;
+				SOLTAZOQuestGiverControl.Change -= OnChangeAllQuestGivers;
+			}
+			EndMission();
+		}
 	#endregion Base func
 		/// <summary>
 		/// Presses are ignored while TasksPanelUI.lockZone is set, which is about half a second
