@@ -126,14 +126,14 @@ namespace SOLTAZO
             TimerWait.text = SOLTAZOTimeController.TimeToString(ts);
         }
         /// <summary>
-        /// The timer and the Change subscription exist only in the Wait case, so the unavailable
-        /// panel being active decides whether to undo them.
+        /// The timer exists only in the Wait case, so the unavailable panel being active decides
+        /// whether to stop it. The Change subscription can outlive that panel, so it is always removed.
         /// </summary>
         public void Hide() {
             if (PanelNotAvailable.activeSelf) {
                 SOLTAZOTimeController.I.DeactivateTimer();
-                SOLTAZOQuestGiverControl.Change -= Show;
             }
+            SOLTAZOQuestGiverControl.Change -= Show;
             if (PanelSOLTAZOQuestGiverUI.activeSelf)
                 PanelSOLTAZOQuestGiverUI.SetActive(false);
             Active(false);
