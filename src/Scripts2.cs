@@ -154,8 +154,10 @@ public sealed class VehicleEffectReceiver : EffectReceiver<MyEffect>, IEffectRec
                 return;
             }
 
+            var baseDamage = myeff.Damage;
             myeff.Damage *= eff.Percent;
             myeff.SetDamage(dmgReceiver);
+            myeff.Damage = baseDamage;
         }
     }
 
