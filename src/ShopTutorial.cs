@@ -45,7 +45,7 @@ public class ShopTutorial : MonoBehaviour
         {
             if (frameGO == null)
             {
-                frameGO = Instantiate(new GameObject());
+                frameGO = new GameObject();
                 rtf = frameGO.AddComponent<RectTransform>();
                 img = frameGO.AddComponent<Image>();
             }
