@@ -17,7 +17,7 @@ public class SoundPolice : MonoBehaviour {
 	}
 
     private void OnEnable() {
-        if (misc != null)
+        if (misc != null && source != null)
         {
             misc.Change += OnChange;
         }
