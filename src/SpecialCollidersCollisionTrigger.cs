@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SpecialCollidersCollisionTrigger : MonoBehaviour
@@ -8,10 +9,12 @@ public class SpecialCollidersCollisionTrigger : MonoBehaviour
     public event Action<ContactPoint> CollisionEnter;
     public event Action<ContactPoint> CollisionStay;
     public event Action<ContactPoint> CollisionExit;
+    private readonly Dictionary<Collider, ContactPoint[]> m_LastContacts = new Dictionary<Collider, ContactPoint[]>();
     
     private void OnCollisionEnter(Collision collision)
     {
         var contacts = collision.contacts;
+        m_LastContacts[collision.collider] = contacts;
         var countContacts = contacts.Length;
         var countColliders = m_Colliders.Length;
         for (int i = 0; i < countContacts; i++)
@@ -27,6 +30,7 @@ public class SpecialCollidersCollisionTrigger : MonoBehaviour
     private void OnCollisionStay(Collision collision)
     {
         var contacts = collision.contacts;
+        m_LastContacts[collision.collider] = contacts;
         var countContacts = contacts.Length;
         var countColliders = m_Colliders.Length;
         for (int i = 0; i < countContacts; i++)
@@ -41,7 +45,10 @@ public class SpecialCollidersCollisionTrigger : MonoBehaviour
 
     private void OnCollisionExit(Collision collision)
     {
-        var contacts = collision.contacts;
+        ContactPoint[] contacts;
+        if (!m_LastContacts.TryGetValue(collision.collider, out contacts))
+            contacts = collision.contacts;
+        m_LastContacts.Remove(collision.collider);
         var countContacts = contacts.Length;
         var countColliders = m_Colliders.Length;
         for (int i = 0; i < countContacts; i++)
