@@ -56,6 +56,7 @@ public class SpriteAnimations : MonoBehaviour
 
     void OnEnable()
     {
+        realEnabled = true;
         if (PlayOnEnable) 
         {
             if(!IsPlaying)
@@ -182,7 +183,7 @@ public class SpriteAnimations : MonoBehaviour
             }
             if (!CircleAnim)
             {
-                for (i = i - 1; i > 1; i--)
+                for (i = i - 1; i > 0; i--)
                 {
                     ListImage[i].color = EndColor;
                     ListImage[i - 1].color = BeginColor;
@@ -233,6 +234,7 @@ public class SpriteAnimations : MonoBehaviour
                 YI_SpeedPlayAnim = new WaitForSeconds(Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
             }
 
+            Target.color = BeginColor;
             yield return YI_SpeedBetweenAnim;
             Target.color = EndColor;
             yield return YI_SpeedPlayAnim;
