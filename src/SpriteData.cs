@@ -161,6 +161,10 @@ public class SpriteData : MonoSingleton<SpriteData>
             {
                 m_CommonSprites.Add ( new SpriteElementByString() { Name = key, Sprite = value });
             }
+            else
+            {
+                elem.Sprite = value;
+            }
         }
     }
 
