@@ -63,7 +63,7 @@ public abstract class StationingWithRules : IStation
 	public Vector3 forward
 	{
 		get => TargetForRule.forward;
-		set => TargetForRule.forward = m_RuleRotation(Quaternion.Euler(value)) * Vector3.forward;
+		set => TargetForRule.forward = m_RuleRotation(Quaternion.LookRotation(value)) * Vector3.forward;
 	}
 
 	/// <summary>
