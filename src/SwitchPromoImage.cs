@@ -34,7 +34,8 @@ public class SwitchPromoImage : MonoBehaviour
     {
         if (!Application.isPlaying)
         {
-            LoadBackImage.sprite = null;
+            if (LoadBackImage)
+                LoadBackImage.sprite = null;
         }
     }
 
