@@ -7,6 +7,7 @@ using Random = UnityEngine.Random;
 
 public class TSMainManager : MonoSingleton<TSMainManager> {
     protected override void OnAwake() {
+        InitAverageCenters();
         
     }
 
