@@ -36,9 +36,9 @@ public class TakeBonusPanel : IPanelElementUI
     {
 
         PanelText.text = bonusText;
-        if (BonusImage && bonusSprite != null) 
+        if (BonusImage) 
         {
-            BonusImage.enabled = true;
+            BonusImage.enabled = bonusSprite != null;
             BonusImage.sprite = bonusSprite;
         }
 
