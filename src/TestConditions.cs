@@ -50,7 +50,7 @@ public class TestConditions : MonoBehaviour
 
 	void CheckMoney(int money)
 	{
-		if (Conditions(1000))
+		if (Conditions(money))
 		{
 			Caller caller = new Caller("X", 0);
 			ConditionsController.Instance.Action(caller);
