@@ -9,7 +9,7 @@ public class TestEmitParticle : MonoBehaviour
         for (int i = contactSparkeList.Count, j = 0; j < i; j++)
         {
             if (contactSparkeList[j].isPlaying)
-                return;
+                continue;
 
             ParticleSystem.EmissionModule em = contactSparkeList[j].emission;
             em.enabled = true;
