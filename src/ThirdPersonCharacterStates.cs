@@ -380,9 +380,9 @@ public partial class ThirdPersonCharacter {
                 if(i == (int)CharacterFallState.None) {
                     continue;
                 }
-                if(statehash != CharAnimHashes.FallStates[i]
+                if(statehash == CharAnimHashes.FallStates[i]
                   || (nextstatehash != 0
-                  && nextstatehash != CharAnimHashes.FallStates[i])) {
+                  && nextstatehash == CharAnimHashes.FallStates[i])) {
                     qwe = true;
                     break;
                 }
