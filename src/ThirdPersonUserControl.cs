@@ -105,7 +105,7 @@ public class ThirdPersonUserControl : IUserMoveControl<CharacterInfo,CharacterMo
 			{
 				type = TypeLinearMove.Walk;
 			}
-			else if (sqrDist > 0.25f)
+			else if (sqrDist >= 0.25f)
 			{
 				type = m_OnlyWalk ? TypeLinearMove.Walk : TypeLinearMove.Run;
 			}
