@@ -129,11 +129,11 @@ public class TimerController : MonoSingleton<TimerController>, ITimer
             tempNode = ListOfTimers[i];
             if (tempNode.CounterTimer <= tempNode.Timer)
             {
-                if (tempNode.ID == maxID)
-                    maxID--;
                 ListOfTimers.RemoveAt(i);
                 if (tempNode.ActionOn != null)
                     tempNode.ActionOn();
+                if (i > ListOfTimers.Count)
+                    i = ListOfTimers.Count;
             }
             else
                 tempNode.Timer += tempNode.UnscaleTime ? dut : dt;
