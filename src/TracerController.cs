@@ -17,7 +17,7 @@ public class TracerController : MonoBehaviour
     /// Read once when the component is created, so a later change to Physics.gravity does not reach
     /// the arc.
     /// </summary>
-    private Vector3 m_gravity = Physics.gravity;
+    private Vector3 m_gravity;
 
 
     private ITracedWeapon m_weapon;
@@ -69,6 +69,7 @@ public class TracerController : MonoBehaviour
 
     private void Awake()
     {
+        m_gravity = Physics.gravity;
         // Default example: (0, -9.81, 0) * 0.25 gives (0, -2.4525, 0) per step.
         m_gravStep = m_gravity * m_drawTimeStep;
     }
