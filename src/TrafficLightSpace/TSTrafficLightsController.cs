@@ -100,6 +100,7 @@ namespace TrafficLightSpace
         //связанные точки светофора
         public List<TSPointReference> pointsNormalLight = new List<TSPointReference>();
         public static List<TrafficLightInfo> list;
+        private bool handedToController;
 
         private void Awake()
         {
@@ -126,7 +127,8 @@ namespace TrafficLightSpace
 
         private void OnDestroy()
         {
-            list.Clear();
+            if (list != null && !handedToController)
+                list.Remove(info);
         }
 
         [ContextMenu("InitRenderer")]
@@ -157,6 +159,7 @@ namespace TrafficLightSpace
                 info.pointsNormalLight[i].Init(MonoSingleton<TSMainManager>.I);
             }
             info.View.Init();
+            handedToController = true;
             Destroy(this);
         }
 
@@ -168,6 +171,7 @@ namespace TrafficLightSpace
             obj.lightTime = time;
             l.Add(obj);
             info.lights = l.ToArray();
+            info.CountLights = info.lights.Length;
         }
     }
 
