@@ -90,7 +90,8 @@ public abstract class TriggerElement : MonoBehaviour
     {
         // OnExit sets Exit and may call the exit hook before Busy is set, so disabling a zone with
         // an object inside still reports the exit.
-        OnExit();
+        if (state == TriggerZoneState.Enter)
+            OnExit();
         State = TriggerZoneState.Busy;
     }
 
