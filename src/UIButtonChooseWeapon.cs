@@ -16,10 +16,9 @@ public class UIButtonChooseWeapon : MonoBehaviour {
     public Image[] Images;
 
     /// <summary>
-    /// The getter is true when the object is inactive, while the setter passes the value straight
-    /// to SetActive.
+    /// The getter is true when the object is inactive, and setting it to true deactivates the object.
     /// </summary>
-    public bool FullDisable { set { gameObject.SetActive(value); } get { return !gameObject.activeSelf; } }
+    public bool FullDisable { set { gameObject.SetActive(!value); } get { return !gameObject.activeSelf; } }
 
     public event Action<UIButtonChooseWeapon> ClickEvent;
 
