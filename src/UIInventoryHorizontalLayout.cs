@@ -247,6 +247,7 @@ public class UIInventoryHorizontalLayout : MonoBehaviour
         {
             m_MovingCoroutine = null;
             SetElement(index);
+            yield break;
         }
 
 
