@@ -14,7 +14,7 @@ public class UnitRunPingPong : MonoBehaviour
 		else
 			m_CurPoint--;
 
-		if(m_CurPoint <= 0)
+		if(m_CurPoint < 0)
 		{
 			m_CurPoint = 1;
 			m_Dir = true;
