@@ -64,7 +64,7 @@ namespace UserMessages {
 		/// Удалить ноду из коллекции
 		/// </summary>
 		public void RemoveNode(Node node) {
-			m_Nodes.Remove(node);
+			RemoveNode(m_Nodes.IndexOf(node));
 		}
 
 		/// <summary>
@@ -73,14 +73,16 @@ namespace UserMessages {
 		public void RemoveNode(int index) {
 			if (index < 0 || index >= m_Nodes.Count) return;
 			m_Nodes.RemoveAt(index);
+			if (index < m_CurrentIndexNode || m_CurrentIndexNode >= m_Nodes.Count) m_CurrentIndexNode--;
+			if (m_CurrentIndexNode < 0) m_CurrentIndexNode = 0;
 		}
 
 		/// <summary>
 		/// Устанавливает индекс текущей ноды
 		/// </summary>
 		public void SetCurrentIndex(int index) {
-			if (index < 0) index = 0;
 			if (index >= m_Nodes.Count) index = m_Nodes.Count - 1;
+			if (index < 0) index = 0;
 			m_CurrentIndexNode = index;
 		}
 		/// <summary>
