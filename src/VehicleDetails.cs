@@ -189,6 +189,8 @@ public abstract partial class VehicleDetails : MonoBehaviour, IPassengerEvents, 
                         break;
                     }
                 }
+                if (type == TypeOfPassengers.Passenger && pi.Seat == 0)
+                    return false;
             }
             m_Passengers.Add(pi);
         }
