@@ -23,6 +23,12 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour
         rvertices = new Vector3[vertices.Length];
     }
 
+    void OnDestroy()
+    {
+        if (mesh != null)
+            Destroy(mesh);
+    }
+
     void OnWillRenderObject()
     {
         if(mesh == null || Camera.current == null)
