@@ -17,6 +17,11 @@ public class WaterJetCarController : MonoBehaviour
     private void OnDestroy()
     {
         UserInterfaceCallback.ClickAttack -= OnClickAttack;
+        if (PlayerController.I != null)
+        {
+            PlayerController.I.VehicleControl.InVeh -= PlayerInVehicle;
+            PlayerController.I.VehicleControl.OutVeh -= PlayerOutVehicle;
+        }
     }
 
     private void PlayerInVehicle(VehicleInfo info)
