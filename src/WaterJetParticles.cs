@@ -93,6 +93,8 @@ public class WaterJetParticles : MonoBehaviour
         m_IsActive = false;
         if(m_Particle == null) return;
         m_Particle.Stop();
+        if (m_Particles == null)
+            m_Particles = new ParticleSystem.Particle[m_Particle.main.maxParticles];
         numParticlesAlive = m_Particle.GetParticles(m_Particles);
         
         if (numParticlesAlive > 0 && numParticlesAlive < 3)
