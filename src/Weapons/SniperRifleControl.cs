@@ -127,7 +127,7 @@ namespace Weapons
         public void ChangeZoom(float value)
         {
             SetZoom(value);
-            multiplierZoom = minMultiZoom + (MaxZoom - zoom) / MinZoom;
+            multiplierZoom = MaxZoom / zoom;
             SetZoomForUI();
         }
 
