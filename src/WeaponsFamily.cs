@@ -90,8 +90,10 @@ public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>,
 
         int length = allCurrentChoosedInFamilies.Length;
         int count = 0;
-        for (int f = Count - 1; f >= 0; f--)
+        for (int f = lastIndex - 1; f >= 0; f--)
         {
+            if (Objects[f].Available <= 0)
+                continue;
             // curCount is the position in the shared array where this family starts writing. It
             // stops at the end of the array, so it may add fewer weapons than it holds.
             if (curCount + count >= length) break;
