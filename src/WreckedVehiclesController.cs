@@ -295,7 +295,7 @@ public class WreckedVehiclesController : MonoSingleton<WreckedVehiclesController
             m_MeshFilterCacheList.Clear();
         }
         // Every Rigidbody this call returns gets the destroyed vehicle's velocity.
-        wreck.hull.GetComponentsInChildren<Rigidbody>(m_RigidbodyCacheList);
+        wreck.hull.GetComponentsInChildren<Rigidbody>(true, m_RigidbodyCacheList);
         for (int i = m_RigidbodyCacheList.Count - 1; i >= 0; i--)
             m_RigidbodyCacheList[i].velocity = velocity;
         m_RigidbodyCacheList.Clear();
