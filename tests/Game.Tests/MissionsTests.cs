@@ -207,6 +207,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CheckPointArrowHidesTheArrowOfADestroyedTarget()
+		{
+			LoadParts();
+			Player.CurrentObjectPlayerControl = new GameObject("Player").transform;
+			var target = new GameObject("Target").transform;
+			target.position = new Vector3(0f, 0f, 50f);
+			Assert.True(CheckPointArrow.Static_AddTarget(target));
+			Frames(1);
+			var arrow = GameObject.Find("CheckPointArrows").transform.GetChild(0);
+			Assert.True(arrow.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(target.gameObject);
+			Frames(2);
+			Assert.False(arrow.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheQuestGiversOfferIsCancelledAndAcceptedByItsButtons()
 		{
 			LoadGame();
