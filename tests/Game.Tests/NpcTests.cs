@@ -407,6 +407,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterTheCommanderDiesAHitStillRaisesThePlayersInterestForTheGroupByFive()
+		{
+			Game();
+			var squad = NpcArea.Squad;
+			var members = squad.GetComponentsInChildren<MemberAI>().OrderBy(m => m.Rank).ToArray();
+			var interest = PlayerArea.Player.GetComponent<PrilaVan.GroupInterestingLevel>();
+			members[0].GetComponent<LifeControl>().SetDamage(1000f);
+			Frames(1);
+			int before = interest.GetRating(squad.GroupType);
+			Hurt(members[2], 5f);
+			Assert.Equal(before + 5, interest.GetRating(squad.GroupType));
+		}
+
+		[Fact]
 		public void AHurtSquadMembersGroupTakesThePlayerForItsTargetAndShootsHim()
 		{
 			Game();
