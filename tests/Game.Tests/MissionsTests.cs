@@ -438,6 +438,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheCutSceneCameraKeepsLookingAtWhatItShows()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
+			VehiclesArea.Traffic.enabled = false;
+			Frames(5);
+			Walk(GameObject.Find("Partner(Clone)"));
+
+			// The cut-scene's first point looks at the car for a second; the camera stays turned to the car meanwhile.
+			var cutScene = GameObject.Find("CutSceneCamera").GetComponent<Camera>();
+			var showCar = Find<CameraEffectCutScene>().transform.Find("ShowCar");
+			Assert.True(cutScene.enabled);
+			Frames(20);
+			Assert.True(Vector3.Dot(cutScene.transform.forward, showCar.forward) > 0.9f);
+		}
+
+		[Fact]
 		public void AStoryMissionFailedByDeathShowsTheFailPanelAndStartsAgainOnceThePlayerIsBack()
 		{
 			PlayerPrefs.SetString("COMPLETE_MISSIONM1", "1");
