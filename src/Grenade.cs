@@ -46,6 +46,10 @@ public class Grenade : Projectile
         {
             damageInfo.Source = Data.Owner.GameObj;
         }
+        else
+        {
+            damageInfo.Source = null;
+        }
         // Velocity is the normalized direction times Data.Speed. Spin is random between -180 and
         // 180 on each axis, so every throw tumbles differently.
         m_thisRB.velocity = m_Direction.normalized * Data.Speed;
