@@ -9,7 +9,7 @@ namespace PrilaVan
     {
         public void DoAction(CharacterInfo m_Character, SimpleWaypoint task)
         {
-            if (m_Character.VehicleControl.CharInVehicle && m_Character.VehicleControl.GetCurrentVehicle() != task.Target())
+            if (m_Character.VehicleControl.CharInVehicle && m_Character.VehicleControl.GetCurrentVehicle().transform != task.Target())
             {
                 m_Character.VehicleControl.GetCurrentVehicle().Details.ExitPass(m_Character.gameObject, MotoVisualRemove.Force, false);
             }
