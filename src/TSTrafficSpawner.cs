@@ -98,6 +98,11 @@ public class TSTrafficSpawner : MonoSingleton<TSTrafficSpawner>
             SpawnIndex++;
         }
 
+        if (VehInfo_Lane.Ps[VehInfo_ChosenWaypoint + SpawnIndex].reservationID != 0)
+        {
+            return false;
+        }
+
         int POINT_Clamped = VehInfo_ChosenWaypoint + SpawnIndex / 2 + 1, //сама точка
             POINT_0 = VehInfo_ChosenWaypoint + SpawnIndex / 2; //Вбок       
 
@@ -300,6 +305,7 @@ public class TSTrafficSpawner : MonoSingleton<TSTrafficSpawner>
             {
                 point2 = points[j];
                 bool IsReserved = point2.reservationID != 0;
+                int start = j;
                 int j2 = j;
                 if (lane.Ps[j + 3].reservationID != 0)
                 {
@@ -328,7 +334,7 @@ public class TSTrafficSpawner : MonoSingleton<TSTrafficSpawner>
                         lane2 = lane,
                         point2 = point2,
                         lane = i,
-                        point = j
+                        point = start
                     });
                     countPossiblePoints++;
                 }
