@@ -207,6 +207,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CheckPointArrowHidesTheArrowOfADestroyedTarget()
+		{
+			LoadParts();
+			Player.CurrentObjectPlayerControl = new GameObject("Player").transform;
+			var target = new GameObject("Target").transform;
+			target.position = new Vector3(0f, 0f, 50f);
+			Assert.True(CheckPointArrow.Static_AddTarget(target));
+			Frames(1);
+			var arrow = GameObject.Find("CheckPointArrows").transform.GetChild(0);
+			Assert.True(arrow.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(target.gameObject);
+			Frames(2);
+			Assert.False(arrow.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheQuestGiversOfferIsCancelledAndAcceptedByItsButtons()
 		{
 			LoadGame();
@@ -418,6 +435,23 @@ namespace Game.Tests
 			Frames(30);
 			Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSIONM1"));
 			Assert.Equal("Mission_2(Clone)", Find<WholeMissionControllerSpawner>().name);
+		}
+
+		[Fact]
+		public void TheCutSceneCameraKeepsLookingAtWhatItShows()
+		{
+			StaticData.LoadPlayerData();
+			Load(GameScenes.Game);
+			VehiclesArea.Traffic.enabled = false;
+			Frames(5);
+			Walk(GameObject.Find("Partner(Clone)"));
+
+			// The cut-scene's first point looks at the car for a second; the camera stays turned to the car meanwhile.
+			var cutScene = GameObject.Find("CutSceneCamera").GetComponent<Camera>();
+			var showCar = Find<CameraEffectCutScene>().transform.Find("ShowCar");
+			Assert.True(cutScene.enabled);
+			Frames(20);
+			Assert.True(Vector3.Dot(cutScene.transform.forward, showCar.forward) > 0.9f);
 		}
 
 		[Fact]
