@@ -6,4 +6,13 @@ namespace MasterAI
     {
         Vector3 Position(Transform target, int number);
     }
+    public enum GroupBehavior
+    {
+        NoChange,
+        Careless,
+        Safe,
+        Aware,
+        Combat,
+        Stealth
+    }
 }
