@@ -1,4 +1,4 @@
-// The start: what every game scene holds: GameController, GameMenu's canvas roots, SaveDataController, ControllerFocusApplication, BlackScreen, AudioSettings, TimerController (issues 2, 3, 10), built in the game scene.
+// The start: what every game scene holds: GameController, GameMenu's canvas roots, SaveDataController, ControllerFocusApplication, BlackScreen, AudioSettings, TimerController, built in the game scene.
 using UnityEngine;
 using UnityEngine.UI;
 

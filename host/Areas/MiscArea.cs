@@ -1,6 +1,6 @@
 // The start: the world's doors and gates (WorldDoorController, the "Hangar" gate, the garage door), the ground
 // (ControllerTerrain over mesh colliders), FindFreeArea, culling by distance (DisableRenderOnDistance with its baked
-// renderers), city ambience, the checkpoint race course and the mobile phone (issue 10), built in the game scene.
+// renderers), city ambience, the checkpoint race course and the mobile phone, built in the game scene.
 using System;
 using System.Reflection;
 using Doors;

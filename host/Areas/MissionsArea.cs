@@ -1,4 +1,4 @@
-// The start: story missions, dialogs and side jobs (issue 7), built in the game scene.
+// The start: story missions, dialogs and side jobs, built in the game scene.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// The start: pedestrians and police (issue 6), built in the game scene.
+// The start: pedestrians and police, built in the game scene.
 using System.Collections.Generic;
 using MasterAI;
 using PrilaVan;

@@ -1,4 +1,4 @@
-// The start: the player and the combat managers (issue 4), built in the game scene.
+// The start: the player and the combat managers, built in the game scene.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// The start: traffic, vehicles, garage and Pay'n'Spray (issue 5), built in the game scene.
+// The start: traffic, vehicles, garage and Pay'n'Spray, built in the game scene.
 using System.Collections.Generic;
 using TrafficLightSpace;
 using UnityEngine;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects (issue 10).</summary>
+	/// <summary>The world's doors, the ground, culling, the phone, the race course and the one-shot effects.</summary>
 	public class MiscTests : GameTest
 	{
 		/// <summary>

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Story missions, dialogs, the checkpoint arrow and timers (issue 7), built by MissionsArea.</summary>
+	/// <summary>Story missions, dialogs, the checkpoint arrow and timers, built by MissionsArea.</summary>
 	public class MissionsTests : GameTest
 	{
 		private const int MissionsScene = 70;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Pedestrians, NPC reactions, crime rating and stars, police on foot, the police HUD and siren, the squad (issue 6).</summary>
+	/// <summary>Pedestrians, NPC reactions, crime rating and stars, police on foot, the police HUD and siren, the squad.</summary>
 	public class NpcTests : GameTest
 	{
 		private static Vector3 PlayerPos { get { return PlayerArea.Player.transform.position; } }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The shared rules that jobs rest on (issue 3): a unit's damage and death, pools, state switches.</summary>
+	/// <summary>The shared rules that jobs rest on: a unit's damage and death, pools, state switches.</summary>
 	public class SharedCoreTests : GameTest
 	{
 		private readonly List<object> m_Deaths = new List<object>();
