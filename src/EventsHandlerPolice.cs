@@ -126,7 +126,7 @@ public class EventsHandlerPolice : MonoSingleton<EventsHandlerPolice>
 
 	private bool CheckIsCop(GameObject go)
 	{
-		if ((bool)go.GetComponent<NPC_HumanAI_Townspeople>() && (bool)go.GetComponent<NPC_HumanAI_Townspeople>().IsCop)
+		if ((bool)go.GetComponent<NPC_HumanAI_Townspeople>() && go.GetComponent<NPC_HumanAI_Townspeople>().IsCop)
 		{
 			return true;
 		}
@@ -135,7 +135,7 @@ public class EventsHandlerPolice : MonoSingleton<EventsHandlerPolice>
 
 	private bool CheckIsCopVeh(GameObject go)
 	{
-		if ((bool)go.GetComponent<GroundVehDetails>() && (bool)go.GetComponent<GroundVehDetails>().Police)
+		if ((bool)go.GetComponent<GroundVehDetails>() && go.GetComponent<GroundVehDetails>().Police)
 		{
 			return true;
 		}

@@ -33,13 +33,13 @@ public class InnerInputData {
 	private List<int[]> cache;
 
 	public InnerInputData() {
-		EnvironmentState = new int[(int)CharCountEnums.CountEnvironmentStates];
-		GroundState = new int[(int)CharCountEnums.CountCharacterGroundStates];
-		StateMove = new int[(int)CharCountEnums.CountCharacterMoveStates];
-		TypeMove = new int[(int)CharCountEnums.CountCharacterMoveTypes];
-		AirState = new int[(int)CharCountEnums.CountCharacerAirState];
-		FallState = new int[(int)CharCountEnums.CountCharacterFallStates];
-		BehaviourState = new int[(int)CharCountEnums.CountCharacterBehaviourStates];
+		EnvironmentState = new int[CharCountEnums.CountEnvironmentStates];
+		GroundState = new int[CharCountEnums.CountCharacterGroundStates];
+		StateMove = new int[CharCountEnums.CountCharacterMoveStates];
+		TypeMove = new int[CharCountEnums.CountCharacterMoveTypes];
+		AirState = new int[CharCountEnums.CountCharacerAirState];
+		FallState = new int[CharCountEnums.CountCharacterFallStates];
+		BehaviourState = new int[CharCountEnums.CountCharacterBehaviourStates];
 		
 		cache = new List<int[]>(10);
 	}

@@ -236,7 +236,7 @@ public class TasksControl : MonoBehaviour
         // Prepare stats
         int num_complete = 0;
 
-        SetContentHeight((int)nums);
+        SetContentHeight(nums);
 
         for (int i = 0; i < nums; ++i)
         {

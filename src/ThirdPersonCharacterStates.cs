@@ -348,7 +348,7 @@ public partial class ThirdPersonCharacter {
 
         public void StartState() {
 
-            prevWeight = Anim.GetLayerWeight((int)1);
+            prevWeight = Anim.GetLayerWeight(1);
             Anim.SetLayerWeight(1 , 0);
             Parameters.DisableMove = true;
             ChangeState();

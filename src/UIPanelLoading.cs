@@ -132,7 +132,7 @@ public class UIPanelLoading : MonoBehaviour
         LoadText.text = string.Empty;
 
         LoadSlider.value = prevProgress;
-        active = (int)-1;
+        active = -1;
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class WeaponData2 : TemplateData {
 		// A zero maximum gives 0 for damage and clip, but 1 for accuracy. For example, dispersion
 		// 2 against a maximum of 8 gives 0.75.
 		return new Stats[] {
-			new Stats() {Name = StatsName[0], Value = maxStats.Damage > 0.00f ? (float)info.Damage / (float)maxStats.Damage : 0.00f },
+			new Stats() {Name = StatsName[0], Value = maxStats.Damage > 0.00f ? info.Damage / maxStats.Damage : 0.00f },
 			new Stats() {Name = StatsName[1], Value = maxStats.MaxDispersion > 0.00f ? 1 - info.MaxDispersion / maxStats.MaxDispersion : 1.00f },
 			new Stats() {Name = StatsName[2], Value = maxStats.MaxCountAmmoInCage > 0 ? (float)info.MaxCountAmmoInCage / (float)maxStats.MaxCountAmmoInCage : 0.00f }
 		};
