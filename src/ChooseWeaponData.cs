@@ -16,8 +16,7 @@ public struct ChooseWeaponData
 
 	public void Set(GlobalWeapon weapon, int currentWeapon)
 	{
-		int tYPE = weapon.TYPE;
-		Kind = (WeaponsKinds)tYPE;
+		Kind = (WeaponsKinds)weapon.TYPE;
 		StatusActive = true;
 		Description = WeaponGameUtility.GetViewAmmo(weapon.Ammo);
 		IsLabel = !weapon.Info.NoAmmo;

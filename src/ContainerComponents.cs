@@ -63,8 +63,7 @@ public class ContainerComponents : MonoBehaviour
     public bool GetComponentsEx<T>(System.Collections.Generic.List<T> list) where T : class
     {
         m_SearchList.Clear();
-        var ret = m_Components.GetComponents<T>(list);
-        return ret;
+        return m_Components.GetComponents<T>(list);
     }
 
     class ListComponents : ArrayList

@@ -51,8 +51,7 @@ public class NPC_HumanSoundsData : MonoBehaviour
 
     public static AudioClip GetClip(int gender,int voice,int name)
     {
-        AudioClip _result = sound[gender,voice,name, Random.Range(0, CharacterConstSounds.GetCountForName(name))];
-        return _result;
+        return sound[gender,voice,name, Random.Range(0, CharacterConstSounds.GetCountForName(name))];
     }
 
 // SET SOURCE PROCEDURE

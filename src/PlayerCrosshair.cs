@@ -493,9 +493,7 @@ public class PlayerCrosshair : MonoSingleton<PlayerCrosshair> {
 		}
 
 		public bool ContainsPointRectangle(Vector3 screenPos) {
-			bool resultContains = RectTransformUtility.RectangleContainsScreenPoint (Rect, screenPos, null);
-
-			return resultContains;
+			return RectTransformUtility.RectangleContainsScreenPoint (Rect, screenPos, null);
 		}
 	}
 

@@ -23,9 +23,7 @@ public class WeaponModel : Model
         if (prefab == null)
             return null;
 
-        GameObject obj = UnityEngine.Object.Instantiate<GameObject>(prefab);
-
-        return obj;
+        return UnityEngine.Object.Instantiate<GameObject>(prefab);
     }
 
     override public String GetCount()
