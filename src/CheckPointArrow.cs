@@ -203,10 +203,10 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
 	{
 		m_ScreenCenter.x = UnityEngine.Screen.width / 2f;
 		m_ScreenCenter.y = UnityEngine.Screen.height / 2f;
-		m_BordersRect.xMin = (0f - m_ScreenCenter.x) * 0.8f;
-		m_BordersRect.xMax = m_ScreenCenter.x * 0.8f;
-		m_BordersRect.yMin = (0f - m_ScreenCenter.y) * 0.8f;
-		m_BordersRect.yMax = m_ScreenCenter.y * 0.8f;
+		m_BordersRect.xMin = (0f - m_ScreenCenter.x) * m_BorderNorm;
+		m_BordersRect.xMax = m_ScreenCenter.x * m_BorderNorm;
+		m_BordersRect.yMin = (0f - m_ScreenCenter.y) * m_BorderNorm;
+		m_BordersRect.yMax = m_ScreenCenter.y * m_BorderNorm;
 		m_AngleToCornerUL = Mathf.Atan2(m_BordersRect.yMax, m_BordersRect.xMin);
 		m_AngleToCornerUR = Mathf.Atan2(m_BordersRect.yMax, m_BordersRect.xMax);
 		m_AngleToCornerDL = Mathf.Atan2(m_BordersRect.yMin, m_BordersRect.xMin);

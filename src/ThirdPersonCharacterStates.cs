@@ -339,7 +339,7 @@ public partial class ThirdPersonCharacter {
 
         public void ExitState() {
             Info.FallState = CharacterFallState.None;
-            Anim.SetLayerWeight(1 , prevWeight);
+            Anim.SetLayerWeight(CommonCharacterInfo.UpLayer , prevWeight);
             Parameters.DisableMove = false;
             var cmt = Anim.GetAnimator().GetComponent<CharacterCombat>();
             if(cmt != null)
@@ -348,8 +348,8 @@ public partial class ThirdPersonCharacter {
 
         public void StartState() {
 
-            prevWeight = Anim.GetLayerWeight(1);
-            Anim.SetLayerWeight(1 , 0);
+            prevWeight = Anim.GetLayerWeight(CommonCharacterInfo.UpLayer);
+            Anim.SetLayerWeight(CommonCharacterInfo.UpLayer , 0);
             Parameters.DisableMove = true;
             ChangeState();
         }
