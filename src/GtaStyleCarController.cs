@@ -1045,22 +1045,22 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
         this.wheelRPMToSpeed = rpms * (this.invCountMotorWheels * GtaStyleCarController.RPMtoSpeed);
 
         /* RPM */
-        float t5I = Speed / curGearSpeed;
+        float gearSpeedRatio = Speed / curGearSpeed;
 
-        if (t5I > 1f)
+        if (gearSpeedRatio > 1f)
         {
-            t5I = 1f;
+            gearSpeedRatio = 1f;
         }
         else
         {
-            if (t5I < 0f)
+            if (gearSpeedRatio < 0f)
             {
-                t5I = 0;
+                gearSpeedRatio = 0;
             }
         }
 
 
-        EngineRPM = Mathf.Lerp(MinEngineRPM, maxEngineRPM, t5I); //  = MinEngineRPM + ((MaxEngi - MinEn) * (speed/G.ratio)
+        EngineRPM = Mathf.Lerp(MinEngineRPM, maxEngineRPM, gearSpeedRatio); //  = MinEngineRPM + ((MaxEngi - MinEn) * (speed/G.ratio)
         {
             if (EngineRPM > maxEngineRPM)
             {
@@ -1257,9 +1257,9 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
             CollisionParticles(array[0].point);
             Vector3 normal = array[0].normal;
             relativeVelocity *= 1f - Mathf.Abs(Vector3.Dot(selfTrans.up, normal));
-            float t8I = Mathf.Abs(Vector3.Dot(normal, relativeVelocity.normalized));
+            float hitCos = Mathf.Abs(Vector3.Dot(normal, relativeVelocity.normalized));
 
-            if (relativeVelocity.magnitude * t8I >= minimumCollisionForce)
+            if (relativeVelocity.magnitude * hitCos >= minimumCollisionForce)
             {
                 localVector = (selfTrans.InverseTransformDirection(relativeVelocity) * (damageMultiplier / 50f));
 
@@ -1270,7 +1270,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
                 for (int i = 0; i < deformableMeshFilters.Length; i++)
                 {
-                    DeformMesh(deformableMeshFilters[i].mesh, originalMeshData[i].meshVerts, collision, t8I,
+                    DeformMesh(deformableMeshFilters[i].mesh, originalMeshData[i].meshVerts, collision, hitCos,
                         deformableMeshFilters[i].transform, Quaternion.identity);
                 }
             }

@@ -34,7 +34,7 @@ public class ManualCreateCube : MonoBehaviour {
 
         // Each entry holds three 1-based indices into all. For example, (1,2,3) is A, B, C, a
         // triangle on the y = -1 face.
-        var asdasd = new Vector3[] {
+        var faces = new Vector3[] {
             new Vector3(1, 2, 3),
             new Vector3(1, 4, 3),
             new Vector3(2,6,7),
@@ -54,11 +54,11 @@ public class ManualCreateCube : MonoBehaviour {
         for (int i = 0; i < 8; i++) {
             f += string.Format("v {0} {1} {2}\n", all[i].x, all[i].y, all[i].z );
         }
-        for (int i = 0; i < asdasd.Length; i++) {
+        for (int i = 0; i < faces.Length; i++) {
             // Each index is repeated as vertex/texture/normal, so entry (1,2,3) prints f 1/1/1
             // 2/2/2 3/3/3.
             f += string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n",
-                asdasd[i].x, asdasd[i].y, asdasd[i].z);
+                faces[i].x, faces[i].y, faces[i].z);
         }
         using (StreamWriter outStream = new StreamWriter("AAA_MYBOX.obj")) {
             outStream.WriteLine( f );

@@ -120,16 +120,16 @@ public class SwitchPromoImage : MonoBehaviour
 
     Sprite LoadSpriteFromAtlasByName(string atlas, string nameSprite)
     {
-        Sprite[] sppp = Resources.LoadAll<Sprite>(m_LoadImagesKey +"/" + atlas);
+        Sprite[] sprites = Resources.LoadAll<Sprite>(m_LoadImagesKey +"/" + atlas);
 
-        if (sppp != null)
+        if (sprites != null)
         {
-            for (int a = 0; a < sppp.Length; a++)
+            for (int a = 0; a < sprites.Length; a++)
             {
 
-                if (sppp[a].name == nameSprite)
+                if (sprites[a].name == nameSprite)
                 {
-                    return sppp[a];
+                    return sprites[a];
                 }
             }
         }

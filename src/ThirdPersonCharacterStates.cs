@@ -375,7 +375,7 @@ public partial class ThirdPersonCharacter {
             AnimatorStateInfo nextState = anim.GetNextAnimatorStateInfo(0);
             int statehash = state.shortNameHash;
             int nextstatehash = nextState.shortNameHash;
-            bool qwe = false;
+            bool inFallState = false;
             for(int i = 0; i < CharAnimHashes.FallStates.Length; i++) {
                 if(i == (int)CharacterFallState.None) {
                     continue;
@@ -383,11 +383,11 @@ public partial class ThirdPersonCharacter {
                 if(statehash == CharAnimHashes.FallStates[i]
                   || (nextstatehash != 0
                   && nextstatehash == CharAnimHashes.FallStates[i])) {
-                    qwe = true;
+                    inFallState = true;
                     break;
                 }
             }
-            if(!qwe) {
+            if(!inFallState) {
                 ChangeState();
             }
         }

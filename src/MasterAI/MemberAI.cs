@@ -294,23 +294,23 @@ namespace MasterAI
 				}
 			}
 			
-			float[] gdf = m_AiNet.Answer (a0);
-			Print ("Flang ", gdf);
-			gdf = m_AiNet.Answer (a1);
-			Print ("Flang3 ", gdf);
-			gdf = m_AiNet.Answer (a2);
-			Print ("Flang4 ", gdf);
-			gdf = m_AiNet.Answer (a3);
-			Print ("Flang2 ", gdf);
+			float[] answer = m_AiNet.Answer (a0);
+			Print ("Flang ", answer);
+			answer = m_AiNet.Answer (a1);
+			Print ("Flang3 ", answer);
+			answer = m_AiNet.Answer (a2);
+			Print ("Flang4 ", answer);
+			answer = m_AiNet.Answer (a3);
+			Print ("Flang2 ", answer);
 			
-			gdf = m_AiNet.Answer (c0);
-			Print ("Cover ", gdf);
-			gdf = m_AiNet.Answer (c1);
-			Print ("Cover2 ", gdf);
-			gdf = m_AiNet.Answer (c2);
-			Print ("Cover3 ", gdf);
-			gdf = m_AiNet.Answer (c3);
-			Print ("Cover4 ", gdf);
+			answer = m_AiNet.Answer (c0);
+			Print ("Cover ", answer);
+			answer = m_AiNet.Answer (c1);
+			Print ("Cover2 ", answer);
+			answer = m_AiNet.Answer (c2);
+			Print ("Cover3 ", answer);
+			answer = m_AiNet.Answer (c3);
+			Print ("Cover4 ", answer);
 		}
 		#endregion
 		#region Cover Finding
@@ -559,14 +559,14 @@ namespace MasterAI
 				if (ai != null)
 				    convering = (ai.m_InCover)? 1f : 0.1f;
 
-				float[] fff = new float[]{
+				float[] inputs = new float[]{
 				(IsSeeTarget())? 1f : 0.1f, 
 				(health < 0.5)? 0.1f : 1f, 
 				(ammo > 0)? 1f : 0.1f, 
 				convering
 				};
 
-				float[] g = m_AiNet.Answer (fff);
+				float[] g = m_AiNet.Answer (inputs);
 				
 				if (Mathf.Abs (g [0] - C_Flang) < 0.02f) {
 					return C_FlangRes;
