@@ -339,7 +339,7 @@ public partial class ThirdPersonCharacter {
 
         public void ExitState() {
             Info.FallState = CharacterFallState.None;
-            Anim.SetLayerWeight(1 , prevWeight);
+            Anim.SetLayerWeight(CommonCharacterInfo.UpLayer , prevWeight);
             Parameters.DisableMove = false;
             var cmt = Anim.GetAnimator().GetComponent<CharacterCombat>();
             if(cmt != null)
@@ -348,8 +348,8 @@ public partial class ThirdPersonCharacter {
 
         public void StartState() {
 
-            prevWeight = Anim.GetLayerWeight((int)1);
-            Anim.SetLayerWeight(1 , 0);
+            prevWeight = Anim.GetLayerWeight(CommonCharacterInfo.UpLayer);
+            Anim.SetLayerWeight(CommonCharacterInfo.UpLayer , 0);
             Parameters.DisableMove = true;
             ChangeState();
         }
@@ -375,7 +375,7 @@ public partial class ThirdPersonCharacter {
             AnimatorStateInfo nextState = anim.GetNextAnimatorStateInfo(0);
             int statehash = state.shortNameHash;
             int nextstatehash = nextState.shortNameHash;
-            bool qwe = false;
+            bool inFallState = false;
             for(int i = 0; i < CharAnimHashes.FallStates.Length; i++) {
                 if(i == (int)CharacterFallState.None) {
                     continue;
@@ -383,11 +383,11 @@ public partial class ThirdPersonCharacter {
                 if(statehash == CharAnimHashes.FallStates[i]
                   || (nextstatehash != 0
                   && nextstatehash == CharAnimHashes.FallStates[i])) {
-                    qwe = true;
+                    inFallState = true;
                     break;
                 }
             }
-            if(!qwe) {
+            if(!inFallState) {
                 ChangeState();
             }
         }
