@@ -124,12 +124,7 @@ public class ObjectsPoolByKey<TKey, TValue> : IPool<TKey, TValue>, IReturnObject
         if (!elems.TryGetValue(key, out _elems)) { return; }
         int temp = _elems.Count;
         if (count >= temp) {
-            TValue[] removed = _elems.ToArray();
-            _elems.Clear();
-            for (int i = removed.Length - 1; i >= 0; i--) {
-                RemoveCallBack(key, removed[i]);
-            }
-            return;
+            count = temp;
         }
         // From here count means how many stay: with 7 stored and 3 to remove it becomes 4, and
         // indices 6, 5 and 4 are removed.
