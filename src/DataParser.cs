@@ -80,7 +80,7 @@ public class DataParser
                     for (int i = 0; i < count; i++)
                     {
                         temp = default(T2);
-                        if (StrToTemplateInvariant(arrT2Str[i], ref temp))
+                        if (StrToTemplate(arrT2Str[i], ref temp, CultureInfo.InvariantCulture))
                         {
                             mass.Add(temp);
                         }
@@ -210,8 +210,9 @@ public class DataParser
 
     /// <summary>
     /// Поддерживаемые типы: <para>int || float || double || long || string.</para>
+    /// A float or double is read in the given culture, by default the current one.
     /// </summary>
-    public static bool StrToTemplate<T>(string arg0, ref T arg1)
+    public static bool StrToTemplate<T>(string arg0, ref T arg1, IFormatProvider provider = null)
     {
         if (String.IsNullOrEmpty(arg0))
         {
@@ -229,7 +230,7 @@ public class DataParser
         else if (typeof(T) == typeof(float))
         {
             float temp;
-            if (float.TryParse(arg0, out temp))
+            if (float.TryParse(arg0, NumberStyles.Float | NumberStyles.AllowThousands, provider, out temp))
             {
                 arg1 = (T)(object)temp;
                 return true;
@@ -255,7 +256,7 @@ public class DataParser
         else if (typeof(T) == typeof(double))
         {
             double temp;
-            if (double.TryParse(arg0, out temp))
+            if (double.TryParse(arg0, NumberStyles.Float | NumberStyles.AllowThousands, provider, out temp))
             {
                 arg1 = (T)(object)temp;
                 return true;
@@ -275,31 +276,6 @@ public class DataParser
             return false;
         }
         return false;
-    }
-
-    private static bool StrToTemplateInvariant<T>(string arg0, ref T arg1)
-    {
-        if (typeof(T) == typeof(float))
-        {
-            float temp;
-            if (float.TryParse(arg0, NumberStyles.Float, CultureInfo.InvariantCulture, out temp))
-            {
-                arg1 = (T)(object)temp;
-                return true;
-            }
-            return false;
-        }
-        if (typeof(T) == typeof(double))
-        {
-            double temp;
-            if (double.TryParse(arg0, NumberStyles.Float, CultureInfo.InvariantCulture, out temp))
-            {
-                arg1 = (T)(object)temp;
-                return true;
-            }
-            return false;
-        }
-        return StrToTemplate(arg0, ref arg1);
     }
 
     private static bool AddToDict<T1, T2>
