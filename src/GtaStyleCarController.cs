@@ -49,8 +49,6 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
     [HideInInspector] private float deltaSteerAngle;
 
-    [HideInInspector] private float invHighSpeedSteerAngle;
-
     [HideInInspector]
     private float mass;
     private float curSteerAngle;
@@ -535,7 +533,6 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
         CountMotorWheel();
         m_InverseCountWheels = (AllWheels.Length > 0) ? 1f / AllWheels.Length : 0f;
         deltaSteerAngle = highspeedsteerAngle - steerAngle;
-        invHighSpeedSteerAngle = 1f / highspeedsteerAngleAtspeed;
     }
 
     private void CountMotorWheel()
