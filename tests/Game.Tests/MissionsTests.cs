@@ -186,16 +186,22 @@ namespace Game.Tests
 			Assert.False(DialogViewer.I.IsDialogShow);
 		}
 
-		[Fact]
-		public void CheckPointArrowPointsAtTheTargetWithItsDistance()
+		/// <summary>Marks a target 50 m ahead of the player and returns the arrows' parent a frame later.</summary>
+		private static Transform ArrowsForATarget50mAhead(out Transform target)
 		{
 			LoadParts();
 			Player.CurrentObjectPlayerControl = new GameObject("Player").transform;
-			var target = new GameObject("Target").transform;
+			target = new GameObject("Target").transform;
 			target.position = new Vector3(0f, 0f, 50f);
 			Assert.True(CheckPointArrow.Static_AddTarget(target));
 			Frames(1);
-			var arrows = GameObject.Find("CheckPointArrows").transform;
+			return GameObject.Find("CheckPointArrows").transform;
+		}
+
+		[Fact]
+		public void CheckPointArrowPointsAtTheTargetWithItsDistance()
+		{
+			var arrows = ArrowsForATarget50mAhead(out _);
 			Assert.Equal(1, arrows.childCount);
 			var arrow = arrows.GetChild(0);
 			Assert.True(arrow.gameObject.activeSelf);
@@ -209,13 +215,7 @@ namespace Game.Tests
 		[Fact]
 		public void CheckPointArrowHidesTheArrowOfADestroyedTarget()
 		{
-			LoadParts();
-			Player.CurrentObjectPlayerControl = new GameObject("Player").transform;
-			var target = new GameObject("Target").transform;
-			target.position = new Vector3(0f, 0f, 50f);
-			Assert.True(CheckPointArrow.Static_AddTarget(target));
-			Frames(1);
-			var arrow = GameObject.Find("CheckPointArrows").transform.GetChild(0);
+			var arrow = ArrowsForATarget50mAhead(out var target).GetChild(0);
 			Assert.True(arrow.gameObject.activeSelf);
 
 			UnityEngine.Object.Destroy(target.gameObject);
