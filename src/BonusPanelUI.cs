@@ -167,16 +167,16 @@ public class BonusPanelUI : IPanelElementUI
         }
         public void AddElement(BonusElementParameters param)
         {
-            var go = GameObject.Instantiate(m_ElementPrefab, m_Containers[param.Panel].UIContainer.Content);
+            m_TypeForPredicate = param.Panel;
+            var index = m_Containers.FindIndex(ContainerByType);
+            if (index == -1) return;
+            var go = GameObject.Instantiate(m_ElementPrefab, m_Containers[index].UIContainer.Content);
             var element = go.GetComponent<BonusUIElement>();
             if (element == null) return;
             element.transform.localScale = Vector3.one;
             element.Frame.color = param.FrameColor;
             element.Soon.SetActive(param.Soon);
             element.Icon.sprite = param.Icon;
-            m_TypeForPredicate = param.Panel;
-            var index = m_Containers.FindIndex(ContainerByType);
-            if (index == -1) return;
 
 
             param.BonusID = RegisterButton(element.PointersInfo[0]);
