@@ -494,9 +494,9 @@ public class UIShopAndHouse : IPanelElementUI
             if (rTex == null)
             {
                 CameraViewModel.I.SetRenderTexture(SizeRT, SizeRT, 24);
-
-                Img.texture = CameraViewModel.I.RenderTexture;
             }
+
+            Img.texture = CameraViewModel.I.RenderTexture;
         }
 
         public void Set(Model item)

@@ -131,8 +131,8 @@ public class UIWeaponShop : IPanelElementUI
             if (renderTexture==null)
             {
                 m_CameraForViewMode.SetRenderTexture(SizeRT * 2, SizeRT);
-                m_WeaponRender.texture = CameraViewModel.I.RenderTexture;
             }
+            m_WeaponRender.texture = CameraViewModel.I.RenderTexture;
         }
         public void Set(Model item)
         {

@@ -202,6 +202,8 @@ namespace Game.Tests
 			Assert.True(CameraUtillity.GetActiveCamera().enabled);
 			var ui = EconomyArea.ShopUI;
 			Assert.Equal("G-17", ui.Items.InfoItems.Name.text);
+			// The weapon window made the preview camera's texture; this window shows it as well.
+			Assert.NotNull(ui.ModelView.Img.texture);
 
 			TapButton(ui.ButtonsStore.BuyButtonsTrigger, (int)CurrencyType.MONEY);
 			Assert.Equal(100, player.ControlCurrency.Money);
