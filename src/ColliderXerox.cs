@@ -84,7 +84,7 @@ public class ColliderXerox : MonoBehaviour
             bonesForCheck = BonesToCheck;
         }
 
-        // This check only logs bones that From has and To lacks; the copying below still runs.
+        // This check only logs bones that From has and To lacks; the copying below skips them.
         if (CheckBonesAvabiality) {
             foreach (var item in bonesForCheck) {
                 var o = F.GetBoneTransform(item);
@@ -100,10 +100,9 @@ public class ColliderXerox : MonoBehaviour
         foreach (var item in bonesForCheck) {
             Debug.Log(item);
             var f = F.GetBoneTransform(item);
-            if (f != null) {
-                // Every bone present on From must also exist on To, since this result is used
-                // without a null check.
-                var go = T.GetBoneTransform(item).gameObject;
+            var t = T.GetBoneTransform(item);
+            if (f != null && t != null) {
+                var go = t.gameObject;
                 var flimb = f.GetComponent<CharacterLimb>();
 
                 go.layer = f.gameObject.layer;

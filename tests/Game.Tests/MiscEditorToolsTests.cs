@@ -238,6 +238,8 @@ namespace Game.Tests
 			var to = Rig("To");
 			var hipsFrom = from.transform.Find("Hips");
 			hipsFrom.gameObject.layer = 9;
+			// A chest that To lacks, listed before the head.
+			Child("Chest", hipsFrom, Vector3.up * 0.5f);
 			Box(hipsFrom.gameObject, new Vector3(0f, 0.1f, 0f), new Vector3(0.4f, 0.3f, 0.3f));
 			var head = from.transform.Find("Hips/Head").gameObject.AddComponent<SphereCollider>();
 			head.radius = 0.15f;
