@@ -55,9 +55,8 @@ public class ManualCreateCube : MonoBehaviour {
             f += string.Format("v {0} {1} {2}\n", all[i].x, all[i].y, all[i].z );
         }
         for (int i = 0; i < faces.Length; i++) {
-            // Each index is repeated as vertex/texture/normal, so entry (1,2,3) prints f 1/1/1
-            // 2/2/2 3/3/3.
-            f += string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n",
+            // The file holds vertices only, so entry (1,2,3) prints f 1 2 3.
+            f += string.Format("f {0} {1} {2}\n",
                 faces[i].x, faces[i].y, faces[i].z);
         }
         using (StreamWriter outStream = new StreamWriter("AAA_MYBOX.obj")) {

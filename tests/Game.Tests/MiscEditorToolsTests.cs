@@ -299,6 +299,8 @@ namespace Game.Tests
 				var lines = File.ReadAllLines(Path.Combine(dir, "AAA_MYBOX.obj"));
 				Assert.Equal(8, lines.Count(l => l.StartsWith("v ")));
 				Assert.Equal(12, lines.Count(l => l.StartsWith("f ")));
+				// The faces name only the vertices the file defines.
+				Assert.Contains("f 1 2 3", lines);
 			}
 			finally
 			{
