@@ -70,6 +70,8 @@ public class MobilePhoneControl : MonoBehaviour
 
 	void OnEnable()
 	{
+		// A second controller, destroyed in Awake, takes no part.
+		if (I != this) return;
 		if (UI != null) {
 			UI.Reject += OnReject;
 			UI.Answer += OnAnswer;
@@ -98,6 +100,7 @@ public class MobilePhoneControl : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if (I != this) return;
 		if (PhoneAudioSource != null)
 		{
 			AudioController.UnRegisterSource(PhoneAudioSource);

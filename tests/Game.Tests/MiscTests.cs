@@ -209,6 +209,8 @@ namespace Game.Tests
 			var phone = Phone();
 			int started = 0, answered = 0;
 			MobilePhoneControl.AnswerToCallEvent += () => answered++;
+			// A second controller steps aside and leaves the first one's call events.
+			new GameObject("SecondPhone").AddComponent<MobilePhoneControl>();
 			phone.AddCallerToList(new Caller("Boss", 1) { OnStart = () => started++ });
 			Assert.False(PhonePanel.activeSelf);
 			Frames(9 * 30);
