@@ -11,6 +11,14 @@ namespace PrilaVan
 
 		private void CommanderChange(CharacterInfo character)
 		{
+			if(m_IsFirstTime)
+			{
+				m_Character.VehicleControl.InVehicle -= OnSeatTarget;
+				m_Character.VehicleControl.OutVehicle -= OnSeatOutTarget;
+				SetCharacter(character);
+				m_Character.VehicleControl.InVehicle += OnSeatTarget;
+				m_Character.VehicleControl.OutVehicle += OnSeatOutTarget;
+			}
 			m_Character = character;
 			
 			if(!m_IsFirstTime)
