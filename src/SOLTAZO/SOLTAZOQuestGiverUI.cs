@@ -93,8 +93,8 @@ namespace SOLTAZO
                             RewardText[cnt].gameObject.SetActive(false);
                     }
             } else if (info.State == SOLTAZOQuestGiverState.Wait) {
-                SOLTAZOQuestGiverControl.Change -= Show;
-                SOLTAZOQuestGiverControl.Change += Show;
+                SOLTAZOQuestGiverControl.Change -= OnGiverChange;
+                SOLTAZOQuestGiverControl.Change += OnGiverChange;
                 // Remaining cooldown in ticks is the delay minus the time elapsed since
                 // BeginTimeDelay. A 600 s delay begun 400 s ago leaves 200 s, which is
                 // 2,000,000,000 ticks.
@@ -125,6 +125,12 @@ namespace SOLTAZO
         void OnChangeTime(TimeSpan ts) {
             TimerWait.text = SOLTAZOTimeController.TimeToString(ts);
         }
+        // Only a change of the giver the panel shows runs Show again.
+        void OnGiverChange(SOLTAZOQuestGiverInfo info) {
+            var shown = default(SOLTAZOQuestGiverInfo);
+            if (SOLTAZOQuestGiverControl.GetCurrentQuestGiverInfo(ref shown) && shown.ID == info.ID)
+                Show(info);
+        }
         /// <summary>
         /// The timer exists only in the Wait case, so the unavailable panel being active decides
         /// whether to stop it. The Change subscription can outlive that panel, so it is always removed.
@@ -133,7 +139,7 @@ namespace SOLTAZO
             if (PanelNotAvailable.activeSelf) {
                 SOLTAZOTimeController.I.DeactivateTimer();
             }
-            SOLTAZOQuestGiverControl.Change -= Show;
+            SOLTAZOQuestGiverControl.Change -= OnGiverChange;
             if (PanelSOLTAZOQuestGiverUI.activeSelf)
                 PanelSOLTAZOQuestGiverUI.SetActive(false);
             Active(false);
